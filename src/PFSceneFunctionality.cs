@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PFSceneFunctionality : MonoBehaviour
+{
+    void Start () 
+    {
+    }
+}

@@ -1,0 +1,60 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Memory minigame levels keyed by nLv, with a random level pick.
+/// </summary>
+public class PFXmlMGMemory : SIXXmlStreamParser {
+    Dictionary<int, S_MGMemory> m_hashList;
+
+    int[] m_nKey;
+    SIXRandom m_random;
+
+    public PFXmlMGMemory() {
+        m_hashList = new Dictionary<int, S_MGMemory>();
+        m_random = new SIXRandom();
+        SetCallback(OnCallback);
+    }
+    ~PFXmlMGMemory() {
+        m_hashList.Clear();
+    }
+    public bool GetData(int nID, out S_MGMemory stData) {
+        return m_hashList.TryGetValue(nID, out stData);
+    }
+    public int GetRandomLevel() {
+        // Keys are recopied only when the count changes, so a same-size change to the keys is not
+        // picked up.
+        if (m_nKey == null || m_nKey.Length != m_hashList.Keys.Count) {
+            m_nKey = new int[m_hashList.Keys.Count];
+            m_hashList.Keys.CopyTo(m_nKey, 0);
+            m_random.Reset();
+            for (int i = 0; i < m_hashList.Keys.Count; ++i) {
+                // Slot i holds the i-th level key, so the value drawn is a level.
+                m_random.SetDataTable(i, m_nKey[i]);
+            }
+        }
+        return m_random.data;
+    }
+
+    public void OnCallback(SIXXmlStreamParser xml) {
+        S_MGMemory stData;
+
+        stData.nLv = GetItem_Int("nLv");
+        stData.fTime = GetItem_Float("fTime");
+        // Zero because minigames do not read the reward table.
+        stData.nRewardID = 0;   // 미니게임은 보상테이블을 참조하지 않기 때문에 '지문함정' 방지용.
+        stData.nAnswerCount = GetItem_Int("nAnswerCount");
+        stData.vcMoney = new SIXValueCrypt(GetItem_Int("nMoney"));
+        stData.vcAP = new SIXValueCrypt(GetItem_Int("nAp"));
+        stData.vcSocial = new SIXValueCrypt(GetItem_Int("nSocial"));
+        stData.vcCash = new SIXValueCrypt(GetItem_Int("nCash"));
+
+        stData.vcRateMoney = new SIXValueCrypt(GetItem_Int("nRateMoney"));
+        stData.vcRateAP = new SIXValueCrypt(GetItem_Int("nRateAP"));
+        stData.vcRateSocial = new SIXValueCrypt(GetItem_Int("nRateSocial"));
+        stData.vcRateCash = new SIXValueCrypt(GetItem_Int("nRateCash"));
+
+        // Each nLv must be unique or Add throws.
+        m_hashList.Add(stData.nLv, stData);
+    }
+}
