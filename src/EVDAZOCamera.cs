@@ -137,7 +137,7 @@ public class EVDAZOCamera : UnityEngine.MonoBehaviour {
 	/// <summary> Zoom이 가능한 최대값을 변경 한다</summary>
 	/// <param name="fMaxZoom">변경 할려는 최대값</param>
 	/// <param name="IsAnimate">애니메이션을 활용할지 여부</param>
-	public void SetMaxZoom( float fMaxZoom, bool IsAnimate ) {
+	public void SetMaxZoom( float fMaxZoom, bool IsAnimate = false ) {
 		m_fMaxZoom = fMaxZoom ;
 		if ( IsAnimate )
 			Zoom(fMaxZoom - m_fZoom) ;

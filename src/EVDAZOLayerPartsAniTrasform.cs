@@ -7,6 +7,9 @@ using UnityEngine;
 [AddComponentMenu("SIX/2D/PartsAniTransform")]
 public class EVDAZOLayerPartsAniTrasform : MonoBehaviour 
 {
+	// One timer, direction and enable flag per channel; Total is the channel count.
+	public enum ANI { Pos, Rotate, Flip, Total }
+
 	public EVDAZOLayerPartsSprite partsSpr = null;
 	public int nSelParts = 0;
 	public float fStepPos = 0.0f;

@@ -746,7 +746,7 @@ public class EVDAZOMap : MonoBehaviour {
 		return  objItem;
 	}
 	
-	public GameObject AddObject2st( string strPackage, int nIndex, E_PANEL eSel, int nSel, string strPath, string strFile, bool IsReg )
+	public GameObject AddObject2st( string strPackage, int nIndex, E_PANEL eSel, int nSel, string strPath, string strFile, bool IsReg = true )
 	{
 		GameObject objItem = _LoadObject( strPackage, strPath, strFile, m_listPanel[ (int)eSel ].gameObject.transform );
 		if ( null == objItem ) return null;

@@ -447,7 +447,7 @@ public partial class EVDAZOTexturePool : MonoBehaviour
 	/// Registers every frame of every motion and direction of the sprite layers. Image layers are
 	/// used only when there are no sprite layers.
 	/// </summary>
-	public void Add(string strPackage, string strPath, GameObject go, int nIndex)
+	public void Add(string strPackage, string strPath, GameObject go, int nIndex = 0)
 	{
 		if( null == go )
 		{

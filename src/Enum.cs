@@ -49,6 +49,15 @@ public enum E_AniType
 	Total
 }
 
+/// <summary>
+/// Page of EVDAZOTexturePool read by FindAtlas(int). Food images are added to group 0, whose first
+/// page is page 0.
+/// </summary>
+public enum E_ATLAS
+{
+	A_FoodIcon,
+}
+
 public enum E_CHAIR_STATE
 {
 	Default	= 0,
@@ -98,6 +107,37 @@ public enum E_COOK_STATE
 };
 
 /// <summary>
+/// Sequence of the load replies: PFWebRecvQueue applies them lowest first, so a reply comes after
+/// the ones its handler reads.
+/// </summary>
+public enum E_DB_Type
+{
+	ThemeFriendInfo,		// Plant and SocialMarket ask IsThemeFriend
+	NPC,					// main food placement reads the worker count
+	FoodMastery,			// its LoadComplete widens the freezer before FoodInventory fills it
+	Interior,				// placed before what sits on it, and before quests and achievements count placing
+	InteriorInventory,
+	FoodStore,
+	FoodTable,
+	FoodInventory,
+	MainFoodTool,
+	MainFoodToolUpgrade,	// needs the upgrade slots the placed tools made
+	InstantFoodTool,
+	VendingMachine,
+	SaladBar,
+	Plant,					// needs the placed pots
+	CompleteQuest,
+	AcceptQuest,			// IsCompleteQuest needs the sorted complete list
+	SocialMarket,
+	AchievementInfo,
+	DailyQuestInfo,
+	ItemPeriod,
+	MailInfo,
+	PeriodInterior,
+	InAppList,
+}
+
+/// <summary>
 /// 일일 상태.
 /// </summary>
 public enum E_DailyState
@@ -141,6 +181,14 @@ public enum E_EDIT_MODE
 	Functionality,	//기능
 	Total,
 }
+/// <summary>
+/// Sprite depth of a guest NPC.
+/// </summary>
+public enum E_FLOOR_ANCHOR
+{
+	Floor3 = 3,
+}
+
 /// <summary>
 /// 상점:보관 상태.
 /// </summary>

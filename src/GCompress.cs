@@ -9,6 +9,9 @@ using Lzf;
 /// </summary>
 public class GCompress
 {
+	// A package header's nEncryption: zlib marks entries stored in the form the static Save writes.
+	public enum E_COMPRESS { None, zlib }
+
 	public byte[] data {
 		set { m_szData = value; }
 		get { return m_szData; }

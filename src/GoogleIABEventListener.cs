@@ -10,7 +10,7 @@ public class GoogleIABEventListener : MonoBehaviour
 	
 	private string	m_strItemID = string.Empty;
 
-	private E_ITEM_USE	m_eItemUse = E_ITEM_USE.Null;
+	private E_ITEM_USE	m_eItemUse = E_ITEM_USE.None;
 	#endregion
 	#region Properties
 	public static GoogleIABEventListener 	g_Instance = null;

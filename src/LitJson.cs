@@ -3,6 +3,10 @@ using System.Collections;
 using System.Collections.Specialized;
 using System.Reflection;
 using UnityEngine;
+using LitJson;
+
+// The game's own name for its JSON code: five popups say `using PFJson;`.
+namespace PFJson {}
 
         internal delegate void ExporterFunc (object obj, JsonWriter writer);
         public delegate void ExporterFunc<T> (T obj, JsonWriter writer);

@@ -180,6 +180,27 @@ public enum E_Help_Simple
 	Total = 111,
 }
 
+/// <summary>
+/// Slot in EVDAZOMap.object2stIndex for each placed item kind (PFMgrInterior.GetItemType2IndexType).
+/// </summary>
+public enum E_INDEX_INTERIOR
+{
+	Furniture,
+	Roof,
+	Floor,
+	Wall,
+	WallDeco,
+	OutWall,
+	OutFloor,
+	PlantPot,
+	Plant,
+	OutDeco,
+	Fence,
+	InWall,
+	InFloor,
+	Total,
+}
+
 public enum E_INSTANT_MOTION
 {
 	Lock,
@@ -187,6 +208,11 @@ public enum E_INSTANT_MOTION
 	Work,
 	WorkEx,
 	Total,
+
+	Locked = Lock,
+	Idle = Stop,
+	Cooking = Work,
+	Cooking01 = WorkEx,
 }
 
 public enum E_INSTANT_STATE
@@ -417,6 +443,20 @@ public enum E_MAINFOOD_STATE
 	Decay,
 	Upgrade,
 	Total,
+}
+
+/// <summary>
+/// S_MATERIAL.nLinkID: where a material is made, 1 for the plants, else the station's object id.
+/// </summary>
+public enum E_MATERIAL_TYPE
+{
+	plant		= 1,
+	tree_food	= (int)E_FOOD_TYPE.E_FOOD_DOUGH,
+	sea_food	= (int)E_FOOD_TYPE.E_FOOD_SOURCE,
+	pig_food	= (int)E_FOOD_TYPE.E_FOOD_MEAT,
+	amy_food	= (int)E_FOOD_TYPE.E_FOOD_CHEESE,
+	chocooking	= (int)E_FOOD_TYPE.E_FOOD_SHOP_FOOD,
+	library		= (int)E_FOOD_TYPE.E_FOOD_SHOP_MEAT,
 }
 
 public enum E_MasteryBonus

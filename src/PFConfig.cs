@@ -82,6 +82,20 @@ public class PFConfig
 
     public const int MAX_MAP_WIDTH                      = 16;
     public const int MAX_MAP_HEIGHT                     = 16;
+    public const int m_nMapWidthSize                    = MAX_MAP_WIDTH;
+    public const int m_nMapHeightSize                   = MAX_MAP_HEIGHT;
+    // PFObjectPlantUnit: 6 sprout depths per pot, 60 depths in all.
+    public const int MAX_PLANTPOT_VIEW                  = 10;
+
+    /// <summary>
+    /// Texture pool group (nIndex of EVDAZOTexturePool.Add) of the placed interior sprites.
+    /// </summary>
+    public enum E_ANIMATOR_STATE
+    {
+        DEFAULT,
+        UV_STATE1,
+        UV_STATE2,
+    }
 
     public const int MAX_COLLISION_SIZE                 = 4;
 

@@ -74,7 +74,7 @@ public class PFDlgAchievementItem : MonoBehaviour
 			// misaligns the checks.
 			int nIndex = 0;
 			bool bComplete = true;
-			if (m_stData.stXml.eEvent != E_Event.None)
+			if (m_stData.stXml.eEvent != E_Log.None)
 			{
 				if (m_stData.IsReward == true)
 				{
@@ -125,7 +125,7 @@ public class PFDlgAchievementItem : MonoBehaviour
 				}
 				else
 				{
-					PFMgr.Inst.m_Help.ShowHelpSimple((int)E_HelpIndex.ACHIEVEMENT_3);
+					PFMgr.Inst.m_Help.ShowHelpSimple((int)E_Help_Simple.AcvOpenUI);
 					uiImageButtonBG.spriteName = "Ui_Achievement_List_Reward_Btn00";
 					collierButton.enabled = true;
 					uiImageClear.gameObject.SetActive(false);
@@ -245,7 +245,7 @@ public class PFDlgAchievementItem : MonoBehaviour
                 // the method returns before the quest-list step and the server report.
                 if (false == PFMgr.Inst.m_FoodInven.IsEnableAddItem(m_stData.stRewardXml.nReward[0], m_stData.stRewardXml.vcValue[0].value))
                 {
-                    PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)eSocialIDOk.FOOD_INVEN;
+                    PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.FoodInvenFull0;
                     PFUIDataMgr.dlgPopupSocialMsgOK.SetText(string.Empty);
                     PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
 			
@@ -327,7 +327,7 @@ public class PFDlgAchievementItem : MonoBehaviour
         m_nID = (stData != null) ? stData.nID : 0;
 
 		
-		if (m_stData.stXml.eEvent != E_Event.None)
+		if (m_stData.stXml.eEvent != E_Log.None)
 		{
 			PFDlgAchievementItemTarget pstTarget = PFDlgAchievementItemTarget.Create((PFResource.FindUI("DlgAchievementItemTarget") as GameObject), uiGrid.transform);
 			pstTarget.uiLabelTitle.text = stData.stXml.strTargetText;

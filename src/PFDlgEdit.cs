@@ -184,7 +184,7 @@ public class PFDlgEdit : MonoBehaviour
 							if (0 != stFood.nFoodID)
 							{
 								// 넣어 두겠습니까 ?
-								PFUIDataMgr.dlgPopupMoveInven.popType = (int)E_POPUP.InteriorMainUI;
+								PFUIDataMgr.dlgPopupMoveInven.popType = (int)E_POPUP.MovetoInvenCooking;
 								PFUIDataMgr.dlgPopupMoveInven.uiShow.show = true;
 								return;
 							}
@@ -208,7 +208,7 @@ public class PFDlgEdit : MonoBehaviour
 						if (!PFMgr.Inst.m_VM.IsEmptyMaterial(nItemIndex))
 						{
 							// 넣어 두겠습니까 ?
-							PFUIDataMgr.dlgPopupMoveInven.popType = (int)E_POPUP.InteriorDrinkUI;
+							PFUIDataMgr.dlgPopupMoveInven.popType = (int)E_POPUP.MovetoInvenVending;
 							PFUIDataMgr.dlgPopupMoveInven.uiShow.show = true;
 							return;
 						}
@@ -223,7 +223,7 @@ public class PFDlgEdit : MonoBehaviour
 						{							
 							// A salad station that is not Wait is busy and cannot be stored at
 							// all.
-							if (stDaily.eState != E_FOOD_STATE.Wait)
+							if (stDaily.eState != E_DailyState.None)
 							{
 								// 재료 확인
 								PFUIDataMgr.dlgPopupOK.text = PFXmlMgr.Inst.m_xmlText.GetText("TEXT_NOT_STORAGE");
@@ -233,7 +233,7 @@ public class PFDlgEdit : MonoBehaviour
 							else if (PFMgr.Inst.m_DailyFood.IsHaveMaterial(nItemIndex, 1))
 							{
 								// 넣어 두겠습니까 ?
-								PFUIDataMgr.dlgPopupMoveInven.popType = (int)E_POPUP.InteriorSaladUI;
+								PFUIDataMgr.dlgPopupMoveInven.popType = (int)E_POPUP.MovetoInvenSalad;
 								PFUIDataMgr.dlgPopupMoveInven.uiShow.show = true;
 								return;
 							}
@@ -254,7 +254,7 @@ public class PFDlgEdit : MonoBehaviour
 					{
 						//서비스 공구. (서비스용기)
 						// 넣어 두겠습니까 ?
-						PFUIDataMgr.dlgPopupMoveInven.popType = (int)E_POPUP.InteriorFoodTableUI;
+						PFUIDataMgr.dlgPopupMoveInven.popType = (int)E_POPUP.MovetoInvenFoodTable;
 						PFUIDataMgr.dlgPopupMoveInven.uiShow.show = true;
 						return;
 					}
@@ -302,19 +302,19 @@ public class PFDlgEdit : MonoBehaviour
 				{
 				case E_Price.money:
 					PFUIDataMgr.dlgPopupSocialMsgOK.price = nNeedBuy;
-					PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.AllPlacementBuyMoney;
+					PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.LackMoney1;
 					PFUIDataMgr.dlgPopupSocialMsgOK.SetText(strFormat);
 					PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
 					break;
 				case E_Price.cash:
 					PFUIDataMgr.dlgPopupSocialMsgOK.price = nNeedBuy;
-					PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.AllPlacementBuyCash;
+					PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.LackCash1;
 					PFUIDataMgr.dlgPopupSocialMsgOK.SetText(strFormat);
 					PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
 					break;
 				case E_Price.social:
 					// Unlike money and cash, no price is passed for social currency.
-					PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.AllPlacementBuySocial;
+					PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.LackSocial1;
 					PFUIDataMgr.dlgPopupSocialMsgOK.SetText(strFormat);
 					PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
 					break;
@@ -336,7 +336,7 @@ public class PFDlgEdit : MonoBehaviour
 		}
 		else
 		{
-			PFUIDataMgr.dlgPopupAllPlacement.popType = (int)E_POPUP.NotAllPlacement;
+			PFUIDataMgr.dlgPopupAllPlacement.popType = (int)E_POPUP.AllPlacement;
 		}
 
 		PFUIDataMgr.dlgPopupAllPlacement.SetText(strFormat);

@@ -337,7 +337,7 @@ public class PFDlgFriend : MonoBehaviour
     }
 
     // 검색 결과 얻었음...
-    public void SearchResult(string strIndex, string strNickName, int nExp, int nFoodMastery)
+    public void SearchResult(string strIndex, string strNickName = null, int nExp = 0, int nFoodMastery = 0)
     {
         // A search result always replaces the grid, whether or not anything was found.
         ResetItems();
@@ -394,7 +394,7 @@ public class PFDlgFriend : MonoBehaviour
     /// <summary>
     /// Search hits already in the friend list are not added twice.
     /// </summary>
-    public void AddListItem(string strIndex, string strNickName, int nExp, int nFoodMastery, bool IsUpdate)
+    public void AddListItem(string strIndex, string strNickName, int nExp, int nFoodMastery, bool IsUpdate = false)
     {
         // 친구의 검색의 경우 친구 리스트에 추가 하지 않음.
         if (false == _Find(strIndex))

@@ -381,7 +381,7 @@ public class PFDlgInstantState : MonoBehaviour
                     PFWebSendFriend.InstantRecovery(PFMgr.Inst.m_User.hp,
                         PFMgr.Inst.m_Friend.index,
                         m_objectInstant.id,
-                        (E_INSTANT_STATE.Decay == m_objectInstant.state) ? E_HELP_TYPE.DECAY : E_HELP_TYPE.COOKING,
+                        (E_INSTANT_STATE.Decay == m_objectInstant.state) ? E_HELP_TYPE.Recovery : E_HELP_TYPE.Help,
                         PFMgr.Inst.m_User.sp, PFMgr.Inst.m_User.money,
                         30, 2);
 
@@ -392,7 +392,7 @@ public class PFDlgInstantState : MonoBehaviour
                 }
                 else
                 {
-                    PFUIDataMgr.dlgPopupSocialMsgOK.popType = SOCIALPOPUPTYPE.SOCIAL_POPUP_TYPE_NO_SP;
+                    PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.LackHelpPoint;
                     PFUIDataMgr.dlgPopupSocialMsgOK.SetText("");
                     PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
                 }
@@ -497,7 +497,7 @@ public class PFDlgInstantState : MonoBehaviour
                 {
                     PFMgr.Inst.m_Help.ShowHelpSimple(80);
                     PFUIDataMgr.dlgPopupSocialMsgOK.price = 1;
-                    PFUIDataMgr.dlgPopupSocialMsgOK.popType = SOCIALPOPUPTYPE.SOCIAL_POPUP_TYPE_NO_AP;
+                    PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.LackAction1;
                     PFUIDataMgr.dlgPopupSocialMsgOK.SetText("");
                     PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
                 }
@@ -523,7 +523,7 @@ public class PFDlgInstantState : MonoBehaviour
                 case E_FOODINVEN_STATE.Overflow:
                     PFUIDataMgr.dlgPopupOverFlow.objectid = m_objectInstant.id;
                     PFUIDataMgr.dlgPopupOverFlow.itemName = m_objectInstant.data.stFoodXml.szName;
-                    PFUIDataMgr.dlgPopupOverFlow.popType = SOCIALPOPUPTYPE.SOCIAL_AP_UPDATE;
+                    PFUIDataMgr.dlgPopupOverFlow.popType = (int)E_POPUP.InstanttoInvenOverFlow;
                     PFUIDataMgr.dlgPopupOverFlow.dlgInstantState = this;
                     PFUIDataMgr.dlgPopupOverFlow.ShowWindow(true);
                     break;
@@ -539,7 +539,7 @@ public class PFDlgInstantState : MonoBehaviour
         }
     }
 
-    public void ShowProgress(PFDlgCommonProgress.func func, int nFoodID, int nAmount)
+    public void ShowProgress(PFDlgCommonProgress.func func = null, int nFoodID = 0, int nAmount = 0)
     {
         // Storing the dialog blocks further taps and hides this panel until the dialog
         // deactivates.

@@ -261,7 +261,7 @@ public class PFDlgInteriorInventoryItem : MonoBehaviour {
 
         // Usable items show Use and Sell. Time-limited items show Delete, with Put or Buy
         // depending on whether placement is still allowed. Everything else shows Put and Sell.
-        if( m_stItemXml.eItemUse != E_ITEM_USE.NONE ) {
+        if( m_stItemXml.eItemUse != E_ITEM_USE.None ) {
             PFUIDataMgr.dlgInteriorInventory.dlgPopup.uiLabelPut.text = PFXmlMgr.Inst.m_xmlText.GetText( "TEXT_USE" );
             PFUIDataMgr.dlgInteriorInventory.dlgPopup.uiLabelSale.text = PFXmlMgr.Inst.m_xmlText.GetText( "TEXT_DO_SALE" );
         }

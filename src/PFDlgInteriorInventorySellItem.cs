@@ -138,7 +138,7 @@ public class PFDlgInteriorInventorySellItem : MonoBehaviour
     {
         if ( true == m_IsSale )
         {
-            PFUIDataMgr.dlgPopupInvenSellMsg.popType = E_Confirm.InvenItemSell;
+            PFUIDataMgr.dlgPopupInvenSellMsg.popType = (int)E_POPUP.SellItemInInven;
             PFUIDataMgr.dlgPopupInvenSellMsg.type = m_stXml.ePriceType;
             PFUIDataMgr.dlgPopupInvenSellMsg.itemID = m_stXml.dwItemID;
             PFUIDataMgr.dlgPopupInvenSellMsg.itemName = m_stXml.szName;

@@ -544,7 +544,7 @@ public class PFDlgItemShopItem : MonoBehaviour
 	/// Dollar items always go to in-app payment, with nData1 as the gold or cash amount granted;
 	/// all other price types open a buy popup or enter edit mode.
 	/// </summary>
-	public static void	ClickSelectItem(S_ItemXML stItem, S_ItemUseXml stItemUse, int nAmount, bool IsBuyMode, bool IsEnable, string strIndexPeriod)
+	public static void	ClickSelectItem(S_ItemXML stItem, S_ItemUseXml stItemUse, int nAmount = -1, bool IsBuyMode = true, bool IsEnable = true, string strIndexPeriod = null)
 	{
 		if (stItem.ePriceType == E_Price.Dollar)
 		{

@@ -51,9 +51,9 @@ public class PFDlgMailItem : MonoBehaviour
                     m_strImageName = string.Empty;
                     m_strPackage = string.Empty;
 
-                    S_ItemXML stItem = null;
-                    S_MATERIAL stMaterial = null;
-                    S_FOODLIST stFoodList = null;
+                    S_ItemXML stItem = default(S_ItemXML);
+                    S_MATERIAL stMaterial = default(S_MATERIAL);
+                    S_FOODLIST stFoodList = default(S_FOODLIST);
                     string strImagePath;
 
                     switch (m_stMail.nItemID)
@@ -333,7 +333,7 @@ public class PFDlgMailItem : MonoBehaviour
             default:
                 {
                     // 아이템 ID 가 들어와 있다.
-                    S_ItemXML stItem = null;
+                    S_ItemXML stItem = default(S_ItemXML);
                     if (PFXmlMgr.Inst.m_xmlItem.GetItem((int)eType, out stItem))
                     {
                         uiLabelMsg.text = string.Format(PFXmlMgr.Inst.m_xmlText.GetText("TEXT_MAIL_INAPP"), stItem.szName.Replace('\\', ' '));

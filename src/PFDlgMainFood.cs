@@ -77,7 +77,7 @@ public class PFDlgMainFood : MonoBehaviour
 				// Reset before the check so that switching away from cheese puts the offset back
 				// to 0. The grade labels below are then rebuilt with the new offset.
 				m_nCompNum = 0;
-				if (m_nObjectID== (int)E_FOOD_TYPE.E_FOOD_MOZZAREALA_CHEESE)
+				if (m_nObjectID== (int)E_FOOD_TYPE.E_FOOD_CHEESE)
 					m_nCompNum = 2;
 				
 				for (int i=0; i < m_labelGrade.Length;i++ )
@@ -296,7 +296,7 @@ public class PFDlgMainFood : MonoBehaviour
 	{
 		if (m_IsStartAnimation)
 		{
-			PFUIDataMgr.dlgPopupSocialMsgOK.popType = PopupSoailMsgOK.POP_FUNCTION_NO_UPGRADE;
+			PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.UpgradeNotAction;
 			PFUIDataMgr.dlgPopupSocialMsgOK.SetText(string.Empty);
 			PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
 			
@@ -344,7 +344,7 @@ public class PFDlgMainFood : MonoBehaviour
 			PFSoundMgr.Inst.Play("10");
 			
 			if (m_dlgItem.hidden)
-				PFMgr.Inst.m_Help.ShowHelpSimple(PFXmlHelpSimple.E_OBJ.ObjFoodNotEnoughMtrl);
+				PFMgr.Inst.m_Help.ShowHelpSimple((int)E_Help_Simple.ObjFoodNotEnoughMtrl);
 			
 			Objmaterial.gameObject.SetActive(true);
 		}
@@ -536,7 +536,7 @@ public class PFDlgMainFood : MonoBehaviour
 					// 034217 [pizza upgrade]
 					if (m_IsStartAnimation)
 					{
-						PFUIDataMgr.dlgPopupSocialMsgOK.popType = PopupSoailMsgOK.POP_FUNCTION_NO_UPGRADE;
+						PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.UpgradeNotAction;
 						PFUIDataMgr.dlgPopupSocialMsgOK.SetText(string.Empty);
 						PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
 						return;	
@@ -553,13 +553,13 @@ public class PFDlgMainFood : MonoBehaviour
 				{
 					int nCheckNum = toggle.radioindex;
 					
-					if (m_nObjectID == (int)E_FOOD_TYPE.E_FOOD_MOZZAREALA_CHEESE)
+					if (m_nObjectID == (int)E_FOOD_TYPE.E_FOOD_CHEESE)
 						nCheckNum += 2;
 					
 					if (nCheckNum > PFXmlMgr.Inst.m_xmlConfig.m_nMaxGrade)
 					{
 						// 완성품의 경우
-						PFUIDataMgr.dlgPopupSocialMsgOK.popType = PopupSoailMsgOK.POP_FUNCTION_NO_UPGRADE2;
+						PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.UpgradeMaxLv;
 						PFUIDataMgr.dlgPopupSocialMsgOK.SetText(string.Empty);
 						PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
 						return;
@@ -772,7 +772,7 @@ public class PFDlgMainFood : MonoBehaviour
 			
 			float fPlaceY = -71.0f;
 			
-			E_NPC eNPC = tXmlData.eType == E_FOOD_TYPE.E_FOOD_PIZZA ? E_NPC.Pizzaiolo : E_NPC.Cuoco;
+			E_NPC eNPC = tXmlData.eType == E_FOOD_TYPE.E_FOOD_PIZZA ? E_NPC.PizzaChef : E_NPC.PastaChef;
 			
 			for (int i=0;  i < m_dlgAnimation.Length; i++)
 			{
@@ -818,7 +818,7 @@ public class PFDlgMainFood : MonoBehaviour
 						// 034324 정리 [어시스턴트 스킬]
 						float		fSpell = 1.0f;
 						
-						bool IsSpell = eNPC == E_NPC.Pizzaiolo ? PFMgr.Inst.m_NPC.objectPizzaCook.skill.IsSpell(E_NPC_SKILL.Brain, out fSpell) : PFMgr.Inst.m_NPC.objectPastaCook.skill.IsSpell(E_NPC_SKILL.Brain, out fSpell);
+						bool IsSpell = eNPC == E_NPC.PizzaChef ? PFMgr.Inst.m_NPC.objectPizzaCook.skill.IsSpell(E_NPC_SKILL.Brain, out fSpell) : PFMgr.Inst.m_NPC.objectPastaCook.skill.IsSpell(E_NPC_SKILL.Brain, out fSpell);
 
 						if (IsSpell == true)
 						{
@@ -1079,7 +1079,7 @@ public class PFDlgMainFood : MonoBehaviour
 				// before comparing.
 				m_nEnableUpgradeTab = tData.nLv+tData.nAddMastery+1;
 				
-				PFMgr.Inst.m_Help.ShowHelpSimple(PFXmlHelpSimple.E_OBJ.ObjCookUpgrade);
+				PFMgr.Inst.m_Help.ShowHelpSimple((int)E_Help_Simple.ObjFoodEnableUpgrade);
 			}
 		}
 	}

@@ -336,7 +336,7 @@ public class PFDlgMainFoodItem : MonoBehaviour
 	
 	public void OnClickStart(GameObject go)
 	{
-		E_NPC eNPC = m_stFoodXml.eType == E_FOOD_TYPE.E_FOOD_PIZZA ? E_NPC.E_PIZZA : E_NPC.E_PASTA;
+		E_NPC eNPC = m_stFoodXml.eType == E_FOOD_TYPE.E_FOOD_PIZZA ? E_NPC.PizzaChef : E_NPC.PastaChef;
 		S_Worker stWorker = PFMgr.Inst.m_NPC.FindWorker(eNPC);
 
 		// The cook's grade must reach the dish's nCookMastery, otherwise the lock popup opens and
@@ -375,7 +375,7 @@ public class PFDlgMainFoodItem : MonoBehaviour
 
 					float fSkill = 1.0f;
 
-					bool IsSkill = eNPC == E_NPC.E_PIZZA ? PFMgr.Inst.m_NPC.objectPizzaCook.skill.IsSpell(E_NPC_SKILL.Brain, out fSkill) : PFMgr.Inst.m_NPC.objectPastaCook.skill.IsSpell(E_NPC_SKILL.Brain, out fSkill);
+					bool IsSkill = eNPC == E_NPC.PizzaChef ? PFMgr.Inst.m_NPC.objectPizzaCook.skill.IsSpell(E_NPC_SKILL.Brain, out fSkill) : PFMgr.Inst.m_NPC.objectPastaCook.skill.IsSpell(E_NPC_SKILL.Brain, out fSkill);
 
 					// The Brain skill multiplies by fSkill and rounds down, but never below 1: 3 ×
 					// 0.3 gives 0.9, floored to 0, raised to 1.

@@ -320,7 +320,7 @@ public class PFDlgMainFoodState : MonoBehaviour
 		}
 		
 		// 경로 이상있으면 리턴.
-		if(E_REWRITE_STATE.Etc != m_objectMainfood.data.ePathState){
+		if(E_PATH_STATE.Success != m_objectMainfood.data.ePathState){
 			PFUIDataMgr.dlgPopupSocialMsgOK.popType	= 70;
 			PFUIDataMgr.dlgPopupSocialMsgOK.SetText(string.Empty);
 			PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
@@ -396,10 +396,10 @@ public class PFDlgMainFoodState : MonoBehaviour
 		{
 			// Tuscan tables need the SCAR worker and every other station needs ANGEL. Without that
 			// worker, popup 71 or 72 is shown.
-			E_NPC nPC = (E_NPC)(objectMainfood.id == (int)E_CHAR_OBJECT.MainFood_TuscanTable ? E_NPC.SCAR : E_NPC.ANGEL);
+			E_NPC nPC = (E_NPC)(objectMainfood.id == (int)E_FOOD_TYPE.E_FOOD_PIZZA ? E_NPC.PizzaChef : E_NPC.PastaChef);
 			if("0" == strIndex && (null == PFMgr.Inst.m_NPC.FindWorker(nPC)))
 			{
-				PFUIDataMgr.dlgPopupSocialMsgOK.popType = (E_NPC.SCAR == nPC ? 71 : 72);
+				PFUIDataMgr.dlgPopupSocialMsgOK.popType = (E_NPC.PizzaChef == nPC ? 71 : 72);
 				PFUIDataMgr.dlgPopupSocialMsgOK.SetText(string.Empty);
 				PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
 				return;
@@ -425,7 +425,7 @@ public class PFDlgMainFoodState : MonoBehaviour
 					PFUIDataMgr.dlgFoodState.upgrade = false;
 					PFUIDataMgr.dlgFoodState.itemname = mainfood.stFoodXml.szName;
 					
-					string soundslot = (mainfood.objectMainFood.id == (int)E_CHAR_OBJECT.MainFood_TuscanTable ? "20" : "21");
+					string soundslot = (mainfood.objectMainFood.id == (int)E_FOOD_TYPE.E_FOOD_PIZZA ? "20" : "21");
 					
 					PFSoundMgr.Inst.Play( soundslot );
 					PFUIDataMgr.dlgFoodState.id = objectMainfood.id;

@@ -361,7 +361,7 @@ public class PFDlgMainUI : MonoBehaviour
 				{
 					if(null != foods[i].objectMainFood)
 					{
-						if(E_FOOD_STATE.NORMAL != foods[i].objectMainFood.state)
+						if(E_MAINFOOD_STATE.Ready != foods[i].objectMainFood.state)
 						{
 							IsNotWorking = false;
 							break;
@@ -434,7 +434,7 @@ public class PFDlgMainUI : MonoBehaviour
 			PFUIDataMgr.dlgState.uiSpriteSunLight.gameObject.SetActive(false);
 	}
 
-	public void SetNewIcon(E_NEW eNew, bool IsShow)
+	public void SetNewIcon(E_NEW eNew, bool IsShow = true)
 	{
 		int nIndex = (int)eNew;
 		// An index past the array, such as Total, is ignored and nothing is thrown.

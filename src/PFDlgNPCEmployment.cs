@@ -130,7 +130,7 @@ public class PFDlgNPCEmployment : MonoBehaviour
         PFUIDataMgr.dlgScreenEffect.Add(gameObject);
         PFDlgMainUI.ShowWindowUI(false, false, true);
         PFMgr.Inst.m_Option.PlayTimer(false);
-        PFMgr.Inst.m_Help.ShowHelpSimple(E_Help_Simple.Employee);
+        PFMgr.Inst.m_Help.ShowHelpSimple((int)E_Help_Simple.EmployeeOpenUI);
         // Dragging is turned off during the tutorial.
         uiDragItem.enabled = !PFMgr.Inst.m_Tutorial.play;
     }

@@ -96,11 +96,11 @@ public class PFDlgNPCEmploymentItem : MonoBehaviour
             
             if(npcType == E_NPC.PastaChef || npcType == E_NPC.PizzaChef)
             {
-                PFMgr.Inst.m_Help.ShowHelpSimple(E_Help_Simple.EmployeeSelectChef);
+                PFMgr.Inst.m_Help.ShowHelpSimple((int)E_Help_Simple.EmployeeSelectChef);
             }
             else if(npcType == E_NPC.Serving1 || npcType == E_NPC.Serving2 || npcType == E_NPC.Serving3)
             {
-                PFMgr.Inst.m_Help.ShowHelpSimple(E_Help_Simple.EmployeeSelectServer);
+                PFMgr.Inst.m_Help.ShowHelpSimple((int)E_Help_Simple.EmployeeSelectServe);
             }
         }
         else

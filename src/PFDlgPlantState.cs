@@ -372,14 +372,14 @@ public class PFDlgPlantState : MonoBehaviour
 											PFMgr.Inst.m_Friend.index,
 											m_objectPlantUnit.plantPotID,
 											m_objectPlantUnit.pos,
-											E_PLANT_STATE.Decay == m_objectPlantUnit.state ? E_HELP_TYPE.Rot : E_HELP_TYPE.Grass,
+											E_PLANT_STATE.Decay == m_objectPlantUnit.state ? E_HELP_TYPE.Recovery : E_HELP_TYPE.Help,
 											PFMgr.Inst.m_User.sp,
 											PFMgr.Inst.m_User.money,
 											10,
 											mtrl.dwItemID,
 											PFMgr.Inst.m_FoodInven.FindItemAmount(mtrl.dwItemID),
 											1);
-						PFMgr.Inst.m_Help.ShowHelpSimple((int)E_STAMP_TYPE.Plant);
+						PFMgr.Inst.m_Help.ShowHelpSimple((int)E_Help_Simple.SocialHelpFriend);
 						ShowProgress(OnProgressHelp, 0 < nAmount ? 1 : 0, false);
 						PFMgr.Inst.m_Quest.Update(E_Log.HelpFriend, 0, 1);
 						PFMgr.Inst.m_Quest.Update(E_Log.GetSocialPoint, 0, 1);
@@ -387,7 +387,7 @@ public class PFDlgPlantState : MonoBehaviour
 					else
 					{
 						// 체력 부족
-						PFUIDataMgr.dlgPopupSocialMsgOK.popType	= (int)E_ERR_MSG.Err_LackArbeit;
+						PFUIDataMgr.dlgPopupSocialMsgOK.popType	= (int)E_POPUP.LackHelpPoint;
 						PFUIDataMgr.dlgPopupSocialMsgOK.SetText(string.Empty);
 						PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show	= true;
 					}
@@ -477,7 +477,7 @@ public class PFDlgPlantState : MonoBehaviour
 				switch(PFMgr.Inst.m_FoodInven.GetUpdateItemState(m_objectPlantUnit.data.stPlantXml.dwHarvestID, m_objectPlantUnit.data.stPlantXml.nAmount))
 				{
 				case E_FOODINVEN_STATE.Disable:
-					PFUIDataMgr.dlgPopupSocialMsgOK.popType		= (int)E_ERR_MSG.Err_InvenOverflow;
+					PFUIDataMgr.dlgPopupSocialMsgOK.popType		= (int)E_POPUP.FoodInvenFull0;
 					PFUIDataMgr.dlgPopupSocialMsgOK.SetText(string.Empty);
 					PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show		= true;
 					break;

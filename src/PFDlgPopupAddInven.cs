@@ -103,7 +103,7 @@ public class PFDlgPopupAddInven : MonoBehaviour
             // The shortfall is shown in the error popup. For example, 50 needed with 30 held shows
             // 20.
             PFUIDataMgr.dlgPopupSocialMsgOK.price = m_nCash - PFMgr.Inst.m_User.cash;
-            PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_ERR_MSG.Err_InsufficientCashShort;
+            PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.LackCash0;
             PFUIDataMgr.dlgPopupSocialMsgOK.SetText(string.Empty);
             PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
             return;
@@ -113,13 +113,13 @@ public class PFDlgPopupAddInven : MonoBehaviour
         {
             //!< TIP: 우선 다이얼로그를 띄워주기로 했다
             PFUIDataMgr.dlgPopupAddInvenMsg.dlg         = this;
-            PFUIDataMgr.dlgPopupAddInvenMsg.popType     = (int)E_POPUP_TYPE.AddInvenMsg;
+            PFUIDataMgr.dlgPopupAddInvenMsg.popType     = (int)E_POPUP.UnlockFoodInven;
             PFUIDataMgr.dlgPopupAddInvenMsg.uiShow.show = true;
         }
         else
         {
             //!< TIP: 불가능 다이어로그를 띄운다
-            PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_ERR_MSG.Err_AddInvenDailyMax;
+            PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.ExpandFoodInvenFailed;
             PFUIDataMgr.dlgPopupSocialMsgOK.SetText(string.Empty);
             PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
         }

@@ -134,14 +134,14 @@ public class PFDlgPopupBuyMaterial : MonoBehaviour
 		if( vcMoney.value > PFMgr.Inst.m_User.money )
 		{
 			PFUIDataMgr.dlgPopupSocialMsgOK.price	= vcMoney.value - PFMgr.Inst.m_User.money;
-			PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_PopupType.NeedMoney;
+			PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.LackMoney1;
 			PFUIDataMgr.dlgPopupSocialMsgOK.SetText( string.Empty );
 			PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
 			return;
 		}else if( vcCash.value > PFMgr.Inst.m_User.cash )
 		{
 			PFUIDataMgr.dlgPopupSocialMsgOK.price	= vcCash.value - PFMgr.Inst.m_User.cash;
-			PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_PopupType.NeedCash;
+			PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.LackCash1;
 			PFUIDataMgr.dlgPopupSocialMsgOK.SetText( string.Empty );
 			PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
 			return;
@@ -151,9 +151,9 @@ public class PFDlgPopupBuyMaterial : MonoBehaviour
 																				, vcAmount.value );
 		
 		// A full inventory closes this dialog; nothing is charged.
-		if( eFoodInven == E_FOODINVEN_STATE.FULL )
+		if( eFoodInven == E_FOODINVEN_STATE.Disable )
 		{
-            PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_PopupType.FullFood;
+            PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.FoodInvenFull0;
 			PFUIDataMgr.dlgPopupSocialMsgOK.SetText( string.Empty );
 			PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
 			uiShow.show = false;

@@ -18,7 +18,7 @@ public class PFDlgPopupFoodStateMsg : MonoBehaviour
     int m_nItemID = 0;
     int m_nObjectID = 0;
     int m_nObjectIndex = 0;
-    E_FoodState m_eType = E_FoodState.Null;
+    E_FoodState m_eType = E_FoodState.Total;
     int m_nCash = 0;
     public QUADELORImage uiImageNPC;
 
@@ -33,7 +33,7 @@ public class PFDlgPopupFoodStateMsg : MonoBehaviour
             if (m_IsLoadXML = PFXmlMgr.Inst.m_xmlImgPopup.GetData(value, out stPopupXml))
             {
                 uiImageNPC.spriteName = PFUIDataMgr.FindNpcTalkImage(stPopupXml.eNpc);
-                uiImageNPC.ReSizeImageGreat(PFConfig.m_ptImageSizePopupNPC);
+                QUADELORWidget.ReSizeImageGreat(uiImageNPC, PFConfig.m_ptImageSizePopupNPC);
             }
         }
     }

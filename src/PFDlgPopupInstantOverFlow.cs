@@ -25,7 +25,7 @@ public class PFDlgPopupInstantOverFlow : MonoBehaviour
             if (m_IsLoadXML = PFXmlMgr.Inst.m_xmlImgPopup.GetData(value, out stPopupXml))
             {
                 uiImageNPC.spriteName = PFUIDataMgr.FindNpcTalkImage(stPopupXml.eNpc);
-                uiImageNPC.ReSizeImageGreat(PFConfig.m_ptImageSizePopupNPC);
+                QUADELORWidget.ReSizeImageGreat(uiImageNPC, PFConfig.m_ptImageSizePopupNPC);
             }
         }
     }

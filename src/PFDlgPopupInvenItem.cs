@@ -46,7 +46,7 @@ public class PFDlgPopupInvenItem : MonoBehaviour
         set
         {
             m_imageItem.spriteName = value;
-            m_imageItem.ReSizeImage(PFConfig.m_ptImageSizeMaterialInfo);
+            QUADELORWidget.ReSizeImage(m_imageItem, PFConfig.m_ptImageSizeMaterialInfo);
         }
     }
     

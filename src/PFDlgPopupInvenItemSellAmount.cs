@@ -68,7 +68,7 @@ public class PFDlgPopupInvenItemSellAmount : MonoBehaviour
         set
         {
             uiImageItem.material = value;
-            uiImageItem.ReSizeImage(PFConfig.m_ptImageSizeSellInterior, EVDAZOTextureMgr.isLowMode);
+            QUADELORWidget.ReSizeImage(uiImageItem, PFConfig.m_ptImageSizeSellInterior, EVDAZOTextureMgr.isLowMode);
         }
     }
 

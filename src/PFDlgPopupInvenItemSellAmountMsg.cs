@@ -30,7 +30,7 @@ public class PFDlgPopupInvenItemSellAmountMsg : MonoBehaviour
             if (PFXmlMgr.Inst.m_xmlImgPopup.GetData(value, out stPopupXml))
             {
                 uiImageNPC.spriteName = PFUIDataMgr.FindNpcTalkImage(stPopupXml.eNpc);
-                uiImageNPC.ReSizeImageGreat(PFConfig.m_ptImageSizePopupNPC);
+                QUADELORWidget.ReSizeImageGreat(uiImageNPC, PFConfig.m_ptImageSizePopupNPC);
             }
         }
     }

@@ -78,7 +78,7 @@ public class PFDlgPopupRecycleList : MonoBehaviour
 			{
 				// Empty slots (nID 0) and slots with a help request pending are left out of the
 				// list.
-				if(0 == PFMgr.Inst.m_Plant.plants[i].stUnit[j].nID || PFMgr.Inst.m_Plant.plants[i].stUnit[j].eHelpType != E_HELP_TYPE.E_NONE)
+				if(0 == PFMgr.Inst.m_Plant.plants[i].stUnit[j].nID || PFMgr.Inst.m_Plant.plants[i].stUnit[j].eHelpType != E_HELP_TYPE.None)
 					continue;
 
 				if(PFMgr.Inst.m_Plant.plants[i].stUnit[j].objectPlantUnit.state == E_PLANT_STATE.Decay)

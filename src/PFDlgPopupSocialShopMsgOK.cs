@@ -3,6 +3,10 @@ using UnityEngine;
 [AddComponentMenu("PizzaHolic/Popup/PopupSocialMarketMsgOK")]
 public class PFDlgPopupSocialShopMsgOK : MonoBehaviour {
 
+    public enum E_POPUP_SOCIALMSGOK {
+        Sorry,
+    }
+
     public GameObject goOK;
     public GameObject goBuy;
     public QUADELORLabel m_labelText;

@@ -151,7 +151,7 @@ public class PFDlgPopupTableStateMsg : MonoBehaviour
         if (PFMgr.Inst.m_FoodTable.DeleteFoodTable(m_nObjectIndex) == false)
         {
             PFSoundMgr.Inst.Play("26");
-            PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.FoodProgressRemove;
+            PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.FoodTableDeleteFailed;
             PFUIDataMgr.dlgPopupSocialMsgOK.SetText(string.Empty);
             PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
             return;
@@ -174,7 +174,7 @@ public class PFDlgPopupTableStateMsg : MonoBehaviour
             // The price shown is the shortfall, for example 30 cash held against a cost of 50
             // shows 20.
             PFUIDataMgr.dlgPopupSocialMsgOK.price = (m_nCash - PFMgr.Inst.m_User.cash);
-            PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.LackCash;
+            PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.LackCash1;
             PFUIDataMgr.dlgPopupSocialMsgOK.SetText(string.Empty);
             PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
             return;

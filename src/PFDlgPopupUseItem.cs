@@ -11,8 +11,8 @@ public class PFDlgPopupUseItem : MonoBehaviour
     public QUADELORLabel uiLabelYes;
     public QUADELORLabel uiLabelNo;
 
-    public S_ItemXML itemXml = null;
-    public S_ItemUseXml itemUseXml = null;
+    public S_ItemXML itemXml = default(S_ItemXML);
+    public S_ItemUseXml itemUseXml = default(S_ItemUseXml);
 
     // Functions
     void Start()

@@ -196,7 +196,7 @@ public class PFDlgQuest : MonoBehaviour {
 			else {
 				// GetReward failed, shown as a reward-full popup; the list item is marked
 				// not-clear so it stops calling CheckClear again and again.
-				PFUIDataMgr.dlgPopupQuestRewardMsg.popType = (int)E_PopupQuestRewardMsg.POPUP_ID_REWARD_FULL;
+				PFUIDataMgr.dlgPopupQuestRewardMsg.popType = (int)E_POPUP.FoodInvenFull0;
 				PFUIDataMgr.dlgPopupQuestRewardMsg.uiShow.show = true;
 				PFUIDataMgr.dlgQuestList.SetNotClear( m_nQuestID );
 			}
@@ -226,7 +226,7 @@ public class PFDlgQuest : MonoBehaviour {
 			if ( PFMgr.Inst.m_User.cash < nCash ) {
 				// Price shows the shortfall, e.g. cost 30 with 12 cash gives 18.
 				PFUIDataMgr.dlgPopupSocialMsgOK.price = ( nCash - PFMgr.Inst.m_User.cash );
-				PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_PopupSocialMsgOK.POPUP_ID_CASH_CHARGE;
+				PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.LackCash1;
 				PFUIDataMgr.dlgPopupSocialMsgOK.SetText( string.Empty );
 				PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
 				return;
@@ -258,7 +258,7 @@ public class PFDlgQuest : MonoBehaviour {
 			}
 		}
 		else  {
-			PFUIDataMgr.dlgPopupQuestRewardMsg.popType = (int)E_PopupQuestRewardMsg.POPUP_ID_FREE_COMPLETE;
+			PFUIDataMgr.dlgPopupQuestRewardMsg.popType = (int)E_POPUP.NotQuickComplete;
 			PFUIDataMgr.dlgPopupQuestRewardMsg.uiShow.show = true;
 		}
 	}

@@ -196,7 +196,7 @@ public class PFDlgRecipeBook : MonoBehaviour
 					S_OBJ_FOOD xmlFoodData;
 					for( int i = 0; i < uiLabelGrade.Length; i++ )
 					{
-						if( i < 4 && PFXmlMgr.Inst.m_xmlObjList.GetData((int)E_OBJLIST_DATA.INDEX_INSTANT + i, out xmlFoodData) )
+						if( i < 4 && PFXmlMgr.Inst.m_xmlObjList.GetData((int)E_FOOD_TYPE.E_FOOD_DOUGH + i, out xmlFoodData) )
 						{
 							uiToggelMasterys[i].gameObject.SetActive(true);
 							uiLabelGrade[i].text = xmlFoodData.szName;

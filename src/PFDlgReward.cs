@@ -235,7 +235,7 @@ public class PFDlgReward : MonoBehaviour
 		int prevSp = PFMgr.Inst.m_User.sp;
 		// On failure a popup is shown, but execution still continues to the mastery step below.
 		if (false == PFMgr.Inst.m_Reward.GetReward(m_nRewardID, ref m_stRewardAmount) ) {
-			PFUIDataMgr.dlgPopupQuestRewardMsg.popType = PFDlgPopupQuestReward.eMsgType.Reward;
+			PFUIDataMgr.dlgPopupQuestRewardMsg.popType = (int)E_POPUP.FoodInvenFull0;
 			PFUIDataMgr.dlgPopupQuestRewardMsg.uiShow.show = true;
 		}
 		else {

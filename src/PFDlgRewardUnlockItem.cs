@@ -12,7 +12,7 @@ public class PFDlgRewardUnlockItem : MonoBehaviour
 
     // Private member data
     QUADELORShow m_uiShow = null;
-    E_RewardDlg m_eType = E_RewardDlg.None;
+    E_RewardDlg m_eType = E_RewardDlg.Total;
 
     List<PFDlgRewardItem> m_listItem = new List<PFDlgRewardItem>();
 

@@ -392,7 +392,7 @@ public class PFDlgSeatState : MonoBehaviour
 				{
 					S_Chair stChair = PFMgr.Inst.m_Interior.FindChair(chair);
 					
-					if(	E_ChairState.Enabled == stChair.eState &&
+					if(	E_CHAIR_STATE.Default == stChair.eState &&
 						-1 == stChair.nNPCIndex)
 					{
 						++nCount;

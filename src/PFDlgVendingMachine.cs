@@ -142,7 +142,7 @@ public class PFDlgVendingMachine : MonoBehaviour
 					
 					if( 0 >= stVM.vcMaterials[i].value )
 					{
-						PFMgr.Inst.m_Help.ShowHelpSimple( (int) E_Help_Simple.Vending_Empty );
+						PFMgr.Inst.m_Help.ShowHelpSimple( (int) E_Help_Simple.DrinkNotEnoughWater );
 					}
 				}
 				else
@@ -157,7 +157,7 @@ public class PFDlgVendingMachine : MonoBehaviour
 					// Only the first drink slot, when empty, shows the help hint.
 					if( 1 == i && 0 >= stVM.vcMaterials[i].value )
 					{
-						PFMgr.Inst.m_Help.ShowHelpSimple( (int) E_Help_Simple.Vending_Show );
+						PFMgr.Inst.m_Help.ShowHelpSimple( (int) E_Help_Simple.DrinkNotEnoughMtrl );
 					}
 				}
 			}

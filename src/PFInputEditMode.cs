@@ -881,7 +881,7 @@ public class PFInputEditMode : QUADELORSceneInputBase
 			// a popup.
 			if( IsCheckSame && PFMgr.Inst.m_Interior.GetPlaceData( nFurnitureIndex, out stFind ) && stFind.nId == m_stItem.dwItemID )
 			{
-				PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP_SOCIAL7.Equal;
+				PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.PlacementSameID;
 				PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
 				return;
 			}
@@ -913,7 +913,7 @@ public class PFInputEditMode : QUADELORSceneInputBase
 				{
 					if( 0 != nFurnitureIndex )
 					{
-						if ( E_FURNITURE_TYPE.Tile == m_stPlace.eType )
+						if ( E_PLACEMENT_TYPE.Tile == eFurnitureType )
 							PFWebSendInterior.InvenMoveIndex( nFurnitureIndex, m_stPlace.nItemIndex, m_stPlace.nId, m_stPlace.nX, m_stPlace.nY, m_stPlace.nDir );
 						else
 							PFWebSendInterior.InvenMovePos( m_stPlace.eType, 0, m_stPlace.nId, m_stPlace.nX, m_stPlace.nY, m_stPlace.nDir );
@@ -950,7 +950,7 @@ public class PFInputEditMode : QUADELORSceneInputBase
 				{
 					if( !PFMgrInterior.IsEnablePlacement( m_stItem.eType, m_stItem.eFoodType ) )
 					{
-						PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP_SOCIAL1.CantBuyBG;
+						PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.MaxInteriorItemCount;
 						PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
 						return;
 					}
@@ -983,7 +983,7 @@ public class PFInputEditMode : QUADELORSceneInputBase
 
 					if( 0 != nFurnitureIndex )
 					{
-						if( E_FURNITURE_TYPE.Tile == m_stPlace.eType )
+						if( E_PLACEMENT_TYPE.Tile == eFurnitureType )
 						{
 							PFWebSendInterior.BuyMoveIndex( nFurnitureIndex, nItemIndex, m_stPlace.nId, m_stPlace.nX, m_stPlace.nY, m_stPlace.nDir, PFMgr.Inst.m_User.money, PFMgr.Inst.m_User.cash, PFMgr.Inst.m_User.sp,
 								m_stItem.ePriceType == E_Price.money ? nPrice : 0, m_stItem.ePriceType == E_Price.cash ? nPrice : 0, m_stItem.ePriceType == E_Price.social ? nPrice : 0 );
@@ -1007,7 +1007,7 @@ public class PFInputEditMode : QUADELORSceneInputBase
 
 					PFMgr.Inst.m_Quest.Update( E_Log.BuyInterior, m_stPlace.nId, 1 );
 					PFMgr.Inst.m_Quest.Update( E_Log.BuyInteriorType, (int)m_stItem.eType, 1 );
-					if( E_FOOD_TOOL.none != m_stItem.eFoodType )
+					if( E_FOOD_TYPE.None != m_stItem.eFoodType )
 						PFMgr.Inst.m_Quest.Update( E_Log.BuyFoodTool, (int)m_stItem.eFoodType, 1 );
 				}
 			}
@@ -1833,7 +1833,7 @@ public class PFInputEditMode : QUADELORSceneInputBase
 			m_ePanel = ePanel;
 
 			// 옥외 타입들 다 가리기
-			for( int i = (int)EVDAZOMap.E_PANEL.Object2st; i < (int)EVDAZOMap.E_PANEL.Ignore; ++i )
+			for( int i = (int)EVDAZOMap.E_PANEL.Object2st; i < (int)EVDAZOMap.E_PANEL.User; ++i )
 			{
 				EVDAZOLayerPanel panel = EVDAZOMap.Inst.FindPanel( (EVDAZOMap.E_PANEL)i );
 				if( null == panel )
@@ -2096,15 +2096,15 @@ public class PFInputEditMode : QUADELORSceneInputBase
 			switch( m_stItem.ePriceType )
 			{
 			case E_Price.money:
-				PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP_SOCIAL2.NotEnoughMoney;
+				PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.LackMoney1;
 				szMsg += PFXmlMgr.Inst.m_xmlText.GetText("TEXT_NOT_ENOUGH_MONEY");
 				break;
 			case E_Price.cash:
-				PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP_SOCIAL2.NotEnoughMoney;
+				PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.LackCash1;
 				szMsg += PFXmlMgr.Inst.m_xmlText.GetText("TEXT_NOT_ENOUGH_CASH");
 				break;
 			case E_Price.social:
-				PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP_SOCIAL1.NotEnoughAP;
+				PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)E_POPUP.LackSocial1;
 				szMsg += PFXmlMgr.Inst.m_xmlText.GetText("TEXT_NOT_ENOUGH_SOCIAL");
 				break;
 			}

@@ -17,7 +17,7 @@ public class PFMgrAccount
         // the setter's value is then ignored.
         get 
         { 
-            if (PFConfig.DataLoginType.LOCAL == PFConfig.m_eLogin){
+            if (E_LOGIN.Normal == PFConfig.m_eLogin){
                 return m_strID;
             }
             else

@@ -554,7 +554,7 @@ public class PFMgrDailyFood {
 	}
 
 	// 갱신...
-	public void Login(double min, bool IsPlay) {
+	public void Login(double min, bool IsPlay = false) {
 		if(PFMgr.Inst.m_Friend.IsThemeFriend(PFMgr.Inst.m_Account.strIndex)) return;
 		
 		int nSales = PFConfig.CalculationSaladSale(min, PFMgr.Inst.m_NPC.GetVisitCount(),IsPlay);
@@ -569,7 +569,7 @@ public class PFMgrDailyFood {
 			}
 
 
-			if (0 != stDaily.nFoodID && stDaily.ePathState == E_DailyPathState.None && stDaily.eState == E_DailyState.Ing && stDaily.vcMaterials != null && null != stDaily.objectDailyFood) {
+			if (0 != stDaily.nFoodID && stDaily.ePathState == E_PATH_STATE.Success && stDaily.eState == E_DailyState.Ing && stDaily.vcMaterials != null && null != stDaily.objectDailyFood) {
 				for (int nIndex = 0; nIndex < stDaily.stFoodXml.nReqMaterialCnt; nIndex++) {
 					if (0 == stDaily.stFoodXml.nReqMaterialAmount[nIndex]) {
 						continue;
@@ -979,7 +979,7 @@ public class PFMgrDailyFood {
 	// 샐러드 바에 비어 있는 곳이 존재하는가
 	public bool IsDailyFoodStateNone() {
 		foreach (S_DailyFood food in m_listDailyFood) {
-			if (food.eState == E_DailyState.None && food.ePathState == E_DailyPathState.None) {
+			if (food.eState == E_DailyState.None && food.ePathState == E_PATH_STATE.Success) {
 				return true;
 			}
 		}
@@ -989,7 +989,7 @@ public class PFMgrDailyFood {
 	// 타인의 샐러드 바에 재료를 배치할 수 있는가
 	public bool IsEnableDailyFood() {
 		foreach (S_DailyFood food in m_listDailyFood) {
-			if (food.ePathState == E_DailyPathState.None) {
+			if (food.ePathState == E_PATH_STATE.Success) {
 				return true;
 			}
 		}

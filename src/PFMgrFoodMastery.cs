@@ -406,7 +406,7 @@ public class PFMgrFoodMastery
     {
         // From cook rank 3 up, pizza and rich pizza are chosen about evenly, since Range(0, 10000)
         // is above 5000 roughly half the time. Below rank 3 the type is always pizza.
-        E_FOOD_TYPE eType = (true == (3 <= nCookLV)) ? ((5000 < UnityEngine.Random.Range(0, 10000)) ? E_FOOD_TYPE.E_FOOD_PIZZA : E_FOOD_TYPE.E_FOOD_PIZZA_RICH) : E_FOOD_TYPE.E_FOOD_PIZZA;
+        E_FOOD_TYPE eType = (true == (3 <= nCookLV)) ? ((5000 < UnityEngine.Random.Range(0, 10000)) ? E_FOOD_TYPE.E_FOOD_PIZZA : E_FOOD_TYPE.E_FOOD_PASTA) : E_FOOD_TYPE.E_FOOD_PIZZA;
         PFXmlFoodList.S_Type stFoodType = PFXmlMgr.Inst.m_xmlFoodList.GetFoodType(eType);
         int nFood = 0;
         if (stFoodType != null)

@@ -106,7 +106,7 @@ public class PFMgrHelp
 		PFUIDataMgr.dlgHelpOption.uiShow.show = true;
 	}
 
-	public void ShowHelpInfo(E_Help_Info eType, bool IsShow)
+	public void ShowHelpInfo(E_Help_Info eType, bool IsShow = true)
 	{
 		if (null == PFUIDataMgr.dlgHelpInfo)
 			return;

@@ -1257,7 +1257,7 @@ public class PFMgrInterior {
         }
 
         // Gives furniture sprites their crash pattern so their layering follows the blocked cells.
-        if (E_PLACEMENT_TYPE.Furniture == PFXmlItem.GetPlacementType(stItem.eType) && null != objectAlloc) {
+        if (E_PLACEMENT_TYPE.Object == PFXmlItem.GetPlacementType(stItem.eType) && null != objectAlloc) {
             EVDAZOLayerWidget controlLayerWidget = objectAlloc.GetComponent<EVDAZOLayerWidget>();
             if (null != controlLayerWidget) {
                 controlLayerWidget.SetBlockPos(stPlace.strCrashPos);
@@ -1435,7 +1435,7 @@ public class PFMgrInterior {
         _RemoveMap(stPlace);
 
         GameObject objectAlloc = AddMap(ref stPlace, ref stItem, true);
-        if (E_PLACEMENT_TYPE.Furniture == PFXmlItem.GetPlacementType(stItem.eType)) {
+        if (E_PLACEMENT_TYPE.Object == PFXmlItem.GetPlacementType(stItem.eType)) {
             // Collision is recorded only for furniture-placement items; walls, floors, doors and
             // roofs use their own maps inside SetCollision.
             SetCollision(stItem.eType, stPlace.nItemIndex, stPlace.nX, stPlace.nY, stPlace.strCrashPos, true);
@@ -2065,7 +2065,7 @@ public class PFMgrInterior {
                 data.ePathState = E_PATH_STATE.Total;
             }
 
-            for (int j = (int)E_NPC.DALANG; j <= (int)E_NPC.INDY; ++j) {
+            for (int j = (int)E_NPC.PizzaChef; j <= (int)E_NPC.Serving3; ++j) {
                 S_Worker stWorker = PFMgr.Inst.m_NPC.FindWorker((E_NPC)j);
                 if (null == stWorker) {
                     continue;

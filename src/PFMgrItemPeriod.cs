@@ -75,7 +75,7 @@ public class PFMgrItemPeriod
 		m_listInterior.Clear();
 	}
 	
-	public void Login(double min, bool IsPlay)
+	public void Login(double min, bool IsPlay = false)
 	{
 		for (int i = 0; i < m_listItemPeriod.Count; ++i)
 		{

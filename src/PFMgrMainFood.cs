@@ -276,7 +276,7 @@ public class PFMgrMainFood
     {
         foreach (S_MainFood food in m_listMainFood)
         {
-            if (null != food.objectMainFood && E_MAINFOOD_STATE.None == food.objectMainFood.state)
+            if (null != food.objectMainFood && E_MAINFOOD_STATE.Ready == food.objectMainFood.state)
             {
                 return food.nItemIndex;
             }
@@ -324,14 +324,14 @@ public class PFMgrMainFood
 
         S_WorkerOrder stWorderOrder = new S_WorkerOrder();
         // Any food that is not pizza goes to the pasta cook.
-        E_NPC eNPC = E_NPC.E_NPC_PIZZA_COOK;
+        E_NPC eNPC = E_NPC.PizzaChef;
         if (E_FOOD_TYPE.E_FOOD_PIZZA == m_listMainFood[nSel].stFoodXml.eType)
         {
-            eNPC = E_NPC.E_NPC_PIZZA_COOK;
+            eNPC = E_NPC.PizzaChef;
         }
         else
         {
-            eNPC = E_NPC.E_NPC_PASTA_COOK;
+            eNPC = E_NPC.PastaChef;
         }
         stWorderOrder.nObjIndex = nItemIndex;
         // Order state 2 is the cooking order; EndCooking sends state 3.
@@ -358,7 +358,7 @@ public class PFMgrMainFood
                 }
 
                 float fVal = 1f;
-                bool IsSpell = (E_NPC.E_NPC_PIZZA_COOK == eNPC) ? PFMgr.Inst.m_NPC.objectPizzaCook.skill.IsSpell(E_NPC_SKILL.Brain, out fVal)
+                bool IsSpell = (E_NPC.PizzaChef == eNPC) ? PFMgr.Inst.m_NPC.objectPizzaCook.skill.IsSpell(E_NPC_SKILL.Brain, out fVal)
                     : PFMgr.Inst.m_NPC.objectPastaCook.skill.IsSpell(E_NPC_SKILL.Brain, out fVal);
                 if (IsSpell)
                 {
@@ -394,14 +394,14 @@ public class PFMgrMainFood
         if (-1 != nSel)
         {
             S_WorkerOrder stWorderOrder = new S_WorkerOrder();
-            E_NPC eNPC = E_NPC.E_NPC_PIZZA_COOK;
+            E_NPC eNPC = E_NPC.PizzaChef;
             if (E_FOOD_TYPE.E_FOOD_PIZZA == m_listMainFood[nSel].stFoodXml.eType)
             {
-                eNPC = E_NPC.E_NPC_PIZZA_COOK;
+                eNPC = E_NPC.PizzaChef;
             }
             else
             {
-                eNPC = E_NPC.E_NPC_PASTA_COOK;
+                eNPC = E_NPC.PastaChef;
             }
             stWorderOrder.nObjIndex = nItemIndex;
             stWorderOrder.nTableIndex = nFoodTableIndex;

@@ -290,7 +290,7 @@ public class PFMgrQuest
 	}
 
 	// 업데이트
-	public bool Update(E_Log eEvent, int nTarget, int nValue)
+	public bool Update(E_Log eEvent, int nTarget = 0, int nValue = 1)
 	{
 		bool IsColect = false;
 		for (int i = 0; i < m_listAccept.Count; i++)

@@ -133,7 +133,7 @@ public class PFMgrSocialMarket
 		return true;
 	}
 
-	public bool	SetRegItem(int nItemID, int nAmount, string strFriendIndex, int nSlot, bool IsLoad)
+	public bool	SetRegItem(int nItemID, int nAmount, string strFriendIndex, int nSlot, bool IsLoad = false)
 	{
 		int nSel	= FindSel(nItemID, nSlot);
 		// Registration fails if this item is already in this slot. nSlot must be 0 to 4, since it
@@ -165,7 +165,7 @@ public class PFMgrSocialMarket
 		return true;
 	}
 
-	public bool DeleteItem(int nSlot, bool IsSend)
+	public bool DeleteItem(int nSlot, bool IsSend = true)
 	{
 		if(nSlot >= m_listMarket.Count)
 		{

@@ -106,7 +106,7 @@ public class PFMgrTutorial
 	private S_Quest				m_stQuest = null;
 	private Camera				m_cam = null;
 	private Vector3				m_vCameraPos = Vector3.zero;
-	private S_TutorialXML		m_stDataXML = null;
+	private S_TutorialXML		m_stDataXML = default(S_TutorialXML);
 	private EVDAZOCamera			m_cam2DMove = null;
 	private Vector3				m_vMoveCamera = Vector3.zero;
 	private bool				m_IsMoveCamera = false;
@@ -239,7 +239,7 @@ public class PFMgrTutorial
 				{
 					case E_TUTORIAL_TYPE.None:
 					{
-						S_QuestXml stDataQuest = null;
+						S_QuestXml stDataQuest = default(S_QuestXml);
 						if (PFXmlMgr.Inst.m_xmlQuest.GetData(stTutorial.nAcceptQuestID, out stDataQuest))
 						{
 							List<int> PlacementIDList = PFMgr.Inst.m_Quest.IsMaxPlacement(stDataQuest, true);
@@ -309,13 +309,13 @@ public class PFMgrTutorial
 					} break;
 					case E_TUTORIAL_TYPE.Skill:
 					{
-						PFDlgSpellState dlg = null;
-						if (_IsShowUI() || null == (dlg = PFMgr.Inst.m_NPC.FindWorkerSpell()))
+						PFDlgSpellState dlgSpell = null;
+						if (_IsShowUI() || null == (dlgSpell = PFMgr.Inst.m_NPC.FindWorkerSpell()))
 						{
 							++m_nSelCheck;
 							return;
 						}
-						dlg.stop = true;
+						dlgSpell.stop = true;
 					} break;
 					case E_TUTORIAL_TYPE.SaladBar:
 					{
@@ -718,7 +718,7 @@ public class PFMgrTutorial
 	{
 		if (0 != nTalkID)
 		{
-			S_TalkXML stTalk = null;
+			S_TalkXML stTalk = default(S_TalkXML);
 			if (PFXmlMgr.Inst.m_xmlTalk.GetData (nTalkID, out stTalk))
 			{
 				PFUIDataMgr.dlgTalk.acceptQuest = nAcceptQuestID;

@@ -284,7 +284,7 @@ public class PFMgrUser
     /// Adds experience, rolls level-ups, queues level-up rewards and shows a drop-icon animation.
     /// Returns true only when the level changed. Zero input does nothing and returns false.
     /// </summary>
-    public bool UpdateExp(int nAddExp, EVDAZOLayerWidget widgetTarget, Camera mainCamera)
+    public bool UpdateExp(int nAddExp, EVDAZOLayerWidget widgetTarget = null, Camera mainCamera = null)
     {
         if (0 == nAddExp)
         {
@@ -383,7 +383,7 @@ public class PFMgrUser
         return !(nPreLv == m_vcLv.value);
     }
 
-    public void UpdateMoney(int nMoney, EVDAZOLayerWidget widgetTarget, GameObject goTarget, Camera mainCamera)
+    public void UpdateMoney(int nMoney, EVDAZOLayerWidget widgetTarget = null, GameObject goTarget = null, Camera mainCamera = null)
     {
         UpdateMoney(nMoney, widgetTarget, goTarget, mainCamera, true);
     }
@@ -452,7 +452,7 @@ public class PFMgrUser
         }
     }
 
-    public void UpdateCash(int nCash, EVDAZOLayerWidget widgetTarget, GameObject goTarget, Camera mainCamera)
+    public void UpdateCash(int nCash, EVDAZOLayerWidget widgetTarget = null, GameObject goTarget = null, Camera mainCamera = null)
     {
         if (ChinaSDKManager.Inst.isReqPay)
         {
@@ -506,7 +506,7 @@ public class PFMgrUser
         }
     }
 
-    public void UpdateSP(int nSP, EVDAZOLayerWidget widgetTarget, GameObject goTarget, Camera mainCamera)
+    public void UpdateSP(int nSP, EVDAZOLayerWidget widgetTarget = null, GameObject goTarget = null, Camera mainCamera = null)
     {
         if (nSP == 0)
         {
@@ -556,7 +556,7 @@ public class PFMgrUser
         }
     }
 
-    public void UpdateAP(int nAP, EVDAZOLayerWidget widgetTarget, GameObject goTarget, Camera mainCamera, bool IsItem)
+    public void UpdateAP(int nAP, EVDAZOLayerWidget widgetTarget = null, GameObject goTarget = null, Camera mainCamera = null, bool IsItem = true)
     {
         if (nAP == 0)
         {
@@ -616,7 +616,7 @@ public class PFMgrUser
         }
     }
 
-    public void UpdateHP(int nHP, EVDAZOLayerWidget widgetTarget, GameObject goTarget, Camera mainCamera)
+    public void UpdateHP(int nHP, EVDAZOLayerWidget widgetTarget = null, GameObject goTarget = null, Camera mainCamera = null)
     {
         if (nHP == 0)
         {

@@ -100,7 +100,7 @@ public class PFMgrVendingMachine {
     /// <summary>
     /// 로그인 판매
     /// </summary>
-    public void Login(double min, bool IsPlay) {
+    public void Login(double min, bool IsPlay = false) {
 		if(PFMgr.Inst.m_Friend.IsThemeFriend(PFMgr.Inst.m_Account.strIndex)) return;
 		// Number of sales allowed for the time away. It depends on the minutes elapsed, the NPC
 		// visit count and whether the player was active.
@@ -501,7 +501,7 @@ public class PFMgrVendingMachine {
 	/// </summary>
 	public bool IsEnableVM() {
 		foreach(S_VendingMachine stVM in m_listVM) {
-			if(E_PathState.Enable == stVM.ePathState) {
+			if(E_PATH_STATE.Success == stVM.ePathState) {
 				return true;
 			}
 		}

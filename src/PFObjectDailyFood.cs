@@ -179,7 +179,7 @@ public class PFObjectDailyFood : PFObjectBase
 		}
 
 		// 이동제한객체에 위치
-		if(dailyFood.ePathState != E_Path_State.Normal)
+		if(dailyFood.ePathState != E_PATH_STATE.Success)
 		{
 			// Popup type 70 is shown when the order is placed on a restricted path tile.
 			PFUIDataMgr.dlgPopupSocialMsgOK.popType	= 70;

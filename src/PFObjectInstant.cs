@@ -418,7 +418,7 @@ public class PFObjectInstant : PFObjectBase
         // unlocks it.
         if( m_nEnable != 1 )
         {
-            PFUIDataMgr.dlgPopupNotSizeUp.popType = (int)E_SIZE_UP_POPTYPE.Kitchen;
+            PFUIDataMgr.dlgPopupNotSizeUp.popType = (int)E_POPUP.UnlockInstantObject;
 
             S_QuestXml  stQuestXml;
 

@@ -476,7 +476,7 @@ public class PFObjectMainFood : PFObjectBase
         {
             // Object id 10 needs a cook, and any other id needs a cashier. In the own restaurant a
             // click is ignored until that worker is hired.
-            E_NPC eNPC  = ( 10 == m_stObject.dwID ) ? E_NPC.Cook : E_NPC.Cashier;
+            E_NPC eNPC  = ( 10 == m_stObject.dwID ) ? E_NPC.PizzaChef : E_NPC.PastaChef;
             if( "0" == PFMgr.Inst.m_Friend.index && null == PFMgr.Inst.m_NPC.FindWorker( eNPC ) ) return;
             dlgMainFoodState.OnClickMainFood(null);
         }

@@ -378,7 +378,7 @@ public class PFObjectNPC : PFObjectBase
     // Path
     //
     // 테이블에 링크되어 있는 의자 경로로 설정하기
-    protected bool _GetTableLinkChairPath( int nIndex, int nX, int nY, bool IsChairPos )
+    protected bool _GetTableLinkChairPath( int nIndex, int nX, int nY, bool IsChairPos = false )
     {
         S_Table stTable = PFMgr.Inst.m_Interior.FindTable( nIndex );
         // The first chair that has place data and a reachable path wins; the seated cell is added
@@ -388,7 +388,7 @@ public class PFObjectNPC : PFObjectBase
             S_Place stPlace;
             for( int i = 0; i < stTable.arrayChair.Count; ++ i )
             {
-                S_Chair stChair = PFMgr.Inst.m_Interior.FindChair( stTable.arrayChair[i] );
+                S_Chair stChair = PFMgr.Inst.m_Interior.FindChair( (int)stTable.arrayChair[i] );
                 if( null != stChair && PFMgr.Inst.m_Interior.GetPlaceData( stChair.nItemIndex, out stPlace ) )
                 {
                     //나의 현재위치

@@ -600,7 +600,7 @@ public class PFObjectNPCGuest : PFObjectNPC
         PFUIDataMgr.dlgSeatState.count = 0 == m_nGroupIndex ? 1 : 2;
         PFUIDataMgr.dlgSeatState.target = gameObject;
         PFUIDataMgr.dlgSeatState.guestIndex = m_nIndex;
-        PFUIDataMgr.dlgSeatState.state = IsActive ? PFDlgSeatState.E_STATE.Set : PFDlgSeatState.E_STATE.None;
+        PFUIDataMgr.dlgSeatState.state = IsActive ? PFDlgSeatState.E_STATE.WaitTable : PFDlgSeatState.E_STATE.Total;
 
         yield return null;
 
@@ -1362,13 +1362,13 @@ public class PFObjectNPCGuest : PFObjectNPC
         {
             // The chair is not standing as placed, for example while being moved in edit mode; the
             // guest is deleted once editing ends if it is still so.
-            if (m_stChair.eState != S_Chair.E_STATE.Create)
+            if (m_stChair.eState != E_CHAIR_STATE.Default)
             {
                 if (!PFData.Inst.inputEditMode.gameObject.activeSelf)
                 {
                     m_listPath = PFMgr.Inst.m_Interior.GetChairPath(m_nPathIndex);
 
-                    if (m_stChair.eState != S_Chair.E_STATE.Create)
+                    if (m_stChair.eState != E_CHAIR_STATE.Default)
                     {
                         m_eState = E_STATE.Delete;
                         PFMgr.Inst.m_NPC.SetGroupState(m_nGroupIndex, !m_IsGroupMain, (int)m_eState);
@@ -1466,13 +1466,13 @@ public class PFObjectNPCGuest : PFObjectNPC
 
         while (m_eState == E_STATE.WaitFood)
         {
-            if (m_stChair.eState != S_Chair.E_STATE.Create)
+            if (m_stChair.eState != E_CHAIR_STATE.Default)
             {
                 if (!PFData.Inst.inputEditMode.gameObject.activeSelf)
                 {
                     m_listPath = PFMgr.Inst.m_Interior.GetChairPath(m_nPathIndex);
 
-                    if (m_stChair.eState != S_Chair.E_STATE.Create)
+                    if (m_stChair.eState != E_CHAIR_STATE.Default)
                     {
                         m_eState = E_STATE.Delete;
                         PFMgr.Inst.m_NPC.SetGroupState(m_nGroupIndex, !m_IsGroupMain, (int)m_eState);
@@ -1597,13 +1597,13 @@ public class PFObjectNPCGuest : PFObjectNPC
 
         while (m_eState == E_STATE.Eat)
         {
-            if (m_stChair.eState != S_Chair.E_STATE.Create)
+            if (m_stChair.eState != E_CHAIR_STATE.Default)
             {
                 if (!PFData.Inst.inputEditMode.gameObject.activeSelf)
                 {
                     m_listPath = PFMgr.Inst.m_Interior.GetChairPath(m_nPathIndex);
 
-                    if (m_stChair.eState != S_Chair.E_STATE.Create)
+                    if (m_stChair.eState != E_CHAIR_STATE.Default)
                     {
                         if (m_IsGroupMain && (null != stTable) && (null != stTable.m_objectFood))
                             stTable.IsShowFood = false;

@@ -283,7 +283,7 @@ public class PFObjectVendingMachine : PFObjectBase
 				return;
 
             //중간에 멈춰버린 경우 팝업 보여줌
-            if( E_PATH_RESULTCODE.Nothing != m_pstVM.ePathState )
+            if( E_PATH_STATE.Success != m_pstVM.ePathState )
             {
                 PFUIDataMgr.dlgPopupSocialMsgOK.popType = 70;
                 PFUIDataMgr.dlgPopupSocialMsgOK.SetText("");

@@ -66,7 +66,7 @@ public class PFQuestAccumCount : PFQuestBase
                     {
                         switch (nTemp)
                         {
-                            case 0: if (WOEKERINFO[i].eType == E_NPC.Pool) m_vcValue.value = (int)WOEKERINFO[i].eGrade; break;
+                            case 0: if (WOEKERINFO[i].eType == E_NPC.PizzaChef) m_vcValue.value = (int)WOEKERINFO[i].eGrade; break;
                             case 1: if (WOEKERINFO[i].eType == E_NPC.PastaChef) m_vcValue.value = (int)WOEKERINFO[i].eGrade; break;
                             case 2: if (WOEKERINFO[i].eType == E_NPC.Serving1 || WOEKERINFO[i].eType == E_NPC.Serving2 || WOEKERINFO[i].eType == E_NPC.Serving3) m_vcValue.value = (int)WOEKERINFO[i].eGrade; break;
                         }

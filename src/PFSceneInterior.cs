@@ -20,7 +20,7 @@ public class PFSceneInterior : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
-		if (PFConfig.ELogin.Google == PFConfig.m_eLogin)
+		if (E_LOGIN.Normal == PFConfig.m_eLogin)
 		{
 			GoogleIABEventListener.Inst.Init();
 		}

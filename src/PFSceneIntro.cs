@@ -59,10 +59,11 @@ public class PFSceneIntro : MonoBehaviour
 		// Web Setting
 		PFWebMgr.strDomain = string.Empty;
 		// Each service has its own host and port; profile upload and download share one host.
-		PFWebMgr.strCommDomain = @"http://203.0.113.10:8925";
-		PFWebMgr.strMgrDomain = @"http://203.0.113.11:8931";
-		PFWebMgr.strProfileDownload = @"http://203.0.113.12:8888/Profile/";
-		PFWebMgr.strProfileUpload = @"http://203.0.113.12:8888/upload";
+		// The PlayerPrefs key beside each address can point it elsewhere.
+		PFWebMgr.strCommDomain = PlayerPrefs.GetString("SERVER_COMM", @"http://203.0.113.10:8925");
+		PFWebMgr.strMgrDomain = PlayerPrefs.GetString("SERVER_MGR", @"http://203.0.113.11:8931");
+		PFWebMgr.strProfileDownload = PlayerPrefs.GetString("SERVER_PROFILE_DOWNLOAD", @"http://203.0.113.12:8888/Profile/");
+		PFWebMgr.strProfileUpload = PlayerPrefs.GetString("SERVER_PROFILE_UPLOAD", @"http://203.0.113.12:8888/upload");
 
 		SIXFontParse.szEnter = '\\';
 	}

@@ -12,7 +12,7 @@ public class PFSceneLogin : MonoBehaviour
 	void Start()
 	{
 		// Init
-		if (PFConfig.ELogin.Google == PFConfig.m_eLogin)
+		if (E_LOGIN.Normal == PFConfig.m_eLogin)
 		{
 			GoogleIABEventListener.Inst.enabled = true;
 		}

@@ -68,7 +68,7 @@ public class PFSceneWebLoading : MonoBehaviour
 		yield return null;
 
 		// 상태값이 SelectChar가 될 때까지 대기. 
-		while( (int)PFLoadingWeb.EState.SelectChar > (int)m_LoadingWeb.m_eState ) {
+		while( (int)PFLoadingWeb.E_STATE.LoadFoodImage > (int)m_LoadingWeb.m_eState ) {
 			yield return null;
 		}
 

@@ -87,7 +87,7 @@ public class PFSoundMgr : MonoBehaviour {
 
     public void Play(string szSound){ Play(szSound, 0, false); }
 
-    public void Play(string szSound, float fDelay, bool IsRepeat) {
+    public void Play(string szSound, float fDelay, bool IsRepeat = false) {
 		AudioSource objSound;
         if (!this.m_hashSound.TryGetValue(szSound, out objSound)) {
             objSound = _AddSound(szSound, false);

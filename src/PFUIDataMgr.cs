@@ -373,7 +373,7 @@ public class PFUIDataMgr
         {
             case E_Link.InteriorItem:
                 // Opens the item shop on the tab of the item's shop type.
-                S_ItemXML stItem = null;
+                S_ItemXML stItem = default(S_ItemXML);
                 if (PFXmlMgr.Inst.m_xmlItem.GetItem(nTarget, out stItem))
                 {
                     _LinkInteriorShop(stItem, stItem.eInvenType == E_INVEN_TYPE.Item ? true : false);
@@ -409,7 +409,7 @@ public class PFUIDataMgr
                 break;
             case E_Link.MaterialItem:
                 // A material links onward through its nLinkID. Move2Shop ignores an id of 0.
-                S_MATERIAL sMtrl = null;
+                S_MATERIAL sMtrl = default(S_MATERIAL);
                 if (PFXmlMgr.Inst.m_xmlMaterial.GetData(nTarget, out sMtrl))
                 {
                     Move2Shop(sMtrl.nLinkID);
@@ -477,7 +477,7 @@ public class PFUIDataMgr
                 {
                     // A station in the Off state is clicked on the player's behalf, so it opens as
                     // if tapped. Any other state only moves the camera onto the 2F objects.
-                    if (E_INSTANT_STATE.Off == instant.objectInstant.state)
+                    if (E_INSTANT_STATE.Ready == instant.objectInstant.state)
                     {
                         instant.objectInstant.OnClick();
                     }
@@ -987,7 +987,7 @@ public class PFUIDataMgr
                 if (null != uiMtrlShop)
                 {
                     m_dlgMaterialShop = uiMtrlShop.GetComponent<PFDlgShop>();
-                    m_dlgMaterialShop.id = (int)S_Shop.Data.E_SHOP.Material;
+                    m_dlgMaterialShop.id = (int)E_FOOD_TYPE.E_FOOD_SHOP_FOOD;
                 }
             }
             return m_dlgMaterialShop;
@@ -1003,7 +1003,7 @@ public class PFUIDataMgr
                 if (null != uiMeatShop)
                 {
                     m_dlgMeatShop = uiMeatShop.GetComponent<PFDlgShop>();
-                    m_dlgMeatShop.id = (int)S_Shop.Data.E_SHOP.Meat;
+                    m_dlgMeatShop.id = (int)E_FOOD_TYPE.E_FOOD_SHOP_MEAT;
                 }
             }
             return m_dlgMeatShop;

@@ -2240,7 +2240,7 @@ public class PFWebRecv
                 PFUIDataMgr.dlgPopupConnect.uiShow.show = true;
                 break;
 			case E_NETWORK_RESULT.DB_Duplication:
-                PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)PFDlgPopupSocialMsgOK.E_POPUP_SOCIALMSGOK.Sorry;
+                PFUIDataMgr.dlgPopupSocialMsgOK.popType = (int)PFDlgPopupSocialShopMsgOK.E_POPUP_SOCIALMSGOK.Sorry;
                 PFUIDataMgr.dlgPopupSocialMsgOK.SetText(string.Empty);
                 PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
 				break;

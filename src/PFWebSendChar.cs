@@ -26,7 +26,7 @@ public class PFWebSendChar
 		PFWebMgr.Inst.Add(_peer);
 		_form = null;
 	}
-	public static void ActionPoint( int nActionPoint, int nDecPoint, int nIncPoint )
+	public static void ActionPoint( int nActionPoint, int nDecPoint = 0, int nIncPoint = 0 )
 	{
 		if ( ! PFWebMgr.IsValid() || !PFWebMgr.Inst.enabled ) return;
 
@@ -110,7 +110,7 @@ public class PFWebSendChar
 		PFWebMgr.Inst.Add( _peer );
 		_form = null;
 	}
-	public static void UpdateMoney( int nMoney, int nCash, int nIncMoney, int nIncCash, int nDecMoney, int nDecCash )
+	public static void UpdateMoney( int nMoney, int nCash, int nIncMoney, int nIncCash, int nDecMoney = 0, int nDecCash = 0 )
 	{
 		if ( ! PFWebMgr.IsValid() || !PFWebMgr.Inst.enabled ) return;
 

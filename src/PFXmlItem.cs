@@ -266,7 +266,7 @@ public class PFXmlItem : SIXXmlStreamParser{
 
 			// The level list takes only non-inventory, non-food items whose id ends in 0, e.g.
 			// 1200 but not 1203.
-			if((E_INVEN_TYPE.NoInvenItem == TempData.eInvenType) && (E_FOOD_TYPE.E_FOOD_NONE == TempData.eFoodType)
+			if((E_INVEN_TYPE.First == TempData.eInvenType) && (E_FOOD_TYPE.None == TempData.eFoodType)
 			    && ( TempData.dwItemID == (TempData.dwItemID / 10 * 10) ) )
 			{
 				listTarget.Add(TempData.dwItemID);
@@ -326,7 +326,7 @@ public class PFXmlItem : SIXXmlStreamParser{
 	/// </summary>
 	private bool _CheckLimitedLv(S_ItemXML stXml)
 	{
-		if( E_FOOD_TYPE.E_FOOD_NONE != stXml.eFoodType )
+		if( E_FOOD_TYPE.None != stXml.eFoodType )
 		{
 			if(PFXmlMgr.Inst.m_xmlConfig.m_nMaxMastery < stXml.nReqSizePt )
 			{

@@ -611,7 +611,7 @@ public class QUADELORToggle : MonoBehaviour
         {
             // Only an explicit Clicked message makes this a click type. With no button message it
             // stays press type.
-            if (m_uiButtonMsg.eMsg == QUADELORButtonMessage.E_MSG.Clicked)
+            if (m_uiButtonMsg.eMsg == QUADELORButtonMessage.E_MSG.OnClick)
             {
                 m_IsPressType = false;
             }

@@ -22,7 +22,7 @@ public class SIXChangeScene : UnityEngine.MonoBehaviour {
 	/// <summary> 시작 </summary>
 	private IEnumerator Start() {
 		/// 씬 변경 전 캐시 해제
-		SIXGC.gc();
+		PFGCMgr.gc();
 		// One frame passes between the release and the load.
 		yield return null ;
 		

@@ -418,7 +418,7 @@ public class SIXPatchManager : MonoBehaviour
 			www.Dispose();
 		}
 		
-		SIXGC.gc();
+		PFGCMgr.gc();
 		yield return null;
 		
 		m_IsCoroutine = false;
@@ -543,7 +543,7 @@ public class SIXPatchManager : MonoBehaviour
 			m_eError = E_ERROR_CODE.MemorySize;
 		}
 		
-		SIXGC.gc();
+		PFGCMgr.gc();
 		yield return null;
 		
 		m_IsCoroutine = false;

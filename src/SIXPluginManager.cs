@@ -55,7 +55,7 @@ public class SIXPluginManager : MonoBehaviour
 	void Start () 
 	{
 		// Registers for push messages only when the login type is NONE.
-		if(PFConfig.LOGIN.NONE == PFConfig.m_eLogin) {
+		if(E_LOGIN.Normal == PFConfig.m_eLogin) {
 			SIXPluginA.RegistGCM(m_strSendID, m_strAPIKeyID);
 		}
 		

@@ -97,7 +97,7 @@ public class S_Achievement
 	public bool IsComplete(bool IsComplex)
 	{
 		// 직접 완료
-		if(E_ACHIEVEMENT_EVENT.Null != stXml.eEvent )
+		if(E_Log.None != stXml.eEvent )
 		{
 			if(vcTarget.value < stXml.nComplete)
 				return false;

@@ -1,0 +1,81 @@
+// The start: typed lines stand in for the touch screen (tap, type, wait, show, quit).
+using System;
+using System.Text;
+using UnityEngine;
+
+public static class HostCommands
+{
+	/// <summary>Runs one typed line; returns false on quit.</summary>
+	public static bool Run(string line)
+	{
+		string[] parts = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+		if (parts.Length == 0)
+			return true;
+		switch (parts[0])
+		{
+		case "tap": Tap(parts[1]); break;
+		case "type": Tap(parts[1]); Input.SetInputString(parts.Length > 2 ? parts[2] : ""); Player.Frame(); break;
+		case "wait": Wait(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+		case "show": Console.Write(Show()); break;
+		case "quit": return false;
+		default: Console.WriteLine("? tap <path> | type <path> <text> | wait <seconds> | show | quit"); break;
+		}
+		return true;
+	}
+
+	/// <summary>Runs frames for this many seconds of game time, paced to the clock so replies can arrive.</summary>
+	public static void Wait(float seconds)
+	{
+		DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+		while (DateTime.UtcNow < end && !Player.HasQuit)
+		{
+			Player.Frame();
+			System.Threading.Thread.Sleep(16);
+		}
+	}
+
+	/// <summary>A press and release on the object's collider, through the game's own input code.</summary>
+	public static void Tap(string path)
+	{
+		GameObject go = GameObject.Find(path);
+		Collider col = (null != go) ? go.GetComponent<Collider>() : null;
+		if (null == col)
+		{
+			Console.WriteLine("tap: no collider at " + path);
+			return;
+		}
+		Camera cam = FindCamera(go.layer);
+		Vector3 pos = cam.WorldToScreenPoint(col.bounds.center);
+		Input.SetMouse(pos, true);
+		Player.Frame();
+		Input.SetMouse(pos, false);
+		Player.Frame();
+	}
+
+	static Camera FindCamera(int layer)
+	{
+		foreach (Camera cam in (Camera[])UnityEngine.Object.FindObjectsOfType(typeof(Camera)))
+			if (cam.enabled && cam.gameObject.activeInHierarchy && (cam.cullingMask & (1 << layer)) != 0)
+				return cam;
+		return null;
+	}
+
+	/// <summary>The active dialogs and the texts of their active labels.</summary>
+	public static string Show()
+	{
+		StringBuilder sb = new StringBuilder();
+		GameObject ui = GameObject.Find("[UI]");
+		if (null == ui)
+			return "(no UI)\n";
+		foreach (Transform dlg in ui.transform)
+		{
+			if (!dlg.gameObject.activeSelf)
+				continue;
+			sb.Append(dlg.name).Append('\n');
+			foreach (QUADELORLabel label in dlg.GetComponentsInChildren<QUADELORLabel>())
+				if (label.gameObject.activeInHierarchy && !string.IsNullOrEmpty(label.text))
+					sb.Append("  ").Append(label.name).Append(": ").Append(label.text).Append('\n');
+		}
+		return sb.ToString();
+	}
+}

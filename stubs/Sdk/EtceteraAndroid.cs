@@ -1,0 +1,70 @@
+// Stands in for Prime31's Etcetera plugin for Android (EtceteraAndroid, EtceteraAndroidManager;
+// global namespace). An alert is logged and answered with its one button; the web view is logged;
+// this device has no photo album, so choosing a picture ends in albumChooserCancelledEvent. The
+// image calls read the file with the Unity stand-in's Texture2D; scaling leaves the file as it is.
+using System;
+using System.IO;
+using UnityEngine;
+
+public static class EtceteraAndroid
+{
+	public static void initTTS()
+	{
+	}
+
+	public static void showAlert(string title, string message, string positiveButton)
+	{
+		Debug.Log(string.Format("Alert [{0}] {1} ({2})", title, message, positiveButton));
+		EtceteraAndroidManager.alertButtonClicked(positiveButton);
+	}
+
+	public static void showWebView(string url)
+	{
+		Debug.Log("EtceteraAndroid.showWebView " + url);
+	}
+
+	public static void promptForPictureFromAlbum(string name)
+	{
+		Debug.Log("EtceteraAndroid.promptForPictureFromAlbum: no album on this device");
+		EtceteraAndroidManager.albumChooserCancelled();
+	}
+
+	public static Vector2 getImageSizeAtPath(string filePath)
+	{
+		Texture2D tex = textureFromFileAtPath(filePath);
+		return new Vector2(tex.width, tex.height);
+	}
+
+	public static void scaleImageAtPath(string filePath, float scale)
+	{
+		Debug.Log("EtceteraAndroid.scaleImageAtPath " + filePath + " x" + scale + " (left as it is)");
+	}
+
+	public static Texture2D textureFromFileAtPath(string filePath)
+	{
+		Texture2D tex = new Texture2D(1, 1, TextureFormat.ARGB32, false);
+		tex.LoadImage(File.ReadAllBytes(filePath));
+		return tex;
+	}
+}
+
+public static class EtceteraAndroidManager
+{
+	public static event Action<string> alertButtonClickedEvent;
+	public static event Action albumChooserCancelledEvent;
+	public static event Action photoChooserCancelledEvent;
+	public static event Action<string> albumChooserSucceededEvent;
+	public static event Action<string> photoChooserSucceededEvent;
+
+	internal static void alertButtonClicked(string positiveButton)
+	{
+		if (null != alertButtonClickedEvent)
+			alertButtonClickedEvent(positiveButton);
+	}
+
+	internal static void albumChooserCancelled()
+	{
+		if (null != albumChooserCancelledEvent)
+			albumChooserCancelledEvent();
+	}
+}

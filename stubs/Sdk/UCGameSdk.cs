@@ -1,0 +1,47 @@
+// Stands in for the UC (9game) game SDK's Unity bridge, UCGameSdk. Like the real SDK it answers
+// through UnitySendMessage: UCCallbackMessage.OnUCGameSdkCallback on the object the game puts it
+// on, with {"callbackType", "code", "data"}. Sign-in signs in the user named by the setting
+// SDK_USER_ID (default "user1"); with no UC session server behind it, that id is the session id
+// (sid) the game sends to its server. Pay answers cancelled; logout and exit are granted.
+using UnityEngine;
+
+public static class UCGameSdk
+{
+	// ChinaSDKManager adds UCCallbackMessage to its own object, "[ChinaSDKManager]".
+	const string CALLBACK_OBJECT = "[ChinaSDKManager]";
+	const string CALLBACK_METHOD = "OnUCGameSdkCallback";
+
+	public const int SUCCESS = 0;
+	public const int PAY_USER_EXIT = -500;
+
+	public static void login(bool enableGuestLogin, string loginUISwitch)
+	{
+		Callback("Login", SUCCESS, "\"" + Device.UserID + "\"");
+	}
+
+	public static void logout()
+	{
+		Callback("Logout", SUCCESS, "\"\"");
+	}
+
+	public static void exitSDK()
+	{
+		Callback("ExitSDK", SUCCESS, "\"\"");
+	}
+
+	public static void showFloatButton(int x, int y, bool visible)
+	{
+		Debug.Log(string.Format("UCGameSdk.showFloatButton {0},{1} {2}", x, y, visible));
+	}
+
+	public static void pay(bool allowContinuousPay, float amount, int serverId, string roleId, string roleName, string grade, string customInfo, string notifyUrl)
+	{
+		Debug.Log(string.Format("UCGameSdk.pay {0} for role {1}: cancelled", amount, roleId));
+		Callback("Pay", PAY_USER_EXIT, "\"\"");
+	}
+
+	static void Callback(string type, int code, string data)
+	{
+		Device.UnitySendMessage(CALLBACK_OBJECT, CALLBACK_METHOD, "{\"callbackType\":\"" + type + "\",\"code\":" + code + ",\"data\":" + data + "}");
+	}
+}
