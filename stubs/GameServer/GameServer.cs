@@ -104,7 +104,6 @@ public class GameServer
 							form[pair.Key] = pair.Value;
 					}
 					Func<Dictionary<string, string>, string> handler;
-					Console.WriteLine("DBG " + string.Join(",", form.Select(p => p.Key + "=" + (p.Key == "v" ? "" : p.Value))));
 					reply = Encoding.UTF8.GetBytes(m_hashHandler.TryGetValue(strName, out handler) ? handler(form) : Reply(101));
 				}
 			}

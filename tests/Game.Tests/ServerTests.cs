@@ -5,15 +5,19 @@ extern alias server;
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using Xunit;
 using GameServer = server::GameServer;
 
 [Collection("Player")]
-public class ServerTests
+public class ServerTests : IDisposable
 {
 	static readonly int g_nPort = _FreePort();
-	static readonly GameServer g_server = GameServer.Start(g_nPort, "Resources");
+	static readonly GameServer g_server = GameServer.Start(g_nPort, UnityEngine.Player.ResourcesPath);
 	static readonly string g_strURL = "http://127.0.0.1:" + g_nPort;
+
+	public ServerTests() { UnityEngine.Player.Reset(); }
+	public void Dispose() { UnityEngine.Player.Reset(); }
 
 	static int _FreePort()
 	{
@@ -24,11 +28,16 @@ public class ServerTests
 		return nPort;
 	}
 
+	// A frame a millisecond: the game's request timeouts count frame time, so frames must not
+	// outrun the real requests.
 	static void _Frames(Func<bool> done)
 	{
 		DateTime dateEnd = DateTime.Now.AddSeconds(20);
 		while (!done() && DateTime.Now < dateEnd)
+		{
 			UnityEngine.Player.Frame();
+			Thread.Sleep(1);
+		}
 	}
 
 	// The UC sign-in chain: ucauth -> token -> uclogin -> selectsvr.
@@ -39,7 +48,6 @@ public class ServerTests
 		PFWebMgr.Inst.enabled = true;
 		PFWebSendAuth.UCAuth(strUser);
 		_Frames(() => !string.IsNullOrEmpty(PFWebMgr.strDomain));
-		foreach (Exception e in UnityEngine.Player.Errors) Console.WriteLine("ERR " + e);
 	}
 
 	[Fact]
@@ -53,7 +61,6 @@ public class ServerTests
 	public void CharInfoOfANewAccountCreatesTheCharacterAndFillsTheUser()
 	{
 		_SignIn("server-charinfo");
-		PFMgr.Inst.m_User.Destroy();
 		PFWebSendLogin.CharInfo();
 		_Frames(() => PFMgr.Inst.m_User.loaded);
 		Assert.Equal(g_server.starter.nMoney, PFMgr.Inst.m_User.money);
