@@ -26,12 +26,15 @@ public class GameServer
 
 	public class Account { public string strPassword, strAccountIndex, strCharIndex; }
 	public class Place { public int nItemIndex, nId, nX, nY, nDir; }
+	public class Worker { public int nGrade, nType, nColor, nGender, nMastery; }
 	public class Character
 	{
-		public string strNick, strAttendDate = "null";
-		public int nMoney, nCash, nAP, nSlots, nAttend;
+		public string strNick, strAttendDate = "null", strDailyDate = "null";
+		public int nMoney, nCash, nAP, nSlots, nAttend, nPeople, nDailyFood;
 		public List<Place> listPlace = new List<Place>();
+		public List<Worker> listWorker = new List<Worker>();
 		public Dictionary<int, int> hashInven = new Dictionary<int, int>();
+		public Dictionary<int, int> hashFood = new Dictionary<int, int>();
 	}
 
 	public Character starter;
@@ -71,6 +74,10 @@ public class GameServer
 		starter = new Character { nMoney = (int)xStarter.Attribute("money"), nCash = (int)xStarter.Attribute("cash"), nAP = (int)xStarter.Attribute("ap"), nSlots = (int)xStarter.Attribute("slots") };
 		foreach (XElement x in xStarter.Elements("Place"))
 			starter.listPlace.Add(new Place { nItemIndex = (int)x.Attribute("itemidx"), nId = (int)x.Attribute("itemid"), nX = (int)x.Attribute("x"), nY = (int)x.Attribute("y"), nDir = (int)x.Attribute("dir") });
+		foreach (XElement x in xStarter.Elements("Food"))
+			starter.hashFood[(int)x.Attribute("id")] = (int)x.Attribute("amount");
+		foreach (XElement x in xStarter.Elements("Worker"))
+			starter.listWorker.Add(new Worker { nGrade = (int)x.Attribute("grade"), nType = (int)x.Attribute("type"), nColor = (int)x.Attribute("color"), nGender = (int)x.Attribute("gender"), nMastery = (int)x.Attribute("mastery") });
 
 		_BuildPackages(Path.Combine(strResources, "Xml", "Update"));
 		_AddHandlers();
@@ -190,7 +197,8 @@ public class GameServer
 			if (!m_hashChar.ContainsKey(f["charidx"]))
 			{
 				m_hashChar[f["charidx"]] = new Character { strNick = f["id"], nMoney = starter.nMoney, nCash = starter.nCash, nAP = starter.nAP, nSlots = starter.nSlots,
-					listPlace = starter.listPlace.Select(p => new Place { nItemIndex = p.nItemIndex, nId = p.nId, nX = p.nX, nY = p.nY, nDir = p.nDir }).ToList() };
+					listPlace = starter.listPlace.Select(p => new Place { nItemIndex = p.nItemIndex, nId = p.nId, nX = p.nX, nY = p.nY, nDir = p.nDir }).ToList(),
+					listWorker = starter.listWorker.ToList(), hashFood = new Dictionary<int, int>(starter.hashFood) };
 			}
 			return Reply(101);
 		};
@@ -199,7 +207,7 @@ public class GameServer
 			Character c = _Char(f);
 			if (null == c)
 				return Reply(301);		// no character yet: the client sends createchar
-			return Reply(101, 0, f["charidx"], 0, 0, c.nAP, 0, c.nMoney, c.nCash, 0, "null", "null", 0, c.nSlots, c.strNick, c.strAttendDate, c.nAttend, 0, 0, 0, 0, 0, 0, 0);
+			return Reply(101, 0, f["charidx"], 0, c.nPeople, c.nAP, 0, c.nMoney, c.nCash, c.nDailyFood, c.strDailyDate, "null", 0, c.nSlots, c.strNick, c.strAttendDate, c.nAttend, 0, 0, 0, 0, 0, 0, 0);
 		};
 		m_hashHandler["attend"] = f =>
 		{
@@ -218,8 +226,34 @@ public class GameServer
 			List<KeyValuePair<int, int>> list = _Char(f).hashInven.Where(p => 0 < p.Value).ToList();
 			return Reply(101, list.Count, list.SelectMany(p => new object[] { p.Key, p.Value }).ToArray());
 		};
+		// Two values per food: material id, amount.
+		m_hashHandler["foodinveninfo"] = f =>
+		{
+			List<KeyValuePair<int, int>> list = _Char(f).hashFood.Where(p => 0 < p.Value).ToList();
+			return Reply(101, list.Count, list.SelectMany(p => new object[] { p.Key, p.Value }).ToArray());
+		};
+		// Ten values per worker: grade, type, color, gender, mastery and five skills (none yet).
+		m_hashHandler["npcinfo"] = m_hashHandler["othernpcinfo"] = f =>
+		{
+			List<Worker> list = _Char(f)?.listWorker ?? new List<Worker>();
+			return Reply(101, list.Count, list.SelectMany(w => new object[] { w.nGrade, w.nType, w.nColor, w.nGender, w.nMastery, 0, 0, 0, 0, 0 }).ToArray());
+		};
 		// Always three daily quests of four values (PFWebRecvQueue.DailyQuestInfoSuccess).
 		m_hashHandler["dailyquestinfo"] = f => Reply(101, 0, Enumerable.Repeat((object)0, 12).ToArray());
+
+		// The day's food and the time the client last made up for (charinfo's daily values, from
+		// which PFData makes up for the time away on the next start).
+		m_hashHandler["todayfood"] = f => _Action(f, c =>
+		{
+			c.nPeople = int.Parse(f["people"]);
+			c.nDailyFood = int.Parse(f["foodid"]);
+			c.strDailyDate = f["datetime"];
+		});
+		m_hashHandler["charupdate"] = f => _Action(f, c =>
+		{
+			c.strDailyDate = f["datetime"];
+			c.nAP = int.Parse(f["action"]);
+		});
 
 		// Interior changes a later interiorinfo must show; every other action only answers 101.
 		m_hashHandler["buyinterior"] = f => _Action(f, c => c.listPlace.Add(_Place(f)));

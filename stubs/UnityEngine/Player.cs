@@ -142,7 +142,9 @@ namespace UnityEngine
 		/// <summary>Destroys every object and clears the stand-in's state, for a fresh game in the same process.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in s_objects.ToArray()) if (!go.m_bDestroyed && go.transform.m_parent == null) DestroyNow(go);
+			// OnDisable/OnDestroy may make new objects (a singleton asked for again): destroy until none is left
+			while (s_objects.Exists(o => !o.m_bDestroyed && o.transform.m_parent == null))
+				foreach (GameObject go in s_objects.ToArray()) if (!go.m_bDestroyed && go.transform.m_parent == null) DestroyNow(go);
 			s_objects.Clear(); s_behaviours.Clear(); s_destroyQueue.Clear(); s_invokes.Clear(); s_coroutines.Clear(); s_scenes.Clear();
 			s_levelName = ""; s_level = -1; s_pendingLevel = null; s_deferred = null;
 			Errors.Clear();

@@ -1,5 +1,5 @@
-// The start, as the host runs it: first scene -> SceneLogin -> a tap on the login button -> SceneWebLoading,
-// against the server stand-in on a free loopback port.
+// The start, as the host runs it: first scene -> SceneLogin -> a tap on the login button -> SceneWebLoading
+// -> SceneInterior, against the server stand-in on a free loopback port.
 extern alias server;
 using System;
 using System.Net;
@@ -44,24 +44,12 @@ public class StartTests
 	static void _StartToLogin(E_LOGIN eLogin)
 	{
 		Player.Reset();
+		UCConfig.logined = false;	// a fresh game: the SDK's sign-in of an earlier test is gone
 		Player.DataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "StartTests" + g_nPort);
 		PFConfig.m_eLogin = eLogin;
 		Program.Start("http://127.0.0.1:" + g_nPort);
 		Assert.True(_Frames(() => _Active("[UI]/DlgLogin")), "login dialog");
 		_Frames(() => false, 1f);
-	}
-
-	[Fact]
-	public void TapOnLoginSignsInWithTheSdkAndLoadsTheCharacterScene()
-	{
-		try
-		{
-			_StartToLogin(E_LOGIN.UC);
-			HostCommands.Run("tap [UI]/DlgLogin/UC/BtnLogin");
-			Assert.True(_Frames(() => Application.loadedLevelName == "SceneWebLoading"));
-			Assert.False(string.IsNullOrEmpty(PFWebMgr.strDomain));
-		}
-		finally { PFConfig.m_eLogin = E_LOGIN.UC; }
 	}
 
 	[Fact]
@@ -92,5 +80,19 @@ public class StartTests
 			Assert.Equal("cook" + g_nPort + "@shop.test", PFMgr.Inst.m_Account.strID);
 		}
 		finally { PFConfig.m_eLogin = E_LOGIN.UC; }
+	}
+
+	[Fact]
+	public void SignInLoadsTheCharacterIntoTheShop()
+	{
+		_StartToLogin(E_LOGIN.UC);
+		HostCommands.Run("tap [UI]/DlgLogin/UC/BtnLogin");
+		Assert.True(_Frames(() => Application.loadedLevelName == "SceneWebLoading"), "web loading");
+		Assert.False(string.IsNullOrEmpty(PFWebMgr.strDomain));
+		Assert.True(_Frames(() => Application.loadedLevelName == "SceneInterior" && PFMgr.Inst.enabled, 60f), "shop");
+		Assert.Equal(g_server.starter.nMoney, PFMgr.Inst.m_User.money);
+		Assert.Equal(g_server.starter.nCash, PFMgr.Inst.m_User.cash);
+		Assert.Equal(g_server.starter.nAP, PFMgr.Inst.m_User.ap);
+		Assert.Empty(Player.Errors);
 	}
 }
