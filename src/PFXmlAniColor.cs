@@ -30,8 +30,7 @@ public class PFXmlAniColor : SIXXmlStreamParser
         S_AniColor stData;
         stData.nAnimationID = GetItem_Int("nAnimationID");
         stData.cSrcColor = new Color(GetItem_Float("nSrcColorR"), GetItem_Float("nSrcColorG"), GetItem_Float("nSrcColorB"), GetItem_Float("nSrcColorA"));
-        // The destination alpha is read from the nDstColorR column.
-        stData.cDstColor = new Color(GetItem_Float("nDstColorR"), GetItem_Float("nDstColorG"), GetItem_Float("nDstColorB"), GetItem_Float("nDstColorR"));
+        stData.cDstColor = new Color(GetItem_Float("nDstColorR"), GetItem_Float("nDstColorG"), GetItem_Float("nDstColorB"), GetItem_Float("nDstColorA"));
         stData.fSpeed = GetItem_Float("fSpeed");
         stData.fWaitTime = GetItem_Float("fWaitTime");
         stData.nCount = GetItem_Int("nCount");
