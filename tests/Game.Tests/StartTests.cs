@@ -63,6 +63,13 @@ public class StartTests
 			Assert.Contains(PFXmlMgr.Inst.m_xmlText.GetText("TEXT_EMPTY_ID"), HostCommands.Show());
 			HostCommands.Run("tap [UI]/DlgPopupOK/BtnOK");
 			_Frames(() => !_Active("[UI]/DlgPopupOK"), 2f);
+			HostCommands.Run("type [UI]/DlgLogin/Normal/EditID nobody" + g_nPort + "@shop.test");
+			HostCommands.Run("type [UI]/DlgLogin/Normal/EditPassword pizza");
+			HostCommands.Run("tap [UI]/DlgLogin/Normal/BtnLogin");
+			Assert.True(_Frames(() => _Active("[UI]/DlgPopupOK")));
+			Assert.Contains(PFXmlMgr.Inst.m_xmlText.GetText("TEXT_NOT_MATCH_LOGIN"), HostCommands.Show());
+			HostCommands.Run("tap [UI]/DlgPopupOK/BtnOK");
+			_Frames(() => !_Active("[UI]/DlgPopupOK"), 2f);
 
 			HostCommands.Run("tap [UI]/DlgLogin/Normal/BtnJoin");
 			Assert.True(_Frames(() => _Active("[UI]/DlgCreateAccount")));
