@@ -36,12 +36,6 @@ public class SIXList<T>
 		size = 0;
 	}
 
-	public void Release()
-	{
-		size	= 0;
-		buffer	= null;
-	}
-
 	public T[] ToArray()
 	{
 		if (null == buffer || size != buffer.Length)

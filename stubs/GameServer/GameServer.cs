@@ -1,7 +1,7 @@
 // Stands in for the game server: one HttpListener on 127.0.0.1 answers every path the client builds
 // (comm, mgr, game and profile hosts alike), keeps accounts and characters in memory, and serves the
 // patch list, the event list and the packages Data.tt.bytes and Item.tt.bytes, built at start.
-// Run: dotnet run --project stubs/GameServer -- --port N [--resources DIR]   (DIR defaults to ./Resources)
+// Run: dotnet run --project stubs/GameServer -- --port N   (from the folder that holds Resources/)
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -21,7 +21,7 @@ public class GameServer
 	// and the session key in the token reply with the second (PFWebRecv.TokenLoginSuccess).
 	const string DEFAULT_KEY = "REPLACE_WITH_32_CHAR_DEFAULT_KEY";
 	const string GLOBAL_KEY = "YOUR_GLOBAL_AES_KEY";
-	static readonly HashSet<string> g_setDefaultKey = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+	static readonly HashSet<string> g_setDefaultKey = new HashSet<string>
 		{ "version", "pushlist", "token", "ucauth", "ucauthcbt", "ppsauth", "ppsauthcbt", "uccreateaccountcbt", "chkpatch", "loginout" };
 
 	public class Account { public string strPassword, strAccountIndex, strCharIndex; }
@@ -41,7 +41,7 @@ public class GameServer
 	readonly int m_nPort;
 	readonly string m_strURL;
 	readonly HttpListener m_listener = new HttpListener();
-	readonly Dictionary<string, Func<Dictionary<string, string>, string>> m_hashHandler = new Dictionary<string, Func<Dictionary<string, string>, string>>(StringComparer.OrdinalIgnoreCase);
+	readonly Dictionary<string, Func<Dictionary<string, string>, string>> m_hashHandler = new Dictionary<string, Func<Dictionary<string, string>, string>>();
 	readonly Dictionary<string, byte[]> m_hashFile = new Dictionary<string, byte[]>();
 	readonly Dictionary<string, string> m_hashKey = new Dictionary<string, string>();
 	readonly Dictionary<string, Account> m_hashAccount = new Dictionary<string, Account>();
@@ -50,8 +50,7 @@ public class GameServer
 	public static void Main(string[] args)
 	{
 		int nPort = int.Parse(args[Array.IndexOf(args, "--port") + 1]);
-		int nRes = Array.IndexOf(args, "--resources");
-		Start(nPort, 0 <= nRes ? args[nRes + 1] : "Resources");
+		Start(nPort, "Resources");
 		Console.WriteLine("GameServer on http://127.0.0.1:" + nPort);
 		Thread.Sleep(Timeout.Infinite);
 	}
@@ -70,15 +69,7 @@ public class GameServer
 		m_strURL = "http://127.0.0.1:" + nPort;
 		m_listener.Prefixes.Add(m_strURL + "/");
 
-		XElement xStarter = XElement.Load(Path.Combine(AppContext.BaseDirectory, "starter.xml"));
-		starter = new Character { nMoney = (int)xStarter.Attribute("money"), nCash = (int)xStarter.Attribute("cash"), nAP = (int)xStarter.Attribute("ap"), nSlots = (int)xStarter.Attribute("slots") };
-		foreach (XElement x in xStarter.Elements("Place"))
-			starter.listPlace.Add(new Place { nItemIndex = (int)x.Attribute("itemidx"), nId = (int)x.Attribute("itemid"), nX = (int)x.Attribute("x"), nY = (int)x.Attribute("y"), nDir = (int)x.Attribute("dir") });
-		foreach (XElement x in xStarter.Elements("Food"))
-			starter.hashFood[(int)x.Attribute("id")] = (int)x.Attribute("amount");
-		foreach (XElement x in xStarter.Elements("Worker"))
-			starter.listWorker.Add(new Worker { nGrade = (int)x.Attribute("grade"), nType = (int)x.Attribute("type"), nColor = (int)x.Attribute("color"), nGender = (int)x.Attribute("gender"), nMastery = (int)x.Attribute("mastery") });
-
+		starter = _Starter();
 		_BuildPackages(Path.Combine(strResources, "Xml", "Update"));
 		_AddHandlers();
 	}
@@ -149,8 +140,21 @@ public class GameServer
 
 	Character _Char(Dictionary<string, string> form)
 	{
-		// A visit (other*info) names the friend whose shop is loaded.
-		return m_hashChar.GetValueOrDefault(form.GetValueOrDefault("friendidx") ?? form.GetValueOrDefault("charidx", ""));
+		return m_hashChar.GetValueOrDefault(form["charidx"]);
+	}
+
+	/// <summary>A new character as starter.xml describes it.</summary>
+	static Character _Starter()
+	{
+		XElement xStarter = XElement.Load(Path.Combine(AppContext.BaseDirectory, "starter.xml"));
+		Character c = new Character { nMoney = (int)xStarter.Attribute("money"), nCash = (int)xStarter.Attribute("cash"), nAP = (int)xStarter.Attribute("ap"), nSlots = (int)xStarter.Attribute("slots") };
+		foreach (XElement x in xStarter.Elements("Place"))
+			c.listPlace.Add(new Place { nItemIndex = (int)x.Attribute("itemidx"), nId = (int)x.Attribute("itemid"), nX = (int)x.Attribute("x"), nY = (int)x.Attribute("y"), nDir = (int)x.Attribute("dir") });
+		foreach (XElement x in xStarter.Elements("Food"))
+			c.hashFood[(int)x.Attribute("id")] = (int)x.Attribute("amount");
+		foreach (XElement x in xStarter.Elements("Worker"))
+			c.listWorker.Add(new Worker { nGrade = (int)x.Attribute("grade"), nType = (int)x.Attribute("type"), nColor = (int)x.Attribute("color"), nGender = (int)x.Attribute("gender"), nMastery = (int)x.Attribute("mastery") });
+		return c;
 	}
 
 	Account _Account(string strID, string strPassword)
@@ -196,9 +200,8 @@ public class GameServer
 		{
 			if (!m_hashChar.ContainsKey(f["charidx"]))
 			{
-				m_hashChar[f["charidx"]] = new Character { strNick = f["id"], nMoney = starter.nMoney, nCash = starter.nCash, nAP = starter.nAP, nSlots = starter.nSlots,
-					listPlace = starter.listPlace.Select(p => new Place { nItemIndex = p.nItemIndex, nId = p.nId, nX = p.nX, nY = p.nY, nDir = p.nDir }).ToList(),
-					listWorker = starter.listWorker.ToList(), hashFood = new Dictionary<int, int>(starter.hashFood) };
+				Character c = m_hashChar[f["charidx"]] = _Starter();
+				c.strNick = f["id"];
 			}
 			return Reply(101);
 		};
@@ -216,26 +219,18 @@ public class GameServer
 			return Reply(101, 0, ++c.nAttend);
 		};
 		m_hashHandler["gettime"] = f => Reply(101, 0, Now());
-		m_hashHandler["interiorinfo"] = m_hashHandler["otherinteriorinfo"] = f =>
+		m_hashHandler["interiorinfo"] = f =>
 		{
-			List<Place> list = _Char(f)?.listPlace ?? new List<Place>();
+			List<Place> list = _Char(f).listPlace;
 			return Reply(101, list.Count, list.SelectMany(p => new object[] { p.nItemIndex, p.nId, p.nX, p.nY, p.nDir }).ToArray());
 		};
-		m_hashHandler["interiorinveninfo"] = f =>
-		{
-			List<KeyValuePair<int, int>> list = _Char(f).hashInven.Where(p => 0 < p.Value).ToList();
-			return Reply(101, list.Count, list.SelectMany(p => new object[] { p.Key, p.Value }).ToArray());
-		};
-		// Two values per food: material id, amount.
-		m_hashHandler["foodinveninfo"] = f =>
-		{
-			List<KeyValuePair<int, int>> list = _Char(f).hashFood.Where(p => 0 < p.Value).ToList();
-			return Reply(101, list.Count, list.SelectMany(p => new object[] { p.Key, p.Value }).ToArray());
-		};
+		// Two values per item or food: item or material id, amount.
+		m_hashHandler["interiorinveninfo"] = f => _Amounts(_Char(f).hashInven);
+		m_hashHandler["foodinveninfo"] = f => _Amounts(_Char(f).hashFood);
 		// Ten values per worker: grade, type, color, gender, mastery and five skills (none yet).
-		m_hashHandler["npcinfo"] = m_hashHandler["othernpcinfo"] = f =>
+		m_hashHandler["npcinfo"] = f =>
 		{
-			List<Worker> list = _Char(f)?.listWorker ?? new List<Worker>();
+			List<Worker> list = _Char(f).listWorker;
 			return Reply(101, list.Count, list.SelectMany(w => new object[] { w.nGrade, w.nType, w.nColor, w.nGender, w.nMastery, 0, 0, 0, 0, 0 }).ToArray());
 		};
 		// Always three daily quests of four values (PFWebRecvQueue.DailyQuestInfoSuccess).
@@ -286,6 +281,12 @@ public class GameServer
 		if (form.ContainsKey("cash"))
 			c.nCash = int.Parse(form["cash"]);
 		return Reply(101);
+	}
+
+	static string _Amounts(Dictionary<int, int> hash)
+	{
+		List<KeyValuePair<int, int>> list = hash.Where(p => 0 < p.Value).ToList();
+		return Reply(101, list.Count, list.SelectMany(p => new object[] { p.Key, p.Value }).ToArray());
 	}
 
 	static Place _Place(Dictionary<string, string> form)

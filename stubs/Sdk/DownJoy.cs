@@ -17,16 +17,7 @@ public static class DownJoyConfig
 
 public class DlBillingAndroid
 {
-	static DlBillingAndroid s_instance;
-	public static DlBillingAndroid Instance
-	{
-		get
-		{
-			if (null == s_instance)
-				s_instance = new DlBillingAndroid();
-			return s_instance;
-		}
-	}
+	public static readonly DlBillingAndroid Instance = new DlBillingAndroid();
 
 	string m_strObject;
 

@@ -56,15 +56,6 @@ public static class EtceteraAndroidManager
 	public static event Action<string> albumChooserSucceededEvent;
 	public static event Action<string> photoChooserSucceededEvent;
 
-	internal static void alertButtonClicked(string positiveButton)
-	{
-		if (null != alertButtonClickedEvent)
-			alertButtonClickedEvent(positiveButton);
-	}
-
-	internal static void albumChooserCancelled()
-	{
-		if (null != albumChooserCancelledEvent)
-			albumChooserCancelledEvent();
-	}
+	internal static void alertButtonClicked(string positiveButton) { alertButtonClickedEvent?.Invoke(positiveButton); }
+	internal static void albumChooserCancelled() { albumChooserCancelledEvent?.Invoke(); }
 }

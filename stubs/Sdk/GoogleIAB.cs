@@ -1,8 +1,7 @@
 // Stands in for Prime31's Google In-App Billing plugin for Android (GoogleIAB, GoogleIABManager,
 // GooglePurchase, GoogleSkuInfo; global namespace, the events GoogleIABEventListener handles).
-// Billing is there but nobody pays: a purchase ends in purchaseFailedEvent. Only a test may make
-// the next purchases succeed (s_testPays, visible to Game.Tests alone); a paid purchase is owned
-// until consumed. The events are raised at once, inside the call.
+// Billing is there but nobody pays: a purchase ends in purchaseFailedEvent, so nothing is owned
+// and there is nothing to consume. The events are raised at once, inside the call.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -21,18 +20,14 @@ public class GoogleSkuInfo
 
 public static class GoogleIAB
 {
-	internal static bool s_testPays = false;
-
 	static bool s_IsLogging = false;
-	static int s_nOrder = 0;
-	static readonly List<GooglePurchase> s_listOwned = new List<GooglePurchase>();
 
 	public static void enableLogging(bool shouldEnable)
 	{
 		s_IsLogging = shouldEnable;
 	}
 
-	// Purchases here carry no signature to check.
+	// Nothing is bought here, so there is no signature to check.
 	public static void setAutoVerifySignatures(bool shouldVerify)
 	{
 	}
@@ -51,39 +46,19 @@ public static class GoogleIAB
 	public static void queryInventory(string[] skus)
 	{
 		Log("queryInventory");
-		GoogleIABManager.queryInventorySucceeded(new List<GooglePurchase>(s_listOwned), new List<GoogleSkuInfo>());
+		GoogleIABManager.queryInventorySucceeded(new List<GooglePurchase>(), new List<GoogleSkuInfo>());
 	}
 
 	public static void purchaseProduct(string sku)
 	{
 		Log("purchaseProduct " + sku);
-		if (!s_testPays)
-		{
-			GoogleIABManager.purchaseFailed("User canceled: " + sku + " was not paid");
-			return;
-		}
-
-		GooglePurchase purchase = new GooglePurchase();
-		purchase.orderId = "test." + (++s_nOrder);
-		purchase.productId = sku;
-		purchase.signature = string.Empty;
-		purchase.originalJson = "{\"orderId\":\"" + purchase.orderId + "\",\"productId\":\"" + sku + "\"}";
-		s_listOwned.Add(purchase);
-		GoogleIABManager.purchaseSucceeded(purchase);
+		GoogleIABManager.purchaseFailed("User canceled: " + sku + " was not paid");
 	}
 
 	public static void consumeProduct(string sku)
 	{
 		Log("consumeProduct " + sku);
-		GooglePurchase purchase = s_listOwned.Find(p => p.productId == sku);
-		if (null == purchase)
-		{
-			GoogleIABManager.consumePurchaseFailed(sku + " is not owned");
-			return;
-		}
-
-		s_listOwned.Remove(purchase);
-		GoogleIABManager.consumePurchaseSucceeded(purchase);
+		GoogleIABManager.consumePurchaseFailed(sku + " is not owned");
 	}
 
 	static void Log(string str)
@@ -105,39 +80,8 @@ public static class GoogleIABManager
 	public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
 	public static event Action<string> consumePurchaseFailedEvent;
 
-	internal static void billingSupported()
-	{
-		if (null != billingSupportedEvent)
-			billingSupportedEvent();
-	}
-
-	internal static void queryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus)
-	{
-		if (null != queryInventorySucceededEvent)
-			queryInventorySucceededEvent(purchases, skus);
-	}
-
-	internal static void purchaseSucceeded(GooglePurchase purchase)
-	{
-		if (null != purchaseSucceededEvent)
-			purchaseSucceededEvent(purchase);
-	}
-
-	internal static void purchaseFailed(string error)
-	{
-		if (null != purchaseFailedEvent)
-			purchaseFailedEvent(error);
-	}
-
-	internal static void consumePurchaseSucceeded(GooglePurchase purchase)
-	{
-		if (null != consumePurchaseSucceededEvent)
-			consumePurchaseSucceededEvent(purchase);
-	}
-
-	internal static void consumePurchaseFailed(string error)
-	{
-		if (null != consumePurchaseFailedEvent)
-			consumePurchaseFailedEvent(error);
-	}
+	internal static void billingSupported() { billingSupportedEvent?.Invoke(); }
+	internal static void queryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus) { queryInventorySucceededEvent?.Invoke(purchases, skus); }
+	internal static void purchaseFailed(string error) { purchaseFailedEvent?.Invoke(error); }
+	internal static void consumePurchaseFailed(string error) { consumePurchaseFailedEvent?.Invoke(error); }
 }

@@ -12,7 +12,7 @@ public static class UCGameSdk
 	const string CALLBACK_METHOD = "OnUCGameSdkCallback";
 
 	public const int SUCCESS = 0;
-	public const int PAY_USER_EXIT = -500;
+	const int PAY_USER_EXIT = -500;
 
 	public static void login(bool enableGuestLogin, string loginUISwitch)
 	{

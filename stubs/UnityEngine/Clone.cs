@@ -13,10 +13,11 @@ namespace UnityEngine
 
 		internal static Object Instantiate(Object original)
 		{
-			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
+			// the game instantiates views (GameObjects); anything else is copied as it is
+			GameObject src = original as GameObject;
 			if (src == null)
 			{
-				Object copy = original is Material m ? new Material(m) : (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
+				Object copy = (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
 				copy.name = original.name + "(Clone)";
 				return copy;
 			}
@@ -35,7 +36,7 @@ namespace UnityEngine
 				foreach (Component c in go.m_components) if (c is MonoBehaviour mb) Player.s_behaviours.Add(mb);
 			}
 			if (root.activeInHierarchy) Player.Activate(root);
-			return map[original];
+			return root;
 		}
 
 		static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map, List<GameObject> made)
@@ -61,7 +62,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Copies what Unity serializes: public and [SerializeField] fields of the game's types, all fields of the engine's own.</summary>
-		internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
+		static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
 		{
 			for (Type t = src.GetType(); t != typeof(Component) && t != typeof(object); t = t.BaseType)
 			{
@@ -77,7 +78,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static bool Serializable(Type t, int depth)
+		static bool Serializable(Type t, int depth)
 		{
 			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
 			if (t.IsArray) return t.GetArrayRank() == 1 && Element(t.GetElementType()) && Serializable(t.GetElementType(), depth);

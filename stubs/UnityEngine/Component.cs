@@ -1,5 +1,4 @@
 // Stands in for the Unity engine: Component, Behaviour and MonoBehaviour (coroutines, Invoke, messages).
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -11,7 +10,6 @@ namespace UnityEngine
 		public Transform transform { get { return m_gameObject.transform; } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
 		public void SendMessage(string methodName, SendMessageOptions options) { m_gameObject.SendMessage(methodName, options); }

@@ -93,23 +93,18 @@ namespace UnityEngine
 			return null;
 		}
 
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options, false); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { SendMessage(methodName, value, options, true); }
-		void SendMessage(string methodName, object value, SendMessageOptions options, bool hasArg)
+		// the game always passes DontRequireReceiver: a missing receiver is not an error
+		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, false); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { SendMessage(methodName, value, true); }
+		void SendMessage(string methodName, object value, bool hasArg)
 		{
-			bool found = false;
-			if (activeInHierarchy)
+			if (!activeInHierarchy) return;
+			foreach (Component c in m_components.ToArray())
 			{
-				foreach (Component c in m_components.ToArray())
-				{
-					if (!(c is MonoBehaviour mb) || c.m_bDestroyed) continue;
-					MethodInfo m = Player.FindMethod(c.GetType(), methodName, hasArg ? 1 : 0) ?? Player.FindMethod(c.GetType(), methodName, hasArg ? 0 : 1);
-					if (m == null) continue;
-					found = true;
-					Player.Call(mb, m, m.GetParameters().Length == 0 ? null : new[] { value });
-				}
+				if (!(c is MonoBehaviour mb) || c.m_bDestroyed) continue;
+				MethodInfo m = Player.FindMethod(c.GetType(), methodName, hasArg ? 1 : 0) ?? Player.FindMethod(c.GetType(), methodName, hasArg ? 0 : 1);
+				if (m != null) Player.Call(mb, m, m.GetParameters().Length == 0 ? null : new[] { value });
 			}
-			if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 	}
 }

@@ -22,7 +22,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return !Dead(o); }
 		public override bool Equals(object o) { return o is Object u ? this == u : o == null && Dead(this); }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-		public override string ToString() { return m_bDestroyed ? "null" : name + " (" + GetType().Name + ")"; }
 
 		public static void Destroy(Object obj) { if (!Dead(obj)) Player.s_destroyQueue.Add(obj); }
 		public static void DestroyImmediate(Object obj) { if (!Dead(obj)) Player.DestroyNow(obj); }
@@ -55,8 +54,8 @@ namespace UnityEngine
 	}
 
 	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSave = 52, HideAndDontSave = 61 }
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum HideFlags { DontSaveInEditor = 4, NotEditable = 8, DontSave = 52, HideAndDontSave = 61 }
+	public enum SendMessageOptions { DontRequireReceiver = 1 }
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }

@@ -9,18 +9,7 @@ namespace UnityEngine
 		public bool isTrigger { get; set; }
 		internal virtual Bounds LocalBox { get { return new Bounds(); } }
 		/// <summary>World axis-aligned bounds of the collider's box.</summary>
-		public Bounds bounds
-		{
-			get
-			{
-				Matrix4x4 m = transform.localToWorldMatrix;
-				Vector3 lo = LocalBox.min, hi = LocalBox.max;
-				Bounds b = new Bounds(m.MultiplyPoint3x4(lo), Vector3.zero);
-				for (int i = 1; i < 8; i++)
-					b.Encapsulate(m.MultiplyPoint3x4(new Vector3((i & 1) != 0 ? hi.x : lo.x, (i & 2) != 0 ? hi.y : lo.y, (i & 4) != 0 ? hi.z : lo.z)));
-				return b;
-			}
-		}
+		public Bounds bounds { get { return transform.TransformBounds(LocalBox); } }
 	}
 
 	public sealed class BoxCollider : Collider
@@ -30,8 +19,7 @@ namespace UnityEngine
 		internal override Bounds LocalBox { get { return new Bounds(center, size); } }
 	}
 
-	public class Collider2D : Behaviour { }
-	public sealed class BoxCollider2D : Collider2D
+	public sealed class BoxCollider2D : Behaviour
 	{
 		public Vector2 center { get; set; }
 		public Vector2 size { get; set; } = Vector2.one;
@@ -40,8 +28,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
 	}
 
 	public static class Physics
@@ -62,7 +48,7 @@ namespace UnityEngine
 					float t = Enter(w2l.MultiplyPoint3x4(ray.origin), w2l.MultiplyVector(ray.direction), box.LocalBox);
 					if (t < 0f || t > maxDistance || t >= best) continue;
 					best = t;
-					hitInfo = new RaycastHit { collider = box, distance = t, point = ray.origin + ray.direction * t };
+					hitInfo = new RaycastHit { collider = box };
 				}
 			}
 			return hitInfo.collider != null;

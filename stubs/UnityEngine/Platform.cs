@@ -5,7 +5,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, WindowsWebPlayer = 5, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+	public enum RuntimePlatform { WindowsPlayer = 2, OSXWebPlayer = 3, WindowsWebPlayer = 5, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 
 	public static class Application
 	{
@@ -17,26 +17,23 @@ namespace UnityEngine
 		/// <summary>The player's own data folder, inside Player.DataPath (so that its parent is Player.DataPath, as a desktop player's is its game folder).</summary>
 		public static string dataPath { get { string p = Path.Combine(Player.DataPath, "Data"); Directory.CreateDirectory(p); return p; } }
 		public static string loadedLevelName { get { return Player.s_levelName; } }
-		public static int loadedLevel { get { return Player.s_level; } }
 
 		public static void LoadLevel(string name) { Player.RequestLoad(name, false, null); }
 		public static AsyncOperation LoadLevelAsync(string name) { AsyncOperation op = new AsyncOperation(); Player.RequestLoad(name, false, op); return op; }
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) { AsyncOperation op = new AsyncOperation(); Player.RequestLoad(name, true, op); return op; }
-		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 		public static void Quit()
 		{
 			if (Player.HasQuit) return;
 			Player.HasQuit = true;
-			Player.Broadcast("OnApplicationQuit", null);
+			Player.Broadcast("OnApplicationQuit");
 		}
 	}
 
 	public static class Screen
 	{
-		public static int width { get; private set; } = 800;
-		public static int height { get; private set; } = 480;
+		public static int width { get; } = 800;
+		public static int height { get; } = 480;
 		public static bool fullScreen { get; set; }
-		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
 	}
 
 	public static class Time
@@ -44,29 +41,27 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float time { get; private set; }
-		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
-		public static float timeScale { get; set; } = 1f;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float timeScale { get; } = 1f;	// nothing changes it
+		public static float fixedDeltaTime { get; } = 0.02f;
 		internal static void Advance(float dt)
 		{
-			deltaTime = dt * timeScale;
+			deltaTime = dt;
 			time += deltaTime;
-			realtimeSinceStartup += dt;
 			frameCount++;
 		}
-		internal static void Reset() { deltaTime = time = realtimeSinceStartup = 0f; frameCount = 0; timeScale = 1f; }
+		internal static void Reset() { deltaTime = time = 0f; frameCount = 0; }
 	}
 
-	public enum KeyCode { None = 0, Delete = 127, Escape = 27, F1 = 282, F2 = 283, LeftAlt = 308 }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum IMECompositionMode { Auto, On, Off }
+	public enum KeyCode { Delete = 127, Escape = 27, F1 = 282, F2 = 283, LeftAlt = 308 }
+	public enum TouchPhase { Began = 0, Ended = 3, Canceled = 4 }
+	public enum IMECompositionMode { On = 1, Off = 2 }
 
 	public struct Touch
 	{
-		public int fingerId { get; internal set; }
-		public Vector2 position { get; internal set; }
-		public TouchPhase phase { get; internal set; }
+		public int fingerId { get; }
+		public Vector2 position { get; }
+		public TouchPhase phase { get; }
 	}
 
 	/// <summary>Input as the host sets it: each Set* call takes effect at the start of the next Player.Frame.</summary>
@@ -96,7 +91,6 @@ namespace UnityEngine
 		}
 
 		public static Vector3 mousePosition { get { return s_mouse; } }
-		public static bool GetMouseButton(int button) { return button == 0 && s_held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_held && !s_wasHeld; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !s_held && s_wasHeld; }
 		public static bool GetKeyDown(KeyCode key) { return s_keys.Contains(key) && !s_prevKeys.Contains(key); }
@@ -110,13 +104,13 @@ namespace UnityEngine
 		public static string compositionString { get { return ""; } }
 	}
 
-	public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
+	public enum TouchScreenKeyboardType { }	// the game only passes its field through
 
 	public sealed class TouchScreenKeyboard
 	{
 		public string text { get; set; }
 		public bool active { get; set; }
-		public bool done { get; private set; }
+		public bool done { get; }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure)
 		{
 			return new TouchScreenKeyboard { text = text, active = true };
@@ -126,7 +120,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 	}
 

@@ -8,11 +8,10 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public class YieldInstruction { }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForSeconds : YieldInstruction { internal float m_seconds; public WaitForSeconds(float seconds) { m_seconds = seconds; } }
-	public class AsyncOperation : YieldInstruction { public bool isDone { get; internal set; } }
-	public sealed class Coroutine : YieldInstruction
+	public sealed class WaitForEndOfFrame { }
+	public sealed class WaitForSeconds { internal float m_seconds; public WaitForSeconds(float seconds) { m_seconds = seconds; } }
+	public sealed class AsyncOperation { public bool isDone { get; internal set; } }
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour m_owner;
 		internal IEnumerator m_routine;
@@ -40,7 +39,6 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<string, Action>> s_scenes = new List<KeyValuePair<string, Action>>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static string s_levelName = "";
-		internal static int s_level = -1;
 		static string s_pendingLevel;
 		static bool s_pendingAdditive;
 		static AsyncOperation s_pendingOp;
@@ -66,7 +64,6 @@ namespace UnityEngine
 				foreach (GameObject go in s_objects.ToArray())
 					if (!go.m_bDestroyed && go.transform.m_parent == null && !go.m_bDontDestroy) DestroyNow(go);
 				s_levelName = name;
-				s_level = index;
 			}
 			Build(s_scenes[index].Value);
 			if (!additive)
@@ -74,20 +71,16 @@ namespace UnityEngine
 					if (mb.m_bOnEnabled && FindMethod(mb.GetType(), "OnLevelWasLoaded", 1) is MethodInfo m) Call(mb, m, new object[] { index });
 		}
 
-		/// <summary>Runs code that creates objects, then wakes them (Awake, OnEnable) once all exist, as a scene or a clone is woken.</summary>
-		internal static void Build(Action build)
+		/// <summary>Runs the code that creates a scene's objects, then wakes them (Awake, OnEnable) once all exist, as Unity wakes a scene.</summary>
+		static void Build(Action build)
 		{
-			bool outer = s_deferred == null;
-			if (outer) s_deferred = new List<MonoBehaviour>();
+			s_deferred = new List<MonoBehaviour>();
 			try { build(); }
 			finally
 			{
-				if (outer)
-				{
-					List<MonoBehaviour> list = s_deferred;
-					s_deferred = null;
-					foreach (MonoBehaviour mb in list) if (!mb.m_bDestroyed && mb.gameObject.activeInHierarchy) ActivateComponent(mb);
-				}
+				List<MonoBehaviour> list = s_deferred;
+				s_deferred = null;
+				foreach (MonoBehaviour mb in list) if (!mb.m_bDestroyed && mb.gameObject.activeInHierarchy) ActivateComponent(mb);
 			}
 		}
 
@@ -146,7 +139,7 @@ namespace UnityEngine
 			while (s_objects.Exists(o => !o.m_bDestroyed && o.transform.m_parent == null))
 				foreach (GameObject go in s_objects.ToArray()) if (!go.m_bDestroyed && go.transform.m_parent == null) DestroyNow(go);
 			s_objects.Clear(); s_behaviours.Clear(); s_destroyQueue.Clear(); s_invokes.Clear(); s_coroutines.Clear(); s_scenes.Clear();
-			s_levelName = ""; s_level = -1; s_pendingLevel = null; s_deferred = null;
+			s_levelName = ""; s_pendingLevel = null; s_deferred = null;
 			Errors.Clear();
 			HasQuit = false;
 			Time.Reset();
@@ -155,12 +148,10 @@ namespace UnityEngine
 			PlayerPrefs.Reset();
 		}
 
-		/// <summary>The device pauses or resumes the application: OnApplicationPause(paused) on every behaviour.</summary>
-		public static void Pause(bool paused) { Broadcast("OnApplicationPause", paused); }
-		internal static void Broadcast(string message, object arg)
+		internal static void Broadcast(string message)
 		{
 			foreach (MonoBehaviour mb in s_behaviours.ToArray())
-				if (!mb.m_bDestroyed && FindMethod(mb.GetType(), message, arg == null ? 0 : 1) is MethodInfo m) Call(mb, m, arg == null ? null : new[] { arg });
+				if (!mb.m_bDestroyed) Message(mb, message);
 		}
 
 		// ---- lifecycle ----
@@ -251,7 +242,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		internal static void Fail(Exception e)
+		static void Fail(Exception e)
 		{
 			Errors.Add(e);
 			Debug.LogError(e);

@@ -6,17 +6,17 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { Nothing = 4 }
 
 	/// <summary>An orthographic camera: orthographicSize is half the view height in world units.</summary>
 	public sealed class Camera : Behaviour
 	{
 		public float orthographicSize { get; set; } = 5f;
-		public float depth { get; set; }
+		public float depth { get; }
 		public int cullingMask { get; set; } = -1;
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
-		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+		public float nearClipPlane { get; } = 0.3f;
+		public float farClipPlane { get; } = 1000f;
+		public CameraClearFlags clearFlags { get; set; }
 
 		// the view ignores the transform's scale, as Unity's does
 		Vector3 ToView(Vector3 p) { return Quaternion.Inverse(transform.rotation) * (p - transform.position); }
@@ -44,10 +44,10 @@ namespace UnityEngine
 		Material[] m_materials = new Material[0];
 		[NonSerialized] bool m_bOwnMaterial;
 		public bool enabled { get; set; } = true;
-		public int sortingOrder { get; set; }
+		public int sortingOrder { get; }
 		public bool castShadows { get; set; } = true;
 		public bool receiveShadows { get; set; } = true;
-		public Material[] sharedMaterials { get { return (Material[])m_materials.Clone(); } set { m_materials = value ?? new Material[0]; } }
+		public Material[] sharedMaterials { set { m_materials = value ?? new Material[0]; } }
 		public Material sharedMaterial { get { return m_materials.Length > 0 ? m_materials[0] : null; } set { m_materials = new[] { value }; } }
 		public Material material
 		{
@@ -57,23 +57,9 @@ namespace UnityEngine
 				m_bOwnMaterial = true;
 				return sharedMaterial;
 			}
-			set { sharedMaterial = value; }
 		}
-		/// <summary>World bounds of what the renderer shows (a mesh or a sprite), as an axis-aligned box.</summary>
-		public Bounds bounds
-		{
-			get
-			{
-				Bounds local = this is SpriteRenderer sr ? (sr.sprite != null ? sr.sprite.bounds : new Bounds())
-					: GetComponent<MeshFilter>()?.mesh.bounds ?? new Bounds();
-				Matrix4x4 m = transform.localToWorldMatrix;
-				Vector3 lo = local.min, hi = local.max;
-				Bounds b = new Bounds(m.MultiplyPoint3x4(lo), Vector3.zero);
-				for (int i = 1; i < 8; i++)
-					b.Encapsulate(m.MultiplyPoint3x4(new Vector3((i & 1) != 0 ? hi.x : lo.x, (i & 2) != 0 ? hi.y : lo.y, (i & 4) != 0 ? hi.z : lo.z)));
-				return b;
-			}
-		}
+		/// <summary>World bounds of what the renderer shows (its mesh; nothing sets a sprite), as an axis-aligned box.</summary>
+		public Bounds bounds { get { return transform.TransformBounds(GetComponent<MeshFilter>()?.mesh.bounds ?? new Bounds()); } }
 	}
 	public sealed class MeshRenderer : Renderer { }
 	public sealed class MeshFilter : Component
@@ -150,8 +136,8 @@ namespace UnityEngine
 	public class Texture : Object
 	{
 		internal int m_width, m_height;
-		public virtual int width { get { return m_width; } set { m_width = value; } }
-		public virtual int height { get { return m_height; } set { m_height = value; } }
+		public int width { get { return m_width; } }
+		public int height { get { return m_height; } }
 	}
 
 	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, ARGB32 = 5 }
@@ -160,7 +146,7 @@ namespace UnityEngine
 	{
 		Color32[] m_pixels;
 		byte[] m_encoded;	// the image file it was loaded from, while its pixels are untouched
-		public TextureFormat format { get; private set; }
+		public TextureFormat format { get; }
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height, format, mipmap, false) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear)
@@ -269,18 +255,18 @@ namespace UnityEngine
 
 	public sealed class Sprite : Object
 	{
-		public Texture2D texture { get; set; }
-		public Rect textureRect { get; set; }
-		public Bounds bounds { get; set; }
+		public Texture2D texture { get; }
+		public Rect textureRect { get; }
+		public Bounds bounds { get; }
 	}
 
 	public sealed class SpriteRenderer : Renderer
 	{
-		public Sprite sprite { get; set; }
-		public Color color { get; set; } = Color.white;
+		public Sprite sprite { get; }
+		public Color color { get; } = Color.white;
 	}
 
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum FontStyle { Normal }
 
 	public struct CharacterInfo
 	{
@@ -295,12 +281,12 @@ namespace UnityEngine
 	{
 		public delegate void FontTextureRebuildCallback();
 		public FontTextureRebuildCallback textureRebuildCallback { get; set; }
-		public Material material { get; set; } = new Material(Shader.Find("Font"));
+		public Material material { get; } = new Material(Shader.Find("Font"));
 		public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
 		public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style)
 		{
 			float w = ch < 128 ? size / 2 : size;
-			info = new CharacterInfo { width = w, vert = new Rect(0f, 0f, w, -size), uv = new Rect(0f, 0f, 0f, 0f) };
+			info = new CharacterInfo { width = w, vert = new Rect(0f, 0f, w, -size) };
 			return true;
 		}
 	}
@@ -321,12 +307,10 @@ namespace UnityEngine
 	/// <summary>No state machines: the played state runs for one second per loop at the set speed.</summary>
 	public sealed class Animator : Behaviour
 	{
-		string m_state;
 		float m_start;
-		readonly Dictionary<string, int> m_ints = new Dictionary<string, int>();
 		public float speed { get; set; } = 1f;
-		public void SetInteger(string name, int value) { m_ints[name] = value; }
-		public void Play(string stateName, int layer, float normalizedTime) { m_state = stateName; m_start = Time.time - normalizedTime / Math.Max(speed, 1e-6f); }
+		public void SetInteger(string name, int value) { }
+		public void Play(string stateName, int layer, float normalizedTime) { m_start = Time.time - normalizedTime / Math.Max(speed, 1e-6f); }
 		public bool IsInTransition(int layerIndex) { return false; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
@@ -336,8 +320,7 @@ namespace UnityEngine
 
 	public sealed class AudioClip : Object
 	{
-		public int frequency { get; internal set; } = 44100;
-		internal float m_length = 0f;	// a placeholder clip is silent and zero long
+		public int frequency { get; } = 44100;	// a placeholder clip: silent and zero long
 	}
 
 	public sealed class AudioSource : Behaviour
@@ -357,6 +340,6 @@ namespace UnityEngine
 		public void Play() { Play(0); }
 		public void Play(ulong delay) { m_bPlaying = clip != null; m_start = Time.time + delay / 44100f; }
 		public void Stop() { m_bPlaying = false; }
-		public bool isPlaying { get { return m_bPlaying && (loop || Time.time < m_start + clip.m_length); } }
+		public bool isPlaying { get { return m_bPlaying && (loop || Time.time < m_start); } }
 	}
 }

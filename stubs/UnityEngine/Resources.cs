@@ -14,13 +14,12 @@ namespace UnityEngine
 	public sealed class TextAsset : Object
 	{
 		public byte[] bytes { get; internal set; }
-		public string text
+		public string text { get { return Utf8(bytes); } }
+		/// <summary>UTF-8 text without its byte order mark, as TextAsset.text and WWW.text give it.</summary>
+		internal static string Utf8(byte[] b)
 		{
-			get
-			{
-				int skip = bytes.Length >= 3 && bytes[0] == 0xEF && bytes[1] == 0xBB && bytes[2] == 0xBF ? 3 : 0;
-				return Encoding.UTF8.GetString(bytes, skip, bytes.Length - skip);
-			}
+			int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
+			return Encoding.UTF8.GetString(b, skip, b.Length - skip);
 		}
 	}
 
@@ -30,9 +29,8 @@ namespace UnityEngine
 		static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static Object Load(string path, Type systemTypeInstance)
+		public static Object Load(string path, Type type)
 		{
-			Type type = systemTypeInstance;
 			if (s_cache.TryGetValue((path, type), out Object cached) && cached != null) return cached;
 			Object o = null;
 			if (type == typeof(Object) || type == typeof(GameObject)) o = LoadView(path);
@@ -41,7 +39,7 @@ namespace UnityEngine
 				string file = Existing(path, ".xml", ".txt", ".bytes", "");
 				if (file != null) o = new TextAsset { bytes = File.ReadAllBytes(file) };
 			}
-			if (type == typeof(Texture2D) || type == typeof(Texture))
+			if (type == typeof(Texture2D))
 			{
 				Texture2D tex = new Texture2D(2, 2);
 				string file = Existing(path, ".png", ".jpg");
@@ -119,21 +117,13 @@ namespace UnityEngine
 		static Type FindType(string name)
 		{
 			if (s_types.TryGetValue(name, out Type found)) return found;
-			for (int pass = 0; pass < 2 && found == null; pass++)
+			Assembly.Load("Game");	// the game's components, even before its code has run
+			found = typeof(Object).Assembly.GetType("UnityEngine." + name);
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
-				if (pass == 1)
-				{
-					try { Assembly.Load("Game"); } catch (IOException) { }
-					foreach (AssemblyName r in Assembly.GetEntryAssembly()?.GetReferencedAssemblies() ?? new AssemblyName[0])
-						try { Assembly.Load(r); } catch (IOException) { }
-				}
-				found = typeof(Object).Assembly.GetType("UnityEngine." + name);
-				foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-				{
-					if (found != null) break;
-					Type t = a.GetType(name);
-					if (t != null && typeof(Component).IsAssignableFrom(t)) found = t;
-				}
+				if (found != null) break;
+				Type t = a.GetType(name);
+				if (t != null && typeof(Component).IsAssignableFrom(t)) found = t;
 			}
 			return s_types[name] = found;
 		}

@@ -75,6 +75,16 @@ namespace UnityEngine
 			get { return m_parent == null ? localScale : Vector3.Scale(m_parent.lossyScale, localScale); }
 		}
 		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
+		/// <summary>The world axis-aligned box around a local box (a collider's or a renderer's).</summary>
+		internal Bounds TransformBounds(Bounds local)
+		{
+			Matrix4x4 m = localToWorldMatrix;
+			Vector3 lo = local.min, hi = local.max;
+			Bounds b = new Bounds(m.MultiplyPoint3x4(lo), Vector3.zero);
+			for (int i = 1; i < 8; i++)
+				b.Encapsulate(m.MultiplyPoint3x4(new Vector3((i & 1) != 0 ? hi.x : lo.x, (i & 2) != 0 ? hi.y : lo.y, (i & 4) != 0 ? hi.z : lo.z)));
+			return b;
+		}
 		public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles); }
 	}
 }

@@ -16,12 +16,10 @@ namespace UnityEngine
 		byte[] m_bytes = new byte[0];
 		string m_error;
 		volatile bool m_bDone;
-		public string url { get; private set; }
 
 		public WWW(string url) : this(url, null) { }
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
 			byte[] body = form?.data;
 			string type = form?.ContentType;
 			Task.Run(async () =>
@@ -53,15 +51,7 @@ namespace UnityEngine
 		public float progress { get { return m_bDone ? 1f : 0f; } }
 		public string error { get { return m_bDone ? m_error : null; } }
 		public byte[] bytes { get { return m_bDone ? m_bytes : new byte[0]; } }
-		public string text
-		{
-			get
-			{
-				byte[] b = bytes;
-				int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
-				return Encoding.UTF8.GetString(b, skip, b.Length - skip);
-			}
-		}
+		public string text { get { return TextAsset.Utf8(bytes); } }
 		/// <summary>A new texture from the downloaded PNG or JPEG; Unity's 8x8 error texture when it is not one.</summary>
 		public Texture2D texture
 		{
@@ -157,13 +147,9 @@ namespace UnityEngine
 
 		public static int GetInt(string key, int defaultValue) { string v = Get(key, 'i'); return v != null ? int.Parse(v) : defaultValue; }
 		public static void SetInt(string key, int value) { Set(key, 'i', value.ToString()); }
-		public static float GetFloat(string key, float defaultValue) { string v = Get(key, 'f'); return v != null ? float.Parse(v, System.Globalization.CultureInfo.InvariantCulture) : defaultValue; }
-		public static void SetFloat(string key, float value) { Set(key, 'f', value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Get(key, 's') ?? defaultValue; }
 		public static void SetString(string key, string value) { Set(key, 's', value); }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
 		public static void Save()
 		{
 			Directory.CreateDirectory(Player.DataPath);

@@ -19,7 +19,7 @@ public class ServerTests : IDisposable
 	public ServerTests() { UnityEngine.Player.Reset(); }
 	public void Dispose() { UnityEngine.Player.Reset(); }
 
-	static int _FreePort()
+	internal static int _FreePort()
 	{
 		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 		listener.Start();

@@ -2,8 +2,6 @@
 // -> SceneInterior, against the server stand-in on a free loopback port.
 extern alias server;
 using System;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 using GameServer = server::GameServer;
@@ -11,17 +9,8 @@ using GameServer = server::GameServer;
 [Collection("Player")]
 public class StartTests
 {
-	static readonly int g_nPort = _FreePort();
+	static readonly int g_nPort = ServerTests._FreePort();
 	static readonly GameServer g_server = GameServer.Start(g_nPort, Player.ResourcesPath);
-
-	static int _FreePort()
-	{
-		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		int nPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-		listener.Stop();
-		return nPort;
-	}
 
 	static bool _Frames(Func<bool> done, float seconds = 30f)
 	{
@@ -52,6 +41,15 @@ public class StartTests
 		_Frames(() => false, 1f);
 	}
 
+	/// <summary>The game's message popup shows this text; its OK closes it.</summary>
+	static void _CloseMessage(string strTextID)
+	{
+		Assert.True(_Frames(() => _Active("[UI]/DlgPopupOK")));
+		Assert.Contains(PFXmlMgr.Inst.m_xmlText.GetText(strTextID), HostCommands.Show());
+		HostCommands.Run("tap [UI]/DlgPopupOK/BtnOK");
+		_Frames(() => !_Active("[UI]/DlgPopupOK"), 2f);
+	}
+
 	[Fact]
 	public void OwnAccountIsCreatedThenLogsIn()
 	{
@@ -59,27 +57,18 @@ public class StartTests
 		{
 			_StartToLogin(E_LOGIN.Normal);
 			HostCommands.Run("tap [UI]/DlgLogin/Normal/BtnLogin");
-			Assert.True(_Frames(() => _Active("[UI]/DlgPopupOK")));
-			Assert.Contains(PFXmlMgr.Inst.m_xmlText.GetText("TEXT_EMPTY_ID"), HostCommands.Show());
-			HostCommands.Run("tap [UI]/DlgPopupOK/BtnOK");
-			_Frames(() => !_Active("[UI]/DlgPopupOK"), 2f);
+			_CloseMessage("TEXT_EMPTY_ID");
 			HostCommands.Run("type [UI]/DlgLogin/Normal/EditID nobody" + g_nPort + "@shop.test");
 			HostCommands.Run("type [UI]/DlgLogin/Normal/EditPassword pizza");
 			HostCommands.Run("tap [UI]/DlgLogin/Normal/BtnLogin");
-			Assert.True(_Frames(() => _Active("[UI]/DlgPopupOK")));
-			Assert.Contains(PFXmlMgr.Inst.m_xmlText.GetText("TEXT_NOT_MATCH_LOGIN"), HostCommands.Show());
-			HostCommands.Run("tap [UI]/DlgPopupOK/BtnOK");
-			_Frames(() => !_Active("[UI]/DlgPopupOK"), 2f);
+			_CloseMessage("TEXT_NOT_MATCH_LOGIN");
 
 			HostCommands.Run("tap [UI]/DlgLogin/Normal/BtnJoin");
 			Assert.True(_Frames(() => _Active("[UI]/DlgCreateAccount")));
 			_Frames(() => false, 1f);
 			HostCommands.Run("type [UI]/DlgCreateAccount/EditID cook" + g_nPort + "@shop.test");
 			HostCommands.Run("tap [UI]/DlgCreateAccount/BtnIDDup");
-			Assert.True(_Frames(() => _Active("[UI]/DlgPopupOK")));
-			Assert.Contains(PFXmlMgr.Inst.m_xmlText.GetText("TEXT_ENABLE_ID"), HostCommands.Show());
-			HostCommands.Run("tap [UI]/DlgPopupOK/BtnOK");
-			_Frames(() => !_Active("[UI]/DlgPopupOK"), 2f);
+			_CloseMessage("TEXT_ENABLE_ID");
 			HostCommands.Run("type [UI]/DlgCreateAccount/EditPassword pizza");
 			HostCommands.Run("type [UI]/DlgCreateAccount/EditPasswordRe pizza");
 			HostCommands.Run("tap [UI]/DlgCreateAccount/BtnOK");

@@ -33,11 +33,8 @@ public class UCCallbackMessage : MonoBehaviour
 				Application.Quit();
 				break;
 
-			case "Pay":
-				if (code == UCGameSdk.SUCCESS)
-					ChinaSDKManager.UCInAppPurchase((string)data["orderId"], (int)data["payWayId"], (float)(double)data["orderAmount"], ChinaSDKManager.Inst.itemID);
-				else
-					ChinaSDKManager.Inst.isPay = false;
+			case "Pay":		// UCGameSdk.pay answers cancelled only
+				ChinaSDKManager.Inst.isPay = false;
 				break;
 		}
 	}
