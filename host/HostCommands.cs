@@ -34,18 +34,21 @@ public static class HostCommands
 		}
 	}
 
-	/// <summary>A press and release on the object's collider, through the game's own input code.</summary>
+	/// <summary>
+	/// A press and release on the object's collider, or on a map object's position (the map picks its
+	/// objects by their images), through the game's own input code.
+	/// </summary>
 	public static void Tap(string path)
 	{
 		GameObject go = GameObject.Find(path);
-		Collider col = (null != go) ? go.GetComponent<Collider>() : null;
-		if (null == col)
+		Camera cam = (null != go) ? FindCamera(go.layer) : null;
+		if (null == cam)
 		{
-			Console.WriteLine("tap: no collider at " + path);
+			Console.WriteLine("tap: nothing to tap at " + path);
 			return;
 		}
-		Camera cam = FindCamera(go.layer);
-		Vector3 pos = cam.WorldToScreenPoint(col.bounds.center);
+		Collider col = go.GetComponent<Collider>();
+		Vector3 pos = cam.WorldToScreenPoint(null != col ? col.bounds.center : go.transform.position);
 		Input.SetMouse(pos, true);
 		Player.Frame();
 		Input.SetMouse(pos, false);

@@ -77,16 +77,19 @@ namespace UnityEngine
 			string file = Existing(path, ".prefab");
 			if (file == null) return null;
 			List<(Component, XAttribute)> members = new List<(Component, XAttribute)>();
-			GameObject root = BuildObject(XDocument.Load(file).Root, null, members);
+			List<(Component, XElement)> items = new List<(Component, XElement)>();
+			GameObject root = BuildObject(XDocument.Load(file).Root, null, members, items);
 			foreach ((Component c, XAttribute a) in members)
 			{
 				try { SetMember(c, a.Name.LocalName, a.Value, root); }
 				catch (Exception e) { throw new FormatException(file + ": <" + c.GetType().Name + " " + a.Name + "=\"" + a.Value + "\">: " + e.Message, e); }
 			}
+			foreach ((Component c, XElement e) in items)
+				AddItem(c, e, root);
 			return root;
 		}
 
-		static GameObject BuildObject(XElement e, Transform parent, List<(Component, XAttribute)> members)
+		static GameObject BuildObject(XElement e, Transform parent, List<(Component, XAttribute)> members, List<(Component, XElement)> items)
 		{
 			GameObject go = new GameObject((string)e.Attribute("name") ?? "GameObject", true);
 			if (parent != null) { go.transform.m_parent = parent; parent.m_children.Add(go.transform); }
@@ -104,14 +107,32 @@ namespace UnityEngine
 			}
 			foreach (XElement child in e.Elements())
 			{
-				if (child.Name.LocalName == "GameObject") { BuildObject(child, go.transform, members); continue; }
+				if (child.Name.LocalName == "GameObject") { BuildObject(child, go.transform, members, items); continue; }
 				Type t = FindType(child.Name.LocalName);
 				if (t == null) throw new FormatException("<" + child.Name + ">: no component type of that name");
 				Component c = go.GetComponent(t);
 				if (c == null || c.GetType() != t) c = go.AddComponent(t);
 				foreach (XAttribute a in child.Attributes()) members.Add((c, a));
+				foreach (XElement item in child.Elements()) items.Add((c, item));
 			}
 			return go;
+		}
+
+		/// <summary>An element inside a component adds an item of a serialized class to the list field of its name; its attributes set the item's fields.</summary>
+		static void AddItem(Component c, XElement e, GameObject root)
+		{
+			FieldInfo f = c.GetType().GetField(e.Name.LocalName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (f == null || !typeof(System.Collections.IList).IsAssignableFrom(f.FieldType) || f.FieldType.IsArray) throw new FormatException("<" + c.GetType().Name + "><" + e.Name + ">: no list field of that name");
+			System.Collections.IList list = (System.Collections.IList)(f.GetValue(c) ?? Activator.CreateInstance(f.FieldType));
+			object item = Activator.CreateInstance(f.FieldType.GetGenericArguments()[0]);
+			foreach (XAttribute a in e.Attributes())
+			{
+				FieldInfo field = item.GetType().GetField(a.Name.LocalName);
+				if (field == null) throw new MissingFieldException(item.GetType().Name, a.Name.LocalName);
+				field.SetValue(item, Parse(a.Value, field.FieldType, root));
+			}
+			list.Add(item);
+			f.SetValue(c, list);
 		}
 
 		static Type FindType(string name)

@@ -1,0 +1,76 @@
+// Test helper: plays the game as the host does, against one server stand-in on a free loopback port.
+extern alias server;
+using System;
+using UnityEngine;
+using Xunit;
+using GameServer = server::GameServer;
+
+internal static class Play
+{
+	public static readonly int Port = ServerTests._FreePort();
+	public static readonly GameServer Server = GameServer.Start(Port, Player.ResourcesPath);
+
+	/// <summary>Runs frames until done or the seconds have passed; a millisecond a frame, since requests time out in game time.</summary>
+	public static bool Frames(Func<bool> done, float seconds = 30f)
+	{
+		DateTime end = DateTime.Now.AddSeconds(seconds);
+		while (!done() && DateTime.Now < end)
+		{
+			Player.Frame();
+			System.Threading.Thread.Sleep(1);
+		}
+		return done();
+	}
+
+	public static bool Active(string path)
+	{
+		GameObject go = GameObject.Find(path);
+		return null != go && go.activeInHierarchy;
+	}
+
+	/// <summary>A host command, then a few frames for it to take effect.</summary>
+	public static void Run(string line)
+	{
+		HostCommands.Run(line);
+		Frames(() => false, 0.3f);
+	}
+
+	/// <summary>A fresh game on the host's scene table, up to the login dialog.</summary>
+	public static void StartToLogin(E_LOGIN eLogin)
+	{
+		Player.Reset();
+		UCConfig.logined = false;	// a fresh game: the SDK's sign-in of an earlier test is gone
+		Player.DataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "GameTests" + Port);
+		PFConfig.m_eLogin = eLogin;
+		Program.Start("http://127.0.0.1:" + Port);
+		Assert.True(Frames(() => Active("[UI]/DlgLogin")), "login dialog");
+		Frames(() => false, 1f);
+	}
+
+	/// <summary>A new character of this SDK user, signed in through the UC stand-in, in the shop with the start dialogs closed.</summary>
+	public static void EnterShop(string strUser)
+	{
+		Environment.SetEnvironmentVariable("SDK_USER_ID", strUser);
+		StartToLogin(E_LOGIN.UC);
+		HostCommands.Run("tap [UI]/DlgLogin/UC/BtnLogin");
+		Assert.True(Frames(() => Application.loadedLevelName == "SceneInterior" && PFMgr.Inst.enabled && !SIX.QUADELORMgr.Inst.load, 60f), "shop");
+		// The story intro lies over the rest: a tap ends each picture's hold, then it fades out.
+		DateTime end = DateTime.Now.AddSeconds(20);
+		while (Active("[UI]/DlgPrologue") && DateTime.Now < end)
+			Run("tap [UI]/DlgPrologue");
+		Assert.False(Active("[UI]/DlgPrologue"), "prologue");
+		Assert.True(Frames(() => Active("[UI]/DlgAttendance"), 10f), "attendance");
+		Run("tap [UI]/DlgAttendance/BtnClose");
+		Run("tap [UI]/DlgAttendReward/BtnConfirm");
+		Assert.False(Active("[UI]/DlgAttendReward"), "attendance reward");
+	}
+
+	/// <summary>The game's message popup shows this text; its OK closes it.</summary>
+	public static void CloseMessage(string strTextID)
+	{
+		Assert.True(Frames(() => Active("[UI]/DlgPopupOK")));
+		Assert.Contains(PFXmlMgr.Inst.m_xmlText.GetText(strTextID), HostCommands.Show());
+		HostCommands.Run("tap [UI]/DlgPopupOK/BtnOK");
+		Frames(() => !Active("[UI]/DlgPopupOK"), 2f);
+	}
+}
