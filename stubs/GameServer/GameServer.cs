@@ -15,7 +15,7 @@ using System.Threading;
 using System.Web;
 using System.Xml.Linq;
 
-public class GameServer
+public partial class GameServer
 {
 	// The keys the client passes: pre-session requests are encrypted with the first (PFWebSendAuth),
 	// and the session key in the token reply with the second (PFWebRecv.TokenLoginSuccess).
@@ -27,7 +27,7 @@ public class GameServer
 	public class Account { public string strPassword, strAccountIndex, strCharIndex; }
 	public class Place { public int nItemIndex, nId, nX, nY, nDir; }
 	public class Worker { public int nGrade, nType, nColor, nGender, nMastery; }
-	public class Character
+	public partial class Character
 	{
 		public string strNick, strAttendDate = "null", strDailyDate = "null";
 		public int nMoney, nCash, nAP, nSlots, nAttend, nPeople, nDailyFood;
