@@ -1,0 +1,67 @@
+// Stands in for the game server's item shop, purchases and time-limited items: what the shop's items
+// add to the interior inventory, the money and cash totals after a purchase or a paid charge, the
+// period items (a use type's end time and values) and the period interiors (an interior item with an
+// end time, stored or on a placed item), kept in memory with the character.
+using System.Collections.Generic;
+using System.Linq;
+
+public partial class GameServer
+{
+	public class PeriodItem { public int nType, nValue1, nValue2; public string strDate; }
+	public class PeriodInterior { public string strIndex, strDate; public int nItemID, nPlaceIndex; }
+
+	public partial class Character
+	{
+		public List<PeriodItem> listPeriod = new List<PeriodItem>();
+		public List<PeriodInterior> listPeriodInterior = new List<PeriodInterior>();
+	}
+
+	/// <summary>The character of this index, as the server holds it.</summary>
+	public Character Char(string strCharIdx)
+	{
+		return m_hashChar[strCharIdx];
+	}
+
+	void _AddItemShopHandlers()
+	{
+		// An item bought into (or used from) the interior inventory: the new amount it holds.
+		m_hashHandler["interiorinvenItembuy"] = f => _Action(f, c => c.hashInven[int.Parse(f["itemid"])] = int.Parse(f["amount"]));
+		m_hashHandler["interiorinvenupdate"] = f => _Action(f, c => c.hashInven[int.Parse(f["itemid"])] = int.Parse(f["amount"]));
+		m_hashHandler["actionpoint"] = f => _Action(f, c => c.nAP = int.Parse(f["point"]));
+		m_hashHandler["foodinvenslotextend"] = f => _Action(f, c => c.nSlots = int.Parse(f["slot"]));
+		// Money and cash after a purchase; a paid charge (ucinapp) sends the totals with what it adds.
+		m_hashHandler["moneyupdate"] = f => _Action(f, c => { });
+		m_hashHandler["ucinapp"] = f => _Action(f, c => { });
+
+		// Four values per period item: use type, end time, value1, value2.
+		m_hashHandler["perioditeminfo"] = f =>
+		{
+			List<PeriodItem> list = _Char(f).listPeriod;
+			return Reply(101, list.Count, list.SelectMany(p => new object[] { p.nType, p.strDate, p.nValue1, p.nValue2 }).ToArray());
+		};
+		m_hashHandler["perioditemupdate"] = f => _Action(f, c =>
+		{
+			PeriodItem item = c.listPeriod.FirstOrDefault(p => p.nType == int.Parse(f["type"]));
+			if (null == item)
+				c.listPeriod.Add(item = new PeriodItem { nType = int.Parse(f["type"]) });
+			item.strDate = f["datetime"];
+			item.nValue1 = int.Parse(f["value1"]);
+			item.nValue2 = int.Parse(f["value2"]);
+		});
+		m_hashHandler["perioditemdelete"] = f => _Action(f, c => c.listPeriod.RemoveAll(p => p.nType == int.Parse(f["type"])));
+
+		// Four values per period interior: index, item id, the placed item's index (0 stored), end time.
+		m_hashHandler["periodinteriorinfo"] = f =>
+		{
+			List<PeriodInterior> list = _Char(f).listPeriodInterior;
+			return Reply(101, list.Count, list.SelectMany(p => new object[] { p.strIndex, p.nItemID, p.nPlaceIndex, p.strDate }).ToArray());
+		};
+		// A placed period interior goes back to storage and its place is cleared.
+		m_hashHandler["moveperiodinterior"] = f => _Action(f, c =>
+		{
+			c.listPeriodInterior.First(p => p.strIndex == f["index"]).nPlaceIndex = 0;
+			c.listPlace.RemoveAll(p => p.nItemIndex == int.Parse(f["itemidx"]));
+		});
+		m_hashHandler["deleteperiodinterior"] = f => _Action(f, c => c.listPeriodInterior.RemoveAll(p => p.strIndex == f["index"]));
+	}
+}
