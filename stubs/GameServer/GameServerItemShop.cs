@@ -1,7 +1,8 @@
 // Stands in for the game server's item shop, purchases and time-limited items: what the shop's items
-// add to the interior inventory, the money and cash totals after a purchase or a paid charge, the
-// period items (a use type's end time and values) and the period interiors (an interior item with an
-// end time, stored or on a placed item), kept in memory with the character.
+// add to the interior inventory, the money and cash totals after a purchase, the orders UC's platform
+// reports paid or failed and the charge the game asks for with one, the period items (a use type's
+// end time and values) and the period interiors (an interior item with an end time, stored or on a
+// placed item), kept in memory with the character.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -9,6 +10,9 @@ public partial class GameServer
 {
 	public class PeriodItem { public int nType, nValue1, nValue2; public string strDate; }
 	public class PeriodInterior { public string strIndex, strDate; public int nItemID, nPlaceIndex; }
+
+	// UC order id -> the status UC's platform reported for it ("S" paid, "F" failed).
+	readonly Dictionary<string, string> m_hashOrder = new Dictionary<string, string>();
 
 	public partial class Character
 	{
@@ -29,9 +33,15 @@ public partial class GameServer
 		m_hashHandler["interiorinvenupdate"] = f => _Action(f, c => c.hashInven[int.Parse(f["itemid"])] = int.Parse(f["amount"]));
 		m_hashHandler["actionpoint"] = f => _Action(f, c => c.nAP = int.Parse(f["point"]));
 		m_hashHandler["foodinvenslotextend"] = f => _Action(f, c => c.nSlots = int.Parse(f["slot"]));
-		// Money and cash after a purchase; a paid charge (ucinapp) sends the totals with what it adds.
 		m_hashHandler["moneyupdate"] = f => _Action(f, c => { });
-		m_hashHandler["ucinapp"] = f => _Action(f, c => { });
+		// UC's platform reports an order (server to server); the game's charge for it (ucinapp, with the
+		// totals after it) is granted once for an order reported paid, else it is the pay-cancel answer.
+		m_hashHandler["ucinappcb"] = f =>
+		{
+			m_hashOrder[f["orderId"]] = f["orderStatus"];
+			return "SUCCESS";
+		};
+		m_hashHandler["ucinapp"] = f => m_hashOrder.Remove(f["orderid"], out string strStatus) && "S" == strStatus ? _Action(f, c => { }) : Reply(999);
 
 		// Four values per period item: use type, end time, value1, value2.
 		m_hashHandler["perioditeminfo"] = f =>

@@ -2,6 +2,7 @@
 // as it calls the game's classes). UCGameSdk answers here by UnitySendMessage with
 // {"callbackType", "code", "data"}; it sets UCConfig and ChinaSDKManager as PPSCallbackMessage does
 // for PPS.
+using System.Globalization;
 using UnityEngine;
 using LitJson;
 
@@ -33,8 +34,11 @@ public class UCCallbackMessage : MonoBehaviour
 				Application.Quit();
 				break;
 
-			case "Pay":		// UCGameSdk.pay answers cancelled only
-				ChinaSDKManager.Inst.isPay = false;
+			case "Pay":		// an order placed: the game's server says whether it was paid
+				if (code == UCGameSdk.SUCCESS)
+					ChinaSDKManager.UCInAppPurchase((string)data["orderId"], (int)data["payWayId"], float.Parse((string)data["orderAmount"], CultureInfo.InvariantCulture), ChinaSDKManager.Inst.itemID);
+				else
+					ChinaSDKManager.Inst.isPay = false;
 				break;
 		}
 	}
