@@ -1,0 +1,137 @@
+// The item shop, played through the host's taps against the server stand-in: an item bought with cash
+// lands where its use says, too little cash gives the game's own message, a real-money charge is
+// granted only for an order the UC platform reports paid, and period items and period interiors run
+// out by the game's clock.
+extern alias server;
+using System;
+using UnityEngine;
+using Xunit;
+using Character = server::GameServer.Character;
+
+[Collection("Player")]
+public class ItemShopTests
+{
+	const string GRID = "[UI]/DlgItemShop/List1F/Grid/";
+
+	/// <summary>A shop tile, its buy button, then Yes on the buy popup.</summary>
+	static void Buy(int nItemID)
+	{
+		Play.Run("tap " + GRID + nItemID + "/BG");
+		Play.Run("tap " + GRID + nItemID + "/BtnBuy");
+		Play.Run("tap [UI]/DlgPopupItemBuy/BtnYes");
+	}
+
+	/// <summary>The character as the server keeps it.</summary>
+	static Character Kept()
+	{
+		return Play.Server.Char(PFMgr.Inst.m_Account.strIndex);
+	}
+
+	/// <summary>Runs frames with the game's clock (the server's time it keeps) moved this far on, until done.</summary>
+	static bool Later(double dSeconds, Func<bool> done)
+	{
+		DateTime end = PFTimeManager.Inst.dateTimeNow.AddSeconds(dSeconds);
+		return Play.Frames(() =>
+		{
+			if (PFTimeManager.Inst.dateTimeNow < end)
+				PFTimeManager.Inst.dateTimeNow = end;	// a server reply sets it back
+			return done();
+		}, 5f);
+	}
+
+	[Fact]
+	public void FoodShieldBoughtAndUsedIsAPeriodItemThatRunsOut()
+	{
+		Play.EnterShop("itemshop" + DateTime.Now.Ticks);
+		Play.Run("tap [UI]/DlgState/AP");
+		Buy(403000);
+		Play.Run("tap [UI]/DlgPopupShopBuyMsg/BtnUse");
+		Assert.Contains("Food Shield is on.", HostCommands.Show());
+		Assert.Equal(E_ItemPeriod_State.HaveItem, PFMgr.Inst.m_ItemPeirod.IsHaveItem(E_ITEM_USE.SaveDecayFood));
+		Assert.True(Play.Frames(() => 1 == Kept().listPeriod.Count, 5f), "perioditemupdate");
+		Assert.Equal(9, Kept().nCash);
+		Play.Run("tap [UI]/DlgPopupItemPeriodMsg/BtnConfirm");
+		PFUIDataMgr.dlgItemPeriod.gameObject.SetActive(true);		// what the smartphone's state bubble opens
+		Play.Frames(() => false, 0.3f);
+		Assert.Contains("LabelName: Food Shield", HostCommands.Show());
+
+		Assert.True(Later(61, () => 0 == Kept().listPeriod.Count), "perioditemdelete");
+		Assert.Contains("Food Shield has run out.", HostCommands.Show());
+		Assert.Null(PFMgr.Inst.m_ItemPeirod.Find((int)E_ITEM_USE.SaveDecayFood));
+		Assert.Equal(0, PFUIDataMgr.dlgItemPeriod.uiGrid.transform.childCount);
+		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
+	public void EachItemLandsWhereItsUseSaysAndTooLittleCashGivesTheGameMessage()
+	{
+		Play.EnterShop("itemshop" + DateTime.Now.Ticks);
+		int nSlots = PFMgr.Inst.m_FoodInven.activeslot, nMoney = PFMgr.Inst.m_User.money;
+		Play.Run("tap [UI]/DlgState/AP");
+		Buy(400500);		// energy drink, 1 cash: the interior inventory
+		Play.Run("tap [UI]/DlgPopupShopBuyMsg/BtnClose");
+		Buy(402000);		// freezer slot, 2 cash: a food inventory slot
+		Buy(408000);		// package, 2 cash: two drinks and a food shield into the interior inventory
+		Play.Run("tap [UI]/DlgPopupShopBuyMsg/BtnClose");
+		Play.Run("tap [UI]/DlgItemShop/TabItem/0");
+		Buy(400000);		// gold pack, 3 cash: 1000 gold
+		Assert.Equal(3, PFMgr.Inst.m_Interior.FindInvenItemAmount(400500));
+		Assert.Equal(1, PFMgr.Inst.m_Interior.FindInvenItemAmount(403000));
+		Assert.Equal(nSlots + 1, PFMgr.Inst.m_FoodInven.activeslot);
+		Assert.Equal(nMoney + 1000, PFMgr.Inst.m_User.money);
+		Assert.Equal(2, PFMgr.Inst.m_User.cash);
+		Assert.True(Play.Frames(() => nMoney + 1000 == Kept().nMoney, 5f), "moneyupdate");
+		Assert.Equal(3, Kept().hashInven[400500]);
+		Assert.Equal(1, Kept().hashInven[403000]);
+		Assert.Equal(nSlots + 1, Kept().nSlots);
+		Assert.Equal(2, Kept().nCash);
+
+		Buy(400000);
+		Assert.Contains("1 cash short.", HostCommands.Show());
+		Assert.Equal(nMoney + 1000, PFMgr.Inst.m_User.money);
+		Assert.Equal(2, PFMgr.Inst.m_User.cash);
+		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
+	public void RealMoneyCashIsGrantedOnlyForAnOrderReportedPaid()
+	{
+		Play.EnterShop("itemshop" + DateTime.Now.Ticks);
+		Play.Run("tap [UI]/DlgState/Cash");
+		Play.Run("tap " + GRID + "401000/BG");
+		Play.Run("tap " + GRID + "401000/BtnBuy");		// the order is reported failed: ucinapp answers pay-cancel
+		Assert.True(Play.Frames(() => !ChinaSDKManager.Inst.isReqPay && !Play.Active("[UI]/DlgWaitState"), 5f));
+		Assert.Equal(10, PFMgr.Inst.m_User.cash);
+		Assert.False(Play.Active("[UI]/DlgPopupOK"));
+
+		UCGameSdk.paid = true;
+		try
+		{
+			Play.Run("tap " + GRID + "401000/BtnBuy");
+		}
+		finally
+		{
+			UCGameSdk.paid = false;
+		}
+		Play.CloseMessage("TEXT_CHARGE_CASH");
+		Assert.Equal(70, PFMgr.Inst.m_User.cash);
+		Assert.True(Play.Frames(() => 70 == Kept().nCash, 5f), "moneyupdate");
+		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
+	public void PlacedPeriodInteriorThatRunsOutGoesBackToStorage()
+	{
+		Play.EnterShop("itemshop" + DateTime.Now.Ticks);
+		// The starter's chair (item index 3) as a period interior, as a reward leaves one; the shop loads it again.
+		Kept().listPeriodInterior.Add(new server::GameServer.PeriodInterior { strIndex = "1", nItemID = 1000, nPlaceIndex = 3, strDate = DateTime.Now.AddMinutes(10).ToString("yyyy-MM-dd HH:mm:ss") });
+		PFMgr.Inst.ChangeView("SceneWebLoading", false);
+		Assert.True(Play.Frames(() => Application.loadedLevelName == "SceneInterior" && PFMgr.Inst.enabled && !SIX.QUADELORMgr.Inst.load, 60f), "shop again");
+		Assert.True(PFMgr.Inst.m_ItemPeirod.IsInterior(3));
+
+		Assert.True(Later(601, () => !Kept().listPlace.Exists(p => 3 == p.nItemIndex)), "moveperiodinterior");
+		Assert.Equal(0, Kept().listPeriodInterior[0].nPlaceIndex);
+		Assert.False(PFMgr.Inst.m_ItemPeirod.IsInterior(3));
+		Assert.Empty(Player.Errors);
+	}
+}
