@@ -88,6 +88,8 @@ public class ItemShopTests
 
 		Buy(400000);
 		Assert.Contains("1 cash short.", HostCommands.Show());
+		Play.Run("tap [UI]/DlgPopupSocialShopMsgOK/OK/BtnOK");
+		Assert.False(Play.Active("[UI]/DlgPopupSocialShopMsgOK"));
 		Assert.Equal(nMoney + 1000, PFMgr.Inst.m_User.money);
 		Assert.Equal(2, PFMgr.Inst.m_User.cash);
 		Assert.Empty(Player.Errors);
