@@ -1,7 +1,7 @@
-// The item shop, played through the host's taps against the server stand-in: an item bought with cash
-// lands where its use says, too little cash gives the game's own message, a real-money charge is
-// granted only for an order the UC platform reports paid, and period items and period interiors run
-// out by the game's clock.
+// The item shop, played through the host's taps against the server stand-in: a group's tile opens the
+// group, an item bought with cash lands where its use says, too little cash gives the game's own
+// message, a real-money charge is granted only for an order the UC platform reports paid, and period
+// items and period interiors run out by the game's clock.
 extern alias server;
 using System;
 using UnityEngine;
@@ -67,7 +67,12 @@ public class ItemShopTests
 	{
 		Play.EnterShop("itemshop" + DateTime.Now.Ticks);
 		int nSlots = PFMgr.Inst.m_FoodInven.activeslot, nMoney = PFMgr.Inst.m_User.money;
-		Play.Run("tap [UI]/DlgState/AP");
+		Play.Run("tap [UI]/DlgMainUI/BtnShop");
+		Play.Run("tap " + GRID + "1000/BG");		// the chairs 1000 and 1001 are one group's tile
+		Assert.True(Play.Active("[UI]/DlgItemShopGroup/List/Grid/1001"));
+		Play.Run("tap [UI]/DlgItemShopGroup/BtnClose");
+		Play.Run("tap [UI]/DlgItemShop/Menu/2");
+		Play.Run("tap [UI]/DlgItemShop/TabItem/2");
 		Buy(400500);		// energy drink, 1 cash: the interior inventory
 		Play.Run("tap [UI]/DlgPopupShopBuyMsg/BtnClose");
 		Buy(402000);		// freezer slot, 2 cash: a food inventory slot
@@ -122,7 +127,7 @@ public class ItemShopTests
 	}
 
 	[Fact]
-	public void PlacedPeriodInteriorThatRunsOutGoesBackToStorage()
+	public void PlacedPeriodInteriorThatRunsOutGoesBackToStorageAndIsThrownAway()
 	{
 		Play.EnterShop("itemshop" + DateTime.Now.Ticks);
 		// The starter's chair (item index 3) as a period interior, as a reward leaves one; the shop loads it again.
@@ -134,6 +139,13 @@ public class ItemShopTests
 		Assert.True(Later(601, () => !Kept().listPlace.Exists(p => 3 == p.nItemIndex)), "moveperiodinterior");
 		Assert.Equal(0, Kept().listPeriodInterior[0].nPlaceIndex);
 		Assert.False(PFMgr.Inst.m_ItemPeirod.IsInterior(3));
+
+		// Thrown away from storage, as the interior inventory's delete opens it.
+		PFUIDataMgr.dlgPopupPeriodItemDelete.index = "1";
+		PFUIDataMgr.dlgPopupPeriodItemDelete.uiShow.show = true;
+		Play.Run("tap [UI]/DlgPopupPeriodItemDelete/BtnYes");
+		Assert.Empty(PFMgr.Inst.m_ItemPeirod.listInterior);
+		Assert.True(Play.Frames(() => 0 == Kept().listPeriodInterior.Count, 5f), "deleteperiodinterior");
 		Assert.Empty(Player.Errors);
 	}
 }
