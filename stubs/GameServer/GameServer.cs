@@ -269,6 +269,7 @@ public partial class GameServer
 			place.nY = int.Parse(f["y"]);
 			place.nDir = int.Parse(f["dir"]);
 		});
+		_AddFoodShopHandlers();
 	}
 
 	string _Action(Dictionary<string, string> form, Action<Character> action)
