@@ -270,6 +270,7 @@ public partial class GameServer
 			place.nDir = int.Parse(f["dir"]);
 		});
 		_AddItemShopHandlers();
+		_AddFoodShopHandlers();
 	}
 
 	string _Action(Dictionary<string, string> form, Action<Character> action)
