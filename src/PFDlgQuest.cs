@@ -234,8 +234,8 @@ public class PFDlgQuest : MonoBehaviour {
 			// During the tutorial the skip is free and the server is sent 0 as the spent amount.
 			PFMgr.Inst.m_User.UpdateCash( PFMgr.Inst.m_Tutorial.play ? 0 : -nCash );
 			if ( false == IsDaily ) {
-				// Sends the first two completion targets as the reached values.
-				PFWebSendQuest.CompleteCash(m_nQuestID, stQuest.stXml.nComplete[0], stQuest.stXml.nComplete[1], PFMgr.Inst.m_User.cash, (PFMgr.Inst.m_Tutorial.play ? 0 : nCash));
+				// Sends the first two completion targets as the reached values (0 for a missing second).
+				PFWebSendQuest.CompleteCash(m_nQuestID, stQuest.stXml.nComplete[0], (1 < stQuest.stXml.nQualifyCnt) ? stQuest.stXml.nComplete[1] : 0, PFMgr.Inst.m_User.cash, (PFMgr.Inst.m_Tutorial.play ? 0 : nCash));
 				PFMgr.Inst.m_Quest.CompleteQuest( m_nQuestID, false );
 			}
 			else {
@@ -246,7 +246,7 @@ public class PFDlgQuest : MonoBehaviour {
 						// Sets the daily progress to the targets so the server sees the quest as
 						// finished.
 						daily.nQuestTarget[j,0] = stDailyXml.nComplete[0];
-						daily.nQuestTarget[j,1] = stDailyXml.nComplete[1];
+						daily.nQuestTarget[j,1] = (1 < stDailyXml.nQualifyCnt) ? stDailyXml.nComplete[1] : 0;
 						// daily is written back to the user after the change, since it may be a
 						// copy.
 						PFMgr.Inst.m_User.daily = daily; 

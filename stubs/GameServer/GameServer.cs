@@ -210,7 +210,7 @@ public partial class GameServer
 			Character c = _Char(f);
 			if (null == c)
 				return Reply(301);		// no character yet: the client sends createchar
-			return Reply(101, 0, f["charidx"], 0, c.nPeople, c.nAP, 0, c.nMoney, c.nCash, c.nDailyFood, c.strDailyDate, "null", 0, c.nSlots, c.strNick, c.strAttendDate, c.nAttend, 0, 0, 0, 0, 0, 0, 0);
+			return Reply(101, 0, f["charidx"], c.nExp, c.nPeople, c.nAP, c.nSP, c.nMoney, c.nCash, c.nDailyFood, c.strDailyDate, "null", 0, c.nSlots, c.strNick, c.strAttendDate, c.nAttend, 0, 0, 0, 0, 0, 0, 0);
 		};
 		m_hashHandler["attend"] = f =>
 		{
@@ -233,9 +233,6 @@ public partial class GameServer
 			List<Worker> list = _Char(f).listWorker;
 			return Reply(101, list.Count, list.SelectMany(w => new object[] { w.nGrade, w.nType, w.nColor, w.nGender, w.nMastery, 0, 0, 0, 0, 0 }).ToArray());
 		};
-		// Always three daily quests of four values (PFWebRecvQueue.DailyQuestInfoSuccess).
-		m_hashHandler["dailyquestinfo"] = f => Reply(101, 0, Enumerable.Repeat((object)0, 12).ToArray());
-
 		// The day's food and the time the client last made up for (charinfo's daily values, from
 		// which PFData makes up for the time away on the next start).
 		m_hashHandler["todayfood"] = f => _Action(f, c =>
@@ -243,6 +240,8 @@ public partial class GameServer
 			c.nPeople = int.Parse(f["people"]);
 			c.nDailyFood = int.Parse(f["foodid"]);
 			c.strDailyDate = f["datetime"];
+			for (int i = 0; i < 3; ++i)
+				c.arrayDaily[i] = new[] { _Int(f, g_strDaily[i] + "dailyquestid"), 0, 0, 0 };
 		});
 		m_hashHandler["charupdate"] = f => _Action(f, c =>
 		{
@@ -269,6 +268,7 @@ public partial class GameServer
 			place.nY = int.Parse(f["y"]);
 			place.nDir = int.Parse(f["dir"]);
 		});
+		_AddQuestHandlers();
 	}
 
 	string _Action(Dictionary<string, string> form, Action<Character> action)

@@ -63,6 +63,11 @@ internal static class Play
 		Run("tap [UI]/DlgAttendance/BtnClose");
 		Run("tap [UI]/DlgAttendReward/BtnConfirm");
 		Assert.False(Active("[UI]/DlgAttendReward"), "attendance reward");
+		// The tutorial's talk offers the first quest, whose window then opens.
+		while (Active("[UI]/DlgTalk") && DateTime.Now < end)
+			Run("tap [UI]/DlgTalk/Screen");
+		Assert.True(Frames(() => Active("[UI]/DlgQuest"), 5f), "first quest");
+		Run("tap [UI]/DlgQuest/BtnClose");
 	}
 
 	/// <summary>The game's message popup shows this text; its OK closes it.</summary>
