@@ -1,4 +1,4 @@
-// The start: typed lines stand in for the touch screen (tap, type, wait, show, quit).
+// The start: typed lines stand in for the touch screen (tap, type, wait, pause, show, quit).
 using System;
 using System.Text;
 using UnityEngine;
@@ -16,9 +16,10 @@ public static class HostCommands
 		case "tap": Tap(parts[1]); break;
 		case "type": Tap(parts[1]); Input.SetInputString(parts.Length > 2 ? parts[2] : ""); Player.Frame(); break;
 		case "wait": Wait(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+		case "pause": Pause(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); break;
 		case "show": Console.Write(Show()); break;
 		case "quit": return false;
-		default: Console.WriteLine("? tap <path> | type <path> <text> | wait <seconds> | show | quit"); break;
+		default: Console.WriteLine("? tap <path> | type <path> <text> | wait <seconds> | pause <seconds> | show | quit"); break;
 		}
 		return true;
 	}
@@ -32,6 +33,14 @@ public static class HostCommands
 			Player.Frame();
 			System.Threading.Thread.Sleep(16);
 		}
+	}
+
+	/// <summary>The app in the background for this many seconds: no frames run, the clock goes on.</summary>
+	public static void Pause(float seconds)
+	{
+		Player.Pause(true);
+		System.Threading.Thread.Sleep(TimeSpan.FromSeconds(seconds));
+		Player.Pause(false);
 	}
 
 	/// <summary>

@@ -148,6 +148,16 @@ namespace UnityEngine
 			PlayerPrefs.Reset();
 		}
 
+		/// <summary>The app goes to the background (true) or comes back (false): OnApplicationPause(bool) on every enabled behaviour, as Unity sends it.</summary>
+		public static void Pause(bool paused)
+		{
+			foreach (MonoBehaviour mb in s_behaviours.ToArray())
+			{
+				MethodInfo m = FindMethod(mb.GetType(), "OnApplicationPause", 1);
+				if (m != null && mb.m_bOnEnabled && !mb.m_bDestroyed) Call(mb, m, new object[] { paused });
+			}
+		}
+
 		internal static void Broadcast(string message)
 		{
 			foreach (MonoBehaviour mb in s_behaviours.ToArray())

@@ -1,0 +1,72 @@
+// Quests, rewards, level-up and achievements as a new player meets them, against the server stand-in:
+// the tutorial's talk offers the first quest; skipping it with cash and taking its reward levels the
+// player up, which counts up the level quest and completes the level achievement; what the server
+// keeps is still there after entering the shop again.
+using UnityEngine;
+using Xunit;
+
+[Collection("Player")]
+public class QuestTests
+{
+	/// <summary>A tap, then frames until the dialog it leads to is up.</summary>
+	static void TapTo(string strPath, string strNext)
+	{
+		Play.Run("tap " + strPath);
+		Assert.True(Play.Frames(() => Play.Active(strNext), 5f), strNext);
+	}
+
+	[Fact]
+	public void FirstQuestRewardLevelsUpAndAllStaysAfterReentering()
+	{
+		string strUser = "quest" + Play.Port;
+		Play.EnterShop(strUser);
+		int nMoney = PFMgr.Inst.m_User.money;
+		Assert.True(PFMgr.Inst.m_Quest.IsAcceptQuest(100001) && PFMgr.Inst.m_Quest.IsAcceptQuest(100002));
+
+		// Skipped for 5 cash; the quest comes back complete with its reward (100 money, 20 exp).
+		TapTo("[UI]/DlgQuestList/List/Grid/100001", "[UI]/DlgQuest");
+		Play.Run("tap [UI]/DlgQuest/BtnQuick");
+		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
+		TapTo("[UI]/DlgQuest/BtnConfirm", "[UI]/DlgReward");
+		Assert.Equal(2, PFMgr.Inst.m_User.lv);
+		// The level's reward (5 cash), then the level quest, counted up by the level-up (50 money).
+		TapTo("[UI]/DlgReward/BtnConfirm", "[UI]/DlgQuest");
+		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
+		// The level achievement's reward (200 money).
+		Play.Run("tap [UI]/DlgMainUI/BtnMenu");
+		TapTo("[UI]/DlgMainUI/Menu/BtnAchieve", "[UI]/DlgAchievement");
+		TapTo("[UI]/DlgAchievement/List/Grid/C_1/BtnReward", "[UI]/DlgPopupAchievement_Reward_Basic");
+		Play.Run("tap [UI]/DlgPopupAchievement_Reward_Basic/BtnOK");
+		Assert.Equal(nMoney + 350, PFMgr.Inst.m_User.money);
+		Assert.Equal(10, PFMgr.Inst.m_User.cash);
+		Assert.Empty(Player.Errors);
+
+		Play.LoadShop(strUser);
+		Assert.Equal(2, PFMgr.Inst.m_User.lv);
+		Assert.Equal(nMoney + 350, PFMgr.Inst.m_User.money);
+		Assert.Equal(10, PFMgr.Inst.m_User.cash);
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100001) && PFMgr.Inst.m_Quest.IsCompleteQuest(100002));
+		Assert.True(PFMgr.Inst.m_Achievement.Find(1).IsReward);
+		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
+	public void AcceptedQuestsStayAndSkippingNeedsTheCash()
+	{
+		string strUser = "skip" + Play.Port;
+		Play.EnterShop(strUser);
+		// Entering again: the quests come back from the server, and the talk does not offer the first again.
+		Play.LoadShop(strUser);
+		Play.Frames(() => false, 1f);
+		Assert.False(Play.Active("[UI]/DlgTalk"));
+		Assert.True(PFMgr.Inst.m_Quest.IsAcceptQuest(100001) && PFMgr.Inst.m_Quest.IsAcceptQuest(100002));
+
+		// The level quest's skip costs 20 cash; with 10 the game says how much more is needed.
+		TapTo("[UI]/DlgQuestList/List/Grid/100002", "[UI]/DlgQuest");
+		TapTo("[UI]/DlgQuest/BtnQuick", "[UI]/DlgPopupSocialShopMsgOK");
+		Assert.Contains("10" + PFXmlMgr.Inst.m_xmlText.GetText("TEXT_LACK_CASH"), HostCommands.Show());
+		Assert.Equal(10, PFMgr.Inst.m_User.cash);
+		Assert.False(PFMgr.Inst.m_Quest.FindAccept(100002).IsPreComplete);
+		Assert.Empty(Player.Errors);
+	}
+}
