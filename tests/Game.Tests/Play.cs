@@ -70,10 +70,18 @@ internal static class Play
 		Run("tap [UI]/DlgAttendReward/BtnConfirm");
 		Assert.False(Active("[UI]/DlgAttendReward"), "attendance reward");
 		// The tutorial's talk offers the first quest, whose window then opens.
-		while (Active("[UI]/DlgTalk") && DateTime.Now < end)
-			Run("tap [UI]/DlgTalk/Screen");
+		Talk();
 		Assert.True(Frames(() => Active("[UI]/DlgQuest"), 5f), "first quest");
 		Run("tap [UI]/DlgQuest/BtnClose");
+	}
+
+	/// <summary>Taps through the tutorial's talk.</summary>
+	public static void Talk()
+	{
+		DateTime end = DateTime.Now.AddSeconds(10);
+		while (Active("[UI]/DlgTalk") && DateTime.Now < end)
+			Run("tap [UI]/DlgTalk/Screen");
+		Assert.False(Active("[UI]/DlgTalk"), "talk");
 	}
 
 	/// <summary>The game's message popup shows this text; its OK closes it.</summary>

@@ -1,7 +1,7 @@
 // Quests, rewards, level-up and achievements as a new player meets them, against the server stand-in:
 // the tutorial's talk offers the first quest; skipping it with cash and taking its reward levels the
-// player up, which counts up the level quest and completes the level achievement; what the server
-// keeps is still there after entering the shop again.
+// player up, which counts up the level quest and completes the level achievement, and the next talk
+// offers the next quest; what the server keeps is still there after entering the shop again.
 using UnityEngine;
 using Xunit;
 
@@ -23,15 +23,21 @@ public class QuestTests
 		int nMoney = PFMgr.Inst.m_User.money;
 		Assert.True(PFMgr.Inst.m_Quest.IsAcceptQuest(100001) && PFMgr.Inst.m_Quest.IsAcceptQuest(100002));
 
-		// Skipped for 5 cash; the quest comes back complete with its reward (100 money, 20 exp).
+		// Skipped for 5 cash, with the tutorial's talk on it; the quest comes back complete with its
+		// reward (100 money, 20 exp).
 		TapTo("[UI]/DlgQuestList/List/Grid/100001", "[UI]/DlgQuest");
-		Play.Run("tap [UI]/DlgQuest/BtnQuick");
+		TapTo("[UI]/DlgQuest/BtnQuick", "[UI]/DlgTalk");
+		Play.Talk();
 		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
 		TapTo("[UI]/DlgQuest/BtnConfirm", "[UI]/DlgReward");
 		Assert.Equal(2, PFMgr.Inst.m_User.lv);
 		// The level's reward (5 cash), then the level quest, counted up by the level-up (50 money).
 		TapTo("[UI]/DlgReward/BtnConfirm", "[UI]/DlgQuest");
-		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
+		// Then the talk offers the next quest.
+		TapTo("[UI]/DlgQuest/BtnConfirm", "[UI]/DlgTalk");
+		Play.Talk();
+		Assert.True(PFMgr.Inst.m_Quest.IsAcceptQuest(100003));
+		Play.Run("tap [UI]/DlgQuest/BtnClose");
 		// The level achievement's reward (200 money).
 		Play.Run("tap [UI]/DlgMainUI/BtnMenu");
 		TapTo("[UI]/DlgMainUI/Menu/BtnAchieve", "[UI]/DlgAchievement");
