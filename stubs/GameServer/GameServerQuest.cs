@@ -58,10 +58,15 @@ public partial class GameServer
 			return Reply(101, hash.Count, hash.SelectMany(p => new object[] { p.Key, p.Value[0], p.Value[1] }).ToArray());
 		};
 		m_hashHandler["achievementupdate"] = f => _Action(f, c => c.hashAchieve[_Int(f, "achieveid")] = new[] { _Int(f, "value"), _Int(f, "reward") });
+		// Item rewards send the new amount held.
 		m_hashHandler["rewarditemachievement"] = f => _Action(f, c =>
 		{
 			c.hashAchieve[_Int(f, "achieveid")][1] = 1;
 			_Reward(c, f);
+			if (0 != _Int(f, "iteminterior"))
+				c.hashInven[_Int(f, "iteminterior")] = _Int(f, "iteminterioramount");
+			if (0 != _Int(f, "itemmaterial"))
+				c.hashFood[_Int(f, "itemmaterial")] = _Int(f, "itemmaterialamount");
 		});
 
 		m_hashHandler["levelup"] = f => _Action(f, c =>

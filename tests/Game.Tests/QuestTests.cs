@@ -53,6 +53,13 @@ public class QuestTests
 		Assert.Equal(10, PFMgr.Inst.m_User.cash);
 		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100001) && PFMgr.Inst.m_Quest.IsCompleteQuest(100002));
 		Assert.True(PFMgr.Inst.m_Achievement.Find(1).IsReward);
+		// Level 2 raises the action points' cap by 2 (MaxActionPoint): one point refills per charge
+		// time of play (300 s, here in half-second frames).
+		Assert.Equal(22, PFMgr.Inst.m_User.maxap);
+		int nAP = PFMgr.Inst.m_User.ap;
+		for (int i = 0; i < 700 && nAP == PFMgr.Inst.m_User.ap; ++i)
+			Player.Frame(0.5f);
+		Assert.Equal(nAP + 1, PFMgr.Inst.m_User.ap);
 		Assert.Empty(Player.Errors);
 	}
 
