@@ -64,7 +64,7 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void AcceptedQuestsStayAndSkippingNeedsTheCash()
+	public void ReentryAndResumeKeepQuestsAndSkippingNeedsCash()
 	{
 		string strUser = "skip" + Play.Port;
 		Play.EnterShop(strUser);
@@ -73,6 +73,11 @@ public class QuestTests
 		Play.Frames(() => false, 1f);
 		Assert.False(Play.Active("[UI]/DlgTalk"));
 		Assert.True(PFMgr.Inst.m_Quest.IsAcceptQuest(100001) && PFMgr.Inst.m_Quest.IsAcceptQuest(100002));
+
+		// Back from the background, the shop waits for the server's clock (gettime) before it goes on.
+		HostCommands.Run("pause 1");
+		Assert.True(Play.Active("[UI]/DlgWaitState") && PFTimeManager.Inst.isWait);
+		Assert.True(Play.Frames(() => !Play.Active("[UI]/DlgWaitState") && !PFTimeManager.Inst.isWait, 5f), "clock");
 
 		// The level quest's skip costs 20 cash; with 10 the game says how much more is needed.
 		TapTo("[UI]/DlgQuestList/List/Grid/100002", "[UI]/DlgQuest");
