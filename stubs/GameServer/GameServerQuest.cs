@@ -31,7 +31,7 @@ public partial class GameServer
 		};
 		// Accepting sends the counts 0, 0; a count that moves sends them again.
 		m_hashHandler["questcollect"] = f => _Action(f, c => c.hashQuest[_Int(f, "questid")] = new[] { _Int(f, "collect1"), _Int(f, "collect2") });
-		m_hashHandler["questcompletecash"] = f => _Action(f, c => c.hashQuest[_Int(f, "questid")] = new[] { _Int(f, "collect1"), _Int(f, "collect2") });
+		m_hashHandler["questcompletecash"] = m_hashHandler["questcollect"];		// the counts as reached, and the cash left
 		m_hashHandler["questcomplete"] = f => _Action(f, c =>
 		{
 			c.hashQuest.Remove(_Int(f, "questid"));
