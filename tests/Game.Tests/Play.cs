@@ -40,6 +40,9 @@ internal static class Play
 	{
 		Player.Reset();
 		UCConfig.logined = false;	// a fresh game: the SDK's sign-in of an earlier test is gone
+		// and the UI's pools of state bubbles, progress bars and icons (static lists) start empty
+		foreach (System.Reflection.FieldInfo f in typeof(PFUIDataMgr).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
+			(f.GetValue(null) as System.Collections.IList)?.Clear();
 		Player.DataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "GameTests" + Port);
 		PFConfig.m_eLogin = eLogin;
 		Program.Start("http://127.0.0.1:" + Port);

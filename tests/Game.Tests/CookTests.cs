@@ -1,0 +1,187 @@
+// Cooking as the player does it, through the host's taps, against the server stand-in: main food on the
+// ovens, the cooking state's drop, item and quick finish, the oven's tool upgrade, and the kitchen's side
+// ingredients; after each, the shop is entered again to see what the server kept.
+using System;
+using UnityEngine;
+using Xunit;
+
+[Collection("Player")]
+public class CookTests
+{
+	const int PIZZA_OVEN = 4, PASTA_OVEN = 6, TOMATO = 101;
+
+	/// <summary>Signs in again as the same SDK user: a fresh game that loads the character from the server.</summary>
+	static void EnterAgain()
+	{
+		Assert.True(Play.Frames(() => PFWebMgr.Inst.isEmptyPeer, 10f), "requests answered");
+		Assert.Empty(Player.Errors);
+		Play.StartToLogin(E_LOGIN.UC);
+		HostCommands.Run("tap [UI]/DlgLogin/UC/BtnLogin");
+		Assert.True(Play.Frames(() => Application.loadedLevelName == "SceneInterior" && PFMgr.Inst.enabled && !SIX.QUADELORMgr.Inst.load, 60f), "shop");
+		Play.Frames(() => false, 1f);
+	}
+
+	/// <summary>Picks a recipe in an open cooking dialog and starts it; the dialog closes after its animation.</summary>
+	static void Cook(string strDialog, int nFoodID)
+	{
+		Assert.True(Play.Active("[UI]/" + strDialog), strDialog);
+		Play.Run("tap [UI]/" + strDialog + "/Info/List/Grid" + (strDialog.StartsWith("DlgMain_") ? "0/" : "/") + nFoodID);
+		Play.Run("tap [UI]/" + strDialog + "/Info/List/Grid" + (strDialog.StartsWith("DlgMain_") ? "0/" : "/") + nFoodID + "/BtnStart");
+		Assert.True(Play.Frames(() => !Play.Active("[UI]/" + strDialog), 15f), strDialog + " closes");
+	}
+
+	/// <summary>The game's message popup shows this text; its OK closes it.</summary>
+	static void Message(string strTextID)
+	{
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgPopupSocialShopMsgOK"), 2f), strTextID);
+		Assert.Contains(PFXmlMgr.Inst.m_xmlText.GetText(strTextID), HostCommands.Show());
+		Play.Run("tap [UI]/DlgPopupSocialShopMsgOK/OK/BtnOK");
+	}
+
+	static S_MainFood Oven(int nItemIndex)
+	{
+		return PFMgr.Inst.m_MainFood.Find(nItemIndex);
+	}
+
+	[Fact]
+	public void MainFoodIsCookedOntoATableAndTheOvenIsFreeAgain()
+	{
+		Play.EnterShop("cook" + DateTime.Now.Ticks);
+		Play.Run("tap [Map]/Furniture/6100_6_3");
+		Cook("DlgMain_Pasta", 1101);
+		Assert.Equal(1101, Oven(PASTA_OVEN).nFoodID);
+		Assert.Equal(3, PFMgr.Inst.m_FoodInven.FindItemAmount(TOMATO));		// one tomato, 20% more without the mastery bonus
+		Assert.Equal(E_MAINFOOD_STATE.Cooking, Oven(PASTA_OVEN).objectMainFood.state);
+
+		// The cooking state with its time left, finished now for a cash.
+		Play.Run("tap [Map]/Furniture/6100_6_3");
+		Assert.Contains("LabelS: ", HostCommands.Show());
+		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
+		Assert.Equal(9, PFMgr.Inst.m_User.cash);
+		Assert.True(Play.Frames(() => E_MAINFOOD_STATE.End == Oven(PASTA_OVEN).objectMainFood.state, 3f), "done");
+
+		Play.Run("tap [Map]/Furniture/6100_6_3");
+		Assert.Contains(PFMgr.Inst.m_FoodTable.listFoodTable, t => 1101 == t.nFoodID && 4 == t.vcAmount.value);
+		Assert.Equal(0, Oven(PASTA_OVEN).nFoodID);
+		Assert.Equal(19, PFMgr.Inst.m_User.ap);
+		Assert.Equal(5, PFMgr.Inst.m_User.expTotal);
+
+		EnterAgain();
+		Assert.Equal(0, Oven(PASTA_OVEN).nFoodID);
+		Assert.Equal(3, PFMgr.Inst.m_FoodInven.FindItemAmount(TOMATO));
+		Assert.Equal(9, PFMgr.Inst.m_User.cash);
+		Assert.Equal(5, PFMgr.Inst.m_User.expTotal);
+		Assert.Equal(1, PFMgr.Inst.m_FoodMastery.Find(1101).vcExpTotal.value);
+		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
+	public void DropMissingTimeItemsAndMaterialsKeepTheirRules()
+	{
+		Play.EnterShop("drop" + DateTime.Now.Ticks);
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Cook("DlgMain_Pizza", 1001);
+
+		// No time item in the inventory: the game's link to the shop instead.
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Play.Run("tap [UI]/DlgPopupFoodState/Btn15");
+		Assert.True(Play.Active("[UI]/DlgPopupYesNoLink"));
+		Play.Run("tap [UI]/DlgPopupYesNoLink/BtnConfirm");
+
+		// Dropping asks first and costs an action point.
+		Play.Run("tap [UI]/DlgPopupFoodState/BtnRemove");
+		Assert.Contains(PFXmlMgr.Inst.m_xmlText.GetText("TEXT_POPUP_CANCEL_COOKING"), HostCommands.Show());
+		Play.Run("tap [UI]/DlgPopupFoodStateMsg/BtnYes");
+		Assert.Equal(0, Oven(PIZZA_OVEN).nFoodID);
+		Assert.Equal(19, PFMgr.Inst.m_User.ap);
+
+		// The pasta cooks on; one tomato is left, the pizza needs two: the game's message, and nothing is cooked.
+		Play.Run("tap [Map]/Furniture/6100_6_3");
+		Cook("DlgMain_Pasta", 1101);
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Play.Run("tap [UI]/DlgMain_Pizza/Info/List/Grid0/1001");
+		Play.Run("tap [UI]/DlgMain_Pizza/Info/List/Grid0/1001/BtnStart");
+		Message("TEXT_POPUP_LACK_MATERIAL");
+		Assert.Equal(0, Oven(PIZZA_OVEN).nFoodID);
+		Assert.Equal(1, PFMgr.Inst.m_FoodInven.FindItemAmount(TOMATO));
+		Play.Run("tap [UI]/DlgMain_Pizza/BtnClose");
+
+		EnterAgain();
+		Assert.Equal(0, Oven(PIZZA_OVEN).nFoodID);
+		Assert.Equal(1101, Oven(PASTA_OVEN).nFoodID);
+		Assert.True(Play.Frames(() => E_MAINFOOD_STATE.Cooking == Oven(PASTA_OVEN).objectMainFood.state, 3f), "still cooking");
+		Assert.Equal(1, PFMgr.Inst.m_FoodInven.FindItemAmount(TOMATO));
+		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
+	public void ToolUpgradeUnlocksTheNextGradeUpToTheCookLevel()
+	{
+		Play.EnterShop("upgrade" + DateTime.Now.Ticks);
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Play.Run("tap [UI]/DlgMain_Pizza/Info/BtnUpgrade");
+		Play.Run("tap [UI]/DlgPopupUpgrade/BtnYes");
+		Assert.Equal(550, PFMgr.Inst.m_User.money);
+		Assert.True(Play.Frames(() => E_MAINFOOD_STATE.Upgrade == Oven(PIZZA_OVEN).objectMainFood.state, 3f), "upgrading");
+
+		// Upgrading shows its time left like cooking; finished now for a cash.
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
+		Assert.True(Play.Frames(() => 1 == PFMgr.Inst.m_MainFood.FindUpgrade(PIZZA_OVEN).nAddMastery, 3f), "upgraded");
+		Assert.Equal(9, PFMgr.Inst.m_User.cash);
+
+		// The next grade's tab is open now; the upgrade after it needs a cook level the new cook lacks.
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Assert.False(PFUIDataMgr.dlgPizza.m_RadioTab.listToggle[1].islock);
+		Assert.True(PFUIDataMgr.dlgPizza.m_RadioTab.listToggle[2].islock);
+		Play.Run("tap [UI]/DlgMain_Pizza/Info/BtnUpgrade");
+		Play.Run("tap [UI]/DlgPopupUpgrade/BtnYes");
+		Message("TEXT_POPUP_UPGRADE_REQ_LV");
+		Assert.Equal(550, PFMgr.Inst.m_User.money);
+		Play.Run("tap [UI]/DlgMain_Pizza/BtnClose");
+
+		EnterAgain();
+		Assert.Equal(1, PFMgr.Inst.m_MainFood.FindUpgrade(PIZZA_OVEN).nAddMastery);
+		Assert.False(PFMgr.Inst.m_MainFood.IsUpgrade(PIZZA_OVEN));
+		Assert.Equal(550, PFMgr.Inst.m_User.money);
+		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
+	public void KitchenStationsCookSideIngredientsIntoStock()
+	{
+		const int FLOUR = 102, MILK = 104, DOUGH = 201;
+		Play.EnterShop("kitchen" + DateTime.Now.Ticks);
+		Play.Run("tap [UI]/DlgMainUI/BtnChange");
+		Play.Run("tap [UI]/DlgInstantState_20");
+		Cook("DlgInstant_Dough", DOUGH);
+		Assert.Equal(1040, PFMgr.Inst.m_User.money);
+		Assert.Equal(4, PFMgr.Inst.m_FoodInven.FindItemAmount(FLOUR));
+
+		Play.Run("tap [Map]/Object2st/Object2st/20");
+		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
+		Assert.True(Play.Frames(() => E_INSTANT_STATE.End == PFMgr.Inst.m_Instant.Find(20).objectInstant.state, 3f), "done");
+		Play.Run("tap [UI]/DlgInstantState_20");
+		Assert.Equal(2, PFMgr.Inst.m_FoodInven.FindItemAmount(DOUGH));
+		Assert.Equal(0, PFMgr.Inst.m_Instant.Find(20).nFoodID);
+
+		// A drop frees the station; what cooks on is still cooking after entering again.
+		Play.Run("tap [UI]/DlgInstantState_21");
+		Cook("DlgInstant_Source", 202);
+		Play.Run("tap [Map]/Object2st/Object2st/21");
+		Play.Run("tap [UI]/DlgPopupFoodState/BtnRemove");
+		Play.Run("tap [UI]/DlgPopupFoodStateMsg/BtnYes");
+		Assert.Equal(0, PFMgr.Inst.m_Instant.Find(21).nFoodID);
+		Play.Run("tap [UI]/DlgInstantState_23");
+		Cook("DlgInstant_Cheese", 204);
+
+		EnterAgain();
+		Assert.Equal(2, PFMgr.Inst.m_FoodInven.FindItemAmount(DOUGH));
+		Assert.Equal(4, PFMgr.Inst.m_FoodInven.FindItemAmount(MILK));
+		Assert.Equal(1020, PFMgr.Inst.m_User.money);
+		Assert.Equal(0, PFMgr.Inst.m_Instant.Find(21).nFoodID);
+		Assert.Equal(204, PFMgr.Inst.m_Instant.Find(23).nFoodID);
+		Assert.True(Play.Frames(() => E_INSTANT_STATE.Cooking == PFMgr.Inst.m_Instant.Find(23).objectInstant.state, 3f), "cooking");
+		Assert.Empty(Player.Errors);
+	}
+}
