@@ -47,20 +47,20 @@ public class CookTests
 	public void MainFoodIsCookedOntoATableAndTheOvenIsFreeAgain()
 	{
 		Play.EnterShop("cook" + DateTime.Now.Ticks);
-		Play.Run("tap [Map]/Furniture/6100_6_3");
+		Play.Run("tap [Map]/Furniture/6100_6_5");
 		Cook("DlgMain_Pasta", 1101);
 		Assert.Equal(1101, Oven(PASTA_OVEN).nFoodID);
 		Assert.Equal(3, PFMgr.Inst.m_FoodInven.FindItemAmount(TOMATO));		// one tomato, 20% more without the mastery bonus
 		Assert.Equal(E_MAINFOOD_STATE.Cooking, Oven(PASTA_OVEN).objectMainFood.state);
 
 		// The cooking state with its time left, finished now for a cash.
-		Play.Run("tap [Map]/Furniture/6100_6_3");
+		Play.Run("tap [Map]/Furniture/6100_6_5");
 		Assert.Contains("LabelS: ", HostCommands.Show());
 		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
 		Assert.Equal(9, PFMgr.Inst.m_User.cash);
 		Assert.True(Play.Frames(() => E_MAINFOOD_STATE.End == Oven(PASTA_OVEN).objectMainFood.state, 3f), "done");
 
-		Play.Run("tap [Map]/Furniture/6100_6_3");
+		Play.Run("tap [Map]/Furniture/6100_6_5");
 		Assert.Contains(PFMgr.Inst.m_FoodTable.listFoodTable, t => 1101 == t.nFoodID && 4 == t.vcAmount.value);
 		Assert.Equal(0, Oven(PASTA_OVEN).nFoodID);
 		Assert.Equal(19, PFMgr.Inst.m_User.ap);
@@ -96,7 +96,7 @@ public class CookTests
 		Assert.Equal(19, PFMgr.Inst.m_User.ap);
 
 		// The pasta cooks on; one tomato is left, the pizza needs two: the game's message, and nothing is cooked.
-		Play.Run("tap [Map]/Furniture/6100_6_3");
+		Play.Run("tap [Map]/Furniture/6100_6_5");
 		Cook("DlgMain_Pasta", 1101);
 		Play.Run("tap [Map]/Furniture/6000_6_1");
 		Play.Run("tap [UI]/DlgMain_Pizza/Info/List/Grid0/1001");
