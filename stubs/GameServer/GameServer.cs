@@ -271,6 +271,7 @@ public partial class GameServer
 		_AddItemShopHandlers();
 		_AddFoodShopHandlers();
 		_AddQuestHandlers();
+		_AddCookHandlers();
 	}
 
 	string _Action(Dictionary<string, string> form, Action<Character> action)

@@ -74,7 +74,6 @@ public partial class GameServer
 			c.nExp = _Int(f, "exp");
 			c.nAP = _Int(f, "action");
 		});
-		m_hashHandler["actionpoint"] = f => _Action(f, c => c.nAP = _Int(f, "point"));
 	}
 
 	static int _Int(Dictionary<string, string> form, string strKey)

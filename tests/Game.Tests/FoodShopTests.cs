@@ -29,18 +29,18 @@ public class FoodShopTests
 		Play.Run("tap [UI]/DlgVendingMachine_Drink/Grid/Item0/BtnCharge");
 		Assert.Contains("LabelNow: 10", HostCommands.Show());
 		Play.Run("tap [UI]/DlgVendingMachine_Drink/BtnClose");
-		Assert.Equal(0, PFMgr.Inst.m_FoodInven.FindItemAmount(201));
+		Assert.Equal(0, PFMgr.Inst.m_FoodInven.FindItemAmount(211));
 
 		// Guests buy a cola a minute, each for a water and a syrup.
 		PFMgr.Inst.m_VM.dateTime = PFTimeManager.Inst.dateTimeNow.AddMinutes(-3);
 		Play.Frames(() => false, 1f);
 		Assert.Equal(1020 + 30, PFMgr.Inst.m_User.money);
-		string strReady = PFMgr.Inst.m_Shop.FindItem(30, 201).dateTime.ToString("u");
+		string strReady = PFMgr.Inst.m_Shop.FindItem(30, 211).dateTime.ToString("u");
 
 		Reenter(strUser);
 		Assert.Equal(new[] { 7, 2, 0, 0, 0 }, PFMgr.Inst.m_VM.Find(6).vcMaterials.Select(v => v.value));
 		Assert.Equal(1050, PFMgr.Inst.m_User.money);
-		Assert.Equal(strReady, PFMgr.Inst.m_Shop.FindItem(30, 201).dateTime.ToString("u"));
+		Assert.Equal(strReady, PFMgr.Inst.m_Shop.FindItem(30, 211).dateTime.ToString("u"));
 		Assert.Empty(Player.Errors);
 	}
 
