@@ -210,7 +210,7 @@ public partial class GameServer
 			Character c = _Char(f);
 			if (null == c)
 				return Reply(301);		// no character yet: the client sends createchar
-			return Reply(101, 0, f["charidx"], c.nExp, c.nPeople, c.nAP, 0, c.nMoney, c.nCash, c.nDailyFood, c.strDailyDate, "null", 0, c.nSlots, c.strNick, c.strAttendDate, c.nAttend, 0, 0, 0, 0, 0, 0, 0);
+			return Reply(101, 0, f["charidx"], 0, c.nPeople, c.nAP, 0, c.nMoney, c.nCash, c.nDailyFood, c.strDailyDate, "null", 0, c.nSlots, c.strNick, c.strAttendDate, c.nAttend, 0, 0, 0, 0, 0, 0, 0);
 		};
 		m_hashHandler["attend"] = f =>
 		{

@@ -1,5 +1,5 @@
 // Stands in for the game server's serving side: the food on the serving tables (foodinfo) and what
-// sales, quick sales, clearing and the delivery truck change, and the money, exp and AP they carry.
+// cooking, sales, quick sales, clearing and the delivery truck change, and the money and AP they carry.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -8,7 +8,6 @@ public partial class GameServer
 	public class TableFood { public int nFoodId, nAmount; }
 	public partial class Character
 	{
-		public int nExp;
 		public Dictionary<int, TableFood> hashTable = new Dictionary<int, TableFood>();	// by the table's item index
 	}
 
@@ -31,9 +30,11 @@ public partial class GameServer
 		m_hashHandler["foodwholesale"] = m_hashHandler["fooddrop"] = f => _Action(f, c => c.hashTable.Remove(int.Parse(f["itemidx"])));
 		// Sales, seat-guide tips, skills: the money after them.
 		m_hashHandler["foodsalesvolume"] = m_hashHandler["sitesalesvolume"] = m_hashHandler["moneyupdate"] = f => _Action(f, c => { });
+		// The cooked food goes onto its table: the table's amount after it.
+		m_hashHandler["maincookcomplete"] = f => _Action(f, c => c.hashTable[int.Parse(f["completeitemidx"])] = new TableFood { nFoodId = int.Parse(f["completeid"]), nAmount = int.Parse(f["completeamount"]) });
+		// The truck takes up to nine from a table for an action point.
 		m_hashHandler["delivery"] = f => _Action(f, c =>
 		{
-			c.nExp = int.Parse(f["exp"]);
 			c.nAP = int.Parse(f["action"]);
 			c.hashTable[int.Parse(f["itemidx"])].nAmount = int.Parse(f["amount"]);
 		});
