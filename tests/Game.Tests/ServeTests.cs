@@ -1,0 +1,97 @@
+// Serving guests, the food tables and the delivery truck, played through the host's commands against
+// the server stand-in. The food is put on the serving counter (itemidx 5) in the server's own state,
+// as a later foodinfo load gives it, and the shop is entered again to load it.
+extern alias server;
+using UnityEngine;
+using Xunit;
+using TableFood = server::GameServer.TableFood;
+
+[Collection("Player")]
+public class ServeTests
+{
+	const string COUNTER = "[Map]/Furniture/9000_4_1";
+
+	static System.Collections.Generic.Dictionary<int, TableFood> _Tables()
+	{
+		return Play.Server.Tables(PFMgr.Inst.m_Account.strIndex);
+	}
+
+	/// <summary>Leaves the game and signs in again the same day (no prologue, no attendance).</summary>
+	static void _Reenter()
+	{
+		Play.Frames(() => false, 1f);	// the last actions reach the server
+		Play.StartToLogin(E_LOGIN.UC);
+		HostCommands.Run("tap [UI]/DlgLogin/UC/BtnLogin");
+		Assert.True(Play.Frames(() => Application.loadedLevelName == "SceneInterior" && PFMgr.Inst.enabled && !SIX.QUADELORMgr.Inst.load, 60f), "shop");
+	}
+
+	static void _EnterWithFood(string strUser, int nAmount)
+	{
+		Play.EnterShop(strUser);
+		_Tables()[5] = new TableFood { nFoodId = 1001, nAmount = nAmount };
+		_Reenter();
+		Assert.Equal(1001, PFMgr.Inst.m_FoodTable.Find(5).nFoodID);
+	}
+
+	[Fact]
+	public void GuestsBuyFromTheCounterAndAQuickSaleEmptiesIt()
+	{
+		_EnterWithFood("serve-sale", 40);
+		// A guest orders, the waiter takes a pizza off the counter (foodsale) and serves it, the guest
+		// eats, pays (foodsalesvolume) and leaves, and the waiter clears the table.
+		int nMoney = PFMgr.Inst.m_User.money, nAmount = PFMgr.Inst.m_FoodTable.Find(5).vcAmount.value;
+		S_Table table = PFMgr.Inst.m_Interior.FindTable(2);
+		Assert.True(Play.Frames(() => table.IsShowFood, 60f), "a guest eats");
+		Assert.True(Play.Frames(() => !table.IsShowFood, 60f), "the table cleared");
+		Assert.True(_Tables()[5].nAmount < nAmount && PFMgr.Inst.m_User.money > nMoney, "a guest bought");
+
+		Play.Run("tap " + COUNTER);
+		Assert.Equal(PFMgr.Inst.m_FoodTable.Find(5).vcViewAmount.value.ToString(), GameObject.Find("[UI]/DlgPopupTableState/LabelAmount").GetComponent<QUADELORLabel>().text);
+		Assert.Contains("Tomato Pizza", HostCommands.Show());
+		nMoney = PFMgr.Inst.m_User.money;
+		Play.Run("tap [UI]/DlgPopupTableState/BtnBuy");
+		Assert.True(Play.Frames(() => !_Tables().ContainsKey(5), 5f), "foodwholesale");
+		Assert.True(PFMgr.Inst.m_User.money > nMoney);
+		Assert.Equal(Play.Server.starter.nCash - 1, PFMgr.Inst.m_User.cash);
+
+		nMoney = PFMgr.Inst.m_User.money;
+		_Reenter();
+		Assert.Equal(0, PFMgr.Inst.m_FoodTable.Find(5).nFoodID);
+		Assert.Equal(nMoney, PFMgr.Inst.m_User.money);
+		Assert.Equal(Play.Server.starter.nCash - 1, PFMgr.Inst.m_User.cash);
+		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
+	public void QuickSaleNeedsCashTheTruckNeedsItsQuestAndRemoveClearsTheCounter()
+	{
+		_EnterWithFood("serve-rules", 900);	// a quick sale of 900 costs 12 cash, the player has 10
+
+		Play.Run("tap " + COUNTER);
+		Play.Run("tap [UI]/DlgPopupTableState/BtnBuy");
+		Assert.Contains("more cash is needed", HostCommands.Show());
+		Play.Run("tap [UI]/DlgPopupSocialShopMsgOK/BtnOK");
+		Assert.True(_Tables().ContainsKey(5));
+
+		// The truck's bubble takes no tap until quest 100071 is done (the completed quests' load gives it).
+		int nAP = PFMgr.Inst.m_User.ap;
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgDeliveryState_81"), 40f), "truck ready");
+		Play.Run("tap [UI]/DlgDeliveryState_81");
+		Assert.Equal(nAP, PFMgr.Inst.m_User.ap);
+		PFMgr.Inst.m_Quest.complete.Add(100071);
+		PFMgr.Inst.m_Quest.complete.Sort();
+		int nAmount = _Tables()[5].nAmount;
+		Play.Frames(() => false, 0.1f);		// the bubble takes taps from its next frame
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgDeliveryState_81"), 40f), "truck ready");
+		Play.Run("tap [UI]/DlgDeliveryState_81");
+		Assert.Equal(nAP - 1, PFMgr.Inst.m_User.ap);
+		Assert.True(Play.Frames(() => _Tables()[5].nAmount <= nAmount - 9, 5f), "delivery");
+
+		Play.Run("tap " + COUNTER);
+		Play.Run("tap [UI]/DlgPopupTableState/BtnRemove");
+		Play.Run("tap [UI]/DlgPopupTableStateMsg/BtnYes");
+		Assert.True(Play.Frames(() => !_Tables().ContainsKey(5), 5f), "fooddrop");
+		Assert.Equal(0, PFMgr.Inst.m_FoodTable.Find(5).vcAmount.value);
+		Assert.Empty(Player.Errors);
+	}
+}
