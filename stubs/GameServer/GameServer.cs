@@ -272,6 +272,7 @@ public partial class GameServer
 		_AddFoodShopHandlers();
 		_AddQuestHandlers();
 		_AddCookHandlers();
+		_AddServeHandlers();
 	}
 
 	string _Action(Dictionary<string, string> form, Action<Character> action)

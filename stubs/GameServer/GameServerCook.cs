@@ -52,6 +52,8 @@ public partial class GameServer
 		m_hashHandler["maincookcomplete"] = f => _Action(f, c =>
 		{
 			c.hashMainCook.Remove(int.Parse(f["itemidx"]));
+			// the cooked food goes onto its table: the table's amount after it
+			c.hashTable[int.Parse(f["completeitemidx"])] = new TableFood { nFoodId = int.Parse(f["completeid"]), nAmount = int.Parse(f["completeamount"]) };
 			c.hashMastery[int.Parse(f["foodid"])] = int.Parse(f["foodexp"]);
 			c.nExp = int.Parse(f["charexp"]);
 			c.nAP = int.Parse(f["action"]);
