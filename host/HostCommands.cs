@@ -14,11 +14,13 @@ public static class HostCommands
 		switch (parts[0])
 		{
 		case "tap": Tap(parts[1]); break;
+		case "hold": Hold(parts[1], float.Parse(parts.Length > 2 ? parts[2] : "1.5", System.Globalization.CultureInfo.InvariantCulture)); break;
+		case "drag": Drag(parts[1], parts[2]); break;
 		case "type": Tap(parts[1]); Input.SetInputString(parts.Length > 2 ? parts[2] : ""); Player.Frame(); break;
 		case "wait": Wait(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); break;
 		case "show": Console.Write(Show()); break;
 		case "quit": return false;
-		default: Console.WriteLine("? tap <path> | type <path> <text> | wait <seconds> | show | quit"); break;
+		default: Console.WriteLine("? tap <path> | hold <path> [seconds] | drag <path> <path> | type <path> <text> | wait <seconds> | show | quit"); break;
 		}
 		return true;
 	}
@@ -40,19 +42,59 @@ public static class HostCommands
 	/// </summary>
 	public static void Tap(string path)
 	{
-		GameObject go = GameObject.Find(path);
-		Camera cam = (null != go) ? FindCamera(go.layer) : null;
-		if (null == cam)
-		{
-			Console.WriteLine("tap: nothing to tap at " + path);
+		if (!Press(path, out Vector3 pos))
 			return;
-		}
-		Collider col = go.GetComponent<Collider>();
-		Vector3 pos = cam.WorldToScreenPoint(null != col ? col.bounds.center : go.transform.position);
-		Input.SetMouse(pos, true);
 		Player.Frame();
 		Input.SetMouse(pos, false);
 		Player.Frame();
+	}
+
+	/// <summary>A press held for this many seconds, then released.</summary>
+	public static void Hold(string path, float seconds)
+	{
+		if (!Press(path, out Vector3 pos))
+			return;
+		Wait(seconds);
+		Input.SetMouse(pos, false);
+		Player.Frame();
+	}
+
+	/// <summary>A press on the first object, moved in steps onto the second, then released there.</summary>
+	public static void Drag(string path, string to)
+	{
+		if (!Press(path, out Vector3 from) || !ScreenPos(to, out Vector3 pos))
+			return;
+		Player.Frame();
+		for (int i = 1; i <= 10; ++i)
+		{
+			Input.SetMouse(Vector3.Lerp(from, pos, i / 10f), true);
+			Player.Frame();
+		}
+		Input.SetMouse(pos, false);
+		Player.Frame();
+	}
+
+	static bool Press(string path, out Vector3 pos)
+	{
+		if (!ScreenPos(path, out pos))
+			return false;
+		Input.SetMouse(pos, true);
+		return true;
+	}
+
+	static bool ScreenPos(string path, out Vector3 pos)
+	{
+		GameObject go = GameObject.Find(path);
+		Camera cam = (null != go) ? FindCamera(go.layer) : null;
+		pos = Vector3.zero;
+		if (null == cam)
+		{
+			Console.WriteLine("nothing to tap at " + path);
+			return false;
+		}
+		Collider col = go.GetComponent<Collider>();
+		pos = cam.WorldToScreenPoint(null != col ? col.bounds.center : go.transform.position);
+		return true;
 	}
 
 	static Camera FindCamera(int layer)

@@ -66,9 +66,10 @@ public class PFInputPlayMode : QUADELORSceneInputBase
 				Invoke("OnEditMode", 1f);
 			}
 		}
-		// The Delivery panel is checked last. A hit there replaces m_widgetSelect and m_objSel
-		// from the earlier checks, and a miss sets m_widgetSelect to null.
-		if (null != (m_widgetSelect = EVDAZOMap.Inst.FindPanel(EVDAZOMap.E_PANEL.Delivery).IsCollision(QUADELORSceneInput.GetScreen2WorldPos(camera, pos), true)) && null != (m_objSel = ((Component)m_widgetSelect).GetComponent<PFObjectBase>()))
+		// The Delivery panel is checked last. A hit there replaces m_objSel from the earlier checks;
+		// the widget held for edit mode stays.
+		EVDAZOLayerWidget widgetDelivery;
+		if (null != (widgetDelivery = EVDAZOMap.Inst.FindPanel(EVDAZOMap.E_PANEL.Delivery).IsCollision(QUADELORSceneInput.GetScreen2WorldPos(camera, pos), true)) && null != (m_objSel = ((Component)widgetDelivery).GetComponent<PFObjectBase>()))
 		{
 			m_objSel.OnPress();
 		}
