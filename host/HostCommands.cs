@@ -49,12 +49,13 @@ public static class HostCommands
 		Player.Frame();
 	}
 
-	/// <summary>A press held for this many seconds, then released.</summary>
+	/// <summary>A press held for this many seconds of game time, then released.</summary>
 	public static void Hold(string path, float seconds)
 	{
 		if (!Press(path, out Vector3 pos))
 			return;
-		Wait(seconds);
+		for (float end = Time.time + seconds; Time.time < end; System.Threading.Thread.Sleep(16))
+			Player.Frame();
 		Input.SetMouse(pos, false);
 		Player.Frame();
 	}

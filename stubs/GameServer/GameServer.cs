@@ -40,6 +40,7 @@ public partial class GameServer
 	public Character starter;
 	readonly int m_nPort;
 	readonly string m_strURL;
+	readonly string m_strUpdate;		// Resources/Xml/Update: the tables
 	readonly HttpListener m_listener = new HttpListener();
 	readonly Dictionary<string, Func<Dictionary<string, string>, string>> m_hashHandler = new Dictionary<string, Func<Dictionary<string, string>, string>>();
 	readonly Dictionary<string, byte[]> m_hashFile = new Dictionary<string, byte[]>();
@@ -69,8 +70,9 @@ public partial class GameServer
 		m_strURL = "http://127.0.0.1:" + nPort;
 		m_listener.Prefixes.Add(m_strURL + "/");
 
+		m_strUpdate = Path.Combine(strResources, "Xml", "Update");
 		starter = _Starter();
-		_BuildPackages(Path.Combine(strResources, "Xml", "Update"));
+		_BuildPackages(m_strUpdate);
 		_AddHandlers();
 	}
 
@@ -152,6 +154,8 @@ public partial class GameServer
 			c.listPlace.Add(new Place { nItemIndex = (int)x.Attribute("itemidx"), nId = (int)x.Attribute("itemid"), nX = (int)x.Attribute("x"), nY = (int)x.Attribute("y"), nDir = (int)x.Attribute("dir") });
 		foreach (XElement x in xStarter.Elements("Food"))
 			c.hashFood[(int)x.Attribute("id")] = (int)x.Attribute("amount");
+		foreach (XElement x in xStarter.Elements("Inven"))
+			c.hashInven[(int)x.Attribute("id")] = (int)x.Attribute("amount");
 		foreach (XElement x in xStarter.Elements("Worker"))
 			c.listWorker.Add(new Worker { nGrade = (int)x.Attribute("grade"), nType = (int)x.Attribute("type"), nColor = (int)x.Attribute("color"), nGender = (int)x.Attribute("gender"), nMastery = (int)x.Attribute("mastery") });
 		return c;
@@ -269,6 +273,7 @@ public partial class GameServer
 			place.nY = int.Parse(f["y"]);
 			place.nDir = int.Parse(f["dir"]);
 		});
+		_AddInteriorHandlers();
 	}
 
 	string _Action(Dictionary<string, string> form, Action<Character> action)
