@@ -52,18 +52,26 @@ public static class HostCommands
 	/// <summary>A press held for this many seconds of game time, then released.</summary>
 	public static void Hold(string path, float seconds)
 	{
-		if (!Press(path, out Vector3 pos))
-			return;
+		if (Press(path, out Vector3 pos))
+			Release(pos, seconds);
+	}
+
+	/// <summary>Keeps the press still for this many seconds of game time, then releases it.</summary>
+	static void Release(Vector3 pos, float seconds)
+	{
 		for (float end = Time.time + seconds; Time.time < end; System.Threading.Thread.Sleep(16))
 			Player.Frame();
 		Input.SetMouse(pos, false);
 		Player.Frame();
 	}
 
-	/// <summary>A press on the first object, moved in steps onto the second, then released there.</summary>
+	/// <summary>
+	/// A press on the first object, moved in steps onto the second and held there for half a second
+	/// (a finger that stops before it lifts gives no flick), then released.
+	/// </summary>
 	public static void Drag(string path, string to)
 	{
-		if (!Press(path, out Vector3 from) || !ScreenPos(to, out Vector3 pos))
+		if (!ScreenPos(to, out Vector3 pos) || !Press(path, out Vector3 from))
 			return;
 		Player.Frame();
 		for (int i = 1; i <= 10; ++i)
@@ -71,8 +79,7 @@ public static class HostCommands
 			Input.SetMouse(Vector3.Lerp(from, pos, i / 10f), true);
 			Player.Frame();
 		}
-		Input.SetMouse(pos, false);
-		Player.Frame();
+		Release(pos, 0.5f);
 	}
 
 	static bool Press(string path, out Vector3 pos)
