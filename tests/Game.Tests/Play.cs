@@ -51,9 +51,7 @@ internal static class Play
 	public static void EnterShop(string strUser)
 	{
 		Environment.SetEnvironmentVariable("SDK_USER_ID", strUser);
-		StartToLogin(E_LOGIN.UC);
-		HostCommands.Run("tap [UI]/DlgLogin/UC/BtnLogin");
-		Assert.True(Frames(() => Application.loadedLevelName == "SceneInterior" && PFMgr.Inst.enabled && !SIX.QUADELORMgr.Inst.load, 60f), "shop");
+		SignIn();
 		// The story intro lies over the rest: a tap ends each picture's hold, then it fades out.
 		DateTime end = DateTime.Now.AddSeconds(20);
 		while (Active("[UI]/DlgPrologue") && DateTime.Now < end)
@@ -63,6 +61,20 @@ internal static class Play
 		Run("tap [UI]/DlgAttendance/BtnClose");
 		Run("tap [UI]/DlgAttendReward/BtnConfirm");
 		Assert.False(Active("[UI]/DlgAttendReward"), "attendance reward");
+	}
+
+	/// <summary>Leaves the game once the requests sent are answered, and signs in again as the same SDK user.</summary>
+	public static void ReEnterShop()
+	{
+		Assert.True(Frames(() => PFWebMgr.Inst.isEmptyPeer, 10f), "requests answered");
+		SignIn();
+	}
+
+	static void SignIn()
+	{
+		StartToLogin(E_LOGIN.UC);
+		HostCommands.Run("tap [UI]/DlgLogin/UC/BtnLogin");
+		Assert.True(Frames(() => Application.loadedLevelName == "SceneInterior" && PFMgr.Inst.enabled && !SIX.QUADELORMgr.Inst.load, 60f), "shop");
 	}
 
 	/// <summary>The game's message popup shows this text; its OK closes it.</summary>
