@@ -40,6 +40,10 @@ internal static class Play
 	{
 		Player.Reset();
 		UCConfig.logined = false;	// a fresh game: the SDK's sign-in of an earlier test is gone
+		// and so are the game's pools of dialogs (progress bars, seat states) made in it
+		foreach (System.Reflection.FieldInfo f in typeof(PFUIDataMgr).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
+			if (f.GetValue(null) is System.Collections.IList list)
+				list.Clear();
 		Player.DataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "GameTests" + Port);
 		PFConfig.m_eLogin = eLogin;
 		Program.Start("http://127.0.0.1:" + Port);
