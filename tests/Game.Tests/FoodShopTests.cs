@@ -55,7 +55,7 @@ public class FoodShopTests
 		Play.Run("tap [UI]/DlgShop_Material/BtnClose");
 		Play.Run("tap [UI]/DlgMainUI/BtnChange");
 
-		Play.Run("tap [Map]/Furniture/6400_6_6");
+		Play.Run("tap [Map]/Furniture/6400_7_7");
 		Play.Run("tap [UI]/DlgDaily_Salad/List/Drag/Grid/4001");
 		Play.Run("tap [UI]/DlgDaily_Salad/List/Drag/Grid/4001/BtnStart");
 		Play.Run("tap [UI]/DlgDaily_Salad/Material/Mtrl0");

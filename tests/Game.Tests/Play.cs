@@ -87,6 +87,13 @@ internal static class Play
 		Assert.False(Active("[UI]/DlgTalk"), "talk");
 	}
 
+	/// <summary>Leaves the game once the requests sent are answered, and signs in again as the same SDK user.</summary>
+	public static void ReEnterShop()
+	{
+		Assert.True(Frames(() => PFWebMgr.Inst.isEmptyPeer, 10f), "requests answered");
+		LoadShop(Environment.GetEnvironmentVariable("SDK_USER_ID"));
+	}
+
 	/// <summary>The game's message popup shows this text; its OK closes it.</summary>
 	public static void CloseMessage(string strTextID)
 	{
