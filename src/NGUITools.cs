@@ -181,24 +181,26 @@ public enum E_Help_Simple
 }
 
 /// <summary>
-/// Slot in EVDAZOMap.object2stIndex for each placed item kind (PFMgrInterior.GetItemType2IndexType).
+/// Slot in EVDAZOMap.object2st/object2stIndex for each placed item kind
+/// (PFMgrInterior.GetItemType2IndexType): the index of the kind's panel, as the literals 15 (plant
+/// pots), 17 (the farm layer Object/Object2st) and 19 (none) in PFMgrPlant and PFInputEditMode.
 /// </summary>
 public enum E_INDEX_INTERIOR
 {
-	Furniture,
-	Roof,
-	Floor,
-	Wall,
-	WallDeco,
-	OutWall,
-	OutFloor,
-	PlantPot,
-	Plant,
-	OutDeco,
-	Fence,
-	InWall,
-	InFloor,
-	Total,
+	Furniture = (int)EVDAZOMap.E_PANEL.Furniture,
+	Roof = (int)EVDAZOMap.E_PANEL.Roof,
+	Floor = (int)EVDAZOMap.E_PANEL.Floor,
+	Wall = (int)EVDAZOMap.E_PANEL.Wall,
+	WallDeco = (int)EVDAZOMap.E_PANEL.WallDeco,
+	OutWall = (int)EVDAZOMap.E_PANEL.OutdoorWall,
+	OutFloor = (int)EVDAZOMap.E_PANEL.OutdoorFloor,
+	PlantPot = (int)EVDAZOMap.E_PANEL.PlantPot,
+	Plant = (int)EVDAZOMap.E_PANEL.Object2st,
+	OutDeco = (int)EVDAZOMap.E_PANEL.OutdoorDeco,
+	Fence = (int)EVDAZOMap.E_PANEL.OutdoorFence,
+	InWall = (int)EVDAZOMap.E_PANEL.IndoorWall,
+	InFloor = (int)EVDAZOMap.E_PANEL.IndoorFloor,
+	Total = (int)EVDAZOMap.E_PANEL.User,
 }
 
 public enum E_INSTANT_MOTION

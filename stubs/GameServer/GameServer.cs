@@ -210,7 +210,7 @@ public partial class GameServer
 			Character c = _Char(f);
 			if (null == c)
 				return Reply(301);		// no character yet: the client sends createchar
-			return Reply(101, 0, f["charidx"], 0, c.nPeople, c.nAP, 0, c.nMoney, c.nCash, c.nDailyFood, c.strDailyDate, "null", 0, c.nSlots, c.strNick, c.strAttendDate, c.nAttend, 0, 0, 0, 0, 0, 0, 0);
+			return Reply(101, 0, f["charidx"], 0, c.nPeople, c.nAP, c.nSP, c.nMoney, c.nCash, c.nDailyFood, c.strDailyDate, "null", 0, c.nSlots, c.strNick, c.strAttendDate, c.nAttend, 0, 0, 0, 0, 0, c.nIncAmount, 0);
 		};
 		m_hashHandler["attend"] = f =>
 		{
@@ -269,6 +269,7 @@ public partial class GameServer
 			place.nY = int.Parse(f["y"]);
 			place.nDir = int.Parse(f["dir"]);
 		});
+		_AddGardenHandlers();
 	}
 
 	string _Action(Dictionary<string, string> form, Action<Character> action)
@@ -377,6 +378,7 @@ public partial class GameServer
 				texture(strFolder + "/" + nId);
 			if (14 == nType)
 			{
+				entries[strFolder + "/" + nId] = _PotsPrefab(nId);
 				texture(strFolder + "/" + nId + "_0_0");
 				texture(strFolder + "/" + nId + "_1_0");
 			}
@@ -413,18 +415,19 @@ public partial class GameServer
 	}
 
 	/// <summary>
-	/// One object in the byte form EVDAZOPrefab2Package.Data2GameObject reads: parent -1, name, layer,
-	/// position, rotation, scale, the layer type (0 sprite, 1 mask, 3 image) and its fields, no children.
+	/// One object in the byte form EVDAZOPrefab2Package.Data2GameObject reads: parent (-1 for the root),
+	/// name, layer, position, rotation, scale, the layer type (0 sprite, 1 mask, 3 image) and its fields,
+	/// the number of children that follow it.
 	/// </summary>
-	static byte[] _Prefab(string strName, int nType, string strSprite, string strMask)
+	static byte[] _Prefab(string strName, int nType, string strSprite, string strMask, int nParent = -1, float fX = 0, float fY = 0, int nChildren = 0)
 	{
 		MemoryStream ms = new MemoryStream();
 		BinaryWriter bw = new BinaryWriter(ms);
 		Action<string> str = s => { byte[] b = Encoding.UTF8.GetBytes(s); bw.Write(b.Length); bw.Write(b); };
-		bw.Write(-1);
+		bw.Write(nParent);
 		str(strName);
 		bw.Write(0);
-		foreach (float f in new float[] { 0, 0, 0, 0, 0, 0, 1, 1, 1 })
+		foreach (float f in new float[] { fX, fY, 0, 0, 0, 0, 1, 1, 1 })
 			bw.Write(f);
 		bw.Write(nType);
 		bw.Write(0);									// depth
@@ -444,7 +447,7 @@ public partial class GameServer
 				str(strMask);
 			bw.Write(0);								// flip
 		}
-		bw.Write(0);									// children
+		bw.Write(nChildren);
 		return ms.ToArray();
 	}
 
