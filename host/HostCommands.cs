@@ -49,6 +49,10 @@ public static class HostCommands
 		}
 		Collider col = go.GetComponent<Collider>();
 		Vector3 pos = cam.WorldToScreenPoint(null != col ? col.bounds.center : go.transform.position);
+		// The pointer comes over the object a frame before it presses, as a mouse or finger does
+		// (a press without that hover is sent to the object twice).
+		Input.SetMouse(pos, false);
+		Player.Frame();
 		Input.SetMouse(pos, true);
 		Player.Frame();
 		Input.SetMouse(pos, false);

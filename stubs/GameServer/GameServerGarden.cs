@@ -10,26 +10,20 @@ using System.Text.Json;
 public partial class GameServer
 {
 	// Where the pots stand (as Resources/Object/Object2st.prefab has them).
-	const float POT_X = -190, POT_Y = 60, POT_STEP_X = 250, POT_STEP_Y = 200;
+	const float POT_X = -190, POT_Y = -120, POT_STEP_X = 250, POT_STEP_Y = 170;
 
 	public class Crop { public int nPot, nPos, nPlantID, nState; public string strDate; }
-	public class PeriodItem { public int nType, nValue1, nValue2; public string strDate; }
 
 	public partial class Character
 	{
 		public int nSP, nIncAmount;
 		public List<Crop> listCrop = new List<Crop>();
-		public List<PeriodItem> listPeriod = new List<PeriodItem>();
-	}
-
-	/// <summary>The character of this index, as the server holds it.</summary>
-	public Character Char(string strCharIdx)
-	{
-		return m_hashChar[strCharIdx];
 	}
 
 	void _AddGardenHandlers()
 	{
+		_AddPeriodHandlers();
+
 		// Seven values per crop: pot, pos, plant id, state, date, help type, helping friend (none).
 		m_hashHandler["cropsinfo"] = f =>
 		{
@@ -61,30 +55,10 @@ public partial class GameServer
 		m_hashHandler["cropdrop"] = f => _Action(f, c => _Crops(c, f, true));
 		m_hashHandler["croprecycle"] = f => _Action(f, c => _Crops(c, f, false));
 
-		// Four values per period item: use type, end date, value1, value2.
-		m_hashHandler["perioditeminfo"] = f =>
-		{
-			List<PeriodItem> list = _Char(f).listPeriod;
-			return Reply(101, list.Count, list.SelectMany(p => new object[] { p.nType, p.strDate, p.nValue1, p.nValue2 }).ToArray());
-		};
-		m_hashHandler["perioditemupdate"] = f => _Action(f, c =>
-		{
-			PeriodItem item = c.listPeriod.FirstOrDefault(p => p.nType == int.Parse(f["type"]));
-			if (null == item)
-				c.listPeriod.Add(item = new PeriodItem { nType = int.Parse(f["type"]) });
-			item.strDate = f["datetime"];
-			item.nValue1 = int.Parse(f["value1"]);
-			item.nValue2 = int.Parse(f["value2"]);
-		});
-
-		// The water tank's rewards send the totals after the reward.
-		m_hashHandler["actionpoint"] = f => _Action(f, c => c.nAP = int.Parse(f["point"]));
-		m_hashHandler["moneyupdate"] = f => _Action(f, c => { });
 		m_hashHandler["socialpointupdate"] = f => _Action(f, c => c.nSP = int.Parse(f["socialpoint"]));
 
-		// The freezer: a dropped material leaves the stock; slots and the amount raise are kept for charinfo.
+		// The freezer: a dropped material leaves the stock; the amount raise is kept for charinfo.
 		m_hashHandler["foodinvenitemdrop"] = f => _Action(f, c => c.hashFood.Remove(int.Parse(f["itemid"])));
-		m_hashHandler["foodinvenslotextend"] = f => _Action(f, c => c.nSlots = int.Parse(f["slot"]));
 		m_hashHandler["foodinvenincamount"] = f => _Action(f, c => c.nIncAmount = int.Parse(f["incamount"]));
 	}
 
@@ -139,5 +113,44 @@ public partial class GameServer
 		for (int i = 0; i < 6; ++i)
 			data = data.Concat(_Prefab("Pot_" + i % 3 + "_" + i / 3, 3, nId + "_0_0", "", 0, POT_X + i % 3 * POT_STEP_X, POT_Y - i / 3 * POT_STEP_Y));
 		return data.ToArray();
+	}
+
+	// ---------------------------------------------------------------------------------------------
+	// The period items (the water tank's gauge is one), the action point and money totals and the
+	// food inventory's slots: the same as the item shop's server part has them.
+
+	public class PeriodItem { public int nType, nValue1, nValue2; public string strDate; }
+
+	public partial class Character
+	{
+		public List<PeriodItem> listPeriod = new List<PeriodItem>();
+	}
+
+	/// <summary>The character of this index, as the server holds it.</summary>
+	public Character Char(string strCharIdx)
+	{
+		return m_hashChar[strCharIdx];
+	}
+
+	void _AddPeriodHandlers()
+	{
+		m_hashHandler["actionpoint"] = f => _Action(f, c => c.nAP = int.Parse(f["point"]));
+		m_hashHandler["foodinvenslotextend"] = f => _Action(f, c => c.nSlots = int.Parse(f["slot"]));
+		m_hashHandler["moneyupdate"] = f => _Action(f, c => { });
+		// Four values per period item: use type, end date, value1, value2.
+		m_hashHandler["perioditeminfo"] = f =>
+		{
+			List<PeriodItem> list = _Char(f).listPeriod;
+			return Reply(101, list.Count, list.SelectMany(p => new object[] { p.nType, p.strDate, p.nValue1, p.nValue2 }).ToArray());
+		};
+		m_hashHandler["perioditemupdate"] = f => _Action(f, c =>
+		{
+			PeriodItem item = c.listPeriod.FirstOrDefault(p => p.nType == int.Parse(f["type"]));
+			if (null == item)
+				c.listPeriod.Add(item = new PeriodItem { nType = int.Parse(f["type"]) });
+			item.strDate = f["datetime"];
+			item.nValue1 = int.Parse(f["value1"]);
+			item.nValue2 = int.Parse(f["value2"]);
+		});
 	}
 }

@@ -40,6 +40,9 @@ internal static class Play
 	{
 		Player.Reset();
 		UCConfig.logined = false;	// a fresh game: the SDK's sign-in of an earlier test is gone
+		// nor the dialogs the game pools in static lists (their objects went with the reset)
+		foreach (System.Reflection.FieldInfo f in typeof(PFUIDataMgr).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static))
+			(f.GetValue(null) as System.Collections.IList)?.Clear();
 		Player.DataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "GameTests" + Port);
 		PFConfig.m_eLogin = eLogin;
 		Program.Start("http://127.0.0.1:" + Port);

@@ -1,0 +1,131 @@
+// The second-floor garden, the water tank and the freezer, played through the host's taps against the server stand-in.
+extern alias server;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using GameServer = server::GameServer;
+
+[Collection("Player")]
+public class GardenTests
+{
+	const int TOMATO_SEED = 15000, TOMATO = 101;
+
+	static GameServer.Character Char
+	{
+		get { return Play.Server.Char(PFMgr.Inst.m_Account.strIndex); }
+	}
+
+	/// <summary>A crop as the server keeps it: pot, unit, state, and its time this many seconds from now.</summary>
+	static void Crop(int nPot, int nPos, E_PLANT_STATE eState, int nSeconds)
+	{
+		Char.listCrop.Add(new GameServer.Crop { nPot = nPot, nPos = nPos, nPlantID = TOMATO_SEED, nState = (int)eState, strDate = DateTime.UtcNow.AddSeconds(nSeconds).ToString("yyyy-MM-dd HH:mm:ss") });
+	}
+
+	static GameServer.Crop ServerCrop(int nPot, int nPos)
+	{
+		return Char.listCrop.Find(c => c.nPot == nPot && c.nPos == nPos);
+	}
+
+	/// <summary>Leaves the shop and loads it again from the server (the game's own way home), then shows the garden.</summary>
+	static void Reenter()
+	{
+		PFMgr.Inst.ChangeView("SceneWebLoading", false);
+		Assert.True(Play.Frames(() => Application.loadedLevelName == "SceneInterior" && PFMgr.Inst.enabled && !SIX.QUADELORMgr.Inst.load, 60f), "shop again");
+		Play.Run("tap [UI]/DlgMainUI/BtnChange");
+		Play.Frames(() => false, 1.5f);
+	}
+
+	[Fact]
+	public void CareHarvestAndReduceTimeStandAfterReentering()
+	{
+		Play.EnterShop("garden" + DateTime.Now.Ticks);
+		Crop(60, 0, E_PLANT_STATE.Sprout, -40);		// sprouted: needs water
+		Crop(60, 1, E_PLANT_STATE.Grow, -10);		// grown: ready to harvest
+		Crop(61, 0, E_PLANT_STATE.Sprout, 25);		// still sprouting
+		Reenter();
+		Assert.Contains("LabelLevel: 5", HostCommands.Show().Split("DlgPlantLock_62")[1]);		// a pot above the cooking level is locked
+
+		Play.Run("tap [UI]/DlgPlantState_60_0");
+		Assert.True(Play.Frames(() => (int)E_PLANT_STATE.Grow == ServerCrop(60, 0).nState, 5f), "cropcare");
+
+		Play.Run("tap [UI]/DlgPlantState_60_1");
+		Assert.True(Play.Active("[UI]/DlgPopupPlantHarvest"));
+		Play.Run("tap [UI]/DlgPopupPlantHarvest/BtnHarvest");
+		Assert.True(Play.Frames(() => 8 == Char.hashFood.GetValueOrDefault(TOMATO), 5f), "cropharvest puts the harvest into stock");
+		Assert.Equal((int)E_PLANT_STATE.Sprout, ServerCrop(60, 1).nState);
+
+		Play.Run("tap [UI]/DlgPlantProgress_61_0");
+		Play.Run("tap [UI]/DlgPopupFoodState/BtnBuy");
+		Assert.True(Play.Frames(() => 9 == Char.nCash, 5f), "cropreducetime pays cash");
+
+		Reenter();
+		Assert.Equal(8, PFMgr.Inst.m_FoodInven.FindItemAmount(TOMATO));
+		Assert.Equal(E_PLANT_STATE.Grow, PFMgr.Inst.m_Plant.Find(60, 0).eState);
+		Assert.Equal(E_PLANT_STATE.NeedWater, PFMgr.Inst.m_Plant.Find(61, 0).objectPlantUnit.state);
+		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
+	public void FreezerDropExtendAndRaiseWantCash()
+	{
+		Play.EnterShop("freezer" + DateTime.Now.Ticks);
+		Play.Run("tap [UI]/DlgInventory/Popup/BtnBG");
+
+		// Too little cash for the amount raise: the game's message, nothing sent.
+		Play.Run("tap [UI]/DlgInventory/Popup/BtnIncAmount");
+		Play.Run("tap [UI]/DlgPopupFoodInvenIncAmount/BtnYes");
+		Assert.Contains("40" + PFXmlMgr.Inst.m_xmlText.GetText("TEXT_POPUP_LACKCASH"), HostCommands.Show());
+		Play.Run("tap [UI]/DlgPopupSocialShopMsgOK/OK/BtnOK");
+		Play.Run("tap [UI]/DlgPopupFoodInvenIncAmount/BtnNo");
+		Assert.Equal(0, Char.nIncAmount);
+
+		// Three more slots for the starter's cash.
+		Play.Run("tap [UI]/DlgInventory/Popup/Overlap2");
+		Play.Run("tap [UI]/DlgPopupAddInven/BtnOpen");
+		Play.Run("tap [UI]/DlgPopupAddInvenMsg/BtnYes");
+		Assert.True(Play.Frames(() => 9 == Char.nSlots, 5f), "foodinvenslotextend");
+		Play.Run("tap [UI]/DlgPopupRewardUnlock/BtnYes");
+
+		// The tomatoes go.
+		Play.Run("tap [UI]/DlgInventory/Popup/Grid/Slot_00");
+		Play.Run("tap [UI]/DlgPopupInvenItem/BtnRemove");
+		Play.Run("tap [UI]/DlgPopupInvenItem/BtnYes");
+		Assert.True(Play.Frames(() => !Char.hashFood.ContainsKey(TOMATO), 5f), "foodinvenitemdrop");
+
+		// With cash the amounts rise, and all of it stands after coming back.
+		Char.nCash = 60;
+		Reenter();
+		Play.Run("tap [UI]/DlgInventory/Popup/BtnBG");
+		Play.Run("tap [UI]/DlgInventory/Popup/BtnIncAmount");
+		Play.Run("tap [UI]/DlgPopupFoodInvenIncAmount/BtnYes");
+		Assert.True(Play.Frames(() => 50 == Char.nIncAmount && 10 == Char.nCash, 5f), "foodinvenincamount");
+		Reenter();
+		Assert.Equal(9, PFMgr.Inst.m_FoodInven.activeslot);
+		Assert.Equal(50, PFMgr.Inst.m_FoodInven.incAmount);
+		Assert.Equal(0, PFMgr.Inst.m_FoodInven.FindItemAmount(TOMATO));
+		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
+	public void WaterTankWatersAndRewards()
+	{
+		Play.EnterShop("tank" + DateTime.Now.Ticks);
+		// A water cooler whose time has run (value2 at its ItemUse nData3), and a crop that needs water.
+		Char.listPeriod.Add(new GameServer.PeriodItem { nType = (int)E_ITEM_USE.SpringCooler, nValue1 = 0, nValue2 = 1, strDate = DateTime.UtcNow.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss") });
+		Crop(60, 0, E_PLANT_STATE.Sprout, -40);
+		Char.nAP = 10;		// room for an action point reward
+		int nAP = Char.nAP, nMoney = Char.nMoney, nSP = Char.nSP;
+		Reenter();
+
+		// The cooler waters the crop by itself and fills the tank.
+		Assert.True(Play.Frames(() => (int)E_PLANT_STATE.Grow == ServerCrop(60, 0).nState && 1 == Char.listPeriod[0].nValue1, 5f), "watered by the cooler");
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgWaterTankState_90"), 3f), "full tank");
+		Play.Run("tap [UI]/DlgWaterTankState_90");
+		// The roll runs for three seconds; then the reward is paid and the tank starts again.
+		Assert.True(Play.Frames(() => 0 == Char.listPeriod[0].nValue1, 8f), "tank emptied");
+		Play.Frames(() => false, 2.5f);
+		Assert.True(Char.nAP > nAP || Char.nMoney > nMoney || Char.nSP > nSP || PFMgr.Inst.m_Plant.Find(60, 0).dateTime <= PFTimeManager.Inst.dateTimeNow, "one reward");
+		Assert.Empty(Player.Errors);
+	}
+}
