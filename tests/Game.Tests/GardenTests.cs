@@ -128,4 +128,26 @@ public class GardenTests
 		Assert.True(Char.nAP > nAP || Char.nMoney > nMoney || Char.nSP > nSP || PFMgr.Inst.m_Plant.Find(60, 0).dateTime <= PFTimeManager.Inst.dateTimeNow, "one reward");
 		Assert.Empty(Player.Errors);
 	}
+
+	[Fact]
+	public void SpoiledCropsRecycleForCashOrGo()
+	{
+		Play.EnterShop("spoiled" + DateTime.Now.Ticks);
+		Crop(60, 0, E_PLANT_STATE.Decay, -4000);
+		Crop(60, 1, E_PLANT_STATE.Decay, -4000);
+		Reenter();
+
+		// Two spoiled crops open the list with the tapped one picked: recycling it costs one cash.
+		Play.Run("tap [UI]/DlgPlantState_60_0");
+		Play.Run("tap [UI]/DlgPopupRecycleList/BtnRecycle");
+		Assert.True(Play.Frames(() => 9 == Char.nCash, 5f), "croprecycle");
+		Assert.Equal((int)E_PLANT_STATE.Decay, ServerCrop(60, 1).nState);
+
+		// The other goes and starts again as a sprout.
+		Play.Run("tap [UI]/DlgPlantState_60_1");
+		Play.Run("tap [UI]/DlgPopupRecycleList/BtnRemove");
+		Assert.True(Play.Frames(() => (int)E_PLANT_STATE.Sprout == ServerCrop(60, 1).nState, 5f), "cropdrop");
+		Assert.Equal(9, Char.nCash);
+		Assert.Empty(Player.Errors);
+	}
 }
