@@ -1,6 +1,7 @@
 // Stands in for the game server's garden, water tank and freezer: the crops of the second-floor plant
-// pots, the period items (the water tank's gauge), the social point and the food inventory's slots
-// and amount raise, kept in memory with the character.
+// pots, the social point (a water tank reward) and the food inventory's dropped items and amount
+// raise, kept in memory with the character. The period items (the water tank's gauge) are the item
+// shop's (GameServerItemShop.cs).
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -16,14 +17,12 @@ public partial class GameServer
 
 	public partial class Character
 	{
-		public int nSP, nIncAmount;
+		public int nIncAmount;
 		public List<Crop> listCrop = new List<Crop>();
 	}
 
 	void _AddGardenHandlers()
 	{
-		_AddPeriodHandlers();
-
 		// Seven values per crop: pot, pos, plant id, state, date, help type, helping friend (none).
 		m_hashHandler["cropsinfo"] = f =>
 		{
@@ -113,44 +112,5 @@ public partial class GameServer
 		for (int i = 0; i < 6; ++i)
 			data = data.Concat(_Prefab("Pot_" + i % 3 + "_" + i / 3, 3, nId + "_0_0", "", 0, POT_X + i % 3 * POT_STEP_X, POT_Y - i / 3 * POT_STEP_Y));
 		return data.ToArray();
-	}
-
-	// ---------------------------------------------------------------------------------------------
-	// The period items (the water tank's gauge is one), the action point and money totals and the
-	// food inventory's slots: the same as the item shop's server part has them.
-
-	public class PeriodItem { public int nType, nValue1, nValue2; public string strDate; }
-
-	public partial class Character
-	{
-		public List<PeriodItem> listPeriod = new List<PeriodItem>();
-	}
-
-	/// <summary>The character of this index, as the server holds it.</summary>
-	public Character Char(string strCharIdx)
-	{
-		return m_hashChar[strCharIdx];
-	}
-
-	void _AddPeriodHandlers()
-	{
-		m_hashHandler["actionpoint"] = f => _Action(f, c => c.nAP = int.Parse(f["point"]));
-		m_hashHandler["foodinvenslotextend"] = f => _Action(f, c => c.nSlots = int.Parse(f["slot"]));
-		m_hashHandler["moneyupdate"] = f => _Action(f, c => { });
-		// Four values per period item: use type, end date, value1, value2.
-		m_hashHandler["perioditeminfo"] = f =>
-		{
-			List<PeriodItem> list = _Char(f).listPeriod;
-			return Reply(101, list.Count, list.SelectMany(p => new object[] { p.nType, p.strDate, p.nValue1, p.nValue2 }).ToArray());
-		};
-		m_hashHandler["perioditemupdate"] = f => _Action(f, c =>
-		{
-			PeriodItem item = c.listPeriod.FirstOrDefault(p => p.nType == int.Parse(f["type"]));
-			if (null == item)
-				c.listPeriod.Add(item = new PeriodItem { nType = int.Parse(f["type"]) });
-			item.strDate = f["datetime"];
-			item.nValue1 = int.Parse(f["value1"]);
-			item.nValue2 = int.Parse(f["value2"]);
-		});
 	}
 }

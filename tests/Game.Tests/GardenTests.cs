@@ -56,7 +56,7 @@ public class GardenTests
 		Assert.Equal((int)E_PLANT_STATE.Sprout, ServerCrop(60, 1).nState);
 
 		Play.Run("tap [UI]/DlgPlantProgress_61_0");
-		Play.Run("tap [UI]/DlgPopupFoodState/BtnBuy");
+		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
 		Assert.True(Play.Frames(() => 9 == Char.nCash, 5f), "cropreducetime pays cash");
 
 		Reenter();
@@ -75,7 +75,7 @@ public class GardenTests
 		// Too little cash for the amount raise: the game's message, nothing sent.
 		Play.Run("tap [UI]/DlgInventory/Popup/BtnIncAmount");
 		Play.Run("tap [UI]/DlgPopupFoodInvenIncAmount/BtnYes");
-		Assert.Contains("40" + PFXmlMgr.Inst.m_xmlText.GetText("TEXT_POPUP_LACKCASH"), HostCommands.Show());
+		Assert.Contains("40" + PFXmlMgr.Inst.m_xmlText.GetText("TEXT_POPUP_LACK_CASH"), HostCommands.Show());
 		Play.Run("tap [UI]/DlgPopupSocialShopMsgOK/OK/BtnOK");
 		Play.Run("tap [UI]/DlgPopupFoodInvenIncAmount/BtnNo");
 		Assert.Equal(0, Char.nIncAmount);
