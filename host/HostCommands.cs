@@ -95,6 +95,10 @@ public static class HostCommands
 	{
 		if (!ScreenPos(path, out pos))
 			return false;
+		// The pointer comes over the object a frame before it presses, as a mouse or finger does
+		// (a press without that hover is sent to the object twice).
+		Input.SetMouse(pos, false);
+		Player.Frame();
 		Input.SetMouse(pos, true);
 		return true;
 	}
