@@ -26,7 +26,7 @@ public partial class GameServer
 
 	public class Account { public string strPassword, strAccountIndex, strCharIndex; }
 	public class Place { public int nItemIndex, nId, nX, nY, nDir; }
-	public class Worker { public int nGrade, nType, nColor, nGender, nMastery; }
+	public class Worker { public int nGrade, nType, nColor, nGender, nMastery; public int[] nSkills = new int[5]; }
 	public partial class Character
 	{
 		public string strNick, strAttendDate = "null", strDailyDate = "null";
@@ -210,7 +210,7 @@ public partial class GameServer
 			Character c = _Char(f);
 			if (null == c)
 				return Reply(301);		// no character yet: the client sends createchar
-			return Reply(101, 0, f["charidx"], 0, c.nPeople, c.nAP, 0, c.nMoney, c.nCash, c.nDailyFood, c.strDailyDate, "null", 0, c.nSlots, c.strNick, c.strAttendDate, c.nAttend, 0, 0, 0, 0, 0, 0, 0);
+			return Reply(101, 0, f["charidx"], 0, c.nPeople, c.nAP, c.nSP, c.nMoney, c.nCash, c.nDailyFood, c.strDailyDate, c.strEmployDate, 0, c.nSlots, c.strNick, c.strAttendDate, c.nAttend, 0, 0, 0, 0, 0, 0, 0);
 		};
 		m_hashHandler["attend"] = f =>
 		{
@@ -227,11 +227,11 @@ public partial class GameServer
 		// Two values per item or food: item or material id, amount.
 		m_hashHandler["interiorinveninfo"] = f => _Amounts(_Char(f).hashInven);
 		m_hashHandler["foodinveninfo"] = f => _Amounts(_Char(f).hashFood);
-		// Ten values per worker: grade, type, color, gender, mastery and five skills (none yet).
+		// Ten values per worker: grade, type, color, gender, mastery and five skills.
 		m_hashHandler["npcinfo"] = f =>
 		{
 			List<Worker> list = _Char(f).listWorker;
-			return Reply(101, list.Count, list.SelectMany(w => new object[] { w.nGrade, w.nType, w.nColor, w.nGender, w.nMastery, 0, 0, 0, 0, 0 }).ToArray());
+			return Reply(101, list.Count, list.SelectMany(w => new object[] { w.nGrade, w.nType, w.nColor, w.nGender, w.nMastery }.Concat(w.nSkills.Cast<object>())).ToArray());
 		};
 		// Always three daily quests of four values (PFWebRecvQueue.DailyQuestInfoSuccess).
 		m_hashHandler["dailyquestinfo"] = f => Reply(101, 0, Enumerable.Repeat((object)0, 12).ToArray());
@@ -269,6 +269,7 @@ public partial class GameServer
 			place.nY = int.Parse(f["y"]);
 			place.nDir = int.Parse(f["dir"]);
 		});
+		_AddStaffHandlers();
 	}
 
 	string _Action(Dictionary<string, string> form, Action<Character> action)
