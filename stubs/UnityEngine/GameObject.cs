@@ -87,8 +87,19 @@ namespace UnityEngine
 			foreach (GameObject go in Player.s_objects.ToArray())
 			{
 				if (go.name != path[0] || go.m_bDestroyed) continue;
-				Transform t = path.Length > 1 ? go.transform.Find(path[1]) : go.transform;
-				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+				GameObject found = path.Length > 1 ? FindActive(go.transform, path[1].Split('/'), 0) : go;
+				if (found != null && found.activeInHierarchy) return found;
+			}
+			return null;
+		}
+		// the first active object down the path, where several children share a name
+		static GameObject FindActive(Transform t, string[] path, int i)
+		{
+			if (i == path.Length) return t.gameObject.activeInHierarchy ? t.gameObject : null;
+			foreach (Transform c in t.m_children.ToArray())
+			{
+				GameObject found = c.gameObject.name == path[i] ? FindActive(c, path, i + 1) : null;
+				if (found != null) return found;
 			}
 			return null;
 		}

@@ -58,8 +58,8 @@ namespace UnityEngine
 				return sharedMaterial;
 			}
 		}
-		/// <summary>World bounds of what the renderer shows (its mesh; nothing sets a sprite), as an axis-aligned box.</summary>
-		public Bounds bounds { get { return transform.TransformBounds(GetComponent<MeshFilter>()?.mesh.bounds ?? new Bounds()); } }
+		/// <summary>World bounds of what the renderer shows (its sprite, else its mesh), as an axis-aligned box.</summary>
+		public Bounds bounds { get { return transform.TransformBounds((this as SpriteRenderer)?.sprite?.bounds ?? GetComponent<MeshFilter>()?.mesh.bounds ?? new Bounds()); } }
 	}
 	public sealed class MeshRenderer : Renderer { }
 	public sealed class MeshFilter : Component
@@ -253,8 +253,10 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>A sprite of its whole texture, one world unit a pixel, centred on its pivot.</summary>
 	public sealed class Sprite : Object
 	{
+		internal Sprite(Texture2D tex) { texture = tex; textureRect = new Rect(0f, 0f, tex.width, tex.height); bounds = new Bounds(Vector3.zero, new Vector3(tex.width, tex.height, 0f)); }
 		public Texture2D texture { get; }
 		public Rect textureRect { get; }
 		public Bounds bounds { get; }
@@ -262,7 +264,7 @@ namespace UnityEngine
 
 	public sealed class SpriteRenderer : Renderer
 	{
-		public Sprite sprite { get; }
+		public Sprite sprite { get; set; }
 		public Color color { get; } = Color.white;
 	}
 

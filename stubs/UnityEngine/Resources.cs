@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: Resources.Load from the Resources/ folder (text assets, views as prefabs, art placeholders)
+// Stands in for the Unity engine: Resources.Load from the Resources/ folder (text assets, views as prefabs, art placeholders: textures and sprites)
 // and TextAsset. A view is an XML file <path>.prefab (see PLAN.md "Views"), built once as a hidden asset and cloned by Instantiate.
 using System;
 using System.Collections.Generic;
@@ -39,12 +39,12 @@ namespace UnityEngine
 				string file = Existing(path, ".xml", ".txt", ".bytes", "");
 				if (file != null) o = new TextAsset { bytes = File.ReadAllBytes(file) };
 			}
-			if (type == typeof(Texture2D))
+			if (type == typeof(Texture2D) || type == typeof(Sprite))
 			{
 				Texture2D tex = new Texture2D(2, 2);
 				string file = Existing(path, ".png", ".jpg");
 				if (file != null) tex.LoadImage(File.ReadAllBytes(file));
-				o = tex;
+				o = type == typeof(Sprite) ? new Sprite(tex) : tex;
 			}
 			if (type == typeof(Material)) o = new Material(Shader.Find("Diffuse"));
 			if (type == typeof(AudioClip)) o = new AudioClip();
@@ -201,7 +201,8 @@ namespace UnityEngine
 			if (typeof(GameObject) == type || typeof(Component).IsAssignableFrom(type))
 			{
 				if (text.Length == 0) return null;
-				Transform t = text == "." ? root.transform : root.transform.Find(text);
+				// an object of the view, or another view by its Resources path (an asset the prefab refers to, such as an atlas)
+				Transform t = text == "." ? root.transform : root.transform.Find(text) ?? (Load(text, typeof(GameObject)) as GameObject)?.transform;
 				if (t == null) throw new FormatException("no object '" + text + "' in the view");
 				object target = type == typeof(GameObject) ? t.gameObject : (object)t.gameObject.GetComponent(type);
 				if (target == null) throw new FormatException("no " + type.Name + " on '" + text + "'");
