@@ -1,4 +1,4 @@
-// The start: typed lines stand in for the touch screen (tap, type, wait, show, quit).
+// The start: typed lines stand in for the touch screen (tap, drag, type, wait, show, quit).
 using System;
 using System.Text;
 using UnityEngine;
@@ -14,11 +14,12 @@ public static class HostCommands
 		switch (parts[0])
 		{
 		case "tap": Tap(parts[1]); break;
+		case "drag": Drag(parts[1], parts[2]); break;
 		case "type": Tap(parts[1]); Input.SetInputString(parts.Length > 2 ? parts[2] : ""); Player.Frame(); break;
 		case "wait": Wait(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); break;
 		case "show": Console.Write(Show()); break;
 		case "quit": return false;
-		default: Console.WriteLine("? tap <path> | type <path> <text> | wait <seconds> | show | quit"); break;
+		default: Console.WriteLine("? tap <path> | drag <path> <path> | type <path> <text> | wait <seconds> | show | quit"); break;
 		}
 		return true;
 	}
@@ -40,19 +41,42 @@ public static class HostCommands
 	/// </summary>
 	public static void Tap(string path)
 	{
+		Vector3? pos = ScreenPoint(path);
+		if (null == pos)
+			return;
+		Input.SetMouse(pos.Value, true);
+		Player.Frame();
+		Input.SetMouse(pos.Value, false);
+		Player.Frame();
+	}
+
+	/// <summary>A press on the first object, moved over ten frames onto the second, and a release there.</summary>
+	public static void Drag(string from, string to)
+	{
+		Vector3? a = ScreenPoint(from), b = ScreenPoint(to);
+		if (null == a || null == b)
+			return;
+		for (int i = 0; i <= 10; ++i)
+		{
+			Input.SetMouse(Vector3.Lerp(a.Value, b.Value, i / 10f), true);
+			Player.Frame();
+		}
+		Input.SetMouse(b.Value, false);
+		Player.Frame();
+	}
+
+	/// <summary>Where the object's collider, or else the object, lies on the screen.</summary>
+	static Vector3? ScreenPoint(string path)
+	{
 		GameObject go = GameObject.Find(path);
 		Camera cam = (null != go) ? FindCamera(go.layer) : null;
 		if (null == cam)
 		{
-			Console.WriteLine("tap: nothing to tap at " + path);
-			return;
+			Console.WriteLine("nothing at " + path);
+			return null;
 		}
 		Collider col = go.GetComponent<Collider>();
-		Vector3 pos = cam.WorldToScreenPoint(null != col ? col.bounds.center : go.transform.position);
-		Input.SetMouse(pos, true);
-		Player.Frame();
-		Input.SetMouse(pos, false);
-		Player.Frame();
+		return cam.WorldToScreenPoint(null != col ? col.bounds.center : go.transform.position);
 	}
 
 	static Camera FindCamera(int layer)
