@@ -40,6 +40,12 @@ internal static class Play
 	{
 		Player.Reset();
 		UCConfig.logined = false;	// a fresh game: the SDK's sign-in of an earlier test is gone
+		// and so are the assets and dialogs of the earlier game (Player.Reset drops them): the game's
+		// records of loaded assets and its pools of dialogs start empty, as in a new process
+		foreach (Type t in new[] { typeof(PFResource), typeof(PFUIDataMgr) })
+			foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
+				if (f.FieldType.IsGenericType && !f.IsInitOnly)
+					f.SetValue(null, Activator.CreateInstance(f.FieldType));
 		Player.DataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "GameTests" + Port);
 		PFConfig.m_eLogin = eLogin;
 		Program.Start("http://127.0.0.1:" + Port);
