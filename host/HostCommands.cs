@@ -1,4 +1,4 @@
-// The start: typed lines stand in for the touch screen (tap, type, wait, pause, show, quit).
+// The start: typed lines stand in for the touch screen (tap, hold, drag, type, wait, pause, show, quit).
 using System;
 using System.Text;
 using UnityEngine;
