@@ -89,6 +89,8 @@ public partial class GameServer
 					if (!m_hashFile.TryGetValue(strName, out reply))
 						ctx.Response.StatusCode = 404;
 				}
+				else if (ctx.Request.ContentType.StartsWith("multipart/"))
+					reply = Encoding.UTF8.GetBytes(_Upload(ctx.Request));
 				else
 				{
 					string strBody = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
@@ -193,7 +195,6 @@ public partial class GameServer
 			return Reply(101, 2, account.strAccountIndex, account.strCharIndex);
 		};
 		m_hashHandler["selectsvr"] = f => "{\"ip\":\"127.0.0.1\",\"port\":" + m_nPort + "}";
-		m_hashHandler["eventlist"] = f => Reply(101, 0, "{}");
 
 		// The character (game host).
 		m_hashHandler["createchar"] = f =>
@@ -271,6 +272,7 @@ public partial class GameServer
 		});
 		_AddItemShopHandlers();
 		_AddFoodShopHandlers();
+		_AddMailHandlers();
 	}
 
 	string _Action(Dictionary<string, string> form, Action<Character> action)
@@ -315,7 +317,6 @@ public partial class GameServer
 		m_hashFile["Item.tt.bytes"] = _Package(nVersion, _ItemEntries(files.FirstOrDefault(s => "Item.xml" == Path.GetFileName(s))));
 		m_hashFile["PatchList.xml"] = Encoding.UTF8.GetBytes("<PatchList>" + string.Concat(new[] { "Data.tt.bytes", "Item.tt.bytes" }.Select(s =>
 			"<File><Version>" + nVersion + "</Version><URL>" + m_strURL + "/" + s + "</URL><FileSize>" + m_hashFile[s].Length + "</FileSize></File>")) + "</PatchList>");
-		m_hashFile["EventList.xml"] = Encoding.UTF8.GetBytes("<EventList></EventList>");
 	}
 
 	static byte[] _Package(int nVersion, Dictionary<string, byte[]> entries)
