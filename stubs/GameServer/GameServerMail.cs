@@ -60,8 +60,8 @@ public partial class GameServer
 
 		m_hashHandler["nickupdate"] = f =>
 		{
-			if (m_hashChar.Values.Any(c => c.strNick == f["nickname"]))
-				return Reply(301);		// taken
+			if (m_hashChar.Values.Any(c => c != _Char(f) && c.strNick == f["nickname"]))
+				return Reply(301);		// another character's
 			return _Action(f, c => c.strNick = f["nickname"]);
 		};
 

@@ -1,7 +1,9 @@
 // Stands in for Prime31's Etcetera plugin for Android (EtceteraAndroid, EtceteraAndroidManager;
 // global namespace). An alert is logged and answered with its one button; the web view is logged;
-// this device has no photo album, so choosing a picture ends in albumChooserCancelledEvent. The
-// image calls read the file with the Unity stand-in's Texture2D; scaling leaves the file as it is.
+// the album holds the one picture the setting ALBUM_IMAGE names (a PNG or JPEG file): choosing a
+// picture gives its path to albumChooserSucceededEvent, and with no such setting ends in
+// albumChooserCancelledEvent. The image calls read the file with the Unity stand-in's Texture2D;
+// scaling leaves the file as it is.
 using System;
 using System.IO;
 using UnityEngine;
@@ -25,8 +27,12 @@ public static class EtceteraAndroid
 
 	public static void promptForPictureFromAlbum(string name)
 	{
-		Debug.Log("EtceteraAndroid.promptForPictureFromAlbum: no album on this device");
-		EtceteraAndroidManager.albumChooserCancelled();
+		string strImage = Device.Setting("ALBUM_IMAGE", "");
+		Debug.Log("EtceteraAndroid.promptForPictureFromAlbum: " + ("" == strImage ? "no picture in the album" : strImage));
+		if ("" == strImage)
+			EtceteraAndroidManager.albumChooserCancelled();
+		else
+			EtceteraAndroidManager.albumChooserSucceeded(strImage);
 	}
 
 	public static Vector2 getImageSizeAtPath(string filePath)
@@ -58,4 +64,5 @@ public static class EtceteraAndroidManager
 
 	internal static void alertButtonClicked(string positiveButton) { alertButtonClickedEvent?.Invoke(positiveButton); }
 	internal static void albumChooserCancelled() { albumChooserCancelledEvent?.Invoke(); }
+	internal static void albumChooserSucceeded(string imagePath) { albumChooserSucceededEvent?.Invoke(imagePath); }
 }
