@@ -118,13 +118,14 @@ namespace UnityEngine
 			return go;
 		}
 
-		/// <summary>An element inside a component adds an item of a serialized class to the list field of its name; its attributes set the item's fields.</summary>
+		/// <summary>An element inside a component adds an item of a serialized class to the list or array field of its name; its attributes set the item's fields.</summary>
 		static void AddItem(Component c, XElement e, GameObject root)
 		{
 			FieldInfo f = c.GetType().GetField(e.Name.LocalName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (f == null || !typeof(System.Collections.IList).IsAssignableFrom(f.FieldType) || f.FieldType.IsArray) throw new FormatException("<" + c.GetType().Name + "><" + e.Name + ">: no list field of that name");
-			System.Collections.IList list = (System.Collections.IList)(f.GetValue(c) ?? Activator.CreateInstance(f.FieldType));
-			object item = Activator.CreateInstance(f.FieldType.GetGenericArguments()[0]);
+			if (f == null || !typeof(System.Collections.IList).IsAssignableFrom(f.FieldType)) throw new FormatException("<" + c.GetType().Name + "><" + e.Name + ">: no list field of that name");
+			Type tItem = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+			System.Collections.IList list = f.FieldType.IsArray ? new List<object>((object[])f.GetValue(c) ?? new object[0]) : (System.Collections.IList)(f.GetValue(c) ?? Activator.CreateInstance(f.FieldType));
+			object item = Activator.CreateInstance(tItem);
 			foreach (XAttribute a in e.Attributes())
 			{
 				FieldInfo field = item.GetType().GetField(a.Name.LocalName);
@@ -132,6 +133,12 @@ namespace UnityEngine
 				field.SetValue(item, Parse(a.Value, field.FieldType, root));
 			}
 			list.Add(item);
+			if (f.FieldType.IsArray)
+			{
+				Array array = Array.CreateInstance(tItem, list.Count);
+				list.CopyTo(array, 0);
+				list = array;
+			}
 			f.SetValue(c, list);
 		}
 

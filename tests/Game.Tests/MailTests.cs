@@ -1,7 +1,7 @@
 // Mail, coupons, options, help, profile and events, played through the host's taps against the server
 // stand-in: a coupon's gift comes by mail and lands where it belongs, a wrong coupon gives the game's
 // message, a nickname or photo is kept and a taken name refused, options stand at the next start, and
-// the server's event list shows as icons, pictures and help.
+// the server's event list, the help table and the recipe book show.
 extern alias server;
 using System;
 using System.IO;
@@ -135,7 +135,7 @@ public class MailTests
 	}
 
 	[Fact]
-	public void TheServersEventsShowAsIconsAndPicturesAndHelpPagesFromTheTable()
+	public void TheServersEventsHelpPagesAndTheRecipeBookShow()
 	{
 		Play.EnterShop("event" + DateTime.Now.Ticks);
 		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgState/Event/0"), 5f), "sale icon");
@@ -155,6 +155,15 @@ public class MailTests
 		Play.Run("tap [UI]/DlgOption/Help/List/Grid/0");
 		Play.Run("tap [UI]/DlgHelpOption/BtnNext");
 		Assert.Contains("Tap Social for", HostCommands.Show());
+		Play.Run("tap [UI]/DlgHelpOption/BtnClose");
+		Play.Run("tap [UI]/DlgOption/BtnClose");
+
+		// The recipe book lists the pizzas of the first grade; pasta has no first two grades.
+		Play.Run("tap [UI]/DlgMainUI/Menu/BtnBook");
+		Assert.Contains("LabelName: Tomato Pizza", HostCommands.Show());
+		Play.Run("tap [UI]/DlgRecipeBook/Types/1");
+		Assert.False(Play.Active("[UI]/DlgRecipeBook/Grades/1"));
+		Assert.DoesNotContain("Tomato Pizza", HostCommands.Show());
 		Assert.Empty(Player.Errors);
 	}
 }
