@@ -47,13 +47,19 @@ internal static class Play
 		Frames(() => false, 1f);
 	}
 
-	/// <summary>A new character of this SDK user, signed in through the UC stand-in, in the shop with the start dialogs closed.</summary>
-	public static void EnterShop(string strUser)
+	/// <summary>This SDK user signed in through the UC stand-in, in the shop.</summary>
+	public static void LoadShop(string strUser)
 	{
 		Environment.SetEnvironmentVariable("SDK_USER_ID", strUser);
 		StartToLogin(E_LOGIN.UC);
 		HostCommands.Run("tap [UI]/DlgLogin/UC/BtnLogin");
 		Assert.True(Frames(() => Application.loadedLevelName == "SceneInterior" && PFMgr.Inst.enabled && !SIX.QUADELORMgr.Inst.load, 60f), "shop");
+	}
+
+	/// <summary>A new character of this SDK user in the shop, with the start dialogs closed.</summary>
+	public static void EnterShop(string strUser)
+	{
+		LoadShop(strUser);
 		// The story intro lies over the rest: a tap ends each picture's hold, then it fades out.
 		DateTime end = DateTime.Now.AddSeconds(20);
 		while (Active("[UI]/DlgPrologue") && DateTime.Now < end)
@@ -63,6 +69,19 @@ internal static class Play
 		Run("tap [UI]/DlgAttendance/BtnClose");
 		Run("tap [UI]/DlgAttendReward/BtnConfirm");
 		Assert.False(Active("[UI]/DlgAttendReward"), "attendance reward");
+		// The tutorial's talk offers the first quest, whose window then opens.
+		Talk();
+		Assert.True(Frames(() => Active("[UI]/DlgQuest"), 5f), "first quest");
+		Run("tap [UI]/DlgQuest/BtnClose");
+	}
+
+	/// <summary>Taps through the tutorial's talk.</summary>
+	public static void Talk()
+	{
+		DateTime end = DateTime.Now.AddSeconds(10);
+		while (Active("[UI]/DlgTalk") && DateTime.Now < end)
+			Run("tap [UI]/DlgTalk/Screen");
+		Assert.False(Active("[UI]/DlgTalk"), "talk");
 	}
 
 	/// <summary>The game's message popup shows this text; its OK closes it.</summary>
