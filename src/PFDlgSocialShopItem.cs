@@ -88,7 +88,7 @@ public class PFDlgSocialShopItem : MonoBehaviour
                     PFUIDataMgr.dlgPopupSocialMsgOK.SetText(string.Empty);
                     PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
                 }
-                else if( PFMgr.Inst.m_Tutorial.play == false && PFMgr.Inst.m_FoodInven.FindItemAmount(m_stInven.nAmount) >= Mathf.CeilToInt( (float)stMaterial.nLimitInven * PFMgr.Inst.m_FoodInven.incAmountRate))
+                else if( PFMgr.Inst.m_Tutorial.play == false && PFMgr.Inst.m_FoodInven.FindItemAmount(m_stInven.nID) >= Mathf.CeilToInt( (float)stMaterial.nLimitInven * PFMgr.Inst.m_FoodInven.incAmountRate))
                 {
                     PFUIDataMgr.dlgPopupSocialMsgOK.popType = 112;
                     PFUIDataMgr.dlgPopupSocialMsgOK.SetText(string.Empty);
@@ -149,14 +149,14 @@ public class PFDlgSocialShopItem : MonoBehaviour
     {
         if (PFMgr.Inst.m_Friend.index == "0")
         {
-            // On the owner's shop an empty, sold-out slot collects its result instead of toggling
-            // selection.
+            // On the owner's shop a tapped sold-out slot collects its result instead of being
+            // selected.
             if (0 < m_stInven.nAmount)
             {
                 m_labelBuy.text = PFXmlMgr.Inst.m_xmlText.GetText("TEXT_REMOVE_0");
                 m_imageOverLap.gameObject.SetActive(IsShow);
             }
-            else
+            else if (IsShow)
                 PFMgr.Inst.m_SocialShop.GetResult(m_stInven.nID,m_stInven.nSlot);
         }
         else

@@ -202,10 +202,8 @@ public class PFMgrSocialMarket
 		PFMgr.Inst.m_User.UpdateSP(m_listMarket[nSel].stXml.nSp);
 		PFWebSendMarket.Get(PFMgr.Inst.m_User.sp, nItemID, m_listMarket[nSel].nSlot, m_listMarket[nSel].stXml.nSp, PFMgr.Inst.m_User.money, nMoney);
 
-		PFUIDataMgr.dlgSocialShop.DeleteSaleItem(m_listMarket[nSel].nSlot);
-		// This removes the list entry instead of clearing it, so the list gets shorter and later
-		// slots no longer sit at their own index.
-		m_listMarket.RemoveAt(nSel);
+		// The slot is cleared, not removed, so every slot keeps its own index.
+		DeleteItem(m_listMarket[nSel].nSlot, false);
 
 		PFMgr.Inst.m_Quest.Update(E_Log.GetSocialPoint, 0, 1);
 		PFMgr.Inst.m_Quest.Update(E_Log.GetMoney, 0, nMoney);

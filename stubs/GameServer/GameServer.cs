@@ -71,6 +71,7 @@ public partial class GameServer
 
 		starter = _Starter();
 		_BuildPackages(Path.Combine(strResources, "Xml", "Update"));
+		_LoadPrices(Path.Combine(strResources, "Xml", "Update", "Item.xml"));
 		_AddHandlers();
 	}
 
@@ -210,7 +211,7 @@ public partial class GameServer
 			Character c = _Char(f);
 			if (null == c)
 				return Reply(301);		// no character yet: the client sends createchar
-			return Reply(101, 0, f["charidx"], 0, c.nPeople, c.nAP, 0, c.nMoney, c.nCash, c.nDailyFood, c.strDailyDate, "null", 0, c.nSlots, c.strNick, c.strAttendDate, c.nAttend, 0, 0, 0, 0, 0, 0, 0);
+			return Reply(101, 0, f["charidx"], 0, c.nPeople, c.nAP, c.nSP, c.nMoney, c.nCash, c.nDailyFood, c.strDailyDate, "null", c.nHelp, c.nSlots, c.strNick, c.strAttendDate, c.nAttend, 0, 0, 0, 0, 0, 0, c.nRecommend);
 		};
 		m_hashHandler["attend"] = f =>
 		{
@@ -271,17 +272,24 @@ public partial class GameServer
 		});
 		_AddItemShopHandlers();
 		_AddFoodShopHandlers();
+		_AddFriendHandlers();
 	}
 
 	string _Action(Dictionary<string, string> form, Action<Character> action)
 	{
 		Character c = _Char(form);
 		action(c);
-		// Requests that carry the player's money and cash send the totals after the action.
+		// Requests that carry the player's money, cash, social, help and like points send the totals after the action.
 		if (form.ContainsKey("money"))
 			c.nMoney = int.Parse(form["money"]);
 		if (form.ContainsKey("cash"))
 			c.nCash = int.Parse(form["cash"]);
+		if (form.ContainsKey("socialpoint"))
+			c.nSP = int.Parse(form["socialpoint"]);
+		if (form.ContainsKey("helppoint"))
+			c.nHelp = int.Parse(form["helppoint"]);
+		if (form.ContainsKey("recommendpoint"))
+			c.nRecommend = int.Parse(form["recommendpoint"]);
 		return Reply(101);
 	}
 

@@ -201,7 +201,8 @@ namespace UnityEngine
 			if (typeof(GameObject) == type || typeof(Component).IsAssignableFrom(type))
 			{
 				if (text.Length == 0) return null;
-				Transform t = text == "." ? root.transform : root.transform.Find(text);
+				// An object of the view, or else another view (a reference to a prefab such as an atlas).
+				Transform t = text == "." ? root.transform : root.transform.Find(text) ?? (Load(text, typeof(GameObject)) as GameObject)?.transform;
 				if (t == null) throw new FormatException("no object '" + text + "' in the view");
 				object target = type == typeof(GameObject) ? t.gameObject : (object)t.gameObject.GetComponent(type);
 				if (target == null) throw new FormatException("no " + type.Name + " on '" + text + "'");
