@@ -40,6 +40,8 @@ internal static class Play
 	{
 		Player.Reset();
 		UCConfig.logined = false;	// a fresh game: the SDK's sign-in of an earlier test is gone
+		foreach (System.Reflection.FieldInfo f in typeof(PFUIDataMgr).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
+			(f.GetValue(null) as System.Collections.IList)?.Clear();	// and so are the UI pools of its [UI]
 		Player.DataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "GameTests" + Port);
 		PFConfig.m_eLogin = eLogin;
 		Program.Start("http://127.0.0.1:" + Port);
