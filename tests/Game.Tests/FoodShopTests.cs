@@ -37,7 +37,7 @@ public class FoodShopTests
 		Assert.Equal(1020 + 30, PFMgr.Inst.m_User.money);
 		string strReady = PFMgr.Inst.m_Shop.FindItem(30, 201).dateTime.ToString("u");
 
-		Reenter(strUser);
+		Play.Reenter(strUser);
 		Assert.Equal(new[] { 7, 2, 0, 0, 0 }, PFMgr.Inst.m_VM.Find(6).vcMaterials.Select(v => v.value));
 		Assert.Equal(1050, PFMgr.Inst.m_User.money);
 		Assert.Equal(strReady, PFMgr.Inst.m_Shop.FindItem(30, 201).dateTime.ToString("u"));
@@ -73,7 +73,7 @@ public class FoodShopTests
 		Assert.Equal(1064 + 40, PFMgr.Inst.m_User.money);
 		Assert.False(Play.Active("[UI]/DlgDailyState_40"));
 
-		Reenter(strUser);
+		Play.Reenter(strUser);
 		salad = PFMgr.Inst.m_DailyFood.Find(7);
 		Assert.Equal(new[] { 4001, 3, 2 }, new[] { salad.nFoodID, salad.vcAmount.value, salad.vcMaterials[0].value });
 		Assert.True(salad.IsGetReward);
@@ -121,14 +121,5 @@ public class FoodShopTests
 		Play.Run("tap " + strPath + "/BtnBuy");
 		Assert.True(Play.Frames(() => E_SHOP_STATE.cooltime == item.state && !Play.Active(strPath + "/BtnBuy"), 5f), strName);
 		return strPath;
-	}
-
-	/// <summary>Leaves and signs in again as the same user: the shop as the server's loads show it.</summary>
-	static void Reenter(string strUser)
-	{
-		Environment.SetEnvironmentVariable("SDK_USER_ID", strUser);
-		Play.StartToLogin(E_LOGIN.UC);
-		HostCommands.Run("tap [UI]/DlgLogin/UC/BtnLogin");
-		Assert.True(Play.Frames(() => Application.loadedLevelName == "SceneInterior" && PFMgr.Inst.enabled && !SIX.QUADELORMgr.Inst.load, 60f), "shop");
 	}
 }

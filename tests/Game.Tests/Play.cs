@@ -49,13 +49,19 @@ internal static class Play
 		Frames(() => false, 1f);
 	}
 
-	/// <summary>A new character of this SDK user, signed in through the UC stand-in, in the shop with the start dialogs closed.</summary>
-	public static void EnterShop(string strUser)
+	/// <summary>Leaves and signs in again as this SDK user: the shop as the server's loads show it.</summary>
+	public static void Reenter(string strUser)
 	{
 		Environment.SetEnvironmentVariable("SDK_USER_ID", strUser);
 		StartToLogin(E_LOGIN.UC);
 		HostCommands.Run("tap [UI]/DlgLogin/UC/BtnLogin");
 		Assert.True(Frames(() => Application.loadedLevelName == "SceneInterior" && PFMgr.Inst.enabled && !SIX.QUADELORMgr.Inst.load, 60f), "shop");
+	}
+
+	/// <summary>A new character of this SDK user, signed in through the UC stand-in, in the shop with the start dialogs closed.</summary>
+	public static void EnterShop(string strUser)
+	{
+		Reenter(strUser);
 		// The story intro lies over the rest: a tap ends each picture's hold, then it fades out.
 		DateTime end = DateTime.Now.AddSeconds(20);
 		while (Active("[UI]/DlgPrologue") && DateTime.Now < end)
