@@ -73,6 +73,7 @@ public partial class GameServer
 		m_strUpdate = Path.Combine(strResources, "Xml", "Update");
 		starter = _Starter();
 		_BuildPackages(m_strUpdate);
+		_LoadPrices(Path.Combine(m_strUpdate, "Item.xml"));
 		_AddHandlers();
 	}
 
@@ -215,7 +216,7 @@ public partial class GameServer
 			Character c = _Char(f);
 			if (null == c)
 				return Reply(301);		// no character yet: the client sends createchar
-			return Reply(101, 0, f["charidx"], c.nExp, c.nPeople, c.nAP, c.nSP, c.nMoney, c.nCash, c.nDailyFood, c.strDailyDate, c.strEmployDate, 0, c.nSlots, c.strNick, c.strAttendDate, c.nAttend, 0, 0, 0, 0, 0, c.nIncAmount, 0);
+			return Reply(101, 0, f["charidx"], c.nExp, c.nPeople, c.nAP, c.nSP, c.nMoney, c.nCash, c.nDailyFood, c.strDailyDate, c.strEmployDate, c.nHelp, c.nSlots, c.strNick, c.strAttendDate, c.nAttend, 0, 0, 0, 0, 0, c.nIncAmount, c.nRecommend);
 		};
 		m_hashHandler["attend"] = f =>
 		{
@@ -282,17 +283,24 @@ public partial class GameServer
 		_AddGardenHandlers();
 		_AddStaffHandlers();
 		_AddMailHandlers();
+		_AddFriendHandlers();
 	}
 
 	string _Action(Dictionary<string, string> form, Action<Character> action)
 	{
 		Character c = _Char(form);
 		action(c);
-		// Requests that carry the player's money and cash send the totals after the action.
+		// Requests that carry the player's money, cash, social, help and like points send the totals after the action.
 		if (form.ContainsKey("money"))
 			c.nMoney = int.Parse(form["money"]);
 		if (form.ContainsKey("cash"))
 			c.nCash = int.Parse(form["cash"]);
+		if (form.ContainsKey("socialpoint"))
+			c.nSP = int.Parse(form["socialpoint"]);
+		if (form.ContainsKey("helppoint"))
+			c.nHelp = int.Parse(form["helppoint"]);
+		if (form.ContainsKey("recommendpoint"))
+			c.nRecommend = int.Parse(form["recommendpoint"]);
 		return Reply(101);
 	}
 
