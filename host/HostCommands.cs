@@ -14,7 +14,7 @@ public static class HostCommands
 		switch (parts[0])
 		{
 		case "tap": Tap(parts[1]); break;
-		case "type": Tap(parts[1]); Input.SetInputString(parts.Length > 2 ? parts[2] : ""); Player.Frame(); break;
+		case "type": Type(parts[1], parts.Length > 2 ? parts[2] : ""); break;
 		case "wait": Wait(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); break;
 		case "pause": Pause(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); break;
 		case "show": Console.Write(Show()); break;
@@ -58,9 +58,29 @@ public static class HostCommands
 		}
 		Collider col = go.GetComponent<Collider>();
 		Vector3 pos = cam.WorldToScreenPoint(null != col ? col.bounds.center : go.transform.position);
-		Input.SetMouse(pos, true);
+		Press(pos, true);
 		Player.Frame();
-		Input.SetMouse(pos, false);
+		Press(pos, false);
+		Player.Frame();
+	}
+
+	/// <summary>The mouse's left button, or on an Android player a finger on the touch screen.</summary>
+	static void Press(Vector3 pos, bool down)
+	{
+		if (RuntimePlatform.Android == Application.platform)
+			Input.SetTouch(pos, down ? TouchPhase.Began : TouchPhase.Ended);
+		else
+			Input.SetMouse(pos, down);
+	}
+
+	/// <summary>A tap on an edit box, then the text on the keyboard: on an Android player the touch screen keyboard it opened.</summary>
+	static void Type(string path, string text)
+	{
+		Tap(path);
+		if (RuntimePlatform.Android == Application.platform)
+			Input.SetKeyboardText(text);
+		else
+			Input.SetInputString(text);
 		Player.Frame();
 	}
 

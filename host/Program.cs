@@ -15,6 +15,7 @@ public static class Program
 		{
 			if (args[i] == "--server") server = args[i + 1];
 			else if (args[i] == "--data") Player.DataPath = Path.GetFullPath(args[i + 1]);
+			else if (args[i] == "--login") PFConfig.m_eLogin = (E_LOGIN)Enum.Parse(typeof(E_LOGIN), args[i + 1]);
 		}
 		Start(server);
 

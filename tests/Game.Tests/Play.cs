@@ -47,19 +47,19 @@ internal static class Play
 		Frames(() => false, 1f);
 	}
 
-	/// <summary>This SDK user signed in through the UC stand-in, in the shop.</summary>
-	public static void LoadShop(string strUser)
+	/// <summary>This SDK user signed in through the UC stand-in (or another sign-in SDK's), in the shop.</summary>
+	public static void LoadShop(string strUser, E_LOGIN eLogin = E_LOGIN.UC)
 	{
 		Environment.SetEnvironmentVariable("SDK_USER_ID", strUser);
-		StartToLogin(E_LOGIN.UC);
+		StartToLogin(eLogin);
 		HostCommands.Run("tap [UI]/DlgLogin/UC/BtnLogin");
 		Assert.True(Frames(() => Application.loadedLevelName == "SceneInterior" && PFMgr.Inst.enabled && !SIX.QUADELORMgr.Inst.load, 60f), "shop");
 	}
 
 	/// <summary>A new character of this SDK user in the shop, with the start dialogs closed.</summary>
-	public static void EnterShop(string strUser)
+	public static void EnterShop(string strUser, E_LOGIN eLogin = E_LOGIN.UC)
 	{
-		LoadShop(strUser);
+		LoadShop(strUser, eLogin);
 		// The story intro lies over the rest: a tap ends each picture's hold, then it fades out.
 		DateTime end = DateTime.Now.AddSeconds(20);
 		while (Active("[UI]/DlgPrologue") && DateTime.Now < end)

@@ -1,0 +1,44 @@
+// The game as an Android player (DEVICE_PLATFORM): taps go through touches, the PPS SDK's sign-in and
+// the share SDK are reached through AndroidJavaClass.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("Player")]
+public class AndroidTests
+{
+	[Fact]
+	public void PPSSignInReachesTheShopAndTheLevelUpIsShared()
+	{
+		string strUser = "pps" + Play.Port;
+		Environment.SetEnvironmentVariable("DEVICE_PLATFORM", "Android");
+		try
+		{
+			Play.EnterShop(strUser, E_LOGIN.PPS);
+			Assert.Equal(strUser, PFMgr.Inst.m_Account.strID);
+
+			// The first quest skipped and its reward taken level the player up; the reward dialog shares it.
+			Play.Run("tap [UI]/DlgQuestList/List/Grid/100001");
+			Play.Run("tap [UI]/DlgQuest/BtnQuick");
+			Play.Talk();
+			Play.Run("tap [UI]/DlgQuest/BtnConfirm");
+			Play.Run("tap [UI]/DlgQuest/BtnConfirm");
+			Assert.True(Play.Frames(() => Play.Active("[UI]/DlgReward/BtnShare"), 5f), "share");
+			TextWriter stdout = Console.Out;
+			StringWriter log = new StringWriter();
+			Console.SetOut(log);
+			try { Play.Run("tap [UI]/DlgReward/BtnShare"); }
+			finally { Console.SetOut(stdout); }
+			Assert.Contains(string.Format(PFXmlMgr.Inst.m_xmlText.GetText("TEXT_SNS_MSG_LEVELUP"), strUser, 2), log.ToString());
+			Assert.Contains(strUser, log.ToString());
+			Assert.Empty(Player.Errors);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("DEVICE_PLATFORM", null);
+			PFConfig.m_eLogin = E_LOGIN.UC;
+			PPSConfig.logined = false;
+		}
+	}
+}
