@@ -41,4 +41,24 @@ public class AndroidTests
 			PPSConfig.logined = false;
 		}
 	}
+
+	[Fact]
+	public void TypingGoesThroughTheTouchScreenKeyboard()
+	{
+		Environment.SetEnvironmentVariable("DEVICE_PLATFORM", "Android");
+		try
+		{
+			Play.StartToLogin(E_LOGIN.Normal);
+			HostCommands.Run("type [UI]/DlgLogin/Normal/EditID cook@shop.test");
+			Play.Frames(() => false, 0.3f);
+			// The keyboard's done submits the text and deselects the box.
+			Assert.False(PFUIDataMgr.dlgLogin.uiEditID.selected);
+			Assert.Equal("cook@shop.test", PFUIDataMgr.dlgLogin.uiEditID.text);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("DEVICE_PLATFORM", null);
+			PFConfig.m_eLogin = E_LOGIN.UC;
+		}
+	}
 }
