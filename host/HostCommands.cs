@@ -16,7 +16,7 @@ public static class HostCommands
 		case "tap": Tap(parts[1]); break;
 		case "hold": Hold(parts[1], float.Parse(parts.Length > 2 ? parts[2] : "1.5", System.Globalization.CultureInfo.InvariantCulture)); break;
 		case "drag": Drag(parts[1], parts[2]); break;
-		case "type": Tap(parts[1]); Input.SetInputString(parts.Length > 2 ? parts[2] : ""); Player.Frame(); break;
+		case "type": Type(parts[1], parts.Length > 2 ? parts[2] : ""); break;
 		case "wait": Wait(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); break;
 		case "pause": Pause(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); break;
 		case "show": Console.Write(Show()); break;
@@ -54,23 +54,48 @@ public static class HostCommands
 		if (!Press(path, out Vector3 pos))
 			return;
 		Player.Frame();
-		Input.SetMouse(pos, false);
+		Pointer(pos, TouchPhase.Ended);
+		Player.Frame();
+	}
+
+	/// <summary>The mouse's left button, or on an Android player a finger on the touch screen, in the next frame.</summary>
+	static void Pointer(Vector3 pos, TouchPhase phase)
+	{
+		if (RuntimePlatform.Android == Application.platform)
+			Input.SetTouch(pos, phase);
+		else
+			Input.SetMouse(pos, TouchPhase.Ended != phase);
+	}
+
+	/// <summary>A tap on an edit box, then the text on the keyboard: on an Android player the touch screen keyboard it opened.</summary>
+	static void Type(string path, string text)
+	{
+		Tap(path);
+		if (RuntimePlatform.Android == Application.platform)
+			Input.SetKeyboardText(text);
+		else
+			Input.SetInputString(text);
 		Player.Frame();
 	}
 
 	/// <summary>A press held for this many seconds of game time, then released.</summary>
 	public static void Hold(string path, float seconds)
 	{
-		if (Press(path, out Vector3 pos))
-			Release(pos, seconds);
+		if (!Press(path, out Vector3 pos))
+			return;
+		Player.Frame();
+		Release(pos, seconds);
 	}
 
 	/// <summary>Keeps the press still for this many seconds of game time, then releases it.</summary>
 	static void Release(Vector3 pos, float seconds)
 	{
 		for (float end = Time.time + seconds; Time.time < end; System.Threading.Thread.Sleep(16))
+		{
+			Pointer(pos, TouchPhase.Stationary);
 			Player.Frame();
-		Input.SetMouse(pos, false);
+		}
+		Pointer(pos, TouchPhase.Ended);
 		Player.Frame();
 	}
 
@@ -85,7 +110,7 @@ public static class HostCommands
 		Player.Frame();
 		for (int i = 1; i <= 10; ++i)
 		{
-			Input.SetMouse(Vector3.Lerp(from, pos, i / 10f), true);
+			Pointer(Vector3.Lerp(from, pos, i / 10f), TouchPhase.Moved);
 			Player.Frame();
 		}
 		Release(pos, 0.5f);
@@ -95,11 +120,14 @@ public static class HostCommands
 	{
 		if (!ScreenPos(path, out pos))
 			return false;
-		// The pointer comes over the object a frame before it presses, as a mouse or finger does
-		// (a press without that hover is sent to the object twice).
-		Input.SetMouse(pos, false);
-		Player.Frame();
-		Input.SetMouse(pos, true);
+		// The mouse comes over the object a frame before it presses (a press without that hover is
+		// sent to the object twice); a finger just touches it.
+		if (RuntimePlatform.Android != Application.platform)
+		{
+			Input.SetMouse(pos, false);
+			Player.Frame();
+		}
+		Pointer(pos, TouchPhase.Began);
 		return true;
 	}
 

@@ -84,7 +84,8 @@ public class StaffTests
 		Assert.Equal(nMoney - PFConfig.GetEmployeePrice(PFMgr.Inst.m_FoodMastery.cooklv), PFMgr.Inst.m_User.money);
 		Assert.False(PFMgr.Inst.m_NPC.IsEnableEmployment());
 		QuickRefresh();
-		Assert.True(PFMgr.Inst.m_NPC.IsEnableEmployment());
+		// the clock re-syncs to the server's whole seconds, so the refresh may show a moment later
+		Assert.True(Play.Frames(() => PFMgr.Inst.m_NPC.IsEnableEmployment(), 2f), "refreshed");
 		Assert.Equal(nCash - 6, PFMgr.Inst.m_User.cash);
 		Tap(NPC + "BtnClose", () => !Play.Active(NPC.TrimEnd('/')));
 
