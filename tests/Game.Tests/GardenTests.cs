@@ -122,10 +122,9 @@ public class GardenTests
 		Assert.True(Play.Frames(() => (int)E_PLANT_STATE.Grow == ServerCrop(60, 0).nState && 1 == Char.listPeriod[0].nValue1, 5f), "watered by the cooler");
 		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgWaterTankState_90"), 3f), "full tank");
 		Play.Run("tap [UI]/DlgWaterTankState_90");
-		// The roll runs for three seconds; then the reward is paid and the tank starts again.
+		// The roll runs for three seconds; then the reward is paid (or the rainbow goes over a pot) and the tank starts again.
 		Assert.True(Play.Frames(() => 0 == Char.listPeriod[0].nValue1, 8f), "tank emptied");
-		Play.Frames(() => false, 2.5f);
-		Assert.True(Char.nAP > nAP || Char.nMoney > nMoney || Char.nSP > nSP || PFMgr.Inst.m_Plant.Find(60, 0).dateTime <= PFTimeManager.Inst.dateTimeNow, "one reward");
+		Assert.True(Play.Frames(() => Char.nAP > nAP || Char.nMoney > nMoney || Char.nSP > nSP || PFUIDataMgr.dlgRainbow.gameObject.activeSelf, 2.5f), "one reward");
 		Assert.Empty(Player.Errors);
 	}
 
