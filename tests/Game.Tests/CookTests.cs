@@ -47,31 +47,38 @@ public class CookTests
 	public void MainFoodIsCookedOntoATableAndTheOvenIsFreeAgain()
 	{
 		Play.EnterShop("cook" + DateTime.Now.Ticks);
-		Play.Run("tap [Map]/Furniture/6100_7_4");
-		Cook("DlgMain_Pasta", 1101);
-		Assert.Equal(1101, Oven(PASTA_OVEN).nFoodID);
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Cook("DlgMain_Pizza", 1001);
+		Assert.Equal(1001, Oven(PIZZA_OVEN).nFoodID);
 		Assert.Equal(3, PFMgr.Inst.m_FoodInven.FindItemAmount(TOMATO));		// one tomato, 20% more without the mastery bonus
-		Assert.Equal(E_MAINFOOD_STATE.Cooking, Oven(PASTA_OVEN).objectMainFood.state);
+		Assert.Equal(E_MAINFOOD_STATE.Cooking, Oven(PIZZA_OVEN).objectMainFood.state);
 
 		// The cooking state with its time left, finished now for a cash.
-		Play.Run("tap [Map]/Furniture/6100_7_4");
+		Play.Run("tap [Map]/Furniture/6000_6_1");
 		Assert.Contains("LabelS: ", HostCommands.Show());
 		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
 		Assert.Equal(9, PFMgr.Inst.m_User.cash);
-		Assert.True(Play.Frames(() => E_MAINFOOD_STATE.End == Oven(PASTA_OVEN).objectMainFood.state, 3f), "done");
+		Assert.True(Play.Frames(() => E_MAINFOOD_STATE.End == Oven(PIZZA_OVEN).objectMainFood.state, 3f), "done");
 
-		Play.Run("tap [Map]/Furniture/6100_7_4");
-		Assert.Contains(PFMgr.Inst.m_FoodTable.listFoodTable, t => 1101 == t.nFoodID && 4 == t.vcAmount.value);
-		Assert.Equal(0, Oven(PASTA_OVEN).nFoodID);
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Assert.Contains(PFMgr.Inst.m_FoodTable.listFoodTable, t => 1001 == t.nFoodID && 4 == t.vcAmount.value);
+		Assert.Equal(0, Oven(PIZZA_OVEN).nFoodID);
 		Assert.Equal(19, PFMgr.Inst.m_User.ap);
 		Assert.Equal(5, PFMgr.Inst.m_User.expTotal);
 
+		// The first pizza completes the starter quest: its talk, then its reward (100 money, 20 exp).
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 3f), "quest talk");
+		Play.Talk();
+		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
+		Assert.Equal(1150, PFMgr.Inst.m_User.money);
+
 		EnterAgain();
-		Assert.Equal(0, Oven(PASTA_OVEN).nFoodID);
+		Assert.Equal(0, Oven(PIZZA_OVEN).nFoodID);
 		Assert.Equal(3, PFMgr.Inst.m_FoodInven.FindItemAmount(TOMATO));
 		Assert.Equal(9, PFMgr.Inst.m_User.cash);
-		Assert.Equal(5, PFMgr.Inst.m_User.expTotal);
-		Assert.Equal(1, PFMgr.Inst.m_FoodMastery.Find(1101).vcExpTotal.value);
+		Assert.Equal(25, PFMgr.Inst.m_User.expTotal);
+		Assert.Equal(1, PFMgr.Inst.m_FoodMastery.Find(1001).vcExpTotal.value);
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100001));
 		Assert.Empty(Player.Errors);
 	}
 
