@@ -121,6 +121,7 @@ public class MailTests
 		OpenOptions();
 		Play.Run("tap [UI]/DlgOption/Setting/Msg1");
 		Play.Run("tap [UI]/DlgOption/Setting/Skill");
+		Play.Run("drag [UI]/DlgOption/Setting/BGM/Bar [UI]/DlgOption/Setting/BGM/Label");
 		Play.Run("tap [UI]/DlgOption/BtnClose");
 
 		Play.EnterShop("option" + DateTime.Now.Ticks);
@@ -128,6 +129,8 @@ public class MailTests
 		Assert.False(PFUIDataMgr.dlgOption.toggleMsg[1].isChecked);
 		Assert.True(PFUIDataMgr.dlgOption.toggleMsg[0].isChecked);
 		Assert.False(PFUIDataMgr.dlgOption.toggleSkill.isChecked);
+		Assert.Equal(0, PFUIDataMgr.dlgOption.bgm);
+		Assert.True(Play.Active("[UI]/DlgOption/Setting/BGM/Mute"));
 		Play.Run("tap [UI]/DlgOption/Setting/Msg1");
 		Play.Run("tap [UI]/DlgOption/Setting/Skill");
 		Play.Run("tap [UI]/DlgOption/BtnClose");
@@ -157,6 +160,11 @@ public class MailTests
 		Assert.Contains("Tap Social for", HostCommands.Show());
 		Play.Run("tap [UI]/DlgHelpOption/BtnClose");
 		Play.Run("tap [UI]/DlgOption/BtnClose");
+		Play.Run("tap [UI]/DlgMainUI/Menu/BtnAchieve");
+		Play.Run("tap [UI]/DlgAchievement/BtnHelp");
+		Assert.Contains("Text: Reach a goal", HostCommands.Show());
+		Play.Run("tap [UI]/DlgHelpInfo/BtnClose");
+		Play.Run("tap [UI]/DlgAchievement/BtnClose");
 
 		// The recipe book lists the pizzas of the first grade; pasta has no first two grades.
 		Play.Run("tap [UI]/DlgMainUI/Menu/BtnBook");
