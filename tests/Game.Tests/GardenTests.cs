@@ -37,7 +37,7 @@ public class GardenTests
 	}
 
 	[Fact]
-	public void CareHarvestAndReduceTimeStandAfterReentering()
+	public void PlantCareHarvestAndReduceTimeStandAfterReentering()
 	{
 		Play.EnterShop("garden" + DateTime.Now.Ticks);
 		Crop(60, 0, E_PLANT_STATE.Sprout, -40);		// sprouted: needs water
@@ -59,10 +59,17 @@ public class GardenTests
 		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
 		Assert.True(Play.Frames(() => 9 == Char.nCash, 5f), "cropreducetime pays cash");
 
+		// A seed bought on the shop's plant tab goes into the next empty unit through the plant edit view.
+		int nMoney = Char.nMoney;
+		foreach (string strPath in new[] { "DlgMainUI/BtnShop", "DlgItemShop/Tab2F/3", "DlgItemShop/List2F/Grid/15000/BG", "DlgItemShop/List2F/Grid/15000/BtnBuy", "DlgEditPlantBuy/BtnOk" })
+			Play.Run("tap [UI]/" + strPath);
+		Assert.True(Play.Frames(() => TOMATO_SEED == ServerCrop(60, 2)?.nPlantID && nMoney - 10 == Char.nMoney, 5f), "cropplant");
+
 		Reenter();
 		Assert.Equal(8, PFMgr.Inst.m_FoodInven.FindItemAmount(TOMATO));
 		Assert.Equal(E_PLANT_STATE.Grow, PFMgr.Inst.m_Plant.Find(60, 0).eState);
 		Assert.Equal(E_PLANT_STATE.NeedWater, PFMgr.Inst.m_Plant.Find(61, 0).objectPlantUnit.state);
+		Assert.Equal(TOMATO_SEED, PFMgr.Inst.m_Plant.Find(60, 2).nID);
 		Assert.Empty(Player.Errors);
 	}
 
