@@ -6,6 +6,8 @@ using Xunit;
 [Collection("Player")]
 public class InteriorTests
 {
+	const string SHOP = "[UI]/DlgItemShop/List1F/Grid/";
+
 	static void Run(params string[] lines)
 	{
 		foreach (string line in lines)
@@ -26,8 +28,9 @@ public class InteriorTests
 
 	/// <summary>
 	/// The job: a hold on the table opens edit mode with it selected; it is moved, the chair turned, a
-	/// second table bought and stored, the shop extended (the shop item's call, the level too low: for
-	/// cash); after leaving and signing in again the server's loads show each change.
+	/// second table bought and stored, the shop extended from the item shop (the level too low: for
+	/// cash), another door bought in place of the placed one; after leaving and signing in again the
+	/// server's loads show each change.
 	/// </summary>
 	[Fact]
 	public void EditedShopStandsAfterReentry()
@@ -44,12 +47,11 @@ public class InteriorTests
 		Assert.True(Play.Frames(() => 1 == Inven(2000), 5f), "stored");
 
 		S_ItemXML stItem;
-		S_ItemUseXml stUse;
 		PFXmlMgr.Inst.m_xmlItem.GetItem(110000, out stItem);
-		PFXmlMgr.Inst.m_xmlItemUse.GetData(110000, out stUse);
-		PFDlgItemShopItem.ClickSelectItem(stItem, stUse, -1, true, false);
-		Run("tap [UI]/DlgPopupItemBuyExtend/BtnYes");
+		Run("tap [UI]/DlgEditMode/BtnShop", "tap [UI]/DlgItemShop/Tab1F/4", "tap " + SHOP + "110000/BG", "tap " + SHOP + "110000/BtnBuy", "tap [UI]/DlgPopupItemBuyExtend/BtnYes");
 		Assert.Equal(8f, EVDAZOMap.Inst.size.x);
+		// A door of another kind bought from the shop takes the placed door's place, which is stored.
+		Run("tap [UI]/DlgEditMode/BtnShop", "tap [UI]/DlgItemShop/Tab1F/2", "tap [UI]/DlgItemShop/Sub2/2", "tap " + SHOP + "5010/BG", "tap " + SHOP + "5010/BtnBuy", "tap [UI]/DlgEditFurnitureBuy/BtnOk");
 
 		Assert.Empty(Player.Errors);
 
@@ -57,7 +59,9 @@ public class InteriorTests
 		Assert.True(5 == Place(2).nX && 5 == Place(2).nY, "table moved");
 		Assert.Equal(1, Place(3).nDir);
 		Assert.Equal(1, Inven(2000));
-		Assert.Equal(nMoney - 150, PFMgr.Inst.m_User.money);
+		Assert.Equal(5010, Place(1).nId);
+		Assert.Equal(1, Inven(5000));
+		Assert.Equal(nMoney - 150 - 300, PFMgr.Inst.m_User.money);
 		Assert.Equal(nCash - PFConfig.GetBuyMoney2Cash(stItem.nPrice), PFMgr.Inst.m_User.cash);
 		Assert.True(8f == EVDAZOMap.Inst.size.x && 8f == EVDAZOMap.Inst.size.y, "extended");
 		Assert.Empty(Player.Errors);

@@ -71,6 +71,15 @@ public class ItemShopTests
 		Play.Run("tap " + GRID + "1000/BG");		// the chairs 1000 and 1001 are one group's tile
 		Assert.True(Play.Active("[UI]/DlgItemShopGroup/List/Grid/1001"));
 		Play.Run("tap [UI]/DlgItemShopGroup/BtnClose");
+		// Every tab opens on its items: the first floor's tabs with their sub tabs, then the upper floor's.
+		int[] nSubs = { 2, 2, 4, 5, 1 };
+		for (int i = 0; i < nSubs.Length; ++i)
+			for (int j = 0; j < nSubs[i]; ++j)
+				Play.Run("tap [UI]/DlgItemShop/" + (0 == j ? "Tab1F/" + i : "Sub" + i + "/" + j));
+		Play.Run("tap [UI]/DlgItemShop/Menu/0");
+		for (int i = 1; i < 8; ++i)
+			Play.Run("tap [UI]/DlgItemShop/Tab2F/" + i);
+		Assert.Empty(Player.Errors);
 		Play.Run("tap [UI]/DlgItemShop/Menu/2");
 		Play.Run("tap [UI]/DlgItemShop/TabItem/2");
 		Buy(400500);		// energy drink, 1 cash: the interior inventory
