@@ -55,10 +55,13 @@ public class StaffTests
 		Play.Frames(() => false, 0.3f);
 	}
 
-	/// <summary>The crazy-hit game as its tutorial starts it (the achievement that unlocks it opens the tutorial).</summary>
+	/// <summary>The crazy-hit game as the reward of the achievement that unlocks it (hiring a pizza chef) starts its tutorial.</summary>
 	static void CrazyHit(int nTaps)
 	{
-		PFMgr.Inst.m_MiniGame.ShowMGTutorial(E_MiniGame.CrazyHit);
+		Tap("[UI]/DlgMainUI/BtnMenu", () => Play.Active("[UI]/DlgMainUI/Menu/BtnAchieve"));
+		Tap("[UI]/DlgMainUI/Menu/BtnAchieve", () => Play.Active("[UI]/DlgAchievement"));
+		Tap("[UI]/DlgAchievement/List/Grid/C_502/BtnReward", () => Play.Active("[UI]/DlgPopupAchievement_Reward_Basic"));
+		Tap("[UI]/DlgPopupAchievement_Reward_Basic/BtnOK", () => Play.Active("[UI]/DlgPopupMGTutorial_Touch"));
 		Tap("[UI]/DlgPopupMGTutorial_Touch/BtnClose", () => !Play.Active("[UI]/DlgPopupMGTutorial_Touch"));
 		Assert.True(Play.Frames(() => PFUIDataMgr.dlgMGTouch.play), "game on");
 		for (int i = 0; i < nTaps; ++i)
