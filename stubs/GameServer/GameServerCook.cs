@@ -14,6 +14,7 @@ public partial class GameServer
 		public Dictionary<int, Upgrade> hashUpgrade = new Dictionary<int, Upgrade>();	// item index -> its tool upgrade
 		public Dictionary<int, Cook> hashSubCook = new Dictionary<int, Cook>();		// station id -> what it cooks
 		public Dictionary<int, int> hashMastery = new Dictionary<int, int>();			// food id -> mastery exp
+		public Dictionary<int, int> hashBonus = new Dictionary<int, int>();			// food id -> the size-up bonuses chosen
 	}
 
 	void _AddCookHandlers()
@@ -36,12 +37,13 @@ public partial class GameServer
 			Dictionary<int, Cook> hash = _Char(f).hashSubCook;
 			return Reply(101, hash.Count, hash.SelectMany(p => new object[] { p.Key, p.Value.nFoodID, p.Value.strDate, 0, 0 }).ToArray());
 		};
-		// Three values per food: food id, mastery exp, bonus (none).
+		// Three values per food: food id, mastery exp, bonus.
 		m_hashHandler["foodmasteryinfo"] = f =>
 		{
-			Dictionary<int, int> hash = _Char(f).hashMastery;
-			return Reply(101, hash.Count, hash.SelectMany(p => new object[] { p.Key, p.Value, 0 }).ToArray());
+			Character c = _Char(f);
+			return Reply(101, c.hashMastery.Count, c.hashMastery.SelectMany(p => new object[] { p.Key, p.Value, c.hashBonus.GetValueOrDefault(p.Key) }).ToArray());
 		};
+		m_hashHandler["foodmasterybonus"] = f => _Action(f, c => c.hashBonus[int.Parse(f["foodid"])] = int.Parse(f["bonus"]));
 
 		// The client sends what is left of each material it used.
 		m_hashHandler["maincooking"] = f => _Action(f, c =>

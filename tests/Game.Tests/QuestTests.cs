@@ -2,6 +2,8 @@
 // the tutorial's talk offers the first quest; skipping it with cash and taking its reward levels the
 // player up, which counts up the level quest and completes the level achievement, and the next talk
 // offers the next quest; what the server keeps is still there after entering the shop again.
+extern alias server;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -85,6 +87,58 @@ public class QuestTests
 		Assert.Contains("10" + PFXmlMgr.Inst.m_xmlText.GetText("TEXT_POPUP_LACK_CASH"), HostCommands.Show());
 		Assert.Equal(10, PFMgr.Inst.m_User.cash);
 		Assert.False(PFMgr.Inst.m_Quest.FindAccept(100002).IsPreComplete);
+		Assert.Empty(Player.Errors);
+	}
+
+	/// <summary>Bakes a tomato pizza, finished at once for a cash, and takes it from the oven.</summary>
+	static void Pizza()
+	{
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Play.Run("tap [UI]/DlgMain_Pizza/Info/List/Grid0/1001");
+		Play.Run("tap [UI]/DlgMain_Pizza/Info/List/Grid0/1001/BtnStart");
+		Assert.True(Play.Frames(() => !Play.Active("[UI]/DlgMain_Pizza"), 15f), "pizza started");
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
+		Play.Frames(() => false, 1f);
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+	}
+
+	/// <summary>
+	/// The fifth dish size-up, by a pizza, hands out the three daily quests, and its bonus is chosen (the
+	/// price, the one left); the next pizza counts for the pizza quest, and the server keeps both.
+	/// </summary>
+	[Fact]
+	public void FifthSizeUpHandsOutDailyQuestsThatCountUp()
+	{
+		Play.EnterShop("daily" + Play.Port);
+		server::GameServer.Character c = Play.Server.Char(PFMgr.Inst.m_Account.strIndex);
+		c.hashMastery[1001] = 69;		// pizza and pasta at size 2 with both their bonuses, the pizza one exp short of size 3
+		c.hashMastery[1101] = 30;
+		c.hashBonus[1001] = c.hashBonus[1101] = (int)E_MasteryBonus.MtrlTime;
+		Play.ReEnterShop();
+		Assert.Equal(4, PFMgr.Inst.m_FoodMastery.totalsizeup);
+		Pizza();
+		Assert.Equal(new[] { 300001, 300002, 300003 }, PFMgr.Inst.m_Quest.questdaily.Select(q => q.nQuestID).OrderBy(n => n));
+
+		// The cook level's reward, then the size-up's bonus with its price popup.
+		TapTo("[UI]/DlgReward/BtnConfirm", "[UI]/DlgReward/Bonus");
+		TapTo("[UI]/DlgReward/Bonus/2", "[UI]/DlgPopupSizeUpMsg");
+		Play.Run("tap [UI]/DlgPopupSizeUpMsg/BtnYes");
+		Assert.True(PFMgr.Inst.m_FoodMastery.IsBonus(1001, E_MasteryBonus.IncPrice));
+		// The freezer's new slots, then the first quest done by the pizza, its level-up, and the next quest's talk.
+		foreach (string strPath in new[] { "DlgRewardUnlockItem/BtnConfirm", "DlgPopupRewardUnlock/BtnYes", "DlgQuest/BtnConfirm", "DlgReward/BtnConfirm", "DlgQuest/BtnConfirm" })
+			Play.Run("tap [UI]/" + strPath);
+		Play.Talk();
+		Play.Run("tap [UI]/DlgQuest/BtnClose");
+
+		Pizza();
+		Assert.True(Play.Frames(() => 2 == c.arrayDaily[0][1], 5f), "dailyquestupdate");
+		Assert.Empty(Player.Errors);
+		Play.ReEnterShop();
+		Assert.True(Play.Frames(() => null != PFMgr.Inst.m_Quest.questdaily[0], 5f), "daily quests again");
+		Assert.Equal(300001, PFMgr.Inst.m_Quest.questdaily[0].nQuestID);
+		Assert.Equal(2, PFMgr.Inst.m_Quest.questdaily[0].objQuest[0].value);
+		Assert.True(PFMgr.Inst.m_FoodMastery.IsBonus(1001, E_MasteryBonus.IncPrice));
 		Assert.Empty(Player.Errors);
 	}
 }
