@@ -6,7 +6,7 @@ using System.Linq;
 
 public partial class GameServer
 {
-	public class Cook { public int nFoodID, nAmount; public string strDate; }
+	public class Cook : Helped { public int nFoodID, nAmount; public string strDate; }
 	public class Upgrade { public int nMastery, nItemID; public bool IsUpgrade; public string strDate = "null"; }
 	public partial class Character
 	{
@@ -22,7 +22,7 @@ public partial class GameServer
 		m_hashHandler["maintoolinfo"] = f =>
 		{
 			Dictionary<int, Cook> hash = _Char(f).hashMainCook;
-			return Reply(101, hash.Count, hash.SelectMany(p => new object[] { p.Key, p.Value.nFoodID, p.Value.nAmount, p.Value.strDate, 0, 0 }).ToArray());
+			return Reply(101, hash.Count, hash.SelectMany(p => new object[] { p.Key, p.Value.nFoodID, p.Value.nAmount, p.Value.strDate, p.Value.nHelp, p.Value.strFriend }).ToArray());
 		};
 		// Six values per upgraded tool: item index, added mastery, upgrading, finish time, item id, free (no).
 		m_hashHandler["maintoolupgrade"] = f =>
@@ -34,7 +34,7 @@ public partial class GameServer
 		m_hashHandler["cooktoolinfo"] = f =>
 		{
 			Dictionary<int, Cook> hash = _Char(f).hashSubCook;
-			return Reply(101, hash.Count, hash.SelectMany(p => new object[] { p.Key, p.Value.nFoodID, p.Value.strDate, 0, 0 }).ToArray());
+			return Reply(101, hash.Count, hash.SelectMany(p => new object[] { p.Key, p.Value.nFoodID, p.Value.strDate, p.Value.strFriend, p.Value.nHelp }).ToArray());
 		};
 		// Three values per food: food id, mastery exp, bonus (none).
 		m_hashHandler["foodmasteryinfo"] = f =>

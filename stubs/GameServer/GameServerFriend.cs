@@ -1,8 +1,9 @@
 // Stands in for the game server's friends, visits and help, social shop and rankings: friend lists
 // kept by character (every character created in this run can be found), a friend's shop answered
-// from what the server holds for that character, help on a friend's vending machine, the five social
-// shop slots, likes, and the rankings computed from the characters (interior worth, likes received,
-// this week's and last week's sales, weeks ending on Wednesday as the client counts them).
+// from what the server holds for that character, help on a friend's vending machine, ovens, stations
+// and plants, the five social shop slots, likes, and the rankings computed from the characters
+// (interior worth, likes received, this week's and last week's sales, weeks ending on Wednesday as the
+// client counts them).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +12,9 @@ using System.Xml.Linq;
 
 public partial class GameServer
 {
+	// A friend's help on an oven, station or plant: help type, helping friend ("0" none).
+	public class Helped { public int nHelp; public string strFriend = "0"; }
+
 	public partial class Character
 	{
 		public int nHelp, nRecommend, nLiked, nSales, nSalesLast;
@@ -66,9 +70,8 @@ public partial class GameServer
 			m_hashHandler[strOther] = f => m_hashHandler.TryGetValue(strOwn, out Func<Dictionary<string, string>, string> own)
 				? own(new Dictionary<string, string>(f) { ["charidx"] = f["friendidx"] }) : Reply(101);
 		m_hashHandler["likeit"] = f => _Action(f, c => m_hashChar[f["friendidx"]].nLiked++);
-		// Help on a friend's vending machine: the machine shows its helper until the owner takes the
-		// help (the init request, with the first material's new amount). Help on ovens, stations and
-		// plants keeps the helper's totals only: those records are not kept here.
+		// Help on a friend's vending machine, oven, station or plant: it shows its helper until the owner
+		// takes the help (the init request, with the new amount, time or the food the help gave).
 		m_hashHandler["automatrecovery"] = f => _Action(f, c =>
 		{
 			object[] vm = _VM(m_hashChar[f["friendidx"]], f);
@@ -81,8 +84,30 @@ public partial class GameServer
 			vm[1] = f["amount"];
 			vm[7] = "0";
 		});
-		foreach (string s in new[] { "mainfoodrecovery", "instantrecovery", "plantrecovery" })
-			m_hashHandler[s] = f => _Action(f, c => { });
+		m_hashHandler["mainfoodrecovery"] = f => _Action(f, c => _Help(m_hashChar[f["friendidx"]].hashMainCook[int.Parse(f["itemidx"])], f));
+		m_hashHandler["mainfoodrecoveryinit"] = f => _Action(f, c =>
+		{
+			Cook cook = _Help(c.hashMainCook[int.Parse(f["itemidx"])], null);
+			cook.nAmount = int.Parse(f["amount"]);
+			cook.strDate = f["datetime"];
+		});
+		m_hashHandler["instantrecovery"] = f => _Action(f, c => _Help(m_hashChar[f["friendidx"]].hashSubCook[int.Parse(f["objid"])], f));
+		m_hashHandler["instantrecoveryinit"] = f => _Action(f, c =>
+		{
+			_Help(c.hashSubCook[int.Parse(f["objid"])], null).strDate = f["datetime"];
+			c.hashFood[int.Parse(f["foodid"])] = int.Parse(f["amount"]);
+		});
+		// The helper's share of the harvest: the food's total in the helper's stock.
+		m_hashHandler["plantrecovery"] = f => _Action(f, c =>
+		{
+			_Help(_Crop(m_hashChar[f["friendidx"]], int.Parse(f["potid"]), int.Parse(f["pos"])), f);
+			c.hashFood[int.Parse(f["foodid"])] = int.Parse(f["amount"]);
+		});
+		m_hashHandler["plantrecoveryinit"] = f => _Action(f, c =>
+		{
+			_Help(_Crop(c, int.Parse(f["potid"]), int.Parse(f["pos"])), null).strDate = f["datetime"];
+			c.hashFood[int.Parse(f["foodid"])] = int.Parse(f["amount"]);
+		});
 
 		// The social shop: a registered item leaves the owner's stock, a bought one goes to the
 		// buyer's, and the slot shows its buyer until the owner collects or removes it.
@@ -118,6 +143,14 @@ public partial class GameServer
 	}
 
 	const int FRIEND_PAGE = 10;
+
+	/// <summary>Sets the help type and helper of the form's help, or clears them (no form).</summary>
+	static T _Help<T>(T help, Dictionary<string, string> form) where T : Helped
+	{
+		help.nHelp = null == form ? 0 : int.Parse(form["helptype"]);
+		help.strFriend = null == form ? "0" : form["charidx"];
+		return help;
+	}
 
 	string _Chars(int nAmount, IEnumerable<string> indexes)
 	{

@@ -13,7 +13,7 @@ public partial class GameServer
 	// Where the pots stand (as Resources/Object/Object2st.prefab has them).
 	const float POT_X = -190, POT_Y = -120, POT_STEP_X = 250, POT_STEP_Y = 170;
 
-	public class Crop { public int nPot, nPos, nPlantID, nState; public string strDate; }
+	public class Crop : Helped { public int nPot, nPos, nPlantID, nState; public string strDate; }
 
 	public partial class Character
 	{
@@ -23,11 +23,11 @@ public partial class GameServer
 
 	void _AddGardenHandlers()
 	{
-		// Seven values per crop: pot, pos, plant id, state, date, help type, helping friend (none).
+		// Seven values per crop: pot, pos, plant id, state, date, help type, helping friend.
 		m_hashHandler["cropsinfo"] = f =>
 		{
 			List<Crop> list = _Char(f).listCrop;
-			return Reply(101, list.Count, list.SelectMany(p => new object[] { p.nPot, p.nPos, p.nPlantID, p.nState, p.strDate, 0, "0" }).ToArray());
+			return Reply(101, list.Count, list.SelectMany(p => new object[] { p.nPot, p.nPos, p.nPlantID, p.nState, p.strDate, p.nHelp, p.strFriend }).ToArray());
 		};
 		m_hashHandler["cropplant"] = f => _Action(f, c =>
 		{
