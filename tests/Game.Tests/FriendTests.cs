@@ -7,7 +7,7 @@ using Xunit;
 [Collection("Player")]
 public class FriendTests
 {
-	const int CHEESE = 302011;
+	const int CHEESE = 302011, PIZZA_OVEN = 4;
 
 	[Fact]
 	public void FriendFoundAddedAndVisitedHelpsLikesAndBuysWhatTheOwnerThenCollects()
@@ -15,6 +15,10 @@ public class FriendTests
 		string strOwner = "owner" + DateTime.Now.Ticks;
 		EnterWithCheese(strOwner);
 		string strOwnerIndex = PFMgr.Inst.m_Account.strIndex;
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Play.Run("tap [UI]/DlgMain_Pizza/Info/List/Grid0/1001");
+		Play.Run("tap [UI]/DlgMain_Pizza/Info/List/Grid0/1001/BtnStart");
+		Assert.True(Play.Frames(() => !Play.Active("[UI]/DlgMain_Pizza"), 15f), "baking");
 		OpenSocialShop("[UI]/DlgMainUI/BtnChange");
 		Register();
 		Assert.Equal(5, PFMgr.Inst.m_FoodInven.FindItemAmount(CHEESE));
@@ -28,22 +32,29 @@ public class FriendTests
 		Visit();
 		Assert.Contains("LabelNickName: " + strOwner, HostCommands.Show());
 		Play.Run("tap [Map]/Furniture/6500_2_6");
+		Play.Run("tap [Map]/Furniture/6000_6_1");
 		Play.Run("tap [UI]/DlgFriendMainUI/Bottom/Recommend");
 		Play.Run("tap [UI]/DlgPopupRecommend/BtnYes");
 		OpenSocialShop("[UI]/DlgFriendMainUI/Bottom/BtnChange");
 		Play.Run("tap [UI]/DlgSocialShop/Slot0");
 		Play.Run("tap [UI]/DlgSocialShop/Slot0/OverLap/BtnBuy");
 		Play.Run("tap [UI]/DlgPopupSocialShopMsg/BtnYes");
-		Assert.Equal(new[] { nMoney + 20 - 5, 5 - 2 - 3, 4, 1 }, new[] { PFMgr.Inst.m_User.money, PFMgr.Inst.m_User.hp, PFMgr.Inst.m_User.rp, PFMgr.Inst.m_FoodInven.FindItemAmount(CHEESE) });
+		Assert.Equal(new[] { nMoney + 20 + 30 - 5, 0, 4, 1 }, new[] { PFMgr.Inst.m_User.money, PFMgr.Inst.m_User.hp, PFMgr.Inst.m_User.rp, PFMgr.Inst.m_FoodInven.FindItemAmount(CHEESE) });
 		Play.Run("tap [UI]/DlgSocialShop/BtnClose");
 		Play.Run("tap [UI]/DlgFriendMainUI/Bottom/BtnReturn");
 		Assert.True(Play.Frames(() => Application.loadedLevelName == "SceneInterior" && "0" == PFMgr.Inst.m_Friend.index && PFMgr.Inst.enabled, 60f), "home");
-		Assert.Equal(nMoney + 15, PFMgr.Inst.m_User.money);
+		Assert.Equal(nMoney + 45, PFMgr.Inst.m_User.money);
 
-		// The owner finds the helper at the machine, the buyer at the sold slot, and the like.
+		// The owner finds the helper at the machine and the oven (whose help adds a tenth of the
+		// pizza's 4, rounded up), the buyer at the sold slot, and the like.
 		Play.LoadShop(strOwner);
 		nMoney = PFMgr.Inst.m_User.money;
 		Assert.Equal(strVisitorIndex, PFMgr.Inst.m_VM.Find(6).strFriendIndex);
+		Assert.Equal(strVisitorIndex, PFMgr.Inst.m_MainFood.Find(PIZZA_OVEN).strFriendIndex);
+		int nAmount = PFMgr.Inst.m_MainFood.Find(PIZZA_OVEN).nAmount;
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Assert.True(Play.Frames(() => "0" == Play.Server.Char(strOwnerIndex).hashMainCook[PIZZA_OVEN].strFriend, 5f), "help taken");
+		Assert.Equal(nAmount + 1, Play.Server.Char(strOwnerIndex).hashMainCook[PIZZA_OVEN].nAmount);
 		OpenSocialShop("[UI]/DlgMainUI/BtnChange");
 		Assert.Contains("LabelFriendNick: " + strVisitor, HostCommands.Show());
 		Play.Run("tap [UI]/DlgSocialShop/Slot0/SoldOut/BtnGet");
