@@ -1,13 +1,15 @@
 // Friends, visits and help, the social shop and rankings, played as the host does: two characters on
 // the server stand-in, one visiting the other, and what the owner finds when signing in again.
+extern alias server;
 using System;
 using UnityEngine;
 using Xunit;
+using GameServer = server::GameServer;
 
 [Collection("Player")]
 public class FriendTests
 {
-	const int CHEESE = 302011, PIZZA_OVEN = 4;
+	const int CHEESE = 302011, PIZZA_OVEN = 4, TOMATO = 101;
 
 	[Fact]
 	public void FriendFoundAddedAndVisitedHelpsLikesAndBuysWhatTheOwnerThenCollects()
@@ -19,6 +21,7 @@ public class FriendTests
 		Play.Run("tap [UI]/DlgMain_Pizza/Info/List/Grid0/1001");
 		Play.Run("tap [UI]/DlgMain_Pizza/Info/List/Grid0/1001/BtnStart");
 		Assert.True(Play.Frames(() => !Play.Active("[UI]/DlgMain_Pizza"), 15f), "baking");
+		Play.Server.Char(strOwnerIndex).listCrop.Add(new GameServer.Crop { nPot = 60, nPlantID = 15000, nState = (int)E_PLANT_STATE.Decay, strDate = "2000-01-01 00:00:00" });
 		OpenSocialShop("[UI]/DlgMainUI/BtnChange");
 		Register();
 		Assert.Equal(5, PFMgr.Inst.m_FoodInven.FindItemAmount(CHEESE));
@@ -35,18 +38,22 @@ public class FriendTests
 		Play.Run("tap [Map]/Furniture/6000_6_1");
 		Play.Run("tap [UI]/DlgFriendMainUI/Bottom/Recommend");
 		Play.Run("tap [UI]/DlgPopupRecommend/BtnYes");
-		OpenSocialShop("[UI]/DlgFriendMainUI/Bottom/BtnChange");
+		// Upstairs the spoiled tomato (the only crop a visit shows) gives its helper half a harvest.
+		Play.Run("tap [UI]/DlgFriendMainUI/Bottom/BtnChange");
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgPlantState_60_0"), 3f), "spoiled crop");
+		Play.Run("tap [UI]/DlgPlantState_60_0");
+		Play.Run("tap [Map]/Object2st/Object2st/80");
 		Play.Run("tap [UI]/DlgSocialShop/Slot0");
 		Play.Run("tap [UI]/DlgSocialShop/Slot0/OverLap/BtnBuy");
 		Play.Run("tap [UI]/DlgPopupSocialShopMsg/BtnYes");
-		Assert.Equal(new[] { nMoney + 20 + 30 - 5, 0, 4, 1 }, new[] { PFMgr.Inst.m_User.money, PFMgr.Inst.m_User.hp, PFMgr.Inst.m_User.rp, PFMgr.Inst.m_FoodInven.FindItemAmount(CHEESE) });
+		Assert.Equal(new[] { nMoney + 20 + 30 + 10 - 5, 0, 4, 1, 6 }, new[] { PFMgr.Inst.m_User.money, PFMgr.Inst.m_User.hp, PFMgr.Inst.m_User.rp, PFMgr.Inst.m_FoodInven.FindItemAmount(CHEESE), Play.Server.Char(strVisitorIndex).hashFood[TOMATO] });
 		Play.Run("tap [UI]/DlgSocialShop/BtnClose");
 		Play.Run("tap [UI]/DlgFriendMainUI/Bottom/BtnReturn");
 		Assert.True(Play.Frames(() => Application.loadedLevelName == "SceneInterior" && "0" == PFMgr.Inst.m_Friend.index && PFMgr.Inst.enabled, 60f), "home");
-		Assert.Equal(nMoney + 45, PFMgr.Inst.m_User.money);
+		Assert.Equal(nMoney + 55, PFMgr.Inst.m_User.money);
 
-		// The owner finds the helper at the machine and the oven (whose help adds a tenth of the
-		// pizza's 4, rounded up), the buyer at the sold slot, and the like.
+		// The owner finds the helper at the machine, the oven (whose help adds a tenth of the pizza's
+		// 4, rounded up) and the crop, the buyer at the sold slot, and the like.
 		Play.LoadShop(strOwner);
 		nMoney = PFMgr.Inst.m_User.money;
 		Assert.Equal(strVisitorIndex, PFMgr.Inst.m_VM.Find(6).strFriendIndex);
@@ -61,6 +68,9 @@ public class FriendTests
 		Assert.Equal(new[] { nMoney + 5, 2 }, new[] { PFMgr.Inst.m_User.money, PFMgr.Inst.m_User.sp });
 		Assert.Equal(0, PFMgr.Inst.m_SocialShop.list[0].nID);
 		Play.Run("tap [UI]/DlgSocialShop/BtnClose");
+		Assert.Equal(strVisitorIndex, PFMgr.Inst.m_Plant.Find(60, 0).strFriendIndex);
+		Play.Run("tap [UI]/DlgPlantState_60_0");
+		Assert.True(Play.Frames(() => "0" == Play.Server.Char(strOwnerIndex).listCrop[0].strFriend, 5f), "crop's help taken");
 		OpenRanking(1);
 		Assert.Equal(new ulong[] { 1, 1 }, new ulong[] { (ulong)PFMgr.Inst.m_rankRecommand.myRank, PFMgr.Inst.m_rankRecommand.myScore });
 		Assert.Equal(strOwnerIndex, PFMgr.Inst.m_rankRecommand.listData[0].strIndex);
