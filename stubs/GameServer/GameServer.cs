@@ -160,7 +160,7 @@ public partial class GameServer
 		foreach (XElement x in xStarter.Elements("Inven"))
 			c.hashInven[(int)x.Attribute("id")] = (int)x.Attribute("amount");
 		foreach (XElement x in xStarter.Elements("Worker"))
-			c.listWorker.Add(new Worker { nGrade = (int)x.Attribute("grade"), nType = (int)x.Attribute("type"), nColor = (int)x.Attribute("color"), nGender = (int)x.Attribute("gender"), nMastery = (int)x.Attribute("mastery") });
+			c.listWorker.Add(new Worker { nGrade = (int)x.Attribute("grade"), nType = (int)x.Attribute("type"), nColor = (int)x.Attribute("color"), nGender = (int)x.Attribute("gender"), nMastery = (int)x.Attribute("mastery"), nSkills = new[] { (int)x.Attribute("skill"), 0, 0, 0, 0 } });
 		return c;
 	}
 

@@ -1,5 +1,6 @@
 // The staff job as the host runs it: hire and its refresh time, a trade with a passer-by and a mini
-// game, each through the game's dialogs and the server stand-in, then what still stands on re-entering.
+// game, each through the game's dialogs and the server stand-in, then what still stands on re-entering;
+// after the chef quest a worker's spell bubble starts one of its skills.
 using UnityEngine;
 using Xunit;
 
@@ -149,6 +150,41 @@ public class StaffTests
 		CrazyHit(0);
 		Assert.False(PFUIDataMgr.dlgMGTouch.result);
 		Assert.Equal(before, Points());
+		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
+	public void SpellBubbleAfterTheChefQuestStartsAWorkersSkill()
+	{
+		Play.EnterShop("spell" + Play.Port);
+		// Level 2 (the first quest skipped with cash, its reward taken) completes 100002, which opens 100126.
+		Play.Run("tap [UI]/DlgQuestList/List/Grid/100001");
+		Play.Run("tap [UI]/DlgQuest/BtnQuick");
+		Play.Talk();
+		Tap("[UI]/DlgQuest/BtnConfirm", () => Play.Active("[UI]/DlgReward"));
+		Tap("[UI]/DlgReward/BtnConfirm", () => Play.Active("[UI]/DlgQuest"));
+		Tap("[UI]/DlgQuest/BtnConfirm", () => Play.Active("[UI]/DlgTalk"));
+		Play.Talk();
+		Play.Run("tap [UI]/DlgQuest/BtnClose");
+		OpenStaff();
+		Hire("Pizza");
+		Tap("[UI]/DlgQuest/BtnConfirm", () => PFMgr.Inst.m_Quest.IsCompleteQuest(100126));
+
+		// A worker's turn comes after 80 to 160 seconds: a bubble over it that shrinks on a good skill
+		// (taps grow it to full, which starts the skill) and grows on a bad one (full, it starts by itself).
+		for (int i = 0; i < 800 && null == PFMgr.Inst.m_NPC.FindWorkerSpell(); ++i)
+			Player.Frame(0.25f);
+		PFDlgSpellState spell = PFMgr.Inst.m_NPC.FindWorkerSpell();
+		float fScale = spell.transform.localScale.x;
+		Player.Frame();
+		bool IsGood = spell.transform.localScale.x < fScale;
+		for (int i = 0; i < 600 && spell.play; ++i, Player.Frame())
+			if (IsGood && 0 == i % 12)
+				HostCommands.Run("tap [UI]/" + spell.name + "/Btn");
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgPopupSkill"), 2f), "skill");
+		Assert.Contains(PFXmlMgr.Inst.m_xmlText.GetText(IsGood ? "TEXT_SKILL_GOOD" : "TEXT_SKILL_BAD"), HostCommands.Show());
+		Play.Run("tap [UI]/DlgPopupSkill/BtnClose");
+		Play.CloseMessage("TEXT_SKILLGUIDE_CLOSE");
 		Assert.Empty(Player.Errors);
 	}
 }
