@@ -40,6 +40,8 @@ public partial class GameServer
 				c.hashFood[nID2] = c.hashFood.GetValueOrDefault(nID2) + int.Parse(f["amount2"]);
 			c.nAP = int.Parse(f["actionpoint"]);
 		});
+		// A chef's skill hands food of the other oven to a guest: what that oven holds now.
+		m_hashHandler["maincookamount"] = f => _Action(f, c => c.hashMainCook[int.Parse(f["itemidx"])].nAmount = int.Parse(f["amount"]));
 		// A mini game's sales; money and cash are taken by _Action (moneyupdate, actionpoint and
 		// socialpointupdate: GameServerItemShop.cs, GameServerGarden.cs).
 		m_hashHandler["gamesalesvolume"] = f => _Action(f, c => { });
