@@ -38,7 +38,7 @@ public static class HostCommands
 	}
 
 	/// <summary>The app in the background for this many seconds: no frames run, the clock goes on.</summary>
-	public static void Pause(float seconds)
+	static void Pause(float seconds)
 	{
 		Player.Pause(true);
 		System.Threading.Thread.Sleep(TimeSpan.FromSeconds(seconds));
@@ -79,7 +79,7 @@ public static class HostCommands
 	}
 
 	/// <summary>A press held for this many seconds of game time, then released.</summary>
-	public static void Hold(string path, float seconds)
+	static void Hold(string path, float seconds)
 	{
 		if (!Press(path, out Vector3 pos))
 			return;
@@ -103,7 +103,7 @@ public static class HostCommands
 	/// A press on the first object, moved in steps onto the second and held there for half a second
 	/// (a finger that stops before it lifts gives no flick), then released.
 	/// </summary>
-	public static void Drag(string path, string to)
+	static void Drag(string path, string to)
 	{
 		if (!ScreenPos(to, out Vector3 pos) || !Press(path, out Vector3 from))
 			return;

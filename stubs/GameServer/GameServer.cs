@@ -88,7 +88,7 @@ public partial class GameServer
 			{
 				if ("GET" == ctx.Request.HttpMethod)
 				{
-					// The patch list, the event list and the packages; a profile image is not kept (404).
+					// The patch list, the event list and the packages; a profile image once uploaded (else 404).
 					if (!m_hashFile.TryGetValue(strName, out reply))
 						ctx.Response.StatusCode = 404;
 				}
@@ -216,7 +216,7 @@ public partial class GameServer
 			Character c = _Char(f);
 			if (null == c)
 				return Reply(301);		// no character yet: the client sends createchar
-			return Reply(101, 0, f["charidx"], c.nExp, c.nPeople, c.nAP, c.nSP, c.nMoney, c.nCash, c.nDailyFood, c.strDailyDate, c.strEmployDate, c.nHelp, c.nSlots, c.strNick, c.strAttendDate, c.nAttend, 0, 0, 0, 0, 0, c.nIncAmount, c.nRecommend);
+			return Reply(101, 0, f["charidx"], c.nExp, c.nPeople, c.nAP, c.nSP, c.nMoney, c.nCash, c.nDailyFood, c.strDailyDate, c.strEmployDate, c.nHelp, c.nSlots, c.strNick, c.strAttendDate, c.nAttend, c.nReview, 0, 0, 0, 0, c.nIncAmount, c.nRecommend);
 		};
 		m_hashHandler["attend"] = f =>
 		{
@@ -254,8 +254,9 @@ public partial class GameServer
 			c.strDailyDate = f["datetime"];
 			c.nAP = int.Parse(f["action"]);
 		});
+		m_hashHandler["updatetodaydatetime"] = f => _Action(f, c => c.strDailyDate = f["datetime"]);
 
-		// Interior changes a later interiorinfo must show; every other action only answers 101.
+		// Interior changes a later interiorinfo must show.
 		m_hashHandler["buyinterior"] = f => _Action(f, c => c.listPlace.Add(_Place(f)));
 		m_hashHandler["movetofield"] = f => _Action(f, c =>
 		{
@@ -295,8 +296,8 @@ public partial class GameServer
 			c.nMoney = int.Parse(form["money"]);
 		if (form.ContainsKey("cash"))
 			c.nCash = int.Parse(form["cash"]);
-		if (form.ContainsKey("socialpoint"))
-			c.nSP = int.Parse(form["socialpoint"]);
+		if (form.ContainsKey("socialpoint") || form.ContainsKey("social"))
+			c.nSP = int.Parse(form.ContainsKey("socialpoint") ? form["socialpoint"] : form["social"]);
 		if (form.ContainsKey("helppoint"))
 			c.nHelp = int.Parse(form["helppoint"]);
 		if (form.ContainsKey("recommendpoint"))
@@ -387,7 +388,7 @@ public partial class GameServer
 				continue;
 			// The view: chairs are sprites of two directions (id_0_000, id_1_000), walls mask images,
 			// everything else a plain image named by the id (PFMgrInterior.AddMap, EVDAZOMap.Add*).
-			entries[strFolder + "/" + nId] = _Prefab(nId.ToString(), 1 == nType ? 0 : 4 == nType ? 1 : 3, nId.ToString(), 0 == nMask ? "" : nMask.ToString());
+			entries[strFolder + "/" + nId] = 14 == nType ? _PotsPrefab(nId) : _Prefab(nId.ToString(), 1 == nType ? 0 : 4 == nType ? 1 : 3, nId.ToString(), 0 == nMask ? "" : nMask.ToString());
 			if (1 == nType)
 			{
 				texture(strFolder + "/" + nId + "_0_000");
@@ -397,7 +398,6 @@ public partial class GameServer
 				texture(strFolder + "/" + nId);
 			if (14 == nType)
 			{
-				entries[strFolder + "/" + nId] = _PotsPrefab(nId);
 				texture(strFolder + "/" + nId + "_0_0");
 				texture(strFolder + "/" + nId + "_1_0");
 			}
@@ -436,9 +436,9 @@ public partial class GameServer
 	/// <summary>
 	/// One object in the byte form EVDAZOPrefab2Package.Data2GameObject reads: parent (-1 for the root),
 	/// name, layer, position, rotation, scale, the layer type (0 sprite, 1 mask, 3 image) and its fields,
-	/// the number of children that follow it.
+	/// and no children.
 	/// </summary>
-	static byte[] _Prefab(string strName, int nType, string strSprite, string strMask, int nParent = -1, float fX = 0, float fY = 0, int nChildren = 0)
+	static byte[] _Prefab(string strName, int nType, string strSprite, string strMask, int nParent = -1, float fX = 0, float fY = 0)
 	{
 		MemoryStream ms = new MemoryStream();
 		BinaryWriter bw = new BinaryWriter(ms);
@@ -466,7 +466,7 @@ public partial class GameServer
 				str(strMask);
 			bw.Write(0);								// flip
 		}
-		bw.Write(nChildren);
+		bw.Write(0);									// children
 		return ms.ToArray();
 	}
 

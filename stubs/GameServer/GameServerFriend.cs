@@ -36,7 +36,7 @@ public partial class GameServer
 
 	void _AddFriendHandlers()
 	{
-		// Four values per character: index, nickname, exp, food mastery (neither is kept yet: 0).
+		// Four values per character: index, nickname, exp, food mastery (not kept: 0).
 		m_hashHandler["nicknamesearch"] = f =>
 		{
 			string strIndex = m_hashChar.FirstOrDefault(p => p.Value.strNick == f["nickname"] && p.Key != f["charidx"]).Key;
@@ -45,7 +45,8 @@ public partial class GameServer
 		m_hashHandler["friendidxsearch"] = f => m_hashChar.ContainsKey(f["friendidx"]) ? _Chars(1, new[] { f["friendidx"] }) : Reply(301);
 		m_hashHandler["recommendsearch"] = f =>
 		{
-			// Exp is not kept, so every other character is in range.
+			// Every other character: the client's exp range (from the totals of ten levels below and
+			// above) starts at level 1's whole exp, which a new character has not reached.
 			List<string> list = m_hashChar.Keys.Where(s => s != f["charidx"]).ToList();
 			return _Chars(list.Count, list);
 		};
@@ -62,13 +63,11 @@ public partial class GameServer
 		}) : Reply(301);
 		m_hashHandler["frienddel"] = f => _Action(f, c => c.listFriend.Remove(f["friendidx"]));
 
-		// A friend's shop: each load answers what the owner's own load gives (empty where that load
-		// is not served).
+		// A friend's shop: each load answers what the owner's own load gives.
 		foreach ((string strOther, string strOwn) in new[] { ("otherinteriorinfo", "interiorinfo"), ("othermaintoolinfo", "maintoolinfo"),
 			("othersubtoolinfo", "cooktoolinfo"), ("otherfoodinfo", "foodinfo"), ("othersaladbarinfo", "saladbarinfo"), ("otherautomatinfo", "automatinfo"),
 			("othercropsinfo", "cropsinfo"), ("othernpcinfo", "npcinfo"), ("othersocialmarketinfo", "socialmarketinfo"), ("othercompletequestinfo", "completequestinfo") })
-			m_hashHandler[strOther] = f => m_hashHandler.TryGetValue(strOwn, out Func<Dictionary<string, string>, string> own)
-				? own(new Dictionary<string, string>(f) { ["charidx"] = f["friendidx"] }) : Reply(101);
+			m_hashHandler[strOther] = f => m_hashHandler[strOwn](new Dictionary<string, string>(f) { ["charidx"] = f["friendidx"] });
 		m_hashHandler["likeit"] = f => _Action(f, c => m_hashChar[f["friendidx"]].nLiked++);
 		// Help on a friend's vending machine, oven, station or plant: it shows its helper until the owner
 		// takes the help (the init request, with the new amount, time or the food the help gave).
@@ -124,8 +123,7 @@ public partial class GameServer
 			item[2] = f["charidx"];
 			c.hashFood[int.Parse(f["itemid"])] = int.Parse(f["amount"]);
 		});
-		m_hashHandler["marketitemget"] = f => _Action(f, c => c.hashMarket.Remove(f["slot"]));
-		m_hashHandler["marketitemdel"] = f => _Action(f, c => c.hashMarket.Remove(f["slot"]));
+		m_hashHandler["marketitemget"] = m_hashHandler["marketitemdel"] = f => _Action(f, c => c.hashMarket.Remove(f["slot"]));
 
 		// Sales (guests, seat guide, mini games) count for this week's ranking.
 		foreach (string s in new[] { "foodsalesvolume", "sitesalesvolume", "gamesalesvolume" })
@@ -154,7 +152,7 @@ public partial class GameServer
 
 	string _Chars(int nAmount, IEnumerable<string> indexes)
 	{
-		return Reply(101, nAmount, indexes.SelectMany(s => new object[] { s, m_hashChar[s].strNick, 0, 0 }).ToArray());
+		return Reply(101, nAmount, indexes.SelectMany(s => new object[] { s, m_hashChar[s].strNick, m_hashChar[s].nExp, 0 }).ToArray());
 	}
 
 	/// <summary>

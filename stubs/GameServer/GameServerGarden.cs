@@ -50,11 +50,10 @@ public partial class GameServer
 				c.hashInven[int.Parse(f["itemid"])] = int.Parse(f["amount"]);
 		});
 		// data: {"id":[pot..],"pos":[pos..]} and for a harvest also "food"/"amount", the totals in stock.
-		m_hashHandler["cropharvest"] = f => _Action(f, c => _Crops(c, f, true));
-		m_hashHandler["cropdrop"] = f => _Action(f, c => _Crops(c, f, true));
+		m_hashHandler["cropharvest"] = m_hashHandler["cropdrop"] = f => _Action(f, c => _Crops(c, f, true));
 		m_hashHandler["croprecycle"] = f => _Action(f, c => _Crops(c, f, false));
 
-		m_hashHandler["socialpointupdate"] = f => _Action(f, c => c.nSP = int.Parse(f["socialpoint"]));
+		m_hashHandler["socialpointupdate"] = f => _Action(f, c => { });		// the total social points: _Action keeps them
 
 		// The freezer: a dropped material leaves the stock; the amount raise is kept for charinfo.
 		m_hashHandler["foodinvenitemdrop"] = f => _Action(f, c => c.hashFood.Remove(int.Parse(f["itemid"])));

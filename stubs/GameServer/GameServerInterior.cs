@@ -1,6 +1,6 @@
 // Stands in for the game server's interior requests beyond buying, placing, moving and storing (in
-// GameServer.cs): exchanges, tile swaps, all placement, extending the shop, the interior inventory
-// and action points. Each keeps in the character what a later interiorinfo or interiorinveninfo
+// GameServer.cs): exchanges, tile swaps, all placement, extending the shop, selling from the
+// interior inventory. Each keeps in the character what a later interiorinfo or interiorinveninfo
 // must show, from the request and the tables (Item.xml for item types, Config.xml for the tiles an
 // extension lays).
 using System;

@@ -66,7 +66,12 @@ public partial class GameServer
 			List<PeriodInterior> list = _Char(f).listPeriodInterior;
 			return Reply(101, list.Count, list.SelectMany(p => new object[] { p.strIndex, p.nItemID, p.nPlaceIndex, p.strDate }).ToArray());
 		};
-		// A placed period interior goes back to storage and its place is cleared.
+		// A stored period interior is placed, and a placed one goes back to storage and its place is cleared.
+		m_hashHandler["movetofieldperiod"] = f => _Action(f, c =>
+		{
+			c.listPeriodInterior.First(p => p.strIndex == f["index"]).nPlaceIndex = int.Parse(f["itemidx"]);
+			c.listPlace.Add(_Place(f));
+		});
 		m_hashHandler["moveperiodinterior"] = f => _Action(f, c =>
 		{
 			c.listPeriodInterior.First(p => p.strIndex == f["index"]).nPlaceIndex = 0;

@@ -21,6 +21,7 @@ public partial class GameServer
 	{
 		public List<Mail> listMail = new List<Mail>();
 		public HashSet<string> setCoupon = new HashSet<string>();
+		public int nReview;		// 1 once the review is written (charinfo)
 	}
 
 	void _AddMailHandlers()
@@ -56,7 +57,7 @@ public partial class GameServer
 		};
 		m_hashHandler["share"] = f => _Action(f, c => send(c, xEvents.Element("Share")));
 		m_hashHandler["pushevent"] = f => _Action(f, c => send(c, xEvents.Element("PushEvent")));
-		m_hashHandler["updatereview"] = f => _Action(f, c => { });
+		m_hashHandler["updatereview"] = f => _Action(f, c => c.nReview = 1);
 
 		m_hashHandler["nickupdate"] = f =>
 		{

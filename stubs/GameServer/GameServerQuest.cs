@@ -42,8 +42,7 @@ public partial class GameServer
 
 		// Always three daily quests of four values (PFWebRecvQueue.DailyQuestInfoSuccess).
 		m_hashHandler["dailyquestinfo"] = f => Reply(101, 0, _Char(f).arrayDaily.SelectMany(a => a.Cast<object>()).ToArray());
-		m_hashHandler["dailyquestupdate"] = f => _Action(f, c => _DailyCounts(c, f));
-		m_hashHandler["dailyquestcompletecash"] = f => _Action(f, c => _DailyCounts(c, f));
+		m_hashHandler["dailyquestupdate"] = m_hashHandler["dailyquestcompletecash"] = f => _Action(f, c => _DailyCounts(c, f));
 		m_hashHandler["dailyquestcomplete"] = f => _Action(f, c =>
 		{
 			for (int i = 0; i < 3; ++i)
@@ -81,12 +80,11 @@ public partial class GameServer
 		return int.Parse(form[strKey]);
 	}
 
-	/// <summary>A reward sends the totals after it: exp, action points, social points (money and cash go through _Action).</summary>
+	/// <summary>A reward sends the totals after it: exp and action points (money, cash and social points go through _Action).</summary>
 	static void _Reward(Character c, Dictionary<string, string> form)
 	{
 		c.nExp = _Int(form, "exp");
 		c.nAP = _Int(form, "action");
-		c.nSP = _Int(form, "social");
 	}
 
 	/// <summary>The daily quests' counts; the name of the first quest's second count is as the client spells it.</summary>

@@ -11,12 +11,6 @@ public partial class GameServer
 		public Dictionary<int, TableFood> hashTable = new Dictionary<int, TableFood>();	// by the table's item index
 	}
 
-	/// <summary>The food on this character's tables, as the next foodinfo load gives it.</summary>
-	public Dictionary<int, TableFood> Tables(string strCharIndex)
-	{
-		return m_hashChar[strCharIndex].hashTable;
-	}
-
 	void _AddServeHandlers()
 	{
 		// Three values per table: item index, food id, amount.
@@ -28,8 +22,6 @@ public partial class GameServer
 		// A sale sends what stays on the table; a quick sale and clearing empty it.
 		m_hashHandler["foodsale"] = f => _Action(f, c => c.hashTable[int.Parse(f["itemidx"])].nAmount = int.Parse(f["amount"]));
 		m_hashHandler["foodwholesale"] = m_hashHandler["fooddrop"] = f => _Action(f, c => c.hashTable.Remove(int.Parse(f["itemidx"])));
-		// Sales, seat-guide tips, skills: the money after them.
-		m_hashHandler["foodsalesvolume"] = m_hashHandler["sitesalesvolume"] = f => _Action(f, c => { });
 		// The truck takes up to nine from a table for an action point.
 		m_hashHandler["delivery"] = f => _Action(f, c =>
 		{

@@ -1,5 +1,5 @@
 // Stands in for the game server: staff (hire and its refresh time), trades with passers-by, and the
-// points a mini game's reward or a skill adds to the character.
+// food a chef's skill takes from an oven.
 using System.Collections.Generic;
 
 public partial class GameServer
@@ -42,8 +42,5 @@ public partial class GameServer
 		});
 		// A chef's skill hands food of the other oven to a guest: what that oven holds now.
 		m_hashHandler["maincookamount"] = f => _Action(f, c => c.hashMainCook[int.Parse(f["itemidx"])].nAmount = int.Parse(f["amount"]));
-		// A mini game's sales; money and cash are taken by _Action (moneyupdate, actionpoint and
-		// socialpointupdate: GameServerItemShop.cs, GameServerGarden.cs).
-		m_hashHandler["gamesalesvolume"] = f => _Action(f, c => { });
 	}
 }

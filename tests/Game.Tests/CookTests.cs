@@ -13,11 +13,7 @@ public class CookTests
 	/// <summary>Signs in again as the same SDK user: a fresh game that loads the character from the server.</summary>
 	static void EnterAgain()
 	{
-		Assert.True(Play.Frames(() => PFWebMgr.Inst.isEmptyPeer, 10f), "requests answered");
-		Assert.Empty(Player.Errors);
-		Play.StartToLogin(E_LOGIN.UC);
-		HostCommands.Run("tap [UI]/DlgLogin/UC/BtnLogin");
-		Assert.True(Play.Frames(() => Application.loadedLevelName == "SceneInterior" && PFMgr.Inst.enabled && !SIX.QUADELORMgr.Inst.load, 60f), "shop");
+		Play.ReEnterShop();
 		Play.Frames(() => false, 1f);
 	}
 
@@ -28,14 +24,6 @@ public class CookTests
 		Play.Run("tap [UI]/" + strDialog + "/Info/List/Grid" + (strDialog.StartsWith("DlgMain_") ? "0/" : "/") + nFoodID);
 		Play.Run("tap [UI]/" + strDialog + "/Info/List/Grid" + (strDialog.StartsWith("DlgMain_") ? "0/" : "/") + nFoodID + "/BtnStart");
 		Assert.True(Play.Frames(() => !Play.Active("[UI]/" + strDialog), 15f), strDialog + " closes");
-	}
-
-	/// <summary>The game's message popup shows this text; its OK closes it.</summary>
-	static void Message(string strTextID)
-	{
-		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgPopupSocialShopMsgOK"), 2f), strTextID);
-		Assert.Contains(PFXmlMgr.Inst.m_xmlText.GetText(strTextID), HostCommands.Show());
-		Play.Run("tap [UI]/DlgPopupSocialShopMsgOK/OK/BtnOK");
 	}
 
 	static S_MainFood Oven(int nItemIndex)
@@ -108,7 +96,7 @@ public class CookTests
 		Play.Run("tap [Map]/Furniture/6000_6_1");
 		Play.Run("tap [UI]/DlgMain_Pizza/Info/List/Grid0/1001");
 		Play.Run("tap [UI]/DlgMain_Pizza/Info/List/Grid0/1001/BtnStart");
-		Message("TEXT_POPUP_LACK_MATERIAL");
+		Play.CloseSocialMessage("TEXT_POPUP_LACK_MATERIAL");
 		Assert.Equal(0, Oven(PIZZA_OVEN).nFoodID);
 		Assert.Equal(1, PFMgr.Inst.m_FoodInven.FindItemAmount(TOMATO));
 		Play.Run("tap [UI]/DlgMain_Pizza/BtnClose");
@@ -143,7 +131,7 @@ public class CookTests
 		Assert.True(PFUIDataMgr.dlgPizza.m_RadioTab.listToggle[2].islock);
 		Play.Run("tap [UI]/DlgMain_Pizza/Info/BtnUpgrade");
 		Play.Run("tap [UI]/DlgPopupUpgrade/BtnYes");
-		Message("TEXT_POPUP_UPGRADE_REQ_LV");
+		Play.CloseSocialMessage("TEXT_POPUP_UPGRADE_REQ_LV");
 		Assert.Equal(550, PFMgr.Inst.m_User.money);
 		Play.Run("tap [UI]/DlgMain_Pizza/BtnClose");
 

@@ -87,14 +87,14 @@ public class FriendTests
 			Register();
 		Play.Run("tap [UI]/DlgSocialShop/List/Grid/" + CHEESE);
 		Play.Run("tap [UI]/DlgSocialShop/List/Grid/" + CHEESE + "/OverLap/BtnReg");
-		CloseSocialMessage("TEXT_POPUP_SOCIAL_FULL");
+		Play.CloseSocialMessage("TEXT_POPUP_SOCIAL_FULL");
 
 		// The buyer's stock of 6 takes two of the owner's 1 before it is full (8).
 		EnterWithCheese("buyer" + DateTime.Now.Ticks);
 		Social("BtnFriend");
 		Play.Run("type [UI]/DlgSocialFriend/Search nobody" + DateTime.Now.Ticks);
 		Play.Run("tap [UI]/DlgSocialFriend/BtnSearch");
-		CloseSocialMessage("TEXT_POPUP_NO_FRIEND");
+		Play.CloseSocialMessage("TEXT_POPUP_NO_FRIEND");
 		Play.Run("tap [UI]/DlgSocialFriend/BtnClose");
 		Social("BtnFriend");
 		AddFriend(strOwner);
@@ -114,7 +114,7 @@ public class FriendTests
 			if (i < 2)
 				Play.Run("tap [UI]/DlgPopupSocialShopMsg/BtnYes");
 		}
-		CloseSocialMessage("TEXT_POPUP_STOCK_FULL");
+		Play.CloseSocialMessage("TEXT_POPUP_STOCK_FULL");
 		Assert.Equal(8, PFMgr.Inst.m_FoodInven.FindItemAmount(CHEESE));
 
 		// Collecting the second slot by a tap leaves every slot at its own place.
@@ -148,10 +148,10 @@ public class FriendTests
 
 		// A week's sales (as a seat guide pays them), then the week is over.
 		PFWebSendChar.SeatGuideMoney(PFMgr.Inst.m_User.money, 1000000);
-		Assert.True(Play.Frames(() => 0 < Play.Server.Char(PFMgr.Inst.m_Account.strIndex).nSales, 5f));
+		Assert.True(Play.Frames(() => 0 < Play.Kept.nSales, 5f));
 		OpenRanking(2);
 		Assert.Equal(1000000ul, PFMgr.Inst.m_rankSales.myScore);
-		Play.Server.Char(PFMgr.Inst.m_Account.strIndex).dateWeek -= TimeSpan.FromDays(7);
+		Play.Kept.dateWeek -= TimeSpan.FromDays(7);
 		Play.LoadShop(strUser);
 		Social("BtnFriend");
 		Assert.False(Play.Active("[UI]/DlgSocialFriend/List/Grid/0"));
@@ -181,7 +181,7 @@ public class FriendTests
 	static void EnterWithCheese(string strUser)
 	{
 		Play.EnterShop(strUser);
-		Play.Server.Char(PFMgr.Inst.m_Account.strIndex).hashFood[CHEESE] = 6;
+		Play.Kept.hashFood[CHEESE] = 6;
 		Play.LoadShop(strUser);
 	}
 
@@ -223,14 +223,5 @@ public class FriendTests
 		Social("BtnRanking");
 		Play.Run("tap [UI]/DlgRanking/Tab/" + nTab);
 		Assert.True(Play.Frames(() => !Play.Active("[UI]/DlgWaitState"), 5f));
-	}
-
-	/// <summary>The social shop's message popup shows this text; its OK closes it.</summary>
-	static void CloseSocialMessage(string strTextID)
-	{
-		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgPopupSocialShopMsgOK"), 5f));
-		Assert.Contains(PFXmlMgr.Inst.m_xmlText.GetText(strTextID), HostCommands.Show());
-		Play.Run("tap [UI]/DlgPopupSocialShopMsgOK/OK/BtnOK");
-		Assert.False(Play.Active("[UI]/DlgPopupSocialShopMsgOK"));
 	}
 }

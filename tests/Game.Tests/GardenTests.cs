@@ -11,20 +11,15 @@ public class GardenTests
 {
 	const int TOMATO_SEED = 15000, TOMATO = 101;
 
-	static GameServer.Character Char
-	{
-		get { return Play.Server.Char(PFMgr.Inst.m_Account.strIndex); }
-	}
-
 	/// <summary>A crop as the server keeps it: pot, unit, state, and its time this many seconds from now.</summary>
 	static void Crop(int nPot, int nPos, E_PLANT_STATE eState, int nSeconds)
 	{
-		Char.listCrop.Add(new GameServer.Crop { nPot = nPot, nPos = nPos, nPlantID = TOMATO_SEED, nState = (int)eState, strDate = DateTime.UtcNow.AddSeconds(nSeconds).ToString("yyyy-MM-dd HH:mm:ss") });
+		Play.Kept.listCrop.Add(new GameServer.Crop { nPot = nPot, nPos = nPos, nPlantID = TOMATO_SEED, nState = (int)eState, strDate = DateTime.UtcNow.AddSeconds(nSeconds).ToString("yyyy-MM-dd HH:mm:ss") });
 	}
 
 	static GameServer.Crop ServerCrop(int nPot, int nPos)
 	{
-		return Char.listCrop.Find(c => c.nPot == nPot && c.nPos == nPos);
+		return Play.Kept.listCrop.Find(c => c.nPot == nPot && c.nPos == nPos);
 	}
 
 	/// <summary>Leaves the shop and loads it again from the server (the game's own way home), then shows the garden.</summary>
@@ -52,18 +47,18 @@ public class GardenTests
 		Play.Run("tap [UI]/DlgPlantState_60_1");
 		Assert.True(Play.Active("[UI]/DlgPopupPlantHarvest"));
 		Play.Run("tap [UI]/DlgPopupPlantHarvest/BtnHarvest");
-		Assert.True(Play.Frames(() => 8 == Char.hashFood.GetValueOrDefault(TOMATO), 5f), "cropharvest puts the harvest into stock");
+		Assert.True(Play.Frames(() => 8 == Play.Kept.hashFood.GetValueOrDefault(TOMATO), 5f), "cropharvest puts the harvest into stock");
 		Assert.Equal((int)E_PLANT_STATE.Sprout, ServerCrop(60, 1).nState);
 
 		Play.Run("tap [UI]/DlgPlantProgress_61_0");
 		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
-		Assert.True(Play.Frames(() => 9 == Char.nCash, 5f), "cropreducetime pays cash");
+		Assert.True(Play.Frames(() => 9 == Play.Kept.nCash, 5f), "cropreducetime pays cash");
 
 		// A seed bought on the shop's plant tab goes into the next empty unit through the plant edit view.
-		int nMoney = Char.nMoney;
+		int nMoney = Play.Kept.nMoney;
 		foreach (string strPath in new[] { "DlgMainUI/BtnShop", "DlgItemShop/Tab2F/3", "DlgItemShop/List2F/Grid/15000/BG", "DlgItemShop/List2F/Grid/15000/BtnBuy", "DlgEditPlantBuy/BtnOk" })
 			Play.Run("tap [UI]/" + strPath);
-		Assert.True(Play.Frames(() => TOMATO_SEED == ServerCrop(60, 2)?.nPlantID && nMoney - 10 == Char.nMoney, 5f), "cropplant");
+		Assert.True(Play.Frames(() => TOMATO_SEED == ServerCrop(60, 2)?.nPlantID && nMoney - 10 == Play.Kept.nMoney, 5f), "cropplant");
 
 		Reenter();
 		Assert.Equal(8, PFMgr.Inst.m_FoodInven.FindItemAmount(TOMATO));
@@ -85,28 +80,28 @@ public class GardenTests
 		Assert.Contains("40" + PFXmlMgr.Inst.m_xmlText.GetText("TEXT_POPUP_LACK_CASH"), HostCommands.Show());
 		Play.Run("tap [UI]/DlgPopupSocialShopMsgOK/OK/BtnOK");
 		Play.Run("tap [UI]/DlgPopupFoodInvenIncAmount/BtnNo");
-		Assert.Equal(0, Char.nIncAmount);
+		Assert.Equal(0, Play.Kept.nIncAmount);
 
 		// Three more slots for the starter's cash.
 		Play.Run("tap [UI]/DlgInventory/Popup/Overlap2");
 		Play.Run("tap [UI]/DlgPopupAddInven/BtnOpen");
 		Play.Run("tap [UI]/DlgPopupAddInvenMsg/BtnYes");
-		Assert.True(Play.Frames(() => 9 == Char.nSlots, 5f), "foodinvenslotextend");
+		Assert.True(Play.Frames(() => 9 == Play.Kept.nSlots, 5f), "foodinvenslotextend");
 		Play.Run("tap [UI]/DlgPopupRewardUnlock/BtnYes");
 
 		// The tomatoes go.
 		Play.Run("tap [UI]/DlgInventory/Popup/Grid/Slot_00");
 		Play.Run("tap [UI]/DlgPopupInvenItem/BtnRemove");
 		Play.Run("tap [UI]/DlgPopupInvenItem/BtnYes");
-		Assert.True(Play.Frames(() => !Char.hashFood.ContainsKey(TOMATO), 5f), "foodinvenitemdrop");
+		Assert.True(Play.Frames(() => !Play.Kept.hashFood.ContainsKey(TOMATO), 5f), "foodinvenitemdrop");
 
 		// With cash the amounts rise, and all of it stands after coming back.
-		Char.nCash = 60;
+		Play.Kept.nCash = 60;
 		Reenter();
 		Play.Run("tap [UI]/DlgInventory/Popup/BtnBG");
 		Play.Run("tap [UI]/DlgInventory/Popup/BtnIncAmount");
 		Play.Run("tap [UI]/DlgPopupFoodInvenIncAmount/BtnYes");
-		Assert.True(Play.Frames(() => 50 == Char.nIncAmount && 10 == Char.nCash, 5f), "foodinvenincamount");
+		Assert.True(Play.Frames(() => 50 == Play.Kept.nIncAmount && 10 == Play.Kept.nCash, 5f), "foodinvenincamount");
 		Reenter();
 		Assert.Equal(9, PFMgr.Inst.m_FoodInven.activeslot);
 		Assert.Equal(50, PFMgr.Inst.m_FoodInven.incAmount);
@@ -119,19 +114,19 @@ public class GardenTests
 	{
 		Play.EnterShop("tank" + DateTime.Now.Ticks);
 		// A water cooler whose time has run (value2 at its ItemUse nData3), and a crop that needs water.
-		Char.listPeriod.Add(new GameServer.PeriodItem { nType = (int)E_ITEM_USE.SpringCooler, nValue1 = 0, nValue2 = 1, strDate = DateTime.UtcNow.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss") });
+		Play.Kept.listPeriod.Add(new GameServer.PeriodItem { nType = (int)E_ITEM_USE.SpringCooler, nValue1 = 0, nValue2 = 1, strDate = DateTime.UtcNow.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss") });
 		Crop(60, 0, E_PLANT_STATE.Sprout, -40);
-		Char.nAP = 10;		// room for an action point reward
-		int nAP = Char.nAP, nMoney = Char.nMoney, nSP = Char.nSP;
+		Play.Kept.nAP = 10;		// room for an action point reward
+		int nAP = Play.Kept.nAP, nMoney = Play.Kept.nMoney, nSP = Play.Kept.nSP;
 		Reenter();
 
 		// The cooler waters the crop by itself and fills the tank.
-		Assert.True(Play.Frames(() => (int)E_PLANT_STATE.Grow == ServerCrop(60, 0).nState && 1 == Char.listPeriod[0].nValue1, 5f), "watered by the cooler");
+		Assert.True(Play.Frames(() => (int)E_PLANT_STATE.Grow == ServerCrop(60, 0).nState && 1 == Play.Kept.listPeriod[0].nValue1, 5f), "watered by the cooler");
 		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgWaterTankState_90"), 3f), "full tank");
 		Play.Run("tap [UI]/DlgWaterTankState_90");
 		// The roll runs for three seconds; then the reward is paid (or the rainbow goes over a pot) and the tank starts again.
-		Assert.True(Play.Frames(() => 0 == Char.listPeriod[0].nValue1, 8f), "tank emptied");
-		Assert.True(Play.Frames(() => Char.nAP > nAP || Char.nMoney > nMoney || Char.nSP > nSP || PFUIDataMgr.dlgRainbow.gameObject.activeSelf, 2.5f), "one reward");
+		Assert.True(Play.Frames(() => 0 == Play.Kept.listPeriod[0].nValue1, 8f), "tank emptied");
+		Assert.True(Play.Frames(() => Play.Kept.nAP > nAP || Play.Kept.nMoney > nMoney || Play.Kept.nSP > nSP || PFUIDataMgr.dlgRainbow.gameObject.activeSelf, 2.5f), "one reward");
 		Assert.Empty(Player.Errors);
 	}
 
@@ -146,14 +141,14 @@ public class GardenTests
 		// Two spoiled crops open the list with the tapped one picked: recycling it costs one cash.
 		Play.Run("tap [UI]/DlgPlantState_60_0");
 		Play.Run("tap [UI]/DlgPopupRecycleList/BtnRecycle");
-		Assert.True(Play.Frames(() => 9 == Char.nCash, 5f), "croprecycle");
+		Assert.True(Play.Frames(() => 9 == Play.Kept.nCash, 5f), "croprecycle");
 		Assert.Equal((int)E_PLANT_STATE.Decay, ServerCrop(60, 1).nState);
 
 		// The other goes and starts again as a sprout.
 		Play.Run("tap [UI]/DlgPlantState_60_1");
 		Play.Run("tap [UI]/DlgPopupRecycleList/BtnRemove");
 		Assert.True(Play.Frames(() => (int)E_PLANT_STATE.Sprout == ServerCrop(60, 1).nState, 5f), "cropdrop");
-		Assert.Equal(9, Char.nCash);
+		Assert.Equal(9, Play.Kept.nCash);
 		Assert.Empty(Player.Errors);
 	}
 }

@@ -6,7 +6,6 @@ extern alias server;
 using System;
 using UnityEngine;
 using Xunit;
-using Character = server::GameServer.Character;
 
 [Collection("Player")]
 public class ItemShopTests
@@ -19,12 +18,6 @@ public class ItemShopTests
 		Play.Run("tap " + GRID + nItemID + "/BG");
 		Play.Run("tap " + GRID + nItemID + "/BtnBuy");
 		Play.Run("tap [UI]/DlgPopupItemBuy/BtnYes");
-	}
-
-	/// <summary>The character as the server keeps it.</summary>
-	static Character Kept()
-	{
-		return Play.Server.Char(PFMgr.Inst.m_Account.strIndex);
 	}
 
 	/// <summary>Runs frames with the game's clock (the server's time it keeps) moved this far on, until done.</summary>
@@ -48,14 +41,14 @@ public class ItemShopTests
 		Play.Run("tap [UI]/DlgPopupShopBuyMsg/BtnUse");
 		Assert.Contains("Food Shield is on.", HostCommands.Show());
 		Assert.Equal(E_ItemPeriod_State.HaveItem, PFMgr.Inst.m_ItemPeirod.IsHaveItem(E_ITEM_USE.SaveDecayFood));
-		Assert.True(Play.Frames(() => 1 == Kept().listPeriod.Count, 5f), "perioditemupdate");
-		Assert.Equal(9, Kept().nCash);
+		Assert.True(Play.Frames(() => 1 == Play.Kept.listPeriod.Count, 5f), "perioditemupdate");
+		Assert.Equal(9, Play.Kept.nCash);
 		Play.Run("tap [UI]/DlgPopupItemPeriodMsg/BtnConfirm");
 		PFUIDataMgr.dlgItemPeriod.gameObject.SetActive(true);		// what the smartphone's state bubble opens
 		Play.Frames(() => false, 0.3f);
 		Assert.Contains("LabelName: Food Shield", HostCommands.Show());
 
-		Assert.True(Later(61, () => 0 == Kept().listPeriod.Count), "perioditemdelete");
+		Assert.True(Later(61, () => 0 == Play.Kept.listPeriod.Count), "perioditemdelete");
 		Assert.Contains("Food Shield has run out.", HostCommands.Show());
 		Assert.Null(PFMgr.Inst.m_ItemPeirod.Find((int)E_ITEM_USE.SaveDecayFood));
 		Assert.Equal(0, PFUIDataMgr.dlgItemPeriod.uiGrid.transform.childCount);
@@ -94,11 +87,11 @@ public class ItemShopTests
 		Assert.Equal(nSlots + 1, PFMgr.Inst.m_FoodInven.activeslot);
 		Assert.Equal(nMoney + 1000, PFMgr.Inst.m_User.money);
 		Assert.Equal(2, PFMgr.Inst.m_User.cash);
-		Assert.True(Play.Frames(() => nMoney + 1000 == Kept().nMoney, 5f), "moneyupdate");
-		Assert.Equal(3, Kept().hashInven[400500]);
-		Assert.Equal(1, Kept().hashInven[403000]);
-		Assert.Equal(nSlots + 1, Kept().nSlots);
-		Assert.Equal(2, Kept().nCash);
+		Assert.True(Play.Frames(() => nMoney + 1000 == Play.Kept.nMoney, 5f), "moneyupdate");
+		Assert.Equal(3, Play.Kept.hashInven[400500]);
+		Assert.Equal(1, Play.Kept.hashInven[403000]);
+		Assert.Equal(nSlots + 1, Play.Kept.nSlots);
+		Assert.Equal(2, Play.Kept.nCash);
 
 		Buy(400000);
 		Assert.Contains("1 cash short.", HostCommands.Show());
@@ -131,7 +124,7 @@ public class ItemShopTests
 		}
 		Play.CloseMessage("TEXT_CHARGE_CASH");
 		Assert.Equal(70, PFMgr.Inst.m_User.cash);
-		Assert.True(Play.Frames(() => 70 == Kept().nCash, 5f), "moneyupdate");
+		Assert.True(Play.Frames(() => 70 == Play.Kept.nCash, 5f), "moneyupdate");
 		Assert.Empty(Player.Errors);
 	}
 
@@ -140,13 +133,13 @@ public class ItemShopTests
 	{
 		Play.EnterShop("itemshop" + DateTime.Now.Ticks);
 		// The starter's chair (item index 3) as a period interior, as a reward leaves one; the shop loads it again.
-		Kept().listPeriodInterior.Add(new server::GameServer.PeriodInterior { strIndex = "1", nItemID = 1000, nPlaceIndex = 3, strDate = DateTime.Now.AddMinutes(10).ToString("yyyy-MM-dd HH:mm:ss") });
+		Play.Kept.listPeriodInterior.Add(new server::GameServer.PeriodInterior { strIndex = "1", nItemID = 1000, nPlaceIndex = 3, strDate = DateTime.Now.AddMinutes(10).ToString("yyyy-MM-dd HH:mm:ss") });
 		PFMgr.Inst.ChangeView("SceneWebLoading", false);
 		Assert.True(Play.Frames(() => Application.loadedLevelName == "SceneInterior" && PFMgr.Inst.enabled && !SIX.QUADELORMgr.Inst.load, 60f), "shop again");
 		Assert.True(PFMgr.Inst.m_ItemPeirod.IsInterior(3));
 
-		Assert.True(Later(601, () => !Kept().listPlace.Exists(p => 3 == p.nItemIndex)), "moveperiodinterior");
-		Assert.Equal(0, Kept().listPeriodInterior[0].nPlaceIndex);
+		Assert.True(Later(601, () => !Play.Kept.listPlace.Exists(p => 3 == p.nItemIndex)), "moveperiodinterior");
+		Assert.Equal(0, Play.Kept.listPeriodInterior[0].nPlaceIndex);
 		Assert.False(PFMgr.Inst.m_ItemPeirod.IsInterior(3));
 
 		// Thrown away from storage, as the interior inventory's delete opens it.
@@ -154,7 +147,7 @@ public class ItemShopTests
 		PFUIDataMgr.dlgPopupPeriodItemDelete.uiShow.show = true;
 		Play.Run("tap [UI]/DlgPopupPeriodItemDelete/BtnYes");
 		Assert.Empty(PFMgr.Inst.m_ItemPeirod.listInterior);
-		Assert.True(Play.Frames(() => 0 == Kept().listPeriodInterior.Count, 5f), "deleteperiodinterior");
+		Assert.True(Play.Frames(() => 0 == Play.Kept.listPeriodInterior.Count, 5f), "deleteperiodinterior");
 		Assert.Empty(Player.Errors);
 	}
 }

@@ -2,23 +2,16 @@
 // stand-in: a coupon's gift comes by mail and lands where it belongs, a wrong coupon gives the game's
 // message, a nickname or photo is kept and a taken name refused, options stand at the next start, and
 // the server's event list, the help table and the recipe book show.
-extern alias server;
 using System;
 using System.IO;
 using System.Net.Http;
 using UnityEngine;
 using Xunit;
-using Character = server::GameServer.Character;
 
 [Collection("Player")]
 public class MailTests
 {
 	const string CODE = "GIFTCHAIR0000001";		// events.xml's coupon; the game adds the dashes
-
-	static Character Kept()
-	{
-		return Play.Server.Char(PFMgr.Inst.m_Account.strIndex);
-	}
 
 	static void OpenOptions()
 	{
@@ -63,8 +56,8 @@ public class MailTests
 		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgPopupGetItem"), 5f), "get item");
 		Assert.Contains("LabelEmpty: No mail.", HostCommands.Show());
 		Assert.Equal(1, PFMgr.Inst.m_Interior.FindInvenItemAmount(1001));
-		Assert.True(Play.Frames(() => 0 == Kept().listMail.Count, 5f), "getmail");
-		Assert.Equal(1, Kept().hashInven[1001]);
+		Assert.True(Play.Frames(() => 0 == Play.Kept.listMail.Count, 5f), "getmail");
+		Assert.Equal(1, Play.Kept.hashInven[1001]);
 	}
 
 	[Fact]
@@ -81,7 +74,7 @@ public class MailTests
 		Play.CloseMessage("TEXT_COUPON_REWARD_SUCCESS");
 		Coupon(CODE);
 		Play.CloseMessage("TEXT_COUPON_NUMBER_FAIL");
-		Assert.Single(Kept().listMail);
+		Assert.Single(Play.Kept.listMail);
 		Assert.Empty(Player.Errors);
 	}
 
@@ -95,7 +88,7 @@ public class MailTests
 		Play.EnterShop(strUser);
 		ChangeNick("2X");
 		Play.CloseMessage("TEXT_NICK_CHANGE_RESULT");
-		Assert.Equal(strUser + "2X", Kept().strNick);
+		Assert.Equal(strUser + "2X", Play.Kept.strNick);
 
 		Play.Run("tap [UI]/DlgProfile/BtnEdit");
 		string strURL = "http://127.0.0.1:" + Play.Port + "/Profile/" + PFMgr.Inst.m_Account.strIndex + ".jpg";
@@ -110,7 +103,7 @@ public class MailTests
 		Play.EnterShop(strUser + "2");
 		ChangeNick("X");
 		Play.CloseMessage("TEXT_DISABLE_NICKNAME");
-		Assert.Equal(strUser + "2", Kept().strNick);
+		Assert.Equal(strUser + "2", Play.Kept.strNick);
 		Assert.Contains("Label: " + strUser + "2\n", HostCommands.Show());
 	}
 

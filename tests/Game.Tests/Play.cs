@@ -10,6 +10,12 @@ internal static class Play
 	public static readonly int Port = ServerTests._FreePort();
 	public static readonly GameServer Server = GameServer.Start(Port, Player.ResourcesPath);
 
+	/// <summary>The signed-in character as the server keeps it.</summary>
+	public static GameServer.Character Kept
+	{
+		get { return Server.Char(PFMgr.Inst.m_Account.strIndex); }
+	}
+
 	/// <summary>Runs frames until done or the seconds have passed; a millisecond a frame, since requests time out in game time.</summary>
 	public static bool Frames(Func<bool> done, float seconds = 30f)
 	{
@@ -94,6 +100,7 @@ internal static class Play
 	public static void ReEnterShop()
 	{
 		Assert.True(Frames(() => PFWebMgr.Inst.isEmptyPeer, 10f), "requests answered");
+		Assert.Empty(Player.Errors);
 		LoadShop(Environment.GetEnvironmentVariable("SDK_USER_ID"));
 	}
 
@@ -104,5 +111,14 @@ internal static class Play
 		Assert.Contains(PFXmlMgr.Inst.m_xmlText.GetText(strTextID), HostCommands.Show());
 		HostCommands.Run("tap [UI]/DlgPopupOK/BtnOK");
 		Frames(() => !Active("[UI]/DlgPopupOK"), 2f);
+	}
+
+	/// <summary>The social shop's message popup, which the game also uses for its other notices, shows this text; its OK closes it.</summary>
+	public static void CloseSocialMessage(string strTextID)
+	{
+		Assert.True(Frames(() => Active("[UI]/DlgPopupSocialShopMsgOK"), 5f));
+		Assert.Contains(PFXmlMgr.Inst.m_xmlText.GetText(strTextID), HostCommands.Show());
+		Run("tap [UI]/DlgPopupSocialShopMsgOK/OK/BtnOK");
+		Assert.False(Active("[UI]/DlgPopupSocialShopMsgOK"));
 	}
 }

@@ -111,7 +111,7 @@ public class QuestTests
 	public void FifthSizeUpHandsOutDailyQuestsThatCountUp()
 	{
 		Play.EnterShop("daily" + Play.Port);
-		server::GameServer.Character c = Play.Server.Char(PFMgr.Inst.m_Account.strIndex);
+		server::GameServer.Character c = Play.Kept;
 		c.hashMastery[1001] = 69;		// pizza and pasta at size 2 with both their bonuses, the pizza one exp short of size 3
 		c.hashMastery[1101] = 30;
 		c.hashBonus[1001] = c.hashBonus[1101] = (int)E_MasteryBonus.MtrlTime;

@@ -13,23 +13,14 @@ public class ServeTests
 
 	static System.Collections.Generic.Dictionary<int, TableFood> _Tables()
 	{
-		return Play.Server.Tables(PFMgr.Inst.m_Account.strIndex);
-	}
-
-	/// <summary>Leaves the game and signs in again the same day (no prologue, no attendance).</summary>
-	static void _Reenter()
-	{
-		Play.Frames(() => false, 1f);	// the last actions reach the server
-		Play.StartToLogin(E_LOGIN.UC);
-		HostCommands.Run("tap [UI]/DlgLogin/UC/BtnLogin");
-		Assert.True(Play.Frames(() => Application.loadedLevelName == "SceneInterior" && PFMgr.Inst.enabled && !SIX.QUADELORMgr.Inst.load, 60f), "shop");
+		return Play.Kept.hashTable;
 	}
 
 	static void _EnterWithFood(string strUser, int nAmount)
 	{
 		Play.EnterShop(strUser);
 		_Tables()[5] = new TableFood { nFoodId = 1001, nAmount = nAmount };
-		_Reenter();
+		Play.ReEnterShop();
 		Assert.Equal(1001, PFMgr.Inst.m_FoodTable.Find(5).nFoodID);
 	}
 
@@ -55,7 +46,7 @@ public class ServeTests
 		Assert.Equal(Play.Server.starter.nCash - 1, PFMgr.Inst.m_User.cash);
 
 		nMoney = PFMgr.Inst.m_User.money;
-		_Reenter();
+		Play.ReEnterShop();
 		Assert.Equal(0, PFMgr.Inst.m_FoodTable.Find(5).nFoodID);
 		Assert.Equal(nMoney, PFMgr.Inst.m_User.money);
 		Assert.Equal(Play.Server.starter.nCash - 1, PFMgr.Inst.m_User.cash);

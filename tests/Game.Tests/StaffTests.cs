@@ -53,7 +53,6 @@ public class StaffTests
 			return Play.Active("[UI]/DlgPopupTradeMaterial");
 		}), "trade popup");
 		Tap("[UI]/DlgPopupTradeMaterial/BtnYes", () => !Play.Active("[UI]/DlgPopupTradeMaterial"));
-		Play.Frames(() => false, 0.3f);
 	}
 
 	/// <summary>The crazy-hit game as the reward of the achievement that unlocks it (hiring a pizza chef) starts its tutorial.</summary>
@@ -108,9 +107,7 @@ public class StaffTests
 		Assert.Empty(Player.Errors);
 		Assert.True(Play.Frames(() => PFWebMgr.Inst.isEmptyPeer), "all sent");
 
-		Play.StartToLogin(E_LOGIN.UC);
-		HostCommands.Run("tap [UI]/DlgLogin/UC/BtnLogin");
-		Assert.True(Play.Frames(() => Application.loadedLevelName == "SceneInterior" && PFMgr.Inst.enabled && !SIX.QUADELORMgr.Inst.load, 60f), "shop again");
+		Play.ReEnterShop();
 		Assert.Equal(after, Points());
 		Assert.Equal(nTomato - 3, PFMgr.Inst.m_FoodInven.FindItemAmount(101));
 		Assert.True(PFMgr.Inst.m_NPC.IsEnableEmployment());
