@@ -55,9 +55,7 @@ public class PFDlgAttendReward : MonoBehaviour
 
             stReward.eType[0] = E_Reward.Cash;
             stReward.nReward[0] = 0;
-            // This writes into a default struct element of the new array; if SIXValueCrypt were a
-            // reference type it would be null here.
-            stReward.vcValue[0].value = 10;
+            stReward.vcValue[0] = new SIXValueCrypt(10);
 
             _SetRewardList(stReward);
         }

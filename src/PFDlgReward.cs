@@ -266,6 +266,9 @@ public class PFDlgReward : MonoBehaviour
 		}
 
 		PFMgr.Inst.m_FoodMastery.EnableBonus(m_nFoodID, mastery, false);
+		if (m_eShowType == E_RewardDlg.Sizeup) {
+			PFMgr.Inst.m_FoodMastery.ShowReview();
+		}
 
 		ShowWindow(false);
 	}

@@ -274,6 +274,17 @@ public class PFMgrFoodMastery
     }
     
     //-----------------------------------------------------------------------
+    public void ShowReview()
+    {
+        if (false == m_IsReviewActive)
+            return;
+
+        m_IsReviewActive = false;
+        EtceteraEventListener.Inst.isReview = true;
+        EtceteraAndroid.showAlert(PFXmlMgr.Inst.m_xmlText.GetText("TEXT_APP_NAME"), PFXmlMgr.Inst.m_xmlText.GetText("TEXT_REVIEW"), PFXmlMgr.Inst.m_xmlText.GetText("TEXT_OK"), PFXmlMgr.Inst.m_xmlText.GetText("TEXT_LATER"), PFXmlMgr.Inst.m_xmlText.GetText("TEXT_NO"));
+    }
+
+    //-----------------------------------------------------------------------
     public void UpdateCookLv(int nAddSizeup, bool IsLoad)
     {
         int nBeforeLv = m_vcCookLv.value;

@@ -1,5 +1,6 @@
 // Stands in for Prime31's Etcetera plugin for Android (EtceteraAndroid, EtceteraAndroidManager;
-// global namespace). An alert is logged and answered with its one button; the web view is logged;
+// global namespace). An alert is logged and answered with its first (positive) button: the one
+// button of a notice, the review alert's OK (TEXT_OK, before TEXT_LATER and TEXT_NO); the web view is logged;
 // the album holds the one picture the setting ALBUM_IMAGE names (a PNG or JPEG file): choosing a
 // picture gives its path to albumChooserSucceededEvent, and with no such setting ends in
 // albumChooserCancelledEvent. The image calls read the file with the Unity stand-in's Texture2D;
@@ -17,6 +18,12 @@ public static class EtceteraAndroid
 	public static void showAlert(string title, string message, string positiveButton)
 	{
 		Debug.Log(string.Format("Alert [{0}] {1} ({2})", title, message, positiveButton));
+		EtceteraAndroidManager.alertButtonClicked(positiveButton);
+	}
+
+	public static void showAlert(string title, string message, string positiveButton, string neutralButton, string negativeButton)
+	{
+		Debug.Log(string.Format("Alert [{0}] {1} ({2}, {3}, {4})", title, message, positiveButton, neutralButton, negativeButton));
 		EtceteraAndroidManager.alertButtonClicked(positiveButton);
 	}
 

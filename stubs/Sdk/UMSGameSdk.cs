@@ -1,7 +1,8 @@
 // Stands in for the share SDK's Java class, cn.umsocial.gamesdk.unity3d.UMSGameSdk, which the game's
 // UMSocialSdk calls through AndroidJavaClass on an Android player. There is no one to share with
-// here: the share panel logs what it would share to friends and to moments, and nothing is shared,
-// so the SDK reports no share back to the game.
+// here: the share panel logs what it shares to friends and to moments, and reports the share made as
+// the SDK does, through UnitySendMessage with "200" to ChinaSDKManager.OnSNSCallback on the object
+// "[ChinaSDKManager]".
 using UnityEngine;
 
 namespace cn.umsocial.gamesdk.unity3d
@@ -33,6 +34,7 @@ namespace cn.umsocial.gamesdk.unity3d
 		public static void OpenShare()
 		{
 			Debug.Log("UMSGameSdk.OpenShare: to friends " + s_strFriend + "; to moments " + s_strMoment);
+			Device.UnitySendMessage("[ChinaSDKManager]", "OnSNSCallback", "200");
 		}
 
 		static string _Share(string strTitle, string strContent, string url)

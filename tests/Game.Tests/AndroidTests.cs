@@ -1,5 +1,5 @@
 // The game as an Android player (DEVICE_PLATFORM): taps go through touches, the PPS SDK's sign-in and
-// the share SDK are reached through AndroidJavaClass.
+// the share SDK are reached through AndroidJavaClass; the share SDK reports a share back.
 using System;
 using System.IO;
 using UnityEngine;
@@ -32,6 +32,11 @@ public class AndroidTests
 			finally { Console.SetOut(stdout); }
 			Assert.Contains(string.Format(PFXmlMgr.Inst.m_xmlText.GetText("TEXT_SNS_MSG_LEVELUP"), strUser, 2), log.ToString());
 			Assert.Contains(strUser, log.ToString());
+			// The SDK reports the share; its gift (events.xml: 5 cash) comes by mail.
+			Play.CloseMessage("TEXT_SHARE_REWARD");
+			Assert.True(Play.Frames(() => 1 == PFMgr.Inst.m_Mail.hashItem.Count, 5f), "mailinfo");
+			PFMgrMail.S_Data mail = System.Linq.Enumerable.First(PFMgr.Inst.m_Mail.hashItem.Values);
+			Assert.Equal(new[] { 2, 5 }, new[] { mail.nItemID, mail.nAmount });
 			Assert.Empty(Player.Errors);
 		}
 		finally

@@ -125,8 +125,9 @@ public class QuestTests
 		TapTo("[UI]/DlgReward/Bonus/2", "[UI]/DlgPopupSizeUpMsg");
 		Play.Run("tap [UI]/DlgPopupSizeUpMsg/BtnYes");
 		Assert.True(PFMgr.Inst.m_FoodMastery.IsBonus(1001, E_MasteryBonus.IncPrice));
-		// The freezer's new slots, then the first quest done by the pizza, its level-up, and the next quest's talk.
-		foreach (string strPath in new[] { "DlgRewardUnlockItem/BtnConfirm", "DlgPopupRewardUnlock/BtnYes", "DlgQuest/BtnConfirm", "DlgReward/BtnConfirm", "DlgQuest/BtnConfirm" })
+		// The freezer's new slots, the review's reward (its alert answered OK), then the first quest done by the pizza, its level-up, and the next quest's talk.
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgReviewReward"), 5f), "review reward");
+		foreach (string strPath in new[] { "DlgRewardUnlockItem/BtnConfirm", "DlgReviewReward/BtnConfirm", "DlgPopupRewardUnlock/BtnYes", "DlgQuest/BtnConfirm", "DlgReward/BtnConfirm", "DlgQuest/BtnConfirm" })
 			Play.Run("tap [UI]/" + strPath);
 		Play.Talk();
 		Play.Run("tap [UI]/DlgQuest/BtnClose");
@@ -139,6 +140,35 @@ public class QuestTests
 		Assert.Equal(300001, PFMgr.Inst.m_Quest.questdaily[0].nQuestID);
 		Assert.Equal(2, PFMgr.Inst.m_Quest.questdaily[0].objQuest[0].value);
 		Assert.True(PFMgr.Inst.m_FoodMastery.IsBonus(1001, E_MasteryBonus.IncPrice));
+		Assert.Empty(Player.Errors);
+	}
+
+	/// <summary>
+	/// The third size-up's reward taken asks for a review; the Etcetera stand-in answers OK, which
+	/// pays 10 cash with the review reward dialog, and the server keeps the review written.
+	/// </summary>
+	[Fact]
+	public void ThirdSizeUpAsksForAReviewWhoseOKPaysAndIsKept()
+	{
+		Play.EnterShop("review" + Play.Port);
+		server::GameServer.Character c = Play.Kept;
+		c.hashMastery[1001] = 69;		// pizza at size 2 with both its bonuses, one exp short of size 3
+		c.hashBonus[1001] = (int)E_MasteryBonus.MtrlTime;
+		Play.ReEnterShop();
+		Assert.Equal(2, PFMgr.Inst.m_FoodMastery.totalsizeup);
+		Pizza();
+		TapTo("[UI]/DlgReward/Bonus/2", "[UI]/DlgPopupSizeUpMsg");
+		int nCash = PFMgr.Inst.m_User.cash;
+		Assert.False(Play.Active("[UI]/DlgReviewReward"));
+		Play.Run("tap [UI]/DlgPopupSizeUpMsg/BtnYes");
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgReviewReward"), 5f), "review reward");
+		Assert.Contains(PFXmlMgr.Inst.m_xmlText.GetText("TEXT_REIVEW_REWARD"), HostCommands.Show());
+		Assert.Equal(nCash + 10, PFMgr.Inst.m_User.cash);
+		Assert.Equal(new[] { 1, nCash + 10 }, new[] { c.nReview, c.nCash });
+		Play.Run("tap [UI]/DlgReviewReward/BtnConfirm");
+		Assert.False(Play.Active("[UI]/DlgReviewReward"));
+		Play.ReEnterShop();
+		Assert.Equal(1, PFMgr.Inst.m_User.writeReview);
 		Assert.Empty(Player.Errors);
 	}
 }
