@@ -179,4 +179,61 @@ public class CookTests
 		Assert.True(Play.Frames(() => E_INSTANT_STATE.Cooking == PFMgr.Inst.m_Instant.Find(23).objectInstant.state, 3f), "cooking");
 		Assert.Empty(Player.Errors);
 	}
+
+	/// <summary>
+	/// The game's messages where collecting or storing cannot go on: the finished pizza while the only
+	/// counter holds pasta, the kitchen station's dough while every stock slot holds another kind, and
+	/// the salad bar put away in edit mode.
+	/// </summary>
+	[Fact]
+	public void NoCounterNoStockSlotAndStoringTheSaladBarGiveTheGameMessages()
+	{
+		Play.EnterShop("nospace" + DateTime.Now.Ticks);
+		// Pasta on the only counter, then a pizza has nowhere to go.
+		Play.Run("tap [Map]/Furniture/6100_7_4");
+		Cook("DlgMain_Pasta", 1101);
+		Play.Run("tap [Map]/Furniture/6100_7_4");
+		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
+		Assert.True(Play.Frames(() => E_MAINFOOD_STATE.End == Oven(PASTA_OVEN).objectMainFood.state, 3f), "pasta done");
+		Play.Run("tap [Map]/Furniture/6100_7_4");
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Cook("DlgMain_Pizza", 1001);
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
+		Assert.True(Play.Frames(() => E_MAINFOOD_STATE.End == Oven(PIZZA_OVEN).objectMainFood.state, 3f), "pizza done");
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Assert.True(Play.Active("[UI]/DlgPopupNoTableMsg"), "no counter");
+		Assert.Contains(PFXmlMgr.Inst.m_xmlText.GetText("TEXT_MAINFOOD_FOOTABLE_FAILED"), HostCommands.Show());
+		Play.Run("tap [UI]/DlgPopupNoTableMsg/BtnClose");
+		Assert.Equal(1001, Oven(PIZZA_OVEN).nFoodID);
+
+		// Water and syrup take the last two of the six stock slots: the dough has none.
+		Play.Run("tap [UI]/DlgMainUI/BtnChange");
+		Play.Run("tap [UI]/DlgShopState_30");
+		Play.Run("tap [UI]/DlgShop_Material/ListBottom/Grid/1/BG");
+		Play.Run("tap [UI]/DlgShop_Material/ListBottom/Grid/1/BtnBuy");
+		Play.Run("tap [UI]/DlgShop_Material/ListTop/Grid/2/BG");
+		Play.Run("tap [UI]/DlgShop_Material/ListTop/Grid/2/BtnBuy");
+		Play.Run("tap [UI]/DlgShop_Material/BtnClose");
+		Play.Run("tap [UI]/DlgInstantState_20");
+		Cook("DlgInstant_Dough", 201);
+		Play.Run("tap [Map]/Object2st/Object2st/20");
+		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
+		Assert.True(Play.Frames(() => E_INSTANT_STATE.End == PFMgr.Inst.m_Instant.Find(20).objectInstant.state, 3f), "dough done");
+		Play.Run("tap [UI]/DlgInstantState_20");
+		Assert.True(Play.Active("[UI]/DlgPopupNoInvenMsg"), "no stock slot");
+		Assert.Contains(PFXmlMgr.Inst.m_xmlText.GetText("TEXT_FOOD_INVENTORY_FULL"), HostCommands.Show());
+		Play.Run("tap [UI]/DlgPopupNoInvenMsg/BtnClose");
+		Assert.Equal(0, PFMgr.Inst.m_FoodInven.FindItemAmount(201));
+
+		// Back in the shop, the salad bar put away from edit mode: the game asks first.
+		Play.Run("tap [UI]/DlgMainUI/BtnChange");
+		Play.Run("hold [Map]/Furniture/6400_7_7 1.5");
+		Play.Run("tap [UI]/DlgEditFurniture/BtnStore");
+		Assert.True(Play.Active("[UI]/DlgPopupMoveInven"), "store asks");
+		Assert.Contains(PFXmlMgr.Inst.m_xmlText.GetText("TEXT_POPUP_MOVETOINVEN_SALAD"), HostCommands.Show());
+		Play.Run("tap [UI]/DlgPopupMoveInven/BtnNo");
+		Assert.False(Play.Active("[UI]/DlgPopupMoveInven"));
+		Assert.Empty(Player.Errors);
+	}
 }

@@ -44,8 +44,11 @@ public class ItemShopTests
 		Assert.True(Play.Frames(() => 1 == Play.Kept.listPeriod.Count, 5f), "perioditemupdate");
 		Assert.Equal(9, Play.Kept.nCash);
 		Play.Run("tap [UI]/DlgPopupItemPeriodMsg/BtnConfirm");
-		PFUIDataMgr.dlgItemPeriod.gameObject.SetActive(true);		// what the smartphone's state bubble opens
-		Play.Frames(() => false, 0.3f);
+		// The smartphone on the farm: its bubble opens the list of the period items in use.
+		Play.Run("tap [UI]/DlgItemShop/BtnClose");
+		Play.Run("tap [UI]/DlgMainUI/BtnChange");
+		Play.Run("tap [UI]/DlgItemPeriodState_91");
+		Assert.True(Play.Active("[UI]/DlgItemPeriod"), "period list");
 		Assert.Contains("LabelName: Food Shield", HostCommands.Show());
 
 		Assert.True(Later(61, () => 0 == Play.Kept.listPeriod.Count), "perioditemdelete");
