@@ -2,6 +2,7 @@
 // ovens, the cooking state's drop, item and quick finish, the oven's tool upgrade, and the kitchen's side
 // ingredients; after each, the shop is entered again to see what the server kept.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -77,13 +78,18 @@ public class CookTests
 		Play.Run("tap [Map]/Furniture/6000_6_1");
 		Cook("DlgMain_Pizza", 1001);
 
-		// No time item in the inventory: the game's link to the shop instead.
+		// No time item in the inventory: the game's link opens the shop on the items' tab, where it is bought.
 		Play.Run("tap [Map]/Furniture/6000_6_1");
 		Play.Run("tap [UI]/DlgPopupFoodState/Btn15");
-		Assert.True(Play.Active("[UI]/DlgPopupYesNoLink"));
-		Play.Run("tap [UI]/DlgPopupYesNoLink/BtnConfirm");
+		Play.Run("tap [UI]/DlgPopupYesNoLink/BtnLink");
+		foreach (string strPath in new[] { "BG", "BtnBuy" })
+			Play.Run("tap [UI]/DlgItemShop/List1F/Grid/400101/" + strPath);
+		Play.Run("tap [UI]/DlgPopupItemBuy/BtnYes");
+		Play.Run("tap [UI]/DlgItemShop/BtnClose");
+		Assert.True(Play.Frames(() => 1 == Play.Kept.hashInven.GetValueOrDefault(400101) && 9 == Play.Kept.nCash, 5f), "interiorinvenItembuy");
 
 		// Dropping asks first and costs an action point.
+		Play.Run("tap [Map]/Furniture/6000_6_1");
 		Play.Run("tap [UI]/DlgPopupFoodState/BtnRemove");
 		Assert.Contains(PFXmlMgr.Inst.m_xmlText.GetText("TEXT_POPUP_CANCEL_COOKING"), HostCommands.Show());
 		Play.Run("tap [UI]/DlgPopupFoodStateMsg/BtnYes");
@@ -101,10 +107,18 @@ public class CookTests
 		Assert.Equal(1, PFMgr.Inst.m_FoodInven.FindItemAmount(TOMATO));
 		Play.Run("tap [UI]/DlgMain_Pizza/BtnClose");
 
+		// The bought timer takes its 15 minutes off the pasta's time: done, and so it stands after entering again.
+		Play.Run("tap [Map]/Furniture/6100_7_4");
+		Assert.Contains("(1)", HostCommands.Show());
+		Play.Run("tap [UI]/DlgPopupFoodState/Btn15");
+		Assert.True(Play.Frames(() => E_MAINFOOD_STATE.End == Oven(PASTA_OVEN).objectMainFood.state, 3f), "done");
+		Assert.True(Play.Frames(() => 0 == Play.Kept.hashInven[400101], 5f), "the timer used");
+
 		EnterAgain();
 		Assert.Equal(0, Oven(PIZZA_OVEN).nFoodID);
 		Assert.Equal(1101, Oven(PASTA_OVEN).nFoodID);
-		Assert.True(Play.Frames(() => E_MAINFOOD_STATE.Cooking == Oven(PASTA_OVEN).objectMainFood.state, 3f), "still cooking");
+		Assert.True(Play.Frames(() => E_MAINFOOD_STATE.End == Oven(PASTA_OVEN).objectMainFood.state, 3f), "still done");
+		Assert.Equal(9, PFMgr.Inst.m_User.cash);
 		Assert.Equal(1, PFMgr.Inst.m_FoodInven.FindItemAmount(TOMATO));
 		Assert.Empty(Player.Errors);
 	}
@@ -153,7 +167,9 @@ public class CookTests
 		Assert.Equal(1040, PFMgr.Inst.m_User.money);
 		Assert.Equal(4, PFMgr.Inst.m_FoodInven.FindItemAmount(FLOUR));
 
+		// The station's state shows the amount the recipe makes (FoodList.xml), which the quick finish adds.
 		Play.Run("tap [Map]/Object2st/Object2st/20");
+		Assert.Contains("LabelAmount: x2", HostCommands.Show());
 		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
 		Assert.True(Play.Frames(() => E_INSTANT_STATE.End == PFMgr.Inst.m_Instant.Find(20).objectInstant.state, 3f), "done");
 		Play.Run("tap [UI]/DlgInstantState_20");

@@ -113,12 +113,22 @@ public class GardenTests
 	public void WaterTankWatersAndRewards()
 	{
 		Play.EnterShop("tank" + DateTime.Now.Ticks);
-		// A water cooler whose time has run (value2 at its ItemUse nData3), and a crop that needs water.
-		Play.Kept.listPeriod.Add(new GameServer.PeriodItem { nType = (int)E_ITEM_USE.SpringCooler, nValue1 = 0, nValue2 = 1, strDate = DateTime.UtcNow.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss") });
-		Crop(60, 0, E_PLANT_STATE.Sprout, -40);
+		Crop(60, 0, E_PLANT_STATE.Sprout, -40);		// a crop that needs water
 		Play.Kept.nAP = 10;		// room for an action point reward
 		int nAP = Play.Kept.nAP, nMoney = Play.Kept.nMoney, nSP = Play.Kept.nSP;
 		Reenter();
+
+		// A water cooler bought on the shop's item tab (the last tile: the list is dragged to it) and used
+		// at once: it runs a day (ItemUse nData1), its time already run (value2 at nData3).
+		Play.Run("tap [UI]/DlgState/AP");
+		Play.Run("drag [UI]/DlgItemShop/List1F/Grid/400101/BG [UI]/DlgItemShop/List1F/Grid/400500/BG");
+		Play.Run("drag [UI]/DlgItemShop/List1F/Grid/400104/BG [UI]/DlgItemShop/List1F/Grid/403000/BG");
+		foreach (string strPath in new[] { "DlgItemShop/List1F/Grid/403200/BG", "DlgItemShop/List1F/Grid/403200/BtnBuy", "DlgPopupItemBuy/BtnYes", "DlgPopupShopBuyMsg/BtnUse" })
+			Play.Run("tap [UI]/" + strPath);
+		Assert.Contains("Water Cooler is on.", HostCommands.Show());
+		Play.Run("tap [UI]/DlgPopupItemPeriodMsg/BtnConfirm");
+		Play.Run("tap [UI]/DlgItemShop/BtnClose");
+		Assert.Equal(5, Play.Kept.nCash);
 
 		// The cooler waters the crop by itself and fills the tank.
 		Assert.True(Play.Frames(() => (int)E_PLANT_STATE.Grow == ServerCrop(60, 0).nState && 1 == Play.Kept.listPeriod[0].nValue1, 5f), "watered by the cooler");
