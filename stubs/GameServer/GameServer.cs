@@ -161,6 +161,9 @@ public partial class GameServer
 			c.hashInven[(int)x.Attribute("id")] = (int)x.Attribute("amount");
 		foreach (XElement x in xStarter.Elements("Worker"))
 			c.listWorker.Add(new Worker { nGrade = (int)x.Attribute("grade"), nType = (int)x.Attribute("type"), nColor = (int)x.Attribute("color"), nGender = (int)x.Attribute("gender"), nMastery = (int)x.Attribute("mastery"), nSkills = new[] { (int)x.Attribute("skill"), 0, 0, 0, 0 } });
+		// A period interior is granted into storage and lasts its days from the character's start.
+		foreach (XElement x in xStarter.Elements("Period"))
+			c.listPeriodInterior.Add(new PeriodInterior { strIndex = (c.listPeriodInterior.Count + 1).ToString(), nItemID = (int)x.Attribute("itemid"), strDate = DateTime.UtcNow.AddDays((double)x.Attribute("days")).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) });
 		return c;
 	}
 

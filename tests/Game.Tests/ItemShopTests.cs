@@ -132,15 +132,18 @@ public class ItemShopTests
 	public void PlacedPeriodInteriorThatRunsOutGoesBackToStorageAndIsThrownAway()
 	{
 		Play.EnterShop("itemshop" + DateTime.Now.Ticks);
-		// The starter's chair (item index 3) as a period interior, as a reward leaves one; the shop loads it again.
-		Play.Kept.listPeriodInterior.Add(new server::GameServer.PeriodInterior { strIndex = "1", nItemID = 1000, nPlaceIndex = 3, strDate = DateTime.Now.AddMinutes(10).ToString("yyyy-MM-dd HH:mm:ss") });
-		PFMgr.Inst.ChangeView("SceneWebLoading", false);
-		Assert.True(Play.Frames(() => Application.loadedLevelName == "SceneInterior" && PFMgr.Inst.enabled && !SIX.QUADELORMgr.Inst.load, 60f), "shop again");
-		Assert.True(PFMgr.Inst.m_ItemPeirod.IsInterior(3));
+		// The red chair that starter.xml grants for a day waits in storage; from the interior inventory it is placed.
+		foreach (string strPath in new[] { "DlgMainUI/BtnMenu", "DlgMainUI/Menu/BtnInven", "DlgInteriorInventory/List/Grid1F/1001/BG", "DlgInteriorInventory/List/Grid1F/1001/DlgPopupInteriorInventory/BtnPut", "DlgEditFurnitureBuy/BtnOk" })
+			Play.Run("tap [UI]/" + strPath);
+		Assert.True(Play.Frames(() => 0 != Play.Kept.listPeriodInterior[0].nPlaceIndex, 5f), "movetofieldperiod");
+		int nPlace = Play.Kept.listPeriodInterior[0].nPlaceIndex;
+		Assert.True(PFMgr.Inst.m_ItemPeirod.IsInterior(nPlace));
+		Assert.Contains(Play.Kept.listPlace, p => nPlace == p.nItemIndex && 1001 == p.nId);
 
-		Assert.True(Later(601, () => !Play.Kept.listPlace.Exists(p => 3 == p.nItemIndex)), "moveperiodinterior");
+		// A day on it runs out and goes back to storage.
+		Assert.True(Later(86401, () => !Play.Kept.listPlace.Exists(p => nPlace == p.nItemIndex)), "moveperiodinterior");
 		Assert.Equal(0, Play.Kept.listPeriodInterior[0].nPlaceIndex);
-		Assert.False(PFMgr.Inst.m_ItemPeirod.IsInterior(3));
+		Assert.False(PFMgr.Inst.m_ItemPeirod.IsInterior(nPlace));
 
 		// Thrown away from storage, as the interior inventory's delete opens it.
 		PFUIDataMgr.dlgPopupPeriodItemDelete.index = "1";
