@@ -145,10 +145,17 @@ public class ItemShopTests
 		Assert.Equal(0, Play.Kept.listPeriodInterior[0].nPlaceIndex);
 		Assert.False(PFMgr.Inst.m_ItemPeirod.IsInterior(nPlace));
 
-		// Thrown away from storage, as the interior inventory's delete opens it.
-		PFUIDataMgr.dlgPopupPeriodItemDelete.index = "1";
-		PFUIDataMgr.dlgPopupPeriodItemDelete.uiShow.show = true;
-		Play.Run("tap [UI]/DlgPopupPeriodItemDelete/BtnYes");
+		// Thrown away from storage through the interior inventory's delete (first the attendance that each change of day on the moved clock brings).
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgAttendance"), 10f), "attendance");
+		for (int i = 0; i < 3 && Play.Active("[UI]/DlgAttendance"); ++i)
+		{
+			Play.Run("tap [UI]/DlgAttendance/BtnClose");
+			Play.Run("tap [UI]/DlgAttendReward/BtnConfirm");
+			Play.Frames(() => false, 1f);
+		}
+		Assert.False(Play.Active("[UI]/DlgAttendance"), "attendance closes");
+		foreach (string strPath in new[] { "DlgEditMode/BtnInven", "DlgInteriorInventory/List/Grid1F/1001/BG", "DlgInteriorInventory/List/Grid1F/1001/DlgPopupInteriorInventory/BtnSell", "DlgPopupPeriodItemDelete/BtnYes" })
+			Play.Run("tap [UI]/" + strPath);
 		Assert.Empty(PFMgr.Inst.m_ItemPeirod.listInterior);
 		Assert.True(Play.Frames(() => 0 == Play.Kept.listPeriodInterior.Count, 5f), "deleteperiodinterior");
 		Assert.Empty(Player.Errors);
