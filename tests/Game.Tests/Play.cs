@@ -87,6 +87,44 @@ internal static class Play
 		Run("tap [UI]/DlgQuest/BtnClose");
 	}
 
+	/// <summary>A tap, then frames until the dialog it leads to is up.</summary>
+	public static void TapTo(string strPath, string strNext)
+	{
+		Run("tap " + strPath);
+		Assert.True(Frames(() => Active(strNext), 5f), strNext + "\n" + HostCommands.Show());
+	}
+
+	/// <summary>
+	/// The starter quests skipped with cash (5 and 3), their rewards and the level-up taken, up to the
+	/// guided tutorials that follow them; then the talk of the first of those, and its quest window closed.
+	/// </summary>
+	public static void SkipStarterQuests()
+	{
+		TapTo("[UI]/DlgQuestList/List/Grid/100001", "[UI]/DlgQuest");
+		Run("tap [UI]/DlgQuest/BtnQuick");
+		Frames(() => Active("[UI]/DlgTalk"), 2f);	// its talk, unless the game was entered again
+		Talk();
+		Run("tap [UI]/DlgQuest/BtnConfirm");
+		TapTo("[UI]/DlgQuest/BtnConfirm", "[UI]/DlgReward");
+		TapTo("[UI]/DlgReward/BtnConfirm", "[UI]/DlgQuest");
+		TapTo("[UI]/DlgQuest/BtnConfirm", "[UI]/DlgTalk");
+		Talk();
+		Run("tap [UI]/DlgQuest/BtnQuick");
+		Run("tap [UI]/DlgQuest/BtnConfirm");
+		TapTo("[UI]/DlgQuest/BtnConfirm", "[UI]/DlgTalk");
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100003), "100003");
+		Talk();
+		Assert.True(Frames(() => Active("[UI]/DlgQuest"), 5f), "the tutorial's quest");
+		Run("tap [UI]/DlgQuest/BtnClose");
+	}
+
+	/// <summary>The guided tutorial's message; the step's arrow points at what it names.</summary>
+	public static string TutorialMessage()
+	{
+		Assert.True(Frames(() => PFMgr.Inst.m_Tutorial.play && Active("[UI]/DlgWaitSelectUI/PopupMessage"), 10f), "tutorial step");
+		return GameObject.Find("[UI]/DlgWaitSelectUI/PopupMessage/Label").GetComponent<QUADELORLabel>().text;
+	}
+
 	/// <summary>Taps through the tutorial's talk.</summary>
 	public static void Talk()
 	{

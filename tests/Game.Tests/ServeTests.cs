@@ -64,17 +64,47 @@ public class ServeTests
 		Play.Run("tap [UI]/DlgPopupSocialShopMsgOK/OK/BtnOK");
 		Assert.True(_Tables().ContainsKey(5));
 
-		// The truck's bubble takes no tap until quest 100071 is done (the completed quests' load gives it).
+		// The truck's bubble takes no tap until quest 100071 is done.
 		int nAP = PFMgr.Inst.m_User.ap;
 		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgDeliveryState_81"), 40f), "truck ready");
 		Play.Run("tap [UI]/DlgDeliveryState_81");
 		Assert.Equal(nAP, PFMgr.Inst.m_User.ap);
-		PFMgr.Inst.m_Quest.complete.Add(100071);
-		PFMgr.Inst.m_Quest.complete.Sort();
+
+		// After the starter quests the cook tutorial's arrow leads through a pizza (100071)...
+		Play.SkipStarterQuests();
+		Assert.Equal("Tap the pizza oven.", Play.TutorialMessage());
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Assert.Equal("Choose the Tomato Pizza and start it.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgMain_Pizza/Info/List/Grid0/1001");
+		Play.Run("tap [UI]/DlgMain_Pizza/Info/List/Grid0/1001/BtnStart");
+		Assert.True(Play.Frames(() => "Tap the oven to see the pizza." == Play.TutorialMessage(), 15f), "pizza started");
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Assert.Equal("Finish it now: free this time.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
+		Assert.True(Play.Frames(() => "Take the pizza out of the oven." == Play.TutorialMessage(), 5f), "pizza done");
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 5f), "the tutorial's end");
+		Play.Talk();
+		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100071));
+		Assert.Equal(nAP, PFMgr.Inst.m_User.ap);
+		// ... and the delivery tutorial's to the truck's bubble: this first delivery is free.
 		int nAmount = _Tables()[5].nAmount;
-		Play.Frames(() => false, 0.1f);		// the bubble takes taps from its next frame
-		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgDeliveryState_81"), 40f), "truck ready");
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 40f), "the delivery tutorial's talk");
+		Play.Talk();
+		Play.Run("tap [UI]/DlgQuest/BtnClose");
+		Assert.Equal("Tap the truck: it takes food off your counter.", Play.TutorialMessage());
 		Play.Run("tap [UI]/DlgDeliveryState_81");
+		Assert.True(Play.Frames(() => _Tables()[5].nAmount < nAmount, 5f), "delivery");
+		Assert.Equal(nAP, PFMgr.Inst.m_User.ap);
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 5f), "the tutorial's end");
+		Play.Talk();
+		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(200031));
+		// The next truck costs an action point.
+		nAmount = _Tables()[5].nAmount;
+		Assert.True(Play.Frames(() => null != PFMgr.Inst.m_Delivery.FindReady(), 40f), "truck ready");
+		Play.Run("tap [UI]/" + PFMgr.Inst.m_Delivery.FindReady().objDelivery.dlgState.name);
 		Assert.Equal(nAP - 1, PFMgr.Inst.m_User.ap);
 		Assert.True(Play.Frames(() => _Tables()[5].nAmount <= nAmount - 9, 5f), "delivery");
 
