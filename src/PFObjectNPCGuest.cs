@@ -364,8 +364,10 @@ public class PFObjectNPCGuest : PFObjectNPC
             // guest exactly on the door.
             if (m_fSpeed * Time.deltaTime * PFMgrOption.timeScale >= vDir.magnitude)
             {
+                // Once quest 200031 is complete the leader waits at the door for the player to
+                // choose its seat.
                 if (m_IsGroupMain)
-                    m_eState = E_STATE.Search;
+                    m_eState = PFMgr.Inst.m_Quest.IsCompleteQuest(200031) ? E_STATE.SeatGuide : E_STATE.Search;
                 else
                 {
                     // Only a follower still in DoorIn goes on to Moving; a state set from outside
@@ -600,7 +602,7 @@ public class PFObjectNPCGuest : PFObjectNPC
         PFUIDataMgr.dlgSeatState.count = 0 == m_nGroupIndex ? 1 : 2;
         PFUIDataMgr.dlgSeatState.target = gameObject;
         PFUIDataMgr.dlgSeatState.guestIndex = m_nIndex;
-        PFUIDataMgr.dlgSeatState.state = IsActive ? PFDlgSeatState.E_STATE.WaitTable : PFDlgSeatState.E_STATE.Total;
+        PFUIDataMgr.dlgSeatState.state = IsActive ? PFDlgSeatState.E_STATE.Begin : PFDlgSeatState.E_STATE.Total;
 
         yield return null;
 

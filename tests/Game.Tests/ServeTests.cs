@@ -24,6 +24,44 @@ public class ServeTests
 		Assert.Equal(1001, PFMgr.Inst.m_FoodTable.Find(5).nFoodID);
 	}
 
+	/// <summary>
+	/// The starter quests skipped; the cook tutorial's arrow then leads through a pizza (100071), which
+	/// opens the truck's bubble, and the delivery tutorial's to the truck (200031), a first delivery for
+	/// no action point, which opens seat choice.
+	/// </summary>
+	static void _CookAndTruckTutorials(int nAP)
+	{
+		Play.SkipStarterQuests();
+		Assert.Equal("Tap the pizza oven.", Play.TutorialMessage());
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Assert.Equal("Choose the Tomato Pizza and start it.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgMain_Pizza/Info/List/Grid0/1001");
+		Play.Run("tap [UI]/DlgMain_Pizza/Info/List/Grid0/1001/BtnStart");
+		Assert.True(Play.Frames(() => "Tap the oven to see the pizza." == Play.TutorialMessage(), 15f), "pizza started");
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Assert.Equal("Finish it now: free this time.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
+		Assert.True(Play.Frames(() => "Take the pizza out of the oven." == Play.TutorialMessage(), 5f), "pizza done");
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 5f), "the tutorial's end");
+		Play.Talk();
+		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100071));
+		Assert.Equal(nAP, PFMgr.Inst.m_User.ap);
+		int nAmount = _Tables()[5].nAmount;
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 40f), "the delivery tutorial's talk");
+		Play.Talk();
+		Play.Run("tap [UI]/DlgQuest/BtnClose");
+		Assert.Equal("Tap the truck: it takes food off your counter.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgDeliveryState_81");
+		Assert.True(Play.Frames(() => _Tables()[5].nAmount < nAmount, 5f), "delivery");
+		Assert.Equal(nAP, PFMgr.Inst.m_User.ap);
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 5f), "the tutorial's end");
+		Play.Talk();
+		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(200031));
+	}
+
 	[Fact]
 	public void GuestsBuyFromTheCounterAndAQuickSaleEmptiesIt()
 	{
@@ -70,39 +108,9 @@ public class ServeTests
 		Play.Run("tap [UI]/DlgDeliveryState_81");
 		Assert.Equal(nAP, PFMgr.Inst.m_User.ap);
 
-		// After the starter quests the cook tutorial's arrow leads through a pizza (100071)...
-		Play.SkipStarterQuests();
-		Assert.Equal("Tap the pizza oven.", Play.TutorialMessage());
-		Play.Run("tap [Map]/Furniture/6000_6_1");
-		Assert.Equal("Choose the Tomato Pizza and start it.", Play.TutorialMessage());
-		Play.Run("tap [UI]/DlgMain_Pizza/Info/List/Grid0/1001");
-		Play.Run("tap [UI]/DlgMain_Pizza/Info/List/Grid0/1001/BtnStart");
-		Assert.True(Play.Frames(() => "Tap the oven to see the pizza." == Play.TutorialMessage(), 15f), "pizza started");
-		Play.Run("tap [Map]/Furniture/6000_6_1");
-		Assert.Equal("Finish it now: free this time.", Play.TutorialMessage());
-		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
-		Assert.True(Play.Frames(() => "Take the pizza out of the oven." == Play.TutorialMessage(), 5f), "pizza done");
-		Play.Run("tap [Map]/Furniture/6000_6_1");
-		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 5f), "the tutorial's end");
-		Play.Talk();
-		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
-		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100071));
-		Assert.Equal(nAP, PFMgr.Inst.m_User.ap);
-		// ... and the delivery tutorial's to the truck's bubble: this first delivery is free.
-		int nAmount = _Tables()[5].nAmount;
-		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 40f), "the delivery tutorial's talk");
-		Play.Talk();
-		Play.Run("tap [UI]/DlgQuest/BtnClose");
-		Assert.Equal("Tap the truck: it takes food off your counter.", Play.TutorialMessage());
-		Play.Run("tap [UI]/DlgDeliveryState_81");
-		Assert.True(Play.Frames(() => _Tables()[5].nAmount < nAmount, 5f), "delivery");
-		Assert.Equal(nAP, PFMgr.Inst.m_User.ap);
-		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 5f), "the tutorial's end");
-		Play.Talk();
-		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
-		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(200031));
+		_CookAndTruckTutorials(nAP);
 		// The next truck costs an action point.
-		nAmount = _Tables()[5].nAmount;
+		int nAmount = _Tables()[5].nAmount;
 		Assert.True(Play.Frames(() => null != PFMgr.Inst.m_Delivery.FindReady(), 40f), "truck ready");
 		Play.Run("tap [UI]/" + PFMgr.Inst.m_Delivery.FindReady().objDelivery.dlgState.name);
 		Assert.Equal(nAP - 1, PFMgr.Inst.m_User.ap);
@@ -113,6 +121,43 @@ public class ServeTests
 		Play.Run("tap [UI]/DlgPopupTableStateMsg/BtnYes");
 		Assert.True(Play.Frames(() => !_Tables().ContainsKey(5), 5f), "fooddrop");
 		Assert.Equal(0, PFMgr.Inst.m_FoodTable.Find(5).vcAmount.value);
+		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
+	public void AfterTheTruckGuestsWaitForTheSeatTappedAndTheTableIsClearedByTap()
+	{
+		_EnterWithFood("serve-seat", 40);
+		_CookAndTruckTutorials(PFMgr.Inst.m_User.ap);
+
+		// A guest at the door waits for the player: the tutorial's arrow to the guest, then to the table.
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 60f), "the seat guide tutorial's talk");
+		Play.Talk();
+		Play.Run("tap [UI]/DlgQuest/BtnClose");
+		Assert.Equal("Tap the waiting guest.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgSeatState/Btn");
+		Assert.Equal("Tap the table the guest should sit at.", Play.TutorialMessage());
+		int nMoney = PFMgr.Inst.m_User.money;
+		Play.Run("tap [UI]/DlgSeatState_0/Btn");
+		Assert.True(PFMgr.Inst.m_User.money > nMoney, "the guide's coins");
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 5f), "the tutorial's end");
+		Play.Talk();
+		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100123));
+
+		// The guest eats and leaves; the table-clear tutorial keeps the waiter off the table for the player.
+		S_Table table = PFMgr.Inst.m_Interior.FindTable(2);
+		Assert.True(Play.Frames(() => table.IsShowFood, 60f), "the guest eats");
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 60f), "the table clear tutorial's talk");
+		Play.Talk();
+		Play.Run("tap [UI]/DlgQuest/BtnClose");
+		Assert.Equal("Tap the table to clear it.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgClearState_0");
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 5f), "the tutorial's end");
+		Play.Talk();
+		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100124));
+		Assert.True(Play.Frames(() => !table.IsShowFood, 10f), "the table cleared");
 		Assert.Empty(Player.Errors);
 	}
 }
