@@ -1,7 +1,7 @@
 // Stands in for the game server's friends, visits and help, social shop and rankings: friend lists
 // kept by character (every character created in this run can be found), a friend's shop answered
 // from what the server holds for that character, help on a friend's vending machine, ovens, stations
-// and plants, the five social shop slots, likes, and the rankings computed from the characters
+// and plants, the theme shops (themes.xml), the five social shop slots, likes, and the rankings computed from the characters
 // (interior worth, likes received, this week's and last week's sales, weeks ending on Wednesday as the
 // client counts them).
 using System;
@@ -62,6 +62,13 @@ public partial class GameServer
 				c.listFriend.Add(f["friendidx"]);
 		}) : Reply(301);
 		m_hashHandler["frienddel"] = f => _Action(f, c => c.listFriend.Remove(f["friendidx"]));
+		// The theme shops: the characters of themes.xml's accounts, with their food mastery (all foods').
+		List<string> listTheme = XElement.Load(Path.Combine(AppContext.BaseDirectory, "themes.xml")).Elements("Theme").Select(x => (string)x.Attribute("account")).ToList();
+		m_hashHandler["themefriendinfo"] = f =>
+		{
+			List<string> list = listTheme.Select(s => m_hashAccount.GetValueOrDefault(s)?.strCharIndex).Where(s => null != s && m_hashChar.ContainsKey(s)).ToList();
+			return Reply(101, list.Count, list.SelectMany(s => new object[] { s, m_hashChar[s].strNick, m_hashChar[s].nExp, m_hashChar[s].hashMastery.Values.Sum() }).ToArray());
+		};
 
 		// A friend's shop: each load answers what the owner's own load gives.
 		foreach ((string strOther, string strOwn) in new[] { ("otherinteriorinfo", "interiorinfo"), ("othermaintoolinfo", "maintoolinfo"),
