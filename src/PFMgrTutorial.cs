@@ -698,8 +698,10 @@ public class PFMgrTutorial
 							}
 						}
 						// Passing the step from the start of the frame lets _Process swap effects
-						// and move the camera only when the step changed.
-						_Process(nOldStep);
+						// and move the camera only when the step changed; past the last step the
+						// quest is left to complete.
+						if (m_listCmd.Count > m_nStep)
+							_Process(nOldStep);
 					}
 				}
 			}

@@ -180,7 +180,7 @@ public class FriendTests
 		Assert.Empty(Player.Errors);
 	}
 
-	const string THEME = "theme1";
+	internal const string THEME = "theme1";
 	static bool g_IsThemeShop;
 
 	/// <summary>The theme shop of the server's themes.xml, made once: its account's character, which then lists itself.</summary>

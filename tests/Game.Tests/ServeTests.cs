@@ -125,8 +125,9 @@ public class ServeTests
 	}
 
 	[Fact]
-	public void AfterTheTruckGuestsWaitForTheSeatTappedAndTheTableIsClearedByTap()
+	public void AfterTheTruckGuestsWaitForTheSeatTappedTablesClearByTapAndAThemeShopVisitCompletesFriendHelp()
 	{
+		FriendTests.ThemeShop();
 		_EnterWithFood("serve-seat", 40);
 		_CookAndTruckTutorials(PFMgr.Inst.m_User.ap);
 
@@ -158,6 +159,28 @@ public class ServeTests
 		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
 		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100124));
 		Assert.True(Play.Frames(() => !table.IsShowFood, 10f), "the table cleared");
+
+		// The friend help tutorial: its arrows to the friend dialog's theme tab, whose shop, visited, completes it.
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 10f), "the friend help tutorial's talk");
+		Play.Talk();
+		Play.Run("tap [UI]/DlgQuest/BtnClose");
+		Assert.Equal("Open the social menu.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgMainUI/BtnSocial");
+		Assert.Equal("Open your friends.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgMainUI/Social/BtnFriend");
+		Assert.Equal("Visit a shop of the theme tab.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgSocialFriend/Tab/2");
+		Play.Run("tap [UI]/DlgSocialFriend/List/Grid/0");
+		Assert.Contains("LabelName: " + FriendTests.THEME, HostCommands.Show());
+		Play.Run("tap [UI]/DlgSocialFriend/List/Grid/0/Visit/BtnVisit");
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 60f), "the tutorial's end");
+		Assert.True(PFMgr.Inst.m_Friend.IsThemeFriend(PFMgr.Inst.m_Friend.index));
+		Play.Talk();
+		// Its reward waits for the player's own shop.
+		Play.Run("tap [UI]/DlgFriendMainUI/Bottom/BtnReturn");
+		Assert.True(Play.Frames(() => "0" == PFMgr.Inst.m_Friend.index && Play.Active("[UI]/DlgQuest"), 60f), "home");
+		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100278));
 		Assert.Empty(Player.Errors);
 	}
 }
