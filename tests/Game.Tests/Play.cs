@@ -113,9 +113,24 @@ internal static class Play
 		Run("tap [UI]/DlgQuest/BtnConfirm");
 		TapTo("[UI]/DlgQuest/BtnConfirm", "[UI]/DlgTalk");
 		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100003), "100003");
+		TutorialBegins(5f);
+	}
+
+	/// <summary>Within these seconds a guided tutorial's talk offers its quest, whose window is then closed.</summary>
+	public static void TutorialBegins(float seconds)
+	{
+		Assert.True(Frames(() => Active("[UI]/DlgTalk"), seconds), "the tutorial's talk");
 		Talk();
 		Assert.True(Frames(() => Active("[UI]/DlgQuest"), 5f), "the tutorial's quest");
 		Run("tap [UI]/DlgQuest/BtnClose");
+	}
+
+	/// <summary>The tutorial's quest done: its closing talk, then the quest's reward taken.</summary>
+	public static void TutorialEnds()
+	{
+		Assert.True(Frames(() => Active("[UI]/DlgTalk"), 5f), "the tutorial's end");
+		Talk();
+		Run("tap [UI]/DlgQuest/BtnConfirm");
 	}
 
 	/// <summary>The guided tutorial's message; the step's arrow points at what it names.</summary>

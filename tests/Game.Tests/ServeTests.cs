@@ -43,22 +43,16 @@ public class ServeTests
 		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
 		Assert.True(Play.Frames(() => "Take the pizza out of the oven." == Play.TutorialMessage(), 5f), "pizza done");
 		Play.Run("tap [Map]/Furniture/6000_6_1");
-		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 5f), "the tutorial's end");
-		Play.Talk();
-		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
+		Play.TutorialEnds();
 		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100071));
 		Assert.Equal(nAP, PFMgr.Inst.m_User.ap);
 		int nAmount = _Tables()[5].nAmount;
-		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 40f), "the delivery tutorial's talk");
-		Play.Talk();
-		Play.Run("tap [UI]/DlgQuest/BtnClose");
+		Play.TutorialBegins(40f);
 		Assert.Equal("Tap the truck: it takes food off your counter.", Play.TutorialMessage());
 		Play.Run("tap [UI]/DlgDeliveryState_81");
 		Assert.True(Play.Frames(() => _Tables()[5].nAmount < nAmount, 5f), "delivery");
 		Assert.Equal(nAP, PFMgr.Inst.m_User.ap);
-		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 5f), "the tutorial's end");
-		Play.Talk();
-		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
+		Play.TutorialEnds();
 		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(200031));
 	}
 
@@ -125,45 +119,35 @@ public class ServeTests
 	}
 
 	[Fact]
-	public void AfterTheTruckGuestsWaitForTheSeatTappedTablesClearByTapAndAThemeShopVisitCompletesFriendHelp()
+	public void TutorialsAfterTheTruckSeatGuestsClearTablesAndVisitAThemeShop()
 	{
 		FriendTests.ThemeShop();
 		_EnterWithFood("serve-seat", 40);
 		_CookAndTruckTutorials(PFMgr.Inst.m_User.ap);
 
 		// A guest at the door waits for the player: the tutorial's arrow to the guest, then to the table.
-		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 60f), "the seat guide tutorial's talk");
-		Play.Talk();
-		Play.Run("tap [UI]/DlgQuest/BtnClose");
+		Play.TutorialBegins(60f);
 		Assert.Equal("Tap the waiting guest.", Play.TutorialMessage());
 		Play.Run("tap [UI]/DlgSeatState/Btn");
 		Assert.Equal("Tap the table the guest should sit at.", Play.TutorialMessage());
 		int nMoney = PFMgr.Inst.m_User.money;
 		Play.Run("tap [UI]/DlgSeatState_0/Btn");
 		Assert.True(PFMgr.Inst.m_User.money > nMoney, "the guide's coins");
-		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 5f), "the tutorial's end");
-		Play.Talk();
-		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
+		Play.TutorialEnds();
 		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100123));
 
 		// The guest eats and leaves; the table-clear tutorial keeps the waiter off the table for the player.
 		S_Table table = PFMgr.Inst.m_Interior.FindTable(2);
 		Assert.True(Play.Frames(() => table.IsShowFood, 60f), "the guest eats");
-		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 60f), "the table clear tutorial's talk");
-		Play.Talk();
-		Play.Run("tap [UI]/DlgQuest/BtnClose");
+		Play.TutorialBegins(60f);
 		Assert.Equal("Tap the table to clear it.", Play.TutorialMessage());
 		Play.Run("tap [UI]/DlgClearState_0");
-		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 5f), "the tutorial's end");
-		Play.Talk();
-		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
+		Play.TutorialEnds();
 		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100124));
 		Assert.True(Play.Frames(() => !table.IsShowFood, 10f), "the table cleared");
 
 		// The friend help tutorial: its arrows to the friend dialog's theme tab, whose shop, visited, completes it.
-		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 10f), "the friend help tutorial's talk");
-		Play.Talk();
-		Play.Run("tap [UI]/DlgQuest/BtnClose");
+		Play.TutorialBegins(10f);
 		Assert.Equal("Open the social menu.", Play.TutorialMessage());
 		Play.Run("tap [UI]/DlgMainUI/BtnSocial");
 		Assert.Equal("Open your friends.", Play.TutorialMessage());
@@ -181,6 +165,27 @@ public class ServeTests
 		Assert.True(Play.Frames(() => "0" == PFMgr.Inst.m_Friend.index && Play.Active("[UI]/DlgQuest"), 60f), "home");
 		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
 		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100278));
+
+		// The social shop tutorial: back to the theme shop, whose social shop sells for free.
+		Play.TutorialBegins(10f);
+		Assert.Equal("Open your friends.", Play.TutorialMessage());	// the social menu is still open
+		Play.Run("tap [UI]/DlgMainUI/Social/BtnFriend");
+		Play.Run("tap [UI]/DlgSocialFriend/Tab/2");
+		Play.Run("tap [UI]/DlgSocialFriend/List/Grid/0");
+		Play.Run("tap [UI]/DlgSocialFriend/List/Grid/0/Visit/BtnVisit");
+		Assert.True(Play.Frames(() => Application.loadedLevelName == "SceneInterior" && "0" != PFMgr.Inst.m_Friend.index && PFMgr.Inst.enabled && Play.Active("[UI]/DlgFriendMainUI"), 60f), "visit");
+		Assert.Equal("Go upstairs.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgFriendMainUI/Bottom/BtnChange");
+		Assert.Equal("Tap the theme shop's social shop.", Play.TutorialMessage());
+		Play.Run("tap [Map]/Object2st/Object2st/80");
+		Assert.Equal("Buy what it sells: free this time.", Play.TutorialMessage());
+		nMoney = PFMgr.Inst.m_User.money;
+		Play.Run("tap [UI]/DlgSocialShop/Slot0");
+		Play.Run("tap [UI]/DlgSocialShop/Slot0/OverLap/BtnBuy");
+		Play.Run("tap [UI]/DlgPopupSocialShopMsg/BtnYes");
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 10f), "the tutorial's end");
+		Assert.Equal(nMoney, PFMgr.Inst.m_User.money);
+		Assert.True(PFMgr.Inst.m_Quest.FindAccept(100279).IsPreComplete);
 		Assert.Empty(Player.Errors);
 	}
 }
