@@ -10,13 +10,6 @@ using Xunit;
 [Collection("Player")]
 public class QuestTests
 {
-	/// <summary>A tap, then frames until the dialog it leads to is up.</summary>
-	static void TapTo(string strPath, string strNext)
-	{
-		Play.Run("tap " + strPath);
-		Assert.True(Play.Frames(() => Play.Active(strNext), 5f), strNext);
-	}
-
 	[Fact]
 	public void FirstQuestRewardLevelsUpAndAllStaysAfterReentering()
 	{
@@ -27,23 +20,23 @@ public class QuestTests
 
 		// Skipped for 5 cash, with the tutorial's talk on it; the quest comes back complete with its
 		// reward (100 money, 20 exp).
-		TapTo("[UI]/DlgQuestList/List/Grid/100001", "[UI]/DlgQuest");
-		TapTo("[UI]/DlgQuest/BtnQuick", "[UI]/DlgTalk");
+		Play.TapTo("[UI]/DlgQuestList/List/Grid/100001", "[UI]/DlgQuest");
+		Play.TapTo("[UI]/DlgQuest/BtnQuick", "[UI]/DlgTalk");
 		Play.Talk();
 		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
-		TapTo("[UI]/DlgQuest/BtnConfirm", "[UI]/DlgReward");
+		Play.TapTo("[UI]/DlgQuest/BtnConfirm", "[UI]/DlgReward");
 		Assert.Equal(2, PFMgr.Inst.m_User.lv);
 		// The level's reward (5 cash), then the level quest, counted up by the level-up (50 money).
-		TapTo("[UI]/DlgReward/BtnConfirm", "[UI]/DlgQuest");
+		Play.TapTo("[UI]/DlgReward/BtnConfirm", "[UI]/DlgQuest");
 		// Then the talk offers the next quest.
-		TapTo("[UI]/DlgQuest/BtnConfirm", "[UI]/DlgTalk");
+		Play.TapTo("[UI]/DlgQuest/BtnConfirm", "[UI]/DlgTalk");
 		Play.Talk();
 		Assert.True(PFMgr.Inst.m_Quest.IsAcceptQuest(100003));
 		Play.Run("tap [UI]/DlgQuest/BtnClose");
 		// The level achievement's reward (200 money).
 		Play.Run("tap [UI]/DlgMainUI/BtnMenu");
-		TapTo("[UI]/DlgMainUI/Menu/BtnAchieve", "[UI]/DlgAchievement");
-		TapTo("[UI]/DlgAchievement/List/Grid/C_1/BtnReward", "[UI]/DlgPopupAchievement_Reward_Basic");
+		Play.TapTo("[UI]/DlgMainUI/Menu/BtnAchieve", "[UI]/DlgAchievement");
+		Play.TapTo("[UI]/DlgAchievement/List/Grid/C_1/BtnReward", "[UI]/DlgPopupAchievement_Reward_Basic");
 		Play.Run("tap [UI]/DlgPopupAchievement_Reward_Basic/BtnOK");
 		Assert.Equal(nMoney + 350, PFMgr.Inst.m_User.money);
 		Assert.Equal(10, PFMgr.Inst.m_User.cash);
@@ -82,8 +75,8 @@ public class QuestTests
 		Assert.True(Play.Frames(() => !Play.Active("[UI]/DlgWaitState") && !PFTimeManager.Inst.isWait, 5f), "clock");
 
 		// The level quest's skip costs 20 cash; with 10 the game says how much more is needed.
-		TapTo("[UI]/DlgQuestList/List/Grid/100002", "[UI]/DlgQuest");
-		TapTo("[UI]/DlgQuest/BtnQuick", "[UI]/DlgPopupSocialShopMsgOK");
+		Play.TapTo("[UI]/DlgQuestList/List/Grid/100002", "[UI]/DlgQuest");
+		Play.TapTo("[UI]/DlgQuest/BtnQuick", "[UI]/DlgPopupSocialShopMsgOK");
 		Assert.Contains("10" + PFXmlMgr.Inst.m_xmlText.GetText("TEXT_POPUP_LACK_CASH"), HostCommands.Show());
 		Assert.Equal(10, PFMgr.Inst.m_User.cash);
 		Assert.False(PFMgr.Inst.m_Quest.FindAccept(100002).IsPreComplete);
@@ -121,8 +114,8 @@ public class QuestTests
 		Assert.Equal(new[] { 300001, 300002, 300003 }, PFMgr.Inst.m_Quest.questdaily.Select(q => q.nQuestID).OrderBy(n => n));
 
 		// The cook level's reward, then the size-up's bonus with its price popup.
-		TapTo("[UI]/DlgReward/BtnConfirm", "[UI]/DlgReward/Bonus");
-		TapTo("[UI]/DlgReward/Bonus/2", "[UI]/DlgPopupSizeUpMsg");
+		Play.TapTo("[UI]/DlgReward/BtnConfirm", "[UI]/DlgReward/Bonus");
+		Play.TapTo("[UI]/DlgReward/Bonus/2", "[UI]/DlgPopupSizeUpMsg");
 		Play.Run("tap [UI]/DlgPopupSizeUpMsg/BtnYes");
 		Assert.True(PFMgr.Inst.m_FoodMastery.IsBonus(1001, E_MasteryBonus.IncPrice));
 		// The freezer's new slots, then the first quest done by the pizza, its level-up, and the next quest's talk.

@@ -186,6 +186,29 @@ public class ServeTests
 		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 10f), "the tutorial's end");
 		Assert.Equal(nMoney, PFMgr.Inst.m_User.money);
 		Assert.True(PFMgr.Inst.m_Quest.FindAccept(100279).IsPreComplete);
+		Play.Talk();
+		Play.Run("tap [UI]/DlgSocialShop/BtnClose");
+		Play.Run("tap [UI]/DlgFriendMainUI/Bottom/BtnReturn");
+		Assert.True(Play.Frames(() => "0" == PFMgr.Inst.m_Friend.index && Play.Active("[UI]/DlgQuest"), 60f), "home");
+		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
+
+		// The instant cook tutorial: upstairs, the dough station, dough finished for free and collected.
+		Play.TutorialBegins(10f);
+		Assert.Equal("Go upstairs to the kitchen and garden.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgMainUI/BtnChange");
+		Assert.Equal("Tap the dough station.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgInstantState_20");
+		Assert.Equal("Choose the dough and start it.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgInstant_Dough/Info/List/Grid/201");
+		Play.Run("tap [UI]/DlgInstant_Dough/Info/List/Grid/201/BtnStart");
+		Assert.True(Play.Frames(() => "Tap the station to see the dough." == Play.TutorialMessage(), 15f), "dough started");
+		Play.Run("tap [Map]/Object2st/Object2st/20");
+		Assert.Equal("Finish it now: free this time.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
+		Assert.True(Play.Frames(() => "Collect the dough." == Play.TutorialMessage(), 5f), "dough done");
+		Play.Run("tap [UI]/DlgInstantState_20");
+		Play.TutorialEnds();
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100271));
 		Assert.Empty(Player.Errors);
 	}
 }
