@@ -24,6 +24,38 @@ public class ServeTests
 		Assert.Equal(1001, PFMgr.Inst.m_FoodTable.Find(5).nFoodID);
 	}
 
+	/// <summary>
+	/// The starter quests skipped; the cook tutorial's arrow then leads through a pizza (100071), which
+	/// opens the truck's bubble, and the delivery tutorial's to the truck (200031), a first delivery for
+	/// no action point, which opens seat choice.
+	/// </summary>
+	static void _CookAndTruckTutorials(int nAP)
+	{
+		Play.SkipStarterQuests();
+		Assert.Equal("Tap the pizza oven.", Play.TutorialMessage());
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Assert.Equal("Choose the Tomato Pizza and start it.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgMain_Pizza/Info/List/Grid0/1001");
+		Play.Run("tap [UI]/DlgMain_Pizza/Info/List/Grid0/1001/BtnStart");
+		Assert.True(Play.Frames(() => "Tap the oven to see the pizza." == Play.TutorialMessage(), 15f), "pizza started");
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Assert.Equal("Finish it now: free this time.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
+		Assert.True(Play.Frames(() => "Take the pizza out of the oven." == Play.TutorialMessage(), 5f), "pizza done");
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Play.TutorialEnds();
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100071));
+		Assert.Equal(nAP, PFMgr.Inst.m_User.ap);
+		int nAmount = _Tables()[5].nAmount;
+		Play.TutorialBegins(40f);
+		Assert.Equal("Tap the truck: it takes food off your counter.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgDeliveryState_81");
+		Assert.True(Play.Frames(() => _Tables()[5].nAmount < nAmount, 5f), "delivery");
+		Assert.Equal(nAP, PFMgr.Inst.m_User.ap);
+		Play.TutorialEnds();
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(200031));
+	}
+
 	[Fact]
 	public void GuestsBuyFromTheCounterAndAQuickSaleEmptiesIt()
 	{
@@ -64,17 +96,17 @@ public class ServeTests
 		Play.Run("tap [UI]/DlgPopupSocialShopMsgOK/OK/BtnOK");
 		Assert.True(_Tables().ContainsKey(5));
 
-		// The truck's bubble takes no tap until quest 100071 is done (the completed quests' load gives it).
+		// The truck's bubble takes no tap until quest 100071 is done.
 		int nAP = PFMgr.Inst.m_User.ap;
 		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgDeliveryState_81"), 40f), "truck ready");
 		Play.Run("tap [UI]/DlgDeliveryState_81");
 		Assert.Equal(nAP, PFMgr.Inst.m_User.ap);
-		PFMgr.Inst.m_Quest.complete.Add(100071);
-		PFMgr.Inst.m_Quest.complete.Sort();
+
+		_CookAndTruckTutorials(nAP);
+		// The next truck costs an action point.
 		int nAmount = _Tables()[5].nAmount;
-		Play.Frames(() => false, 0.1f);		// the bubble takes taps from its next frame
-		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgDeliveryState_81"), 40f), "truck ready");
-		Play.Run("tap [UI]/DlgDeliveryState_81");
+		Assert.True(Play.Frames(() => null != PFMgr.Inst.m_Delivery.FindReady(), 40f), "truck ready");
+		Play.Run("tap [UI]/" + PFMgr.Inst.m_Delivery.FindReady().objDelivery.dlgState.name);
 		Assert.Equal(nAP - 1, PFMgr.Inst.m_User.ap);
 		Assert.True(Play.Frames(() => _Tables()[5].nAmount <= nAmount - 9, 5f), "delivery");
 
@@ -83,6 +115,100 @@ public class ServeTests
 		Play.Run("tap [UI]/DlgPopupTableStateMsg/BtnYes");
 		Assert.True(Play.Frames(() => !_Tables().ContainsKey(5), 5f), "fooddrop");
 		Assert.Equal(0, PFMgr.Inst.m_FoodTable.Find(5).vcAmount.value);
+		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
+	public void TutorialsAfterTheTruckSeatGuestsClearTablesAndVisitAThemeShop()
+	{
+		FriendTests.ThemeShop();
+		_EnterWithFood("serve-seat", 40);
+		_CookAndTruckTutorials(PFMgr.Inst.m_User.ap);
+
+		// A guest at the door waits for the player: the tutorial's arrow to the guest, then to the table.
+		Play.TutorialBegins(60f);
+		Assert.Equal("Tap the waiting guest.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgSeatState/Btn");
+		Assert.Equal("Tap the table the guest should sit at.", Play.TutorialMessage());
+		int nMoney = PFMgr.Inst.m_User.money;
+		Play.Run("tap [UI]/DlgSeatState_0/Btn");
+		Assert.True(PFMgr.Inst.m_User.money > nMoney, "the guide's coins");
+		Play.TutorialEnds();
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100123));
+
+		// The guest eats and leaves; the table-clear tutorial keeps the waiter off the table for the player.
+		S_Table table = PFMgr.Inst.m_Interior.FindTable(2);
+		Assert.True(Play.Frames(() => table.IsShowFood, 60f), "the guest eats");
+		Play.TutorialBegins(60f);
+		Assert.Equal("Tap the table to clear it.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgClearState_0");
+		Play.TutorialEnds();
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100124));
+		Assert.True(Play.Frames(() => !table.IsShowFood, 10f), "the table cleared");
+
+		// The friend help tutorial: its arrows to the friend dialog's theme tab, whose shop, visited, completes it.
+		Play.TutorialBegins(10f);
+		Assert.Equal("Open the social menu.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgMainUI/BtnSocial");
+		Assert.Equal("Open your friends.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgMainUI/Social/BtnFriend");
+		Assert.Equal("Visit a shop of the theme tab.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgSocialFriend/Tab/2");
+		Play.Run("tap [UI]/DlgSocialFriend/List/Grid/0");
+		Assert.Contains("LabelName: " + FriendTests.THEME, HostCommands.Show());
+		Play.Run("tap [UI]/DlgSocialFriend/List/Grid/0/Visit/BtnVisit");
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 60f), "the tutorial's end");
+		Assert.True(PFMgr.Inst.m_Friend.IsThemeFriend(PFMgr.Inst.m_Friend.index));
+		Play.Talk();
+		// Its reward waits for the player's own shop.
+		Play.Run("tap [UI]/DlgFriendMainUI/Bottom/BtnReturn");
+		Assert.True(Play.Frames(() => "0" == PFMgr.Inst.m_Friend.index && Play.Active("[UI]/DlgQuest"), 60f), "home");
+		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100278));
+
+		// The social shop tutorial: back to the theme shop, whose social shop sells for free.
+		Play.TutorialBegins(10f);
+		Assert.Equal("Open your friends.", Play.TutorialMessage());	// the social menu is still open
+		Play.Run("tap [UI]/DlgMainUI/Social/BtnFriend");
+		Play.Run("tap [UI]/DlgSocialFriend/Tab/2");
+		Play.Run("tap [UI]/DlgSocialFriend/List/Grid/0");
+		Play.Run("tap [UI]/DlgSocialFriend/List/Grid/0/Visit/BtnVisit");
+		Assert.True(Play.Frames(() => Application.loadedLevelName == "SceneInterior" && "0" != PFMgr.Inst.m_Friend.index && PFMgr.Inst.enabled && Play.Active("[UI]/DlgFriendMainUI"), 60f), "visit");
+		Assert.Equal("Go upstairs.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgFriendMainUI/Bottom/BtnChange");
+		Assert.Equal("Tap the theme shop's social shop.", Play.TutorialMessage());
+		Play.Run("tap [Map]/Object2st/Object2st/80");
+		Assert.Equal("Buy what it sells: free this time.", Play.TutorialMessage());
+		nMoney = PFMgr.Inst.m_User.money;
+		Play.Run("tap [UI]/DlgSocialShop/Slot0");
+		Play.Run("tap [UI]/DlgSocialShop/Slot0/OverLap/BtnBuy");
+		Play.Run("tap [UI]/DlgPopupSocialShopMsg/BtnYes");
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 10f), "the tutorial's end");
+		Assert.Equal(nMoney, PFMgr.Inst.m_User.money);
+		Assert.True(PFMgr.Inst.m_Quest.FindAccept(100279).IsPreComplete);
+		Play.Talk();
+		Play.Run("tap [UI]/DlgSocialShop/BtnClose");
+		Play.Run("tap [UI]/DlgFriendMainUI/Bottom/BtnReturn");
+		Assert.True(Play.Frames(() => "0" == PFMgr.Inst.m_Friend.index && Play.Active("[UI]/DlgQuest"), 60f), "home");
+		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
+
+		// The instant cook tutorial: upstairs, the dough station, dough finished for free and collected.
+		Play.TutorialBegins(10f);
+		Assert.Equal("Go upstairs to the kitchen and garden.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgMainUI/BtnChange");
+		Assert.Equal("Tap the dough station.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgInstantState_20");
+		Assert.Equal("Choose the dough and start it.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgInstant_Dough/Info/List/Grid/201");
+		Play.Run("tap [UI]/DlgInstant_Dough/Info/List/Grid/201/BtnStart");
+		Assert.True(Play.Frames(() => "Tap the station to see the dough." == Play.TutorialMessage(), 15f), "dough started");
+		Play.Run("tap [Map]/Object2st/Object2st/20");
+		Assert.Equal("Finish it now: free this time.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
+		Assert.True(Play.Frames(() => "Collect the dough." == Play.TutorialMessage(), 5f), "dough done");
+		Play.Run("tap [UI]/DlgInstantState_20");
+		Play.TutorialEnds();
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100271));
 		Assert.Empty(Player.Errors);
 	}
 }
