@@ -150,7 +150,7 @@ public class QuestTests
 		Play.ReEnterShop();
 		Assert.Equal(2, PFMgr.Inst.m_FoodMastery.totalsizeup);
 		Pizza();
-		TapTo("[UI]/DlgReward/Bonus/2", "[UI]/DlgPopupSizeUpMsg");
+		Play.TapTo("[UI]/DlgReward/Bonus/2", "[UI]/DlgPopupSizeUpMsg");
 		int nCash = PFMgr.Inst.m_User.cash;
 		Assert.False(Play.Active("[UI]/DlgReviewReward"));
 		Play.Run("tap [UI]/DlgPopupSizeUpMsg/BtnYes");
