@@ -16,6 +16,7 @@ namespace UnityEngine
 		byte[] m_bytes = new byte[0];
 		string m_error;
 		volatile bool m_bDone;
+		readonly int m_nFrame = Time.frameCount;	// as in Unity, a request is never done in the frame it starts
 
 		public WWW(string url) : this(url, null) { }
 		public WWW(string url, WWWForm form)
@@ -47,10 +48,10 @@ namespace UnityEngine
 			});
 		}
 
-		public bool isDone { get { return m_bDone; } }
-		public float progress { get { return m_bDone ? 1f : 0f; } }
-		public string error { get { return m_bDone ? m_error : null; } }
-		public byte[] bytes { get { return m_bDone ? m_bytes : new byte[0]; } }
+		public bool isDone { get { return m_bDone && Time.frameCount > m_nFrame; } }
+		public float progress { get { return isDone ? 1f : 0f; } }
+		public string error { get { return isDone ? m_error : null; } }
+		public byte[] bytes { get { return isDone ? m_bytes : new byte[0]; } }
 		public string text { get { return TextAsset.Utf8(bytes); } }
 		/// <summary>A new texture from the downloaded PNG or JPEG; Unity's 8x8 error texture when it is not one.</summary>
 		public Texture2D texture
