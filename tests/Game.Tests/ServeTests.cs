@@ -209,6 +209,22 @@ public class ServeTests
 		Play.Run("tap [UI]/DlgInstantState_20");
 		Play.TutorialEnds();
 		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100271));
+
+		// The plant tutorial: a tomato seed bought on the shop's garden tab goes into a pot.
+		Play.TutorialBegins(10f);
+		Assert.Equal("Open the shop.", Play.TutorialMessage());	// still upstairs
+		Play.Run("tap [UI]/DlgMainUI/BtnShop");
+		Assert.Equal("Open the garden tab.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgItemShop/Tab2F/3");
+		Assert.Equal("Choose the tomato seed.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgItemShop/List2F/Grid/15000/BG");
+		Assert.Equal("Buy it.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgItemShop/List2F/Grid/15000/BtnBuy");
+		Assert.Equal("Plant it in a pot.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgEditPlantBuy/BtnOk");
+		Play.TutorialEnds();
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100272));
+		Assert.Equal(15000, PFMgr.Inst.m_Plant.Find(60, 0).nID);
 		Assert.Empty(Player.Errors);
 	}
 }
