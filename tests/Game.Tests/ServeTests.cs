@@ -225,6 +225,21 @@ public class ServeTests
 		Play.TutorialEnds();
 		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100272));
 		Assert.Equal(15000, PFMgr.Inst.m_Plant.Find(60, 0).nID);
+
+		// The employment tutorial: the menu's staff button, a waiter's row, hired.
+		Play.TutorialBegins(10f);
+		Assert.Equal("Open the menu.", Play.TutorialMessage());
+		Play.TapTo("[UI]/DlgMainUI/BtnMenu", "[UI]/DlgMainUI/Menu/BtnNPC");
+		Assert.Equal("Open the staff list.", Play.TutorialMessage());
+		Play.TapTo("[UI]/DlgMainUI/Menu/BtnNPC", "[UI]/DlgNPCEmployment");
+		Assert.Equal("Choose a waiter.", Play.TutorialMessage());
+		Play.TapTo("[UI]/DlgNPCEmployment/Items/Serving1/Btn", "[UI]/DlgNPCEmployment/Items/Serving1/Select");
+		Assert.Equal("Hire them.", Play.TutorialMessage());
+		Play.TapTo("[UI]/DlgNPCEmployment/Items/Serving1/Select/BtnSelect", "[UI]/DlgPopupEmployment");
+		Assert.Equal("Welcome the new waiter.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgPopupEmployment/BtnOK");
+		Play.TutorialEnds();
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100273));
 		Assert.Empty(Player.Errors);
 	}
 }
