@@ -226,23 +226,20 @@ public class ServeTests
 		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100272));
 		Assert.Equal(15000, PFMgr.Inst.m_Plant.Find(60, 0).nID);
 
-		// The employment tutorial: the menu's staff button, a pizza chef's row, hired.
+		// The employment tutorial: the menu's staff button, a waiter's row, hired.
 		Play.TutorialBegins(10f);
 		Assert.Equal("Open the menu.", Play.TutorialMessage());
 		Play.TapTo("[UI]/DlgMainUI/BtnMenu", "[UI]/DlgMainUI/Menu/BtnNPC");
 		Assert.Equal("Open the staff list.", Play.TutorialMessage());
 		Play.TapTo("[UI]/DlgMainUI/Menu/BtnNPC", "[UI]/DlgNPCEmployment");
-		Assert.Equal("Choose a pizza chef.", Play.TutorialMessage());
-		Play.TapTo("[UI]/DlgNPCEmployment/Items/Pizza/Btn", "[UI]/DlgNPCEmployment/Items/Pizza/Select");
+		Assert.Equal("Choose a waiter.", Play.TutorialMessage());
+		Play.TapTo("[UI]/DlgNPCEmployment/Items/Serving1/Btn", "[UI]/DlgNPCEmployment/Items/Serving1/Select");
 		Assert.Equal("Hire them.", Play.TutorialMessage());
-		Play.TapTo("[UI]/DlgNPCEmployment/Items/Pizza/Select/BtnSelect", "[UI]/DlgPopupEmployment");
-		Assert.Equal("Welcome the new chef.", Play.TutorialMessage());
+		Play.TapTo("[UI]/DlgNPCEmployment/Items/Serving1/Select/BtnSelect", "[UI]/DlgPopupEmployment");
+		Assert.Equal("Welcome the new waiter.", Play.TutorialMessage());
 		Play.Run("tap [UI]/DlgPopupEmployment/BtnOK");
 		Play.TutorialEnds();
 		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100273));
-		// Its pizza chef also did the quest that lets a worker's skill bubble take taps (100126): its reward taken.
-		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
-		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100126));
 		Assert.Empty(Player.Errors);
 	}
 }
