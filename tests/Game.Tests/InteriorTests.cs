@@ -127,8 +127,8 @@ public class InteriorTests
 		Run("tap [UI]/DlgEditMode/BtnInven", "tap [UI]/DlgInteriorInventory/List/Grid1F/5010/BG",
 			"tap [UI]/DlgInteriorInventory/List/Grid1F/5010/DlgPopupInteriorInventory/BtnPut", "tap [UI]/DlgEditFurnitureBuy/BtnOk",
 			"tap [Map]/DoorBG/5010_0_2", "tap [UI]/DlgEditFurniture/BtnBuy", "tap [UI]/DlgEditFurnitureBuy/BtnOk");
-		Assert.Contains(PFXmlMgr.Inst.m_xmlText.GetText("TEXT_POPUP_PLACEMENT_SAME"), HostCommands.Show());
-		Run("tap [UI]/DlgPopupSocialShopMsgOK/OK/BtnOK", "tap [UI]/DlgEditFurnitureBuy/BtnCancel");
+		Play.CloseSocialMessage("TEXT_POPUP_PLACEMENT_SAME");
+		Run("tap [UI]/DlgEditFurnitureBuy/BtnCancel");
 		Assert.Equal(5010, Place(1).nId);
 
 		Run("tap [UI]/DlgEditMode/BtnInven", "tap [UI]/DlgInteriorInventory/List/Grid1F/5000/BG",
