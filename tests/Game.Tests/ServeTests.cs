@@ -226,20 +226,44 @@ public class ServeTests
 		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100272));
 		Assert.Equal(15000, PFMgr.Inst.m_Plant.Find(60, 0).nID);
 
-		// The employment tutorial: the menu's staff button, a waiter's row, hired.
+		// The employment tutorial: the menu's staff button, a pizza chef's row, hired.
 		Play.TutorialBegins(10f);
 		Assert.Equal("Open the menu.", Play.TutorialMessage());
 		Play.TapTo("[UI]/DlgMainUI/BtnMenu", "[UI]/DlgMainUI/Menu/BtnNPC");
 		Assert.Equal("Open the staff list.", Play.TutorialMessage());
 		Play.TapTo("[UI]/DlgMainUI/Menu/BtnNPC", "[UI]/DlgNPCEmployment");
-		Assert.Equal("Choose a waiter.", Play.TutorialMessage());
-		Play.TapTo("[UI]/DlgNPCEmployment/Items/Serving1/Btn", "[UI]/DlgNPCEmployment/Items/Serving1/Select");
+		Assert.Equal("Choose a pizza chef.", Play.TutorialMessage());
+		Play.TapTo("[UI]/DlgNPCEmployment/Items/Pizza/Btn", "[UI]/DlgNPCEmployment/Items/Pizza/Select");
 		Assert.Equal("Hire them.", Play.TutorialMessage());
-		Play.TapTo("[UI]/DlgNPCEmployment/Items/Serving1/Select/BtnSelect", "[UI]/DlgPopupEmployment");
-		Assert.Equal("Welcome the new waiter.", Play.TutorialMessage());
+		Play.TapTo("[UI]/DlgNPCEmployment/Items/Pizza/Select/BtnSelect", "[UI]/DlgPopupEmployment");
+		Assert.Equal("Welcome the new chef.", Play.TutorialMessage());
 		Play.Run("tap [UI]/DlgPopupEmployment/BtnOK");
-		Play.TutorialEnds();
-		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100273));
+		// The same hire does the quest that lets a worker's skill bubble take taps (100126): both windows, in either order.
+		for (int i = 0; i < 100 && !(PFMgr.Inst.m_Quest.IsCompleteQuest(100273) && PFMgr.Inst.m_Quest.IsCompleteQuest(100126)); ++i, Player.Frame(0.1f))
+			if (Play.Active("[UI]/DlgTalk"))
+				Play.Talk();
+			else if (Play.Active("[UI]/DlgQuest"))
+				Play.Run("tap [UI]/DlgQuest/BtnConfirm");
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100273) && PFMgr.Inst.m_Quest.IsCompleteQuest(100126));
+
+		// The skill tutorial: a worker's turn at a skill comes in 80 to 160 seconds; its bubble, which the tutorial holds, tapped downstairs.
+		for (int i = 0; i < 4000 && !Play.Active("[UI]/DlgTalk"); ++i)
+			Player.Frame(0.1f);
+		Play.TutorialBegins(1f);
+		Assert.Equal("Go down to your shop.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgMainUI/BtnChange");
+		Assert.Equal("Tap the worker's skill bubble.", Play.TutorialMessage());
+		Play.Run("tap [UI]/" + PFMgr.Inst.m_NPC.FindWorkerSpell().name + "/Btn");
+		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 10f), "the tutorial's end");
+		Player.Frame();
+		if (Play.Active("[UI]/DlgPopupSkill"))		// a good skill's bubble, full at the tap: the skill starts
+		{
+			Play.Run("tap [UI]/DlgPopupSkill/BtnClose");
+			Play.CloseMessage("TEXT_SKILLGUIDE_CLOSE");
+		}
+		Play.Talk();
+		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100274));
 		Assert.Empty(Player.Errors);
 	}
 }
