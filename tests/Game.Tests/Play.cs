@@ -94,6 +94,18 @@ internal static class Play
 		Assert.True(Frames(() => Active(strNext), 5f), strNext + "\n" + HostCommands.Show());
 	}
 
+	/// <summary>A tap or hold tried again, as a player does, until it takes: one on what the tutorial's camera is still moving to, or behind a passing guest, misses.</summary>
+	public static void TapUntil(string line, Func<bool> done)
+	{
+		for (int i = 0; i < 5 && !done(); ++i)
+		{
+			Frames(() => !EVDAZOCamera.current.GetComponent<EVDAZOCamera>().IsMoving(), 1f);
+			Run(line);
+			Frames(done, 2f);
+		}
+		Assert.True(done(), line);
+	}
+
 	/// <summary>
 	/// The starter quests skipped with cash (5 and 3), their rewards and the level-up taken, up to the
 	/// guided tutorials that follow them; then the talk of the first of those, and its quest window closed.

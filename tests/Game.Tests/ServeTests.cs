@@ -247,13 +247,14 @@ public class ServeTests
 		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100273) && PFMgr.Inst.m_Quest.IsCompleteQuest(100126));
 
 		// The skill tutorial: a worker's turn at a skill comes in 80 to 160 seconds; its bubble, which the tutorial holds, tapped downstairs.
-		for (int i = 0; i < 4000 && !Play.Active("[UI]/DlgTalk"); ++i)
-			Player.Frame(0.1f);
+		// Frames short enough that the tutorial, which checks one of its rows a frame, sees the bubble's brief full size.
+		for (int i = 0; i < 20000 && !Play.Active("[UI]/DlgTalk"); ++i)
+			Player.Frame(0.02f);
 		Play.TutorialBegins(1f);
 		Assert.Equal("Go down to your shop.", Play.TutorialMessage());
 		Play.Run("tap [UI]/DlgMainUI/BtnChange");
 		Assert.Equal("Tap the worker's skill bubble.", Play.TutorialMessage());
-		Play.Run("tap [UI]/" + PFMgr.Inst.m_NPC.FindWorkerSpell().name + "/Btn");
+		Play.TapUntil("tap [UI]/" + PFMgr.Inst.m_NPC.FindWorkerSpell().name + "/Btn", () => PFMgr.Inst.m_Quest.FindAccept(100274).IsPreComplete);
 		Assert.True(Play.Frames(() => Play.Active("[UI]/DlgTalk"), 10f), "the tutorial's end");
 		Player.Frame();
 		if (Play.Active("[UI]/DlgPopupSkill"))		// a good skill's bubble, full at the tap: the skill starts
@@ -264,6 +265,54 @@ public class ServeTests
 		Play.Talk();
 		Play.Run("tap [UI]/DlgQuest/BtnConfirm");
 		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100274));
+
+		// The salad bar tutorial: its arrow to the salad bar downstairs, a salad chosen and started.
+		Play.TutorialBegins(10f);
+		Assert.Equal("Tap the salad bar.", Play.TutorialMessage());
+		Play.TapUntil("tap [Map]/Furniture/6400_7_7", () => Play.Active("[UI]/DlgDaily_Salad"));
+		Assert.Equal("Choose the salad.", Play.TutorialMessage());
+		Play.TapUntil("tap [UI]/DlgDaily_Salad/List/Drag/Grid/4001", () => Play.Active("[UI]/DlgDaily_Salad/List/Drag/Grid/4001/BtnStart"));
+		Assert.Equal("Start it.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgDaily_Salad/List/Drag/Grid/4001/BtnStart");
+		Play.TutorialEnds();
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100275));
+		Assert.Contains("LabelName: Green Salad", HostCommands.Show());
+		Play.Run("tap [UI]/DlgDaily_Salad/BtnClose");
+
+		// The vending machine tutorial: carbonated water bought upstairs, the machine downstairs filled with it.
+		Play.TutorialBegins(10f);
+		Assert.Equal("Go upstairs to the shops.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgMainUI/BtnChange");
+		Assert.Equal("Tap the ingredient shop.", Play.TutorialMessage());
+		Play.TapTo("[UI]/DlgShopState_30", "[UI]/DlgShop_Material");
+		Assert.Equal("Choose the carbonated water.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgShop_Material/ListBottom/Grid/1/BG");
+		Assert.Equal("Buy it: free this time.", Play.TutorialMessage());
+		nMoney = PFMgr.Inst.m_User.money;
+		Play.Run("tap [UI]/DlgShop_Material/ListBottom/Grid/1/BtnBuy");
+		Assert.True(Play.Frames(() => "Close the shop." == Play.TutorialMessage(), 5f), "water bought");
+		Assert.Equal(nMoney, PFMgr.Inst.m_User.money);
+		Play.Run("tap [UI]/DlgShop_Material/BtnClose");
+		Assert.Equal("Go down to your shop.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgMainUI/BtnChange");
+		Assert.Equal("Tap the vending machine.", Play.TutorialMessage());
+		Play.TapUntil("tap [Map]/Furniture/6500_2_6", () => Play.Active("[UI]/DlgVendingMachine_Drink"));
+		Assert.Equal("Tap its water tank.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgVendingMachine_Drink/Water");
+		Assert.Equal("Fill it with the water.", Play.TutorialMessage());
+		Play.Run("tap [UI]/DlgVendingMachine_Drink/Water/BtnCharge");
+		Play.TutorialEnds();
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100276));
+		Assert.Contains("LabelNow: 10", HostCommands.Show());
+		Play.Run("tap [UI]/DlgVendingMachine_Drink/BtnClose");
+
+		// The edit mode tutorial: a hold on the table it points at opens edit mode.
+		Play.TutorialBegins(10f);
+		Assert.Equal("Hold the table to edit your shop.", Play.TutorialMessage());
+		Play.TapUntil("hold [Map]/Furniture/2000_4_4 1.5", () => Play.Active("[UI]/DlgEditMode"));
+		Play.TutorialEnds();
+		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100277));
+		Assert.True(Play.Active("[UI]/DlgEditMode"));
 		Assert.Empty(Player.Errors);
 	}
 }
