@@ -38,11 +38,11 @@ public class ServeTests
 		Play.Run("tap [UI]/DlgMain_Pizza/Info/List/Grid0/1001");
 		Play.Run("tap [UI]/DlgMain_Pizza/Info/List/Grid0/1001/BtnStart");
 		Assert.True(Play.Frames(() => "Tap the oven to see the pizza." == Play.TutorialMessage(), 15f), "pizza started");
-		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Play.TapUntil("tap [Map]/Furniture/6000_6_1", () => Play.Active("[UI]/DlgPopupFoodState"));
 		Assert.Equal("Finish it now: free this time.", Play.TutorialMessage());
 		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
 		Assert.True(Play.Frames(() => "Take the pizza out of the oven." == Play.TutorialMessage(), 5f), "pizza done");
-		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Play.TapUntil("tap [Map]/Furniture/6000_6_1", () => 0 == PFMgr.Inst.m_MainFood.Find(4).nFoodID);	// the pizza out of oven 4
 		Play.TutorialEnds();
 		Assert.True(PFMgr.Inst.m_Quest.IsCompleteQuest(100071));
 		Assert.Equal(nAP, PFMgr.Inst.m_User.ap);
