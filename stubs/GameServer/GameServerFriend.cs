@@ -62,13 +62,17 @@ public partial class GameServer
 				c.listFriend.Add(f["friendidx"]);
 		}) : Reply(301);
 		m_hashHandler["frienddel"] = f => _Action(f, c => c.listFriend.Remove(f["friendidx"]));
-		// The theme shops: the characters of themes.xml's accounts, with their food mastery (all foods').
-		List<string> listTheme = XElement.Load(Path.Combine(AppContext.BaseDirectory, "themes.xml")).Elements("Theme").Select(x => (string)x.Attribute("account")).ToList();
-		m_hashHandler["themefriendinfo"] = f =>
+		// The theme shops: the characters of themes.xml's accounts, made at start as createchar makes
+		// them, with their food mastery (all foods').
+		List<string> listTheme = new List<string>();
+		foreach (XElement x in XElement.Load(Path.Combine(AppContext.BaseDirectory, "themes.xml")).Elements("Theme"))
 		{
-			List<string> list = listTheme.Select(s => m_hashAccount.GetValueOrDefault(s)?.strCharIndex).Where(s => null != s && m_hashChar.ContainsKey(s)).ToList();
-			return Reply(101, list.Count, list.SelectMany(s => new object[] { s, m_hashChar[s].strNick, m_hashChar[s].nExp, m_hashChar[s].hashMastery.Values.Sum() }).ToArray());
-		};
+			string strIndex = _Account((string)x.Attribute("account"), null).strCharIndex;
+			m_hashChar[strIndex] = _Starter();
+			m_hashChar[strIndex].strNick = (string)x.Attribute("account");
+			listTheme.Add(strIndex);
+		}
+		m_hashHandler["themefriendinfo"] = f => Reply(101, listTheme.Count, listTheme.SelectMany(s => new object[] { s, m_hashChar[s].strNick, m_hashChar[s].nExp, m_hashChar[s].hashMastery.Values.Sum() }).ToArray());
 
 		// A friend's shop: each load answers what the owner's own load gives.
 		foreach ((string strOther, string strOwn) in new[] { ("otherinteriorinfo", "interiorinfo"), ("othermaintoolinfo", "maintoolinfo"),

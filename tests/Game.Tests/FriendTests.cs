@@ -172,7 +172,6 @@ public class FriendTests
 	[Fact]
 	public void ThemeTabListsTheThemeShop()
 	{
-		ThemeShop();
 		Play.EnterShop("fan" + DateTime.Now.Ticks);
 		Social("BtnFriend");
 		Play.Run("tap [UI]/DlgSocialFriend/Tab/2");
@@ -180,16 +179,8 @@ public class FriendTests
 		Assert.Empty(Player.Errors);
 	}
 
+	/// <summary>The theme shop of the server's themes.xml.</summary>
 	internal const string THEME = "theme1";
-	static bool g_IsThemeShop;
-
-	/// <summary>The theme shop of the server's themes.xml, made once: its account's character, which then lists itself.</summary>
-	internal static void ThemeShop()
-	{
-		if (!g_IsThemeShop)
-			Play.EnterShop(THEME);
-		g_IsThemeShop = true;
-	}
 
 	/// <summary>The shop on the upper floor, reached by the view change button of this screen.</summary>
 	static void OpenSocialShop(string strChange)

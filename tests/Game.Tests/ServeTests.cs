@@ -121,7 +121,6 @@ public class ServeTests
 	[Fact]
 	public void TutorialsAfterTheTruckSeatGuestsClearTablesAndVisitAThemeShop()
 	{
-		FriendTests.ThemeShop();
 		_EnterWithFood("serve-seat", 40);
 		_CookAndTruckTutorials(PFMgr.Inst.m_User.ap);
 
