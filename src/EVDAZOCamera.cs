@@ -268,6 +268,7 @@ public class EVDAZOCamera : UnityEngine.MonoBehaviour {
 		// The correction is then applied at once.
 		vPos.z = cachedTransform.position.z ;
 		cachedTransform .position = vPos ;
+		m_vMove = UnityEngine.Vector3.zero ;
 
 		_CheckMove(m_fZoom);
 		cachedTransform .position += m_vMove ;
