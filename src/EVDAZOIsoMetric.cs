@@ -96,7 +96,7 @@ public class EVDAZOIsoMetric
     /// </summary>
     public static Vector2 GetWallIdx2Sel(int nIndex, int nMaxHeight)
     {
-        int nPosX = nMaxHeight < nIndex ? nIndex - nMaxHeight : 0;
+        int nPosX = nMaxHeight <= nIndex ? nIndex - nMaxHeight + 1 : 0;
         int nPosY = nMaxHeight <= nIndex ? 0 : nMaxHeight - nIndex - 1;
 
         return new Vector2(nPosX, nPosY);

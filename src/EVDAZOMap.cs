@@ -1132,12 +1132,12 @@ public class EVDAZOMap : MonoBehaviour {
 		{
 			if( m_Walls[i] == widget )
 			{
-				// Wall indexes at or above MAX_HEIGHT are the y = 0 line with x = i - MAX_HEIGHT.
+				// Wall indexes at or above MAX_HEIGHT are the y = 0 line with x = i - MAX_HEIGHT + 1.
 				// Lower indexes are the x = 0 line counted from the top, so i = 0 gives y =
 				// MAX_HEIGHT - 1.
 				if( MAX_HEIGHT <= i )
 				{
-					ptRes.x	= i - MAX_HEIGHT;
+					ptRes.x	= i - MAX_HEIGHT + 1;
 					ptRes.y	= 0;
 				}
 				else
@@ -1187,7 +1187,7 @@ public class EVDAZOMap : MonoBehaviour {
 			{
 				if( MAX_HEIGHT <= i )
 				{
-					ptRes.x	= i - MAX_HEIGHT;
+					ptRes.x	= i - MAX_HEIGHT + 1;
 					ptRes.y	= 0;
 				}
 				else
