@@ -304,11 +304,12 @@ public class EVDAZOLayerPanel : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Re-registers stored widgets; AddWidget skips duplicates but marks depth dirty.
+	/// Re-registers stored widgets; AddWidget skips duplicates, so depth is marked dirty here.
 	/// </summary>
 	void OnEnable()
 	{
 		m_IsRebuildAll = true;
+		m_IsUpdateDepth = true;
 		for( int i=0; i<m_listWidget.Count; i++ )
 		{
 			EVDAZOLayerWidget aWD = m_listWidget[i];
@@ -377,6 +378,7 @@ public class EVDAZOLayerPanel : MonoBehaviour
 			}
 			m_listUpdate.Clear();
 		}
+		m_IsUpdateTransform = false;
 		
 		// Draw call assignment runs only when something marked depth dirty: a widget was added or
 		// removed, changed visibility, or moved.
@@ -751,9 +753,6 @@ public class EVDAZOLayerPanel : MonoBehaviour
 				widget.TransformVerts( widget.cachedTransform.localToWorldMatrix );
 				m_IsUpdateDepth		= true;
 				IsChanged = true;
-                // Cleared after the first widget that uses it, so a panel move retransforms only
-                // that widget in this pass.
-                m_IsUpdateTransform = false;
 			}
 
 			if( IsChanged )
