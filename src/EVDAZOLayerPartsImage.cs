@@ -73,6 +73,9 @@ public class EVDAZOLayerPartsImage : EVDAZOLayerWidget
 			{
 				m_atlas = value;
 				material = ( null == m_atlas ) ? null : m_atlas.material;
+				ClearSprite();
+				m_spriteCach = null;
+				m_IsChanged = true;
 			}
 		}
 	}
