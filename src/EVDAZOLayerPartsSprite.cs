@@ -245,8 +245,8 @@ public class EVDAZOLayerPartsSprite : EVDAZOLayerPartsImage
 	{
 		get
 		{
-			// Uses only the first part's motion table; motions must be set or this throws.
-			if( 0 < m_listSprite.Count && m_nSelMotion < m_listSprite[0].motions.Length )
+			// Uses only the first part's motion table; returns 0 when no motion is set there.
+			if( 0 < m_listSprite.Count && 0 <= m_nSelMotion && null != m_listSprite[0].motions && m_nSelMotion < m_listSprite[0].motions.Length && null != m_listSprite[0].motions[m_nSelMotion] )
 			{
 				return  m_listSprite[0].motions[m_nSelMotion].endFrame;
 			}
@@ -287,7 +287,7 @@ public class EVDAZOLayerPartsSprite : EVDAZOLayerPartsImage
 			
 			for( int i = 0 ; i < m_listSprite.Count ; i++ )
 			{
-				if( null == m_listSprite[i].objMotions || m_listSprite[i].objMotions.Length <= value || null == m_listSprite[i].objMotions[value] )
+				if( 0 > value || null == m_listSprite[i].objMotions || m_listSprite[i].objMotions.Length <= value || null == m_listSprite[i].objMotions[value] )
 				{
 					continue;
 				}
@@ -343,7 +343,7 @@ public class EVDAZOLayerPartsSprite : EVDAZOLayerPartsImage
 			for( int i = 0 ; i < m_listSprite.Count ; i++ )
 			{
 
-				if( m_listSprite[i].objMotions != null && m_listSprite[i].objMotions.Length > m_nSelMotion && null != m_listSprite[i].objMotions[m_nSelMotion] )
+				if( 0 <= m_nSelMotion && m_listSprite[i].objMotions != null && m_listSprite[i].objMotions.Length > m_nSelMotion && null != m_listSprite[i].objMotions[m_nSelMotion] )
 				{
 					// Animate advances this part's frame and loop count by reference; setting the
 					// time from outside lets an editor or tool scrub the animation.

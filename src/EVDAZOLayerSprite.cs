@@ -101,7 +101,7 @@ public class EVDAZOLayerSprite : EVDAZOLayerImageAni
 				// The index is stored and the time cleared before these checks, so an index past
 				// the array still becomes the selection, but the frame and loop count stay as they
 				// were.
-				if(m_objMotion.Length <= value) return;
+				if(null == m_objMotion || 0 > value || m_objMotion.Length <= value) return;
 				if(null == m_objMotion[value]) return;
 
 				m_nLoopCount = 0;
