@@ -197,7 +197,7 @@ public class EVDAZODrawCall : MonoBehaviour
 			if (0.0 < m_ptClipSoft.y)	vClipSoft.y		= m_vClipRange.w / m_ptClipSoft.y;
 
 			m_matInst.SetVector("_ClipSharpness", vClipSoft);
-			if (m_matInst.mainTexture != m_material.mainTexture)
+			if (null != m_material && m_matInst.mainTexture != m_material.mainTexture)
 			{
 				m_matInst.mainTexture			= m_material.mainTexture;
 			}

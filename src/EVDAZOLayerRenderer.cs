@@ -211,7 +211,7 @@ public class EVDAZOLayerRenderer : MonoBehaviour
 
         if (null != m_matInst) {
             m_matInst.SetFloat("_Rate", m_fRate);
-            if (m_matInst.mainTexture != m_material.mainTexture) {
+            if (null != m_material && m_matInst.mainTexture != m_material.mainTexture) {
                 m_matInst.mainTexture = m_material.mainTexture;
             }
         }

@@ -247,7 +247,7 @@ public class QUADELORDrawCall : MonoBehaviour
 
             // The clone copied the texture when it was created, so it is kept in step with later
             // changes.
-            if (m_matInst.mainTexture != m_material.mainTexture)
+            if (null != m_material && m_matInst.mainTexture != m_material.mainTexture)
                 m_matInst.mainTexture = m_material.mainTexture;
         }
     }
