@@ -362,9 +362,9 @@ public class EVDAZOLayerSRNode
             
             int nCount              = m_strReplace.Length;
             for (int i=0; i<nCount; ++i) {
-                // Matches when the replace entry contains the sprite name, not the other way
+                // Matches when the sprite name contains the replace entry, not the other way
                 // round.
-                if (!string.IsNullOrEmpty(m_strReplace[i]) && -1 != m_strReplace[i].IndexOf (strSpriteName)) {
+                if (!string.IsNullOrEmpty(m_strReplace[i]) && -1 != strSpriteName.IndexOf (m_strReplace[i])) {
                     m_strSelReplace     = m_strReplace[i];
                     m_strSelReplaceType = m_strReplaceType[i];
                     break;
