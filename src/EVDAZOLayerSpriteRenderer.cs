@@ -417,8 +417,8 @@ public class EVDAZOLayerSpriteRenderer : EVDAZOLayerWidget
 	public bool isEndAnimation
 	{ 
 		// Only layer 0 is read. The current state counts as finished once its normalized time
-		// reaches the state length.
-		get { if (!isInTransition) { AnimatorStateInfo objInfo = m_animator.GetCurrentAnimatorStateInfo(0); if (objInfo.length <= objInfo.normalizedTime) return true; } return false; }
+		// reaches one.
+		get { if (null != m_animator && !isInTransition) { AnimatorStateInfo objInfo = m_animator.GetCurrentAnimatorStateInfo(0); if (1.0f <= objInfo.normalizedTime) return true; } return false; }
 	}
 
 	/// <summary>
@@ -427,8 +427,8 @@ public class EVDAZOLayerSpriteRenderer : EVDAZOLayerWidget
 	/// <value>The loop count.</value>
 	public int loopCount
 	{
-		// With length 1, a normalized time of 2.4 gives a loop count of 2.
-		get { if (!isInTransition) { AnimatorStateInfo objInfo = m_animator.GetCurrentAnimatorStateInfo(0); return Mathf.FloorToInt(objInfo.normalizedTime / objInfo.length); } return 0; }
+		// A normalized time of 2.4 gives a loop count of 2.
+		get { if (null != m_animator && !isInTransition) { AnimatorStateInfo objInfo = m_animator.GetCurrentAnimatorStateInfo(0); return Mathf.FloorToInt(objInfo.normalizedTime); } return 0; }
 	}
 
 	/// <summary>
