@@ -131,6 +131,7 @@ public class EVDAZOLayerTextureScroll : EVDAZOLayerWidget
 		if(0 == nDirection)
 		{
 			int nMaxScaleY = Mathf.CeilToInt(vScale.y);
+			if(0 == nMaxScaleY) return;
 			// The offset wraps within the height in pixels, e.g. a height of 100 and pos 250 give
 			// 50; reversed scrolling uses 100 - 50.
 			int nDelta1 = m_nPos % nMaxScaleY;
@@ -209,7 +210,8 @@ public class EVDAZOLayerTextureScroll : EVDAZOLayerWidget
 		}
 		else	// left, right
 		{
-			int nMaxScaleX = Mathf.CeilToInt(vScale.x);
+			int nMaxScaleX = Mathf.CeilToInt(Mathf.Abs(vScale.x));
+			if(0 == nMaxScaleX) return;
 			// Same split as the vertical case, along the width; e.g. width 200 and pos 450 give an
 			// offset of 50.
 			int nDelta1 = m_nPos % nMaxScaleX;
@@ -255,8 +257,8 @@ public class EVDAZOLayerTextureScroll : EVDAZOLayerWidget
 			if(0.0f < nDeltaDiv)
 			{
 				verts.Add(new Vector3(vrScale.x * nDelta, 0.0f, 0.0f));
-				verts.Add(new Vector3(vrScale.x * vScale.x, 0.0f, 0.0f));
-				verts.Add(new Vector3(vrScale.x * vScale.x, -1.0f, 0.0f));
+				verts.Add(new Vector3(vrScale.x * Mathf.Abs(vScale.x), 0.0f, 0.0f));
+				verts.Add(new Vector3(vrScale.x * Mathf.Abs(vScale.x), -1.0f, 0.0f));
 				verts.Add(new Vector3(vrScale.x * nDelta, -1.0f, 0.0f));
 
 				Rect objUVRect;
