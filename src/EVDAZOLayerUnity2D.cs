@@ -572,9 +572,9 @@ public class EVDAZOLayerUnity2D : EVDAZOLayerWidget
 
 			for( int i = 0; i < m_strReplace.Length; ++i )
 			{
-				// A rule matches when its replace text contains the sprite name. The first match
+				// A rule matches when the sprite name contains its replace text. The first match
 				// wins, and replaceType must be at least as long as replace.
-				if( false == string.IsNullOrEmpty( m_strReplace[i] ) && 0 <= m_strReplace[i].IndexOf( strSpriteName ) )
+				if( false == string.IsNullOrEmpty( m_strReplace[i] ) && 0 <= strSpriteName.IndexOf( m_strReplace[i] ) )
 				{
 					m_strSelReplace			= m_strReplace[i];
 					m_strSelReplaceType		= m_strReplaceType[i];
