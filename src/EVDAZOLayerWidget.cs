@@ -253,7 +253,7 @@ public class EVDAZOLayerWidget : MonoBehaviour
                 {
                     m_ptOffset.y = 1.0f;
                 }
-                else if (m_ePivot == E_PIVOT.TopLeft || m_ePivot == E_PIVOT.Left || m_ePivot == E_PIVOT.BottomLeft)
+                else if (m_ePivot == E_PIVOT.TopLeft || m_ePivot == E_PIVOT.Top || m_ePivot == E_PIVOT.TopRight)
                 {
                     m_ptOffset.y = 0.0f;
                 }
