@@ -1109,10 +1109,10 @@ public class EVDAZOMap : MonoBehaviour {
 		{
 			if( m_Floors[i] == widget )
 			{
-				// This maps the index back to a tile by dividing by MAX_HEIGHT, not by the width
-				// used to build the index.
+				// This maps the index back to a tile by dividing by MAX_WIDTH, the width used to
+				// build the index.
 				ptRes.x = i % MAX_WIDTH;
-				ptRes.y = i / MAX_HEIGHT;
+				ptRes.y = i / MAX_WIDTH;
 				
 				bFind	= true;
 				break;
@@ -1165,7 +1165,7 @@ public class EVDAZOMap : MonoBehaviour {
 			if( m_Furnitures[i] == widget )
 			{
 				ptRes.x = i % MAX_WIDTH;
-				ptRes.y = i / MAX_HEIGHT;
+				ptRes.y = i / MAX_WIDTH;
 				
 				bFind	= true;
 				break;
