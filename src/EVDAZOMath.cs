@@ -102,9 +102,8 @@ public class EVDAZOMath
 			for (int ix = 0; ix < nSizeX; ++ix)
 			{
 				_GeSelRotate(ref nRX, ref nRY, ix, iy, nDir, nSizeX, nSizeY);
-				// The destination is indexed with nSizeX as the row width, so directions 1 and 3
-				// only map cleanly when the grid is square.
-				szBlock[nRX + nRY * nSizeX] = strBlock[ix + iy * nSizeX];
+				// After a quarter turn (directions 1 and 3) the destination row width is nSizeY.
+				szBlock[nRX + nRY * ((nDir == 1 || nDir == 3) ? nSizeY : nSizeX)] = strBlock[ix + iy * nSizeX];
 			}
 		}
 		return new string(szBlock);
