@@ -40,7 +40,7 @@ public class EVDAZOMotion : MonoBehaviour
 		int nSelFrame = nEnd >= nStart ? nSelNow - nStart : nStart - nSelNow;
 		bool ImmobilizeActive = false; //! ability return. 
 
-		float fDelay = m_fDelays.Length <= nSelFrame ? m_fDelays[0] / fSpeed : m_fDelays[nSelFrame] / fSpeed;
+		float fDelay = (null == m_fDelays || 0 == m_fDelays.Length) ? 0f : (m_fDelays.Length <= nSelFrame ? m_fDelays[0] / fSpeed : m_fDelays[nSelFrame] / fSpeed);
 		IsEndAnimate = false;
 		// Steps as many frames as the elapsed time covers; fAniTime is reduced by each frame's
 		// unscaled delay.
@@ -99,6 +99,8 @@ public class EVDAZOMotion : MonoBehaviour
 					break;
 				}
 			}
+			// A non-positive delay steps at most one frame per call.
+			if (0f >= m_fDelays[nSelFrame]) break;
 		}
 		
 		return ImmobilizeActive;
