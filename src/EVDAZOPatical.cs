@@ -343,9 +343,9 @@ public class EVDAZOPatical : MonoBehaviour
 			Vector3 vDistanceDir = vDistancePos.normalized;
 			
 			// Spawns one batch per whole m_fCreateDistance travelled, starting at the previous
-			// position. Any remainder is dropped, because m_vOldPos is reset to the current
-			// position. Example: distance 10 and movement 25 give batches at 0 and 10, and 5 is
-			// lost.
+			// position. Any remainder carries over, because m_vOldPos is set to the next spawn
+			// point. Example: distance 10 and movement 25 give batches at 0 and 10, and 5 carries
+			// over to the next frame.
 			while(m_fCreateDistance < fMag)
 			{
 
@@ -358,7 +358,7 @@ public class EVDAZOPatical : MonoBehaviour
 			}
 
 			//이전위치 갱신
-			m_vOldPos = cachedTransform.position;
+			m_vOldPos = vTempPos;
 		}
 	}
 	//-------------------------------------------------------------------------------------------
@@ -813,8 +813,8 @@ public class EVDAZOPatical : MonoBehaviour
 		
 		// With m_IsParent the particle is a child of this emitter, so the offset is local.
 		// Otherwise it sits under the emitter's parent, and vLocalPos, which is a world position
-		// from the callers, is added as a local offset.
-		stItem.image.cachedTransform.localPosition = (!m_IsParent) ? (vLocalPos + vInitPos) : vInitPos;
+		// from the callers, is converted into the parent's space before the offset is added.
+		stItem.image.cachedTransform.localPosition = (!m_IsParent) ? (((null != cachedTransform.parent) ? cachedTransform.parent.InverseTransformPoint(vLocalPos) : vLocalPos) + vInitPos) : vInitPos;
 		
 		//이동 지연전 회전은 처리
 		stItem.fMoveDelay = m_fMoveStartDelay;

@@ -75,6 +75,7 @@ namespace UnityEngine
 			get { return m_parent == null ? localScale : Vector3.Scale(m_parent.lossyScale, localScale); }
 		}
 		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
+		public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
 		/// <summary>The world axis-aligned box around a local box (a collider's or a renderer's).</summary>
 		internal Bounds TransformBounds(Bounds local)
 		{
