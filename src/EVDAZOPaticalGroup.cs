@@ -136,7 +136,11 @@ public class EVDAZOPaticalGroup : MonoBehaviour {
                 // A child waits until its parent has been created and has finished. Here fDelay
                 // counts from that moment, not from enable.
                 if ( Item.IsCreate && Item.paticalParent.isEnd ) {
-                    GameObject goPatical = Instantiate( Item.stPatical.patical ) as GameObject;
+                    GameObject goPatical = ( null != Item.stPatical.patical ) ? Instantiate( Item.stPatical.patical ) as GameObject : null;
+                    if ( null == goPatical ) {
+                        m_listParent.RemoveAt( i );
+                        continue;
+                    }
                     EVDAZOPatical pat = goPatical.GetComponent<EVDAZOPatical>();
                     goPatical.transform.parent = transform;
                     pat.m_funcPlayCheck = m_funcPlayCheck;
@@ -192,9 +196,9 @@ public class EVDAZOPaticalGroup : MonoBehaviour {
                     m_listPlay.RemoveAt( i );
                 }
             }
-            // Pending parent or child entries do not keep the group enabled, so they are dropped
-            // if the timed list and the play list empty first.
-            if ( 0 == m_listTime.Count && 0 == m_listPlay.Count ) {
+            // Pending parent entries do not keep the group enabled, so they are dropped
+            // if the timed list, the child list and the play list empty first.
+            if ( 0 == m_listTime.Count && 0 == m_listChild.Count && 0 == m_listPlay.Count ) {
                 enabled = false;
             }
         }
