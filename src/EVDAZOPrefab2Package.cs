@@ -295,7 +295,7 @@ public class	EVDAZOPrefab2Package
 		System.Buffer.BlockCopy( szData , nOffset , szName , 0 , nLength );
 		nOffset += nLength;
 		
-		gameObj.name = System.Text.Encoding.Default.GetString( szName );
+		gameObj.name = System.Text.Encoding.UTF8.GetString( szName );
 		
 		gameObj.layer = BitConverter.ToInt32( szData , nOffset );
 		nOffset += sizeof( int );
@@ -357,7 +357,7 @@ public class	EVDAZOPrefab2Package
 				System.Buffer.BlockCopy( szData , nOffset , szName , 0 , nLength );
 				nOffset += nLength;
 				
-				layerSprite.formatName = System.Text.Encoding.Default.GetString( szName );
+				layerSprite.formatName = System.Text.Encoding.UTF8.GetString( szName );
 				
 				layerSprite.directCount = BitConverter.ToInt32( szData , nOffset );nOffset += sizeof( int );
 				
@@ -401,7 +401,7 @@ public class	EVDAZOPrefab2Package
 				System.Buffer.BlockCopy( szData , nOffset , szName , 0 , nLength );
 				nOffset += nLength;
 
-				layerMask.spriteName = System.Text.Encoding.Default.GetString ( szName );
+				layerMask.spriteName = System.Text.Encoding.UTF8.GetString ( szName );
 
 				nLength = _ReadCount( szData , ref nOffset , 1 );
 				
@@ -409,7 +409,7 @@ public class	EVDAZOPrefab2Package
 				System.Buffer.BlockCopy( szData , nOffset , szName , 0 , nLength );
 				nOffset += nLength;
 				
-				layerMask.spriteMaskName = System.Text.Encoding.Default.GetString( szName );
+				layerMask.spriteMaskName = System.Text.Encoding.UTF8.GetString( szName );
 				
 				layerMask.flip = ( 1 == BitConverter.ToInt32( szData , nOffset ) ) ? true : false;nOffset += sizeof( int );
 			}
@@ -442,7 +442,7 @@ public class	EVDAZOPrefab2Package
 				System.Buffer.BlockCopy( szData , nOffset , szName , 0 , nLength );
 				nOffset += nLength;
 
-				layerImage.spriteName = System.Text.Encoding.Default.GetString ( szName );
+				layerImage.spriteName = System.Text.Encoding.UTF8.GetString ( szName );
 				
 				layerImage.flip = ( 1 == BitConverter.ToInt32( szData , nOffset ) ) ? true : false;nOffset += sizeof( int );
 			}
@@ -475,7 +475,7 @@ public class	EVDAZOPrefab2Package
 				System.Buffer.BlockCopy( szData , nOffset , szName , 0 , nLength );
 				nOffset += nLength;
 
-				layerTilingImage.spriteName = System.Text.Encoding.Default.GetString ( szName );
+				layerTilingImage.spriteName = System.Text.Encoding.UTF8.GetString ( szName );
 
 				v.x = BitConverter.ToSingle( szData , nOffset );nOffset += sizeof( float );
 				v.y = BitConverter.ToSingle( szData , nOffset );nOffset += sizeof( float );
