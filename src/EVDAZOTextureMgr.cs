@@ -172,7 +172,8 @@ public class EVDAZOTextureMgr : MonoBehaviour
 			texture.nRefCount--;
 			if( texture.nRefCount == 0 )
             {
-                m_hashTex.Remove(texture.texture);
+                if (texture.texture != null)
+                    m_hashTex.Remove(texture.texture);
 
                 // Textures built from bytes are owned here and destroyed; Resources assets are
                 // unloaded instead.
@@ -270,6 +271,7 @@ public class EVDAZOTextureMgr : MonoBehaviour
 			texture = new S_Texture();
 
 			texture.nRefCount = 1;
+			texture.format = format;
             if (IsInBytes)
             {
                 // Asks Resources for the name plus ".png" loaded as raw bytes, then decodes them
