@@ -11,6 +11,7 @@ public partial class EVDAZOTexturePool : MonoBehaviour
 	private class S_Texture
 	{
 		public int					nIndex;
+		public int					nSelTex;
 		public EVDAZOAtlas			atlas;
 		public Material				material;
 		public Texture2D			texture;
@@ -63,12 +64,13 @@ public partial class EVDAZOTexturePool : MonoBehaviour
 		{
 			texture		= texSrc;
 			nIndex		= _nIndex;
+			this.nSelTex	= nSelTex;
 
 			material			= new Material(Shader.Find(strShader));
 			material.mainTexture= texSrc;
 
-			// The atlas prefab is chosen by the page's position in the page list, so each page
-			// needs its own prefab under TexturePool.
+			// The atlas prefab is chosen by the lowest selection number no other page uses, so
+			// each page needs its own prefab under TexturePool.
 			atlas			= (Resources.Load("TexturePool/A_Pool" + nSelTex.ToString(), typeof(GameObject)) as GameObject).GetComponent<EVDAZOAtlas>();
 			atlas.material	= material;
 
@@ -404,8 +406,7 @@ public partial class EVDAZOTexturePool : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Takes the last spare texture for the index. With no spare, it creates one and hands it out,
-	/// leaving it in the pool list.
+	/// Takes the last spare texture for the index. With no spare, it creates one and hands it out.
 	/// </summary>
 	private Texture2D _FindTexture(int nIndex)
 	{
@@ -418,14 +419,34 @@ public partial class EVDAZOTexturePool : MonoBehaviour
 			return (tex);
 		}
 
-		m_hashTexPool[nIndex].Add(_CreateTexture(nIndex));
+		return (_CreateTexture(nIndex));
+	}
 
-		return (m_hashTexPool[nIndex][m_hashTexPool[nIndex].Count -1]);
+	private int _FindSelTex()
+	{
+		for( int nSel = 0; ; nSel++ )
+		{
+			bool IsUsed = false;
+			foreach( S_Texture texture in m_listTexture )
+			{
+				if( texture.nSelTex == nSel )
+				{
+					IsUsed = true;
+					break;
+				}
+			}
+
+			if( false == IsUsed )
+			{
+				return (nSel);
+			}
+		}
 	}
 
 	public void Destroy()
 	{
 		StopAllCoroutines();
+		m_IsCoroutine	= false;
 
 		if( 0 < m_listTexture.Count )
 		{
@@ -543,7 +564,7 @@ public partial class EVDAZOTexturePool : MonoBehaviour
 				// When no page has room, a new page is made and the search is run again.
 				if( null == ( texture = _FindRect(out rc, texSrc, rcPadding, nIndex)))
 				{
-					m_listTexture.Add(new S_Texture(_FindTexture(nIndex), "Unlit/Transparent Colored", m_listTexture.Count, nIndex));
+					m_listTexture.Add(new S_Texture(_FindTexture(nIndex), "Unlit/Transparent Colored", _FindSelTex(), nIndex));
 					texture			= _FindRect(out rc, texSrc, rcPadding, nIndex);
 				}
 				
