@@ -363,13 +363,11 @@ public class EVDAZOUnity2D : MonoBehaviour
 	{
 		get
 		{
-			if (!isInTransition)
+			if ((null != m_animator) && !isInTransition)
 			{
 				AnimatorStateInfo aniInfo = m_animator.GetCurrentAnimatorStateInfo(0);
-				// Compares normalizedTime, which counts loops, against length in seconds; this
-				// only matches a plain "one loop done" check when the clip length is 1 second.
-				// Throws if m_animator is null.
-				if (aniInfo.length <= aniInfo.normalizedTime)
+				// normalizedTime counts loops, so a value of 1 or more means one loop is done.
+				if (1.0f <= aniInfo.normalizedTime)
 				{
 					return true;
 				}
@@ -384,12 +382,11 @@ public class EVDAZOUnity2D : MonoBehaviour
 	{
 		get
 		{
-			if (!isInTransition)
+			if ((null != m_animator) && !isInTransition)
 			{
 				AnimatorStateInfo aniInfo = m_animator.GetCurrentAnimatorStateInfo(0);
-				// Example: normalizedTime 2.5 with length 1 gives 2. A zero length divides by
-				// zero.
-				return Mathf.FloorToInt(aniInfo.normalizedTime / aniInfo.length);
+				// Example: normalizedTime 2.5 gives 2.
+				return Mathf.FloorToInt(aniInfo.normalizedTime);
 			}
 			return 0;
 		}
@@ -423,7 +420,7 @@ public class EVDAZOUnity2D : MonoBehaviour
 	public virtual void Update()
 	{
 		// 시간배속이 바꼇을경우
-		if (m_fTimeScale != EVDAZOLayerWidget.TIME_SCALE)
+		if ((null != m_animator) && (m_fTimeScale != EVDAZOLayerWidget.TIME_SCALE))
 		{
 			// 배속이 제로일경우
 			if (EVDAZOLayerWidget.TIME_SCALE == 0.0f)
