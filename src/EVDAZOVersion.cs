@@ -59,6 +59,7 @@ public class EVDAZOVersion
 			}
 			
 			file.EndOpen();
+			bRes = true;
 		}
 		
 		file = null;
@@ -150,8 +151,8 @@ public class EVDAZOVersion
 		}
 		else
 		{
-			// A file that does not exist is recorded with tick 0 as its write time.
-			info.dateTimeWrite = new DateTime( 0 );
+			// A file that does not exist is recorded with file time 0 as its write time.
+			info.dateTimeWrite = DateTime.FromFileTimeUtc( 0 );
 		}
 		
 		m_hashMerge[ strFile ] = info;
