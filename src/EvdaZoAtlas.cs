@@ -207,11 +207,11 @@ public class EVDAZOAtlas : MonoBehaviour
 	public void DeleteSprite(string name)
 	{
 		Sprite ret = null;
-		// Only removes from the list; the hash entry stays, so GetSprite can still return the
-		// deleted sprite.
+		// Removes the sprite from both the list and the hash.
 		if (hashSprite.TryGetValue(name, out ret))
 		{
 			listSprite.Remove(ret);
+			hashSprite.Remove(name);
 		}
 	}
 
