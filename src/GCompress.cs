@@ -48,7 +48,8 @@ public class GCompress
 	
 	public bool Load(string strFileName)
 	{
-		if(true == m_file.Load(strFileName)) {
+		bool bLoaded = m_file.Load(strFileName);
+		if(true == bLoaded) {
 			int nDecompressSize = m_file.read.ReadInt32();
 			int nCompressSize = m_file.read.ReadInt32();
 			
@@ -62,7 +63,7 @@ public class GCompress
 		}
 		
 		m_file.End ();
-		return true;
+		return bLoaded;
 	}
 	
 	public static byte[] Save(byte[] szData)
@@ -73,7 +74,7 @@ public class GCompress
 		
 		// Header is two ints plus payload. For example, 100 bytes compressed to 40 give a 48-byte
 		// array.
-		byte[] szSaveData = new byte[nCompressSize + sizeof(int) + sizeof(int)];
+		byte[] szSaveData = new byte[(nCompressSize == 0 ? szData.Length : nCompressSize) + sizeof(int) + sizeof(int)];
 		byte[] szDecompress = BitConverter.GetBytes(szData.Length);
 		byte[] szCompress = BitConverter.GetBytes(nCompressSize);
 		
