@@ -105,8 +105,8 @@ public class PFBuyMaterial {
 				// 재귀 호출로 BreadID를 통해 아이템 재료들을 구해옴
 				_BuyMaterial( stFoodListXml.nReqMaterialID[i], ref fReturnMoney, ref fReturnCash, stFoodListXml.nReqMaterialAmount[i] );
 
-				fMoney += ( fReturnMoney / stFoodListXml.nReqMaterialAmount[i] ) * nAmount;
-				fCash += ( fReturnCash / stFoodListXml.nReqMaterialAmount[i] ) * nAmount;
+				fMoney += ( fReturnMoney / stMaterialXml.nAmount ) * nAmount;
+				fCash += ( fReturnCash / stMaterialXml.nAmount ) * nAmount;
 			}
 
 			// 초코레이션은 인스턴트 이지만 시간 재화 환산이 가치가 있음
