@@ -249,12 +249,14 @@ public class PFDlgAchievementItem : MonoBehaviour
                     PFUIDataMgr.dlgPopupSocialMsgOK.SetText(string.Empty);
                     PFUIDataMgr.dlgPopupSocialMsgOK.uiShow.show = true;
 			
+                    m_stData.IsReward = false;
+                    gameObject.name = "C_" + m_stData.nID.ToString();
                     return;
                 }
 
                 PFMgr.Inst.m_FoodInven.AddItem(m_stData.stRewardXml.nReward[0], m_stData.stRewardXml.vcValue[0].value);
 				
-				nItemMaterialID = m_stData.stRewardXml.vcValue[0].value;
+				nItemMaterialID = m_stData.stRewardXml.nReward[0];
 				PFXmlMgr.Inst.m_xmlMaterial.GetData(nItemMaterialID, out pstData);
 				szString += pstData.szName;
 				szString += PFXmlMgr.Inst.m_xmlText.GetText("TEXT_GET");
