@@ -143,8 +143,8 @@ public class PFDlgAnimControl : MonoBehaviour {
 
 	/// <summary>
 	/// Write-only. It forwards to the component selected by the current type, so set type first.
-	/// E_AniType.None is ignored. For Sprite, the value locks the frame animation rather than
-	/// starting it.
+	/// E_AniType.None is ignored. For Sprite, true unlocks the frame animation so that it runs,
+	/// and false locks it.
 	/// </summary>
 	public	bool	play
 	{
@@ -160,7 +160,7 @@ public class PFDlgAnimControl : MonoBehaviour {
 			case	E_AniType.Rotation:	m_aniRotation.play = value;			break;
 			case	E_AniType.Scale:	m_aniScale.play = value;			break;
 			case	E_AniType.SlicePartMove: m_aniSlicePartsMove.play = value;  break;
-			case	E_AniType.Sprite:	m_sprite.lockanimation = value;				break;
+			case	E_AniType.Sprite:	m_sprite.lockanimation = !value;				break;
 			case	E_AniType.SpriteAlpha:	m_aniAlphaSprite.play = value;			break;
 			case	E_AniType.Slice:	m_aniSlice.play = value;			break;		
 			}
@@ -660,10 +660,8 @@ public class PFDlgAnimControl : MonoBehaviour {
 				m_sprite.depth = nDepth;
 			
 			EVDAZOMotion[] _motions = m_sprite.motions;			
-			// A fresh one-element array is always installed. The motion is filled only when the
-			// sprite already had a motions array; otherwise the slot stays null.
+			// A fresh one-element array is always installed and its motion is filled.
 			m_sprite.motions = new EVDAZOMotion[ 1 ];
-			if(_motions != null)
 				m_sprite.motions[ 0 ] = PFResource.FindMotion( data.szMotion );
 			
 			// 스프라이트에 포멧이름이 있다면 포멧이름을 설정한다.
@@ -721,13 +719,14 @@ public class PFDlgAnimControl : MonoBehaviour {
 					m_aniPressImage.target = m_ImageItem;
 					m_aniPressImage.press = m_ImageSub;
 					// The alpha and move components are re-fetched from the sub image, so for
-					// PressImage they drive the press overlay, not the target. This runs after the
-					// press links were set in the type setter, so those links still hold the
-					// components of the target chosen there.
+					// PressImage they drive the press overlay, not the target. The press links
+					// are pointed at these same components below.
 					m_aniAlpha = m_ImageSub.gameObject.GetComponent<QUADELORAniAlpha>();
 					m_aniMove = m_ImageSub.gameObject.GetComponent<QUADELORAniObjectMove>();
 					m_aniAlpha.image = m_ImageSub;
 					m_aniMove.go = m_ImageSub.gameObject;
+					m_aniPressImage.pressalpha = m_aniAlpha;
+					m_aniPressImage.pressmove = m_aniMove;
 				}
 			}
 			break;
