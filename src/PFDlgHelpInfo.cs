@@ -129,18 +129,20 @@ public class PFDlgHelpInfo : MonoBehaviour
     /// </summary>
     void _ShowPage(bool IsInfoButton)
     {
-        // The -1 is replaced by TryGetValue. On a miss TryGetValue writes 0, so page 0 is shown
-        // and index stays as the topic value.
+        // The -1 is replaced by TryGetValue on a hit. On a miss it is put back, so every page is
+        // hidden and index stays as the topic value.
         int nIndex = IsInfoButton ? -1 : m_nSelIndex;
 
         if (IsInfoButton)
             if (m_hash.TryGetValue(m_nSelIndex, out nIndex))
                 m_nSelIndex = nIndex;
+            else
+                nIndex = -1;
 
         // The buttons are set after the topic lookup so they test the real list index and not the
         // topic value.
-        uiBtnPrev.gameObject.SetActive(_IsPrevPage());
-        uiBtnNext.gameObject.SetActive(_IsNextPage());
+        uiBtnPrev.gameObject.SetActive(nIndex != -1 && _IsPrevPage());
+        uiBtnNext.gameObject.SetActive(nIndex != -1 && _IsNextPage());
 
         for (int i = 0; i < m_list.Count; i++)
         {

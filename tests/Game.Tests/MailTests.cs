@@ -143,6 +143,13 @@ public class MailTests
 		Assert.True(Play.Frames(() => 1 == PFUIDataMgr.dlgPopupEvent.sel && null != PFUIDataMgr.dlgPopupEvent.uiTexture.material.mainTexture, 5f), "second picture");
 		Play.Run("tap [UI]/DlgPopupEvent/UI/BtnClose");
 
+		// The oven's help topic has no page: the help opens with none shown.
+		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Play.Run("tap [UI]/DlgMain_Pizza/BtnHelp");
+		Assert.True(Play.Active("[UI]/DlgHelpInfo") && !Play.Active("[UI]/DlgHelpInfo/Page6_0"), "help without a page");
+		Play.Run("tap [UI]/DlgHelpInfo/BtnClose");
+		Play.Run("tap [UI]/DlgMain_Pizza/BtnClose");
+
 		OpenOptions();
 		Play.Run("tap [UI]/DlgOption/Tabs/Tab_1");
 		Play.Run("tap [UI]/DlgOption/Help/List/Grid/1");
