@@ -208,6 +208,7 @@ public class PFDlgInteriorInventory : MonoBehaviour {
     public void DeletePeriod( string strIndex ) {
         for( int i = 0; i < m_listPeriod.Count; ++i ) {
             if( m_listPeriod[i].index == strIndex ) {
+                if( m_dlgSelect == m_listPeriod[i] ) selectItem = null;
                 GameObject.DestroyImmediate( m_listPeriod[i].gameObject );
                 // The type is read before RemoveAt, but the GameObject has already been destroyed.
                 // Only plain struct data is read from the component after that point.
@@ -239,6 +240,7 @@ public class PFDlgInteriorInventory : MonoBehaviour {
         }
 
         if( 0 == nAmount ) {
+            if( m_dlgSelect == m_hashInven[nItemID] ) selectItem = null;
             GameObject.DestroyImmediate( m_hashInven[nItemID].gameObject );
             m_hashInven.Remove( nItemID );
             m_IsUpdate[ (int)stItemXml.eInvenType ] = true;
