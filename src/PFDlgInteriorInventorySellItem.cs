@@ -107,6 +107,8 @@ public class PFDlgInteriorInventorySellItem : MonoBehaviour
         // A taste point of zero leaves the like label and icon unchanged.
         if ( m_stXml.nTastePoint != 0 ) {
             uiLabelLP.text = m_stXml.nTastePoint.ToString();
+            uiLabelLP.gameObject.SetActive( true );
+            uiImageLP.gameObject.SetActive( true );
             switch ( m_stXml.ePeople ) {
                 case E_People.Old:
                     uiImageLP.spriteName = "Ui_InteriorShop_Box_Like_Old"; break;
@@ -164,17 +166,15 @@ public class PFDlgInteriorInventorySellItem : MonoBehaviour
         uiImageIcon.gameObject.SetActive( m_IsSale );
         uiLabelBtnText.text = PFXmlMgr.Inst.m_xmlText.GetText( m_IsSale ? "TEXT_SALE" : "TEXT_CHOICE" );
         uiBtnEvent.gameObject.SetActive( false );
-        // Hides the like label and icon when the label parses to a nonzero number.
-        if ( SIXCommon.TryToParserInt(uiLabelLP.text ) != 0 ) {
-            uiLabelLP.gameObject.SetActive( false );
-            uiImageLP.gameObject.SetActive( false );
-        }
+        // Shows the like label and icon only when the label parses to a nonzero number.
+        bool IsLP = SIXCommon.TryToParserInt( uiLabelLP.text ) != 0;
+        uiLabelLP.gameObject.SetActive( IsLP );
+        uiImageLP.gameObject.SetActive( IsLP );
     }
 
     void _UpdateTexture( Texture2D tex )
     {
-        uiImageItem.mainTexture = EVDAZOTextureMgr.Inst.Load( m_stXml.strPackage, 
-            "Texture/" + PFXmlItem.GetPath( m_stXml.eType ) + "/" + m_stXml.szImage, TextureFormat.ARGB32 );
+        uiImageItem.mainTexture = tex;
         QUADELORWidget.ReSizeImage( uiImageItem, PFConfig.m_ptImageSizeInteriorItemIn, EVDAZOTextureMgr.isLowMode );
     }
 }
