@@ -208,6 +208,11 @@ public class PFDlgItemShopGroup : MonoBehaviour
                 }
                 nShowCount++;
             }
+            for (int i = nShowCount; i < m_listItem.Count; i++)
+            {
+                if (m_listItem[i].gameObject.activeSelf)
+                    m_listItem[i].gameObject.SetActive(false);
+            }
             uiGrid.gameObject.SetActive(true);
             this.uiGrid.Reposition();
             this.uiDragable.updateBound = true;
