@@ -133,10 +133,9 @@ public class PFDlgMainFood : MonoBehaviour
 				if ( tData == null ) 
 					return;
 				
-				// The run ends only when the selector has gone past the material count, not when
-				// it reaches it. The window then closes by itself, except while the mini game is
-				// playing, which keeps it open.
-				if( m_nAniSel > tData.stFoodXml.nReqMaterialCnt )
+				// The run ends when the selector reaches the material count. The window then closes
+				// by itself, except while the mini game is playing, which keeps it open.
+				if( m_nAniSel >= tData.stFoodXml.nReqMaterialCnt )
 				{
 					m_nAniSel = 0;
 					m_fAniTime = 0.0f;
@@ -912,8 +911,8 @@ public class PFDlgMainFood : MonoBehaviour
 					{
 		
 						// A tab is shown only when the food type lists at least one food for the
-						// required cook level. Otherwise both the toggle and its grid are hidden.
-						if (xmlData.hashMastery.TryGetValue(tMasteryData.nReqCookLv, out foodList) && foodList.Count > 0)
+						// tab's grade. Otherwise both the toggle and its grid are hidden.
+						if (xmlData.hashMastery.TryGetValue(i + m_nCompNum, out foodList) && foodList.Count > 0)
 						{
 							m_RadioTab.listToggle[i].gameObject.SetActive(true);
 							

@@ -139,10 +139,11 @@ public class CookTests
 		Assert.True(Play.Frames(() => 1 == PFMgr.Inst.m_MainFood.FindUpgrade(PIZZA_OVEN).nAddMastery, 3f), "upgraded");
 		Assert.Equal(9, PFMgr.Inst.m_User.cash);
 
-		// The next grade's tab is open now; the upgrade after it needs a cook level the new cook lacks.
+		// A grade's tab shows only when a pizza has that grade (all are grade 0); the upgrade after
+		// it needs a cook level the new cook lacks.
 		Play.Run("tap [Map]/Furniture/6000_6_1");
-		Assert.False(PFUIDataMgr.dlgPizza.m_RadioTab.listToggle[1].islock);
-		Assert.True(PFUIDataMgr.dlgPizza.m_RadioTab.listToggle[2].islock);
+		Assert.True(PFUIDataMgr.dlgPizza.m_RadioTab.listToggle[0].gameObject.activeSelf);
+		Assert.False(PFUIDataMgr.dlgPizza.m_RadioTab.listToggle[1].gameObject.activeSelf);
 		Play.Run("tap [UI]/DlgMain_Pizza/Info/BtnUpgrade");
 		Play.Run("tap [UI]/DlgPopupUpgrade/BtnYes");
 		Play.CloseSocialMessage("TEXT_POPUP_UPGRADE_REQ_LV");
