@@ -162,6 +162,8 @@ public class PFDlgMiniGameGetItem : MonoBehaviour
 						if( charRect.yMin <= vPos.y && charRect.yMax >= vPos.y )
 						{
 							_Success( i );
+							i--;
+							continue;
 						}
 					}
 
@@ -171,6 +173,7 @@ public class PFDlgMiniGameGetItem : MonoBehaviour
 					{
 						GameObject.Destroy( m_listItem[i].gameObject );
 						m_listItem.RemoveAt( i );
+						i--;
 					}
 				}
 			}
