@@ -62,7 +62,7 @@ public class PFDlgPointStateUI : MonoBehaviour
 		// m_fMove is the 0..1 progress of the lerp; speed 2 takes half a second.
 		m_fMove	+= speed * Time.deltaTime;
 
-		Vector3	vPos	= Vector3.Lerp(m_vInitPos, m_vDstPos, m_fMove);
+		Vector3	vPos	= Vector3.Lerp(m_vPos, m_vDstPos, m_fMove);
 		transform.localPosition	= vPos;
 
 		if(1f <= m_fMove)
