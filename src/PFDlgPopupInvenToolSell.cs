@@ -115,6 +115,7 @@ public class PFDlgPopupInvenToolSell : MonoBehaviour {
                         dlg.uiDragableItem.m_uiDragable = uiDragable;
                     }
                 }
+                m_listItem[i].gameObject.SetActive(true);
                 m_listItem[i].sale = m_IsSale;
                 m_listItem[i].SetData(m_nItemID, m_listMastery[i]);
             }
