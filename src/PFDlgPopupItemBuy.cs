@@ -122,6 +122,7 @@ public class PFDlgPopupItemBuy : MonoBehaviour {
             // Each package part is checked and sent on its own; a part missing from either table
             // blocks the success notice.
             if (itemXml.eItemUse == E_ITEM_USE.Package) {
+                int nPackageCash = (itemXml.ePriceType == E_Price.cash) ? itemXml.nPrice : 0;
                 for (int i = 0; i < itemPackage.nVarCount; ++i) {
                     S_ItemXML    stItemXml;
                     S_ItemUseXml stItemUseXml;
@@ -136,7 +137,8 @@ public class PFDlgPopupItemBuy : MonoBehaviour {
                         PFWebSendInterior.BuyInvenItem(itemPackage.nVarID[i],
                                                        PFMgr.Inst.m_Interior.FindInvenItemAmount(itemPackage.nVarID[i]),
                                                        PFMgr.Inst.m_User.cash, 
-                                                       itemXml.nPrice);                        
+                                                       nPackageCash);
+                        nPackageCash = 0;
                     }
                     else {
                         IsBuyEnable = false;
