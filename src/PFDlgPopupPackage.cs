@@ -60,8 +60,8 @@ public class PFDlgPopupPackage : MonoBehaviour
 							QUADELORDragableItem dragableItem = objItem.GetComponent<QUADELORDragableItem>();
 							dragableItem.m_uiDragable = dragable;
 							
-							// Rows start inactive; nothing shown here turns them back on.
-							objItem.SetActive(false);
+							// Rows are shown as soon as they are created.
+							objItem.SetActive(true);
 						}
 					}
 					
