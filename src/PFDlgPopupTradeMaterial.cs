@@ -111,9 +111,8 @@ public class PFDlgPopupTradeMaterial : MonoBehaviour
                 goPrice.gameObject.SetActive(false);
                 goMaterial.gameObject.SetActive(true);
                 uiLabelMaterialNameA.text = stMaterial.szName;
-                // This label shows the amount asked from materialID, not the one unit received, so
-                // materialID should be set first.
-                uiLabelMaterialAmountA.text = "x" + m_vcAmount.value.ToString();
+                // This label shows the one unit received of this material.
+                uiLabelMaterialAmountA.text = "x" + m_vcAmountA.value.ToString();
                 uiImageMaterailA.spriteName = stMaterial.szImage;
 
                 QUADELORWidget.ReSizeImage(uiImageMaterailA, PFConfig.m_ptTradeMaterialSize);
