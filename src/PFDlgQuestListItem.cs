@@ -30,7 +30,8 @@ public class PFDlgQuestListItem : MonoBehaviour
 			SetMark(); 
 			// Setting this to false also hides the bubble, even if it was showing clear or
 			// progress.
-			uiImageAlarm.spriteName = "Ui_QuestNotice_New";
+			if ( uiImageAlarm != null )
+				uiImageAlarm.spriteName = "Ui_QuestNotice_New";
 			imageAlarm = m_IsNew;
 		}
 	}
@@ -39,7 +40,7 @@ public class PFDlgQuestListItem : MonoBehaviour
 		set { 
 			m_IsComplete = value; 
 			SetMark(); 
-			if ( m_IsComplete ) 
+			if ( m_IsComplete && uiImageAlarm != null ) 
 			{
 				uiImageAlarm.spriteName = "Ui_QuestNotice_Clear";
 				imageAlarm = true;
@@ -159,9 +160,8 @@ public class PFDlgQuestListItem : MonoBehaviour
 		if ( 0.999f < m_progress.pos )
 			m_progress.pos = 0.999f;
 
-		// Any progress above zero shows the progress bubble. This assumes the bubble still exists,
-		// so it fails for daily rows.
-		if ( fPos > 0f )
+		// Any progress above zero shows the progress bubble, when the bubble still exists.
+		if ( fPos > 0f && uiImageAlarm != null )
 		{
 			uiImageAlarm.spriteName = "Ui_QuestNotice_Progress";
 			imageAlarm = true;
