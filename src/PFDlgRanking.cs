@@ -103,6 +103,13 @@ public class PFDlgRanking : MonoBehaviour
 		uiLabelLevel.text = string.Format( PFXmlMgr.Inst.m_xmlText.GetText( "TEXT_RANKING_LEVEL" ), PFMgr.Inst.m_User.lv.ToString() );
 		uiLabelName.text = PFMgr.Inst.m_Account.strNickName;
 		uiTexturePhoto.material = PFMgr.Inst.m_Texture.Find( PFMgr.Inst.m_Account.strIndex );
+		
+		// Restarts the Sales countdown that OnDisable stopped.
+		if( m_nSelTab == (int)E_SEL.Sales )
+		{
+			OnUpdateDescSales();
+			InvokeRepeating( "OnUpdateDescSales" , 1f, 1f );
+		}
 	}
 	
 	void OnDisable()
