@@ -50,10 +50,10 @@ public class PFDlgScreenEffect : MonoBehaviour
 		
 		// Both the image and the collider change only when the state flips, so the show transition
 		// is not restarted every frame.
-		if(m_Box.enabled != m_IsShow)
+		if(box.enabled != m_IsShow)
 		{
 			uiShowImage.show = m_IsShow;
-			m_Box.enabled = m_IsShow;
+			box.enabled = m_IsShow;
 		}
 				
 	}
