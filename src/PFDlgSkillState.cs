@@ -150,14 +150,17 @@ public class PFDlgSkillState : MonoBehaviour
     }
 
     /// <summary>
-    /// m_collider is null until good has been set, so good must be assigned before this runs.
+    /// m_collider is null until good has been set; until then no click area is switched.
     /// </summary>
     private void Update()
     {
         // The marker and its click area follow whether UI panels are active. The rect follows the
         // target only while the marker is shown.
         uiPanel.enabled = PFData.IsActiveUIPanel(true);
-        m_collider.enabled = uiPanel.enabled;
+        if(null != m_collider)
+        {
+            m_collider.enabled = uiPanel.enabled;
+        }
 
         if(null != m_partsTarget && uiPanel.enabled)
         {
