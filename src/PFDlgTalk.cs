@@ -126,6 +126,7 @@ public class PFDlgTalk : MonoBehaviour
 				if (0 != m_nAcceptQuest) {
 					PFMgr.Inst.m_Quest.AddQuest(m_nAcceptQuest);
 					PFUIDataMgr.dlgQuestList.ClickSelectQuest(m_nAcceptQuest);
+					m_nAcceptQuest = 0;
 				}
 
 				gameObject.SetActive(false);
