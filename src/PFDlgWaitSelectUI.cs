@@ -200,6 +200,8 @@ public class PFDlgWaitSelectUI : MonoBehaviour
 		else if( null != m_uiImage )
 		{
 			rcSel = m_uiImage.rect;
+			v.x = rcSel.xMin;
+			v.y = rcSel.yMax;
 		}
 		else
 		{
