@@ -1094,7 +1094,7 @@ public class PFInputEditMode : QUADELORSceneInputBase
 				PlacementComplete( null, true );
 			}
 		}
-		int nAmount = arrayAdd.Count - (0 < nItemAmount ? nItemAmount : 0);
+		int nAmount = Mathf.Max( 0, arrayAdd.Count - (0 < nItemAmount ? nItemAmount : 0) );
 		int nPrice = m_stItem.nPrice;
 		int nEventInx = 0;
 
