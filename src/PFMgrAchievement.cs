@@ -689,9 +689,8 @@ public class PFMgrDailyFood {
 			stDaily.vcAmount.value = 0;
 			stDaily.IsGetReward = false;
 
-			// vcMaterials is assumed to be allocated here. Slots that have never had food set
-			// still have a null array.
-			for (int nIndex = 0; nIndex < stDaily.vcMaterials.Length; nIndex++) {
+			// Slots that have never had food set still have a null array and are skipped here.
+			for (int nIndex = 0; null != stDaily.vcMaterials && nIndex < stDaily.vcMaterials.Length; nIndex++) {
 				stDaily.vcMaterials[nIndex].value = 0;
 			}
 			PFWebSendMachine.SaladInit(stDaily.objectDailyFood.index, 0, false);
@@ -921,9 +920,8 @@ public class PFMgrDailyFood {
 		}
 
 		for (int nMat = 0; nMat < m_listDailyFood[nIndex].stFoodXml.nReqMaterialCnt; nMat++) {
-			// This compares nAmount directly with each material count, not with nAmount times the
-			// amount needed per portion.
-			if (nAmount > m_listDailyFood[nIndex].vcMaterials[nMat].value) {
+			// This compares nAmount times the amount needed per portion with each material count.
+			if (nAmount * m_listDailyFood[nIndex].stFoodXml.nReqMaterialAmount[nMat] > m_listDailyFood[nIndex].vcMaterials[nMat].value) {
 				return false;
 			}
 		}
