@@ -178,7 +178,7 @@ public class PFMgrFoodInven
 		int nIndex = FindItem(nID);
 		if(-1 == nIndex)
 		{
-			if(AddItem(nID, nAmount))
+			if(AddItem(nID, nAmount) && -1 != FindItem(nID))
 			{
 				PFUIDataMgr.dlgFoodInven.UpdateItem(nID);
 				PFMgr.Inst.m_Quest.Update(E_Log.GetFoodItem, nID, nAmount);
