@@ -449,7 +449,7 @@ public class PFDlgPlantState : MonoBehaviour
 				{
 					// The cooler item turns off only when the water tank's own progress bar is not
 					// running.
-					if(false == PFMgr.Inst.m_ItemPeirod.objWaterTank.dlgProgress.gameObject.activeSelf)
+					if(null == PFMgr.Inst.m_ItemPeirod.objWaterTank || false == PFMgr.Inst.m_ItemPeirod.objWaterTank.dlgProgress.gameObject.activeSelf)
 					{
 						// 워터쿨러 끄기
 						PFMgr.Inst.m_ItemPeirod.UpdateItem(E_ITEM_USE.SpringCooler, 0, 1, 0, false);

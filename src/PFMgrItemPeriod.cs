@@ -88,7 +88,7 @@ public class PFMgrItemPeriod
 				// caps value2 at nData3.
 				UpdateItem(E_ITEM_USE.SpringCooler, 0, 0, (int)min, false);
 				// 정수기 업데이트
-				objWaterTank.UpdateUnit();
+				if (null != objWaterTank) objWaterTank.UpdateUnit();
 				break;
 			}
 		}
