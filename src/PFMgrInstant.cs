@@ -272,7 +272,7 @@ public class PFMgrInstant
 			{
 				// Only finished or decayed stations for this food have their time set to now and
 				// are paused.
-				if (stInstant.objectInstant.state == E_INSTANT_STATE.End || stInstant.objectInstant.state == E_INSTANT_STATE.Decay)
+				if (null != stInstant.objectInstant && (stInstant.objectInstant.state == E_INSTANT_STATE.End || stInstant.objectInstant.state == E_INSTANT_STATE.Decay))
 				{
 					stInstant.dateTime = PFTimeManager.Inst.dateTimeNow;
 					if (null != stInstant.objectInstant)

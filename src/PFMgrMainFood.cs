@@ -234,9 +234,9 @@ public class PFMgrMainFood
     {
         foreach (S_MainFood food in m_listMainFood)
         {
-            // objectMainFood.state is read here before the null check on the next line, so every
-            // record reaching this point must already have an object.
-            if (nID == food.nFoodID && (E_MAINFOOD_STATE.End == food.objectMainFood.state ||
+            // Records whose station has no scene object are skipped, since their state cannot be
+            // read.
+            if (nID == food.nFoodID && null != food.objectMainFood && (E_MAINFOOD_STATE.End == food.objectMainFood.state ||
                 E_MAINFOOD_STATE.Decay == food.objectMainFood.state))
             {
                 food.dateTime = PFTimeManager.Inst.dateTimeNow;
