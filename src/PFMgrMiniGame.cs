@@ -361,7 +361,7 @@ public class PFMgrMiniGame
 			// reads dlgMGReady.type, which CloseMiniGame leaves as it is.
 			ShowReward();
 			
-			if ( false == m_IsEnd )
+			if ( false == m_IsTutorial && false == m_IsEnd )
 			{
 				PFMgr.Inst.m_Quest.Update( E_Log.MiniGameSuccess, (int)PFUIDataMgr.dlgMGReady.type, 1 );
 				PFMgr.Inst.m_Quest.Update( E_Log.MiniGameSuccess, 5, 1 );
