@@ -1481,7 +1481,7 @@ public class PFMgrNPC
 	private void _DispersionOrder(E_NPC eNPC)
 	{
 		int nSrc = (int)eNPC;
-		if (0 == m_listOrder[nSrc].Count)
+		if ((int)E_NPC.Serving1 <= nSrc && (int)E_NPC.Serving3 >= nSrc && 0 == m_listOrder[nSrc].Count)
 		{
 			int nSumNPC = 0;
 			int nCount = 0;
