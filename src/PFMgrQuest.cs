@@ -731,9 +731,9 @@ public class PFMgrQuest
 				{
 					if (m_stDaily.Length > nSel)
 					{
-						// Passes the quest ID of the previous slot to GetRandomQuest, and that
-						// slot must not be empty here.
-						IsGet = PFXmlMgr.Inst.m_xmlQuestDaily.GetRandomQuest(0, 1, (m_stDaily.Length <= (nSel - 1)) ? 0 : m_stDaily[nSel - 1].nQuestID, out stQuestXml);
+						// Passes the quest ID of the previous slot to GetRandomQuest, or 0 when
+						// that slot is empty.
+						IsGet = PFXmlMgr.Inst.m_xmlQuestDaily.GetRandomQuest(0, 1, (m_stDaily.Length <= (nSel - 1) || null == m_stDaily[nSel - 1]) ? 0 : m_stDaily[nSel - 1].nQuestID, out stQuestXml);
 					}
 				}
 				break;
