@@ -1083,9 +1083,8 @@ public class PFMgrTutorial
 			{
 				if (PFUIDataMgr.dlgWaitSelectUI.goScreen.activeSelf)
 					PFUIDataMgr.dlgWaitSelectUI.goScreen.SetActive(false);
-				// When the target is missing or inactive, the overlay is hidden and the step stops
-				// re-resolving live objects.
-				m_listCmd[m_nStep].nID = -1;
+				// When the target is missing or inactive, the overlay is hidden and the step keeps
+				// re-resolving live objects on later frames.
 			}
 
 			// strMsg is indexed by step, so it must have an entry for every built step.
