@@ -302,7 +302,7 @@ public class PFMgrUser
         // Each pass reads the exp needed for the current level. A large gain can climb several
         // levels in one call, with each level's cost subtracted in turn. For example, from lv 3
         // with 50 exp, adding 200 against costs of 100 and 120 gives lv 5 with 30 exp left. If
-        // GetData ever fails for the current level, this loop has no exit.
+        // GetData fails for the current level, the loop stops.
         while (true)
         {
             if (true == PFXmlMgr.Inst.m_xmlLvExp.GetData(m_vcLv.value, out data))
@@ -349,6 +349,10 @@ public class PFMgrUser
                 {
                     break;
                 }
+            }
+            else
+            {
+                break;
             }
         }
 
