@@ -459,10 +459,10 @@ public class PFMgrVendingMachine {
 				}
 			}
 			
-			if(null != m_listVM[sel].objectVM.vmFX) {
+			if(null != m_listVM[sel].objectVM && null != m_listVM[sel].objectVM.vmFX) {
 				m_listVM[sel].objectVM.showFX = true;
 			}
-			PFMgr.Inst.m_User.UpdateMoney(stFood.nPrice, m_listVM[sel].objectVM.image, null, PFData.Inst.cameraInterior);
+			PFMgr.Inst.m_User.UpdateMoney(stFood.nPrice, null != m_listVM[sel].objectVM ? m_listVM[sel].objectVM.image : null, null, PFData.Inst.cameraInterior);
 			PFWebSendMachine.VMSale(nItemIndex, m_listVM[sel].vcMaterials, PFMgr.Inst.m_User.money, stFood.nPrice);
 			
 			PFMgr.Inst.m_Quest.Update(E_Log.VMUse, 0, 1);
@@ -486,8 +486,9 @@ public class PFMgrVendingMachine {
 			m_listVM[index].objectVM = _GetObject(m_listVM[index].nItemIndex);
 			m_listVM[index].nObjectID = nObjectID;
 			PFXmlMgr.Inst.m_xmlVMachine.GetData(nObjectID, out m_listVM[index].stVMXml);
+			m_listVM[index].vcMaterials = new SIXValueCrypt[m_listVM[index].stVMXml.nMaterialCnt];
 			for(var m=0;m<m_listVM[index].vcMaterials.Length;++m) {
-				m_listVM[index].vcMaterials[m].value = 0;
+				m_listVM[index].vcMaterials[m] = new SIXValueCrypt(0);
 			}
 		}
 	}
