@@ -168,6 +168,7 @@ public class PFObjectDailyFood : PFObjectBase
 		}
 
 		S_DailyFood dailyFood	= PFMgr.Inst.m_DailyFood.Find(m_nIndex);
+		if(dailyFood == null)	return;
 		// An unclaimed finished result takes the click before any other handling.
 		if(dailyFood.eState == E_DailyState.Success || dailyFood.eState == E_DailyState.successEnd || dailyFood.eState == E_DailyState.FailEnd || dailyFood.eState == E_DailyState.Fail)
 		{
