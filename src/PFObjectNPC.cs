@@ -295,12 +295,11 @@ public class PFObjectNPC : PFObjectBase
 
     protected E_TARGET _GetRandomTarget( int nPizza, int nPasta, int nSalad, int nDrink, int FoodTable, int nTable )
     {
-        // rand lies in 0..9999; the Pizza check compares total without the factor of 100 that the
-        // later checks use.
+        // rand lies in 0..9999; each check compares the remaining total with the factor of 100.
         int rand = UnityEngine.Random.Range( 0, 10000 );
         int total = nPizza + nPasta + nSalad + nDrink + FoodTable + nTable;
 
-        if( (total -= nPizza) < rand )
+        if( (total -= nPizza) * 100 < rand )
             return E_TARGET.Pizza;
         
         if( (total -= nPasta) * 100 < rand )
