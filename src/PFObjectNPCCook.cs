@@ -529,12 +529,14 @@ public class PFObjectNPCCook : PFObjectNPC {
 					if(null != pSkill) {
 						S_MainFood stFood				= PFMgr.Inst.m_MainFood.Find(pSkill.id);
 						// ShowPointStateFood reads stFood.nFoodID and the lines after it also use
-						// stFood directly, so this block expects Find to return an entry.
+						// stFood directly, so this block runs only when Find returns an entry.
+						if(null != stFood) {
 						PFMgr.Inst.m_User.ShowPointStateFood(stFood.nFoodID, (int)pSkill.amount, pSkill.isGood, PFUIDataMgr.E_DLGPOINT.Food, (null == stFood) ? null : stFood.objectMainFood.image.gameObject, PFData.Inst.cameraInterior);
 						
 						objSpriteBomb.cachedTransform.position	= stFood.objectMainFood.image.cachedTransform.position;
 						objSpriteBomb.depth						= stFood.objectMainFood.image.depth + 1;
 						objSpriteBomb.gameObject.SetActive(true);
+						}
 					}
 				}
 				IsFX						= false;
@@ -576,6 +578,7 @@ public class PFObjectNPCCook : PFObjectNPC {
 					// without moving.
 					++nMoveDir;
 					nMoveDir			= nMoveDir % 4;
+					yield return new WaitForEndOfFrame();
 				}
     	    }
     	    
