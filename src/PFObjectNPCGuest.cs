@@ -1564,9 +1564,10 @@ public class PFObjectNPCGuest : PFObjectNPC
 				m_eState = E_STATE.Stand;
 				PFMgr.Inst.m_NPC.SetGroupDoorOut(m_nGroupIndex, (int)m_eState, false);
 				
-				// This starts the Stand coroutine but the method goes on below, so the remaining
-				// code still runs after it.
+				// This starts the Stand coroutine and ends this one, so the remaining code does
+				// not run.
 				_NextState(m_eState.ToString());
+				yield break;
 			}
 			else
 			{
