@@ -123,7 +123,7 @@ public class PFObjectPlantUnit : MonoBehaviour
 						}
 						break;
 					case E_PLANT_STATE.Decay:
-						imageSprout = m_stUnit.stPlantXml.dwItemID.ToString() + "_1_0";
+						imageSprout = m_stUnit.stPlantXml.dwImageID.ToString() + "_1_0";
 
 						m_dlgState.icon = m_stUnit.stPlantXml.dwHarvestID.ToString();
 						m_dlgState.iconAlpha = 128;
