@@ -220,7 +220,7 @@ public class PFObjectWaterTank : PFObjectBase
 		// 스킬 턴이 아니면 게이지를 출력하지 않는다.
 		if(data != null && data.vcValue2.value < data.stUseXml.nData3)
 		{
-			nUnitGauge		= 0;
+			nGauge			= 0;
 		}
 
 		// Motion 0 is a filled unit, 1 a partly filled one and 2 an empty one.
