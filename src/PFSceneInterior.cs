@@ -293,7 +293,7 @@ public class PFSceneInterior : MonoBehaviour
 
 	public void OnPauseTime() {
 		// Offline time is measured from the moment saved when the app was paused.
-		System.TimeSpan t = PFTimeManager.Inst.dateTimeNow.Subtract( m_dateTime );
+		System.TimeSpan t = ( System.DateTime.MinValue == m_dateTime ) ? System.TimeSpan.Zero : PFTimeManager.Inst.dateTimeNow.Subtract( m_dateTime );
 
 		// 현재 결재중인 상태라면 결재창 닫히면 갱신
 		if( false == ChinaSDKManager.Inst.isReqPay && 5.0 <= t.TotalMinutes ) {
