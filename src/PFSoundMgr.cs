@@ -93,8 +93,8 @@ public class PFSoundMgr : MonoBehaviour {
             objSound = _AddSound(szSound, false);
         }
         objSound.loop = IsRepeat;
-        // The float delay is truncated to a whole ulong, so any fractional part is dropped.
-        objSound.Play((ulong)fDelay);
+        // The delay is given in seconds.
+        objSound.PlayDelayed(fDelay);
     }
 
     public void StopAllSound() {

@@ -340,7 +340,8 @@ namespace UnityEngine
 		public float panLevel { get; set; } = 1f;
 		public float spread { get; set; }
 		public void Play() { Play(0); }
-		public void Play(ulong delay) { m_bPlaying = clip != null; m_start = Time.time + delay / 44100f; }
+		public void Play(ulong delay) { PlayDelayed(delay / 44100f); }
+		public void PlayDelayed(float delay) { m_bPlaying = clip != null; m_start = Time.time + delay; }
 		public void Stop() { m_bPlaying = false; }
 		public bool isPlaying { get { return m_bPlaying && (loop || Time.time < m_start); } }
 	}
