@@ -966,7 +966,7 @@ public class PFUIDataMgr
                 if (null != uiSource)
                 {
                     m_dlgSource = uiSource.GetComponent<PFDlgInstantFood>();
-                    m_dlgSource.id = (int)E_FOOD_TYPE.E_FOOD_DOUGH;
+                    m_dlgSource.id = (int)E_FOOD_TYPE.E_FOOD_SOURCE;
                 }
             }
             return m_dlgSource;
