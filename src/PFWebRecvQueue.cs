@@ -540,16 +540,16 @@ public class PFWebRecvQueue
 					PFMgr.Inst.m_DailyFood.listDailyFood.Add(stFood);
 				}
 
-				// A null entry yields 0 without moving nCurIndex, so the next field reads that
-				// same position again.
-				stFood.nFoodID		= (null == stQueue.values[nCurIndex]) ? 0 : stQueue.values[nCurIndex++].TryToParserInt();
-				stFood.vcAmount.value = (null == stQueue.values[nCurIndex]) ? 0 : stQueue.values[nCurIndex++].TryToParserInt();
+				// A null entry yields 0 and nCurIndex still moves on, so the next field reads the
+				// following position.
+				stFood.nFoodID		= (null == stQueue.values[nCurIndex++]) ? 0 : stQueue.values[nCurIndex-1].TryToParserInt();
+				stFood.vcAmount.value = (null == stQueue.values[nCurIndex++]) ? 0 : stQueue.values[nCurIndex-1].TryToParserInt();
 				stFood.dateTime		 = (null == stQueue.values[nCurIndex]) ? new DateTime(0) :stQueue.values[nCurIndex].TryToParserDate();
 				nCurIndex++;
 				
 				for(int n=0;n<stFood.vcMaterials.Length;n++)
 				{
-					stFood.vcMaterials[n].value = (null == stQueue.values[nCurIndex]) ? 0 : stQueue.values[nCurIndex++].TryToParserInt();
+					stFood.vcMaterials[n].value = (null == stQueue.values[nCurIndex++]) ? 0 : stQueue.values[nCurIndex-1].TryToParserInt();
 				}
 				
 				stFood.IsGetReward = (1 == stQueue.values[nCurIndex++].TryToParserInt()) ? true : false;
