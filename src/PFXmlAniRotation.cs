@@ -29,9 +29,9 @@ public class PFXmlAniRotation : SIXXmlStreamParser
     {
         S_AniRotation stData;
         stData.nAnimationID = GetItem_Int("nAnimationID");
-        // Angles are read as integers, so fractions are lost. The axes are remapped to (X, Z, -Y).
-        stData.vSrcRotation = new Vector3(GetItem_Int("fSrcRotationX"), GetItem_Int("fSrcRotationZ"), -GetItem_Int("fSrcRotationY"));
-        stData.vDstRotation = new Vector3(GetItem_Int("fDstRotationX"), GetItem_Int("fDstRotationZ"), -GetItem_Int("fDstRotationY"));
+        // Angles are read as floats, so fractions are kept. The axes are remapped to (X, Z, -Y).
+        stData.vSrcRotation = new Vector3(GetItem_Float("fSrcRotationX"), GetItem_Float("fSrcRotationZ"), -GetItem_Float("fSrcRotationY"));
+        stData.vDstRotation = new Vector3(GetItem_Float("fDstRotationX"), GetItem_Float("fDstRotationZ"), -GetItem_Float("fDstRotationY"));
         stData.fSpeed = GetItem_Float("fSpeed");
         stData.nCount = GetItem_Int("nCount");
 

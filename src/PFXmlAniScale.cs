@@ -28,9 +28,8 @@ public class PFXmlAniScale : SIXXmlStreamParser
     {
         S_AniScale stData;
         stData.nAnimationID = GetItem_Int("nAnimationID");
-        // The X and Z columns are read as integers, so fractional scales like 1.5 become whole
-        // numbers.
-        stData.ptDstScale = new Vector2(GetItem_Int("fDstScaleX"), GetItem_Int("fDstScaleZ"));
+        // The X and Z columns are read as floats, so fractional scales like 1.5 are kept.
+        stData.ptDstScale = new Vector2(GetItem_Float("fDstScaleX"), GetItem_Float("fDstScaleZ"));
         stData.fDelay = GetItem_Float("fDelay");
         stData.fSpeed = GetItem_Float("fSpeed");
         stData.nCount = GetItem_Int("nCount");
