@@ -310,13 +310,12 @@ public class PFMgrUser
                 if (data.nExp <= m_vcExp.value)
                 {
                     m_vcLv.value = m_vcLv.value + 1;
-                    // Going past the max level pins the level at max and clears exp. At max, each
-                    // further pass takes this branch again while GetData succeeds and the cost is
-                    // not above zero.
+                    // Going past the max level pins the level at max, clears exp and ends the loop.
                     if (m_vcLv.value > PFXmlMgr.Inst.m_xmlConfig.m_nMaxLv)
                     {
                         m_vcLv.value = PFXmlMgr.Inst.m_xmlConfig.m_nMaxLv;
                         m_vcExp.value = 0;
+                        break;
                     }
                     else
                     {
@@ -698,6 +697,7 @@ public class PFMgrUser
                 {
                     m_vcLv.value = PFXmlMgr.Inst.m_xmlConfig.m_nMaxLv;
                     m_vcExp.value = 0;
+                    break;
                 }
                 else
                 {

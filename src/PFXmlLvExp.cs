@@ -99,6 +99,7 @@ public class PFXmlLvExp : SIXXmlStreamParser{
 				if( nLv > PFXmlMgr.Inst.m_xmlConfig.m_nMaxLv ){
 					nLv = PFXmlMgr.Inst.m_xmlConfig.m_nMaxLv;
 					nExp = 0;
+					break;
 				}else{
 					nExp -= TempData.nExp;
 				}
