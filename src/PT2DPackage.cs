@@ -177,15 +177,17 @@ public class EVDAZOPackage
 			}
 		}
 
+		long nFileSize = m_file.Size();
+
 		// 클로즈
 		gc();
 
-		// Version and size are checked only when a version is given; by this point gc has already
-		// closed the file, so m_file is null and the size test is skipped.
+		// Version and size are checked only when a version is given; the file size was read
+		// before gc closed the file.
 		if (-1 != nVersion)
 		{
 			if (m_stHeader.nVersion < nVersion ||
-				(null != m_file && m_nMaxSize > m_file.Size()))
+				m_nMaxSize > nFileSize)
 			{
 				return false;
 			}
