@@ -136,10 +136,10 @@ public class QUADELORAniSlice : QUADELORImage
                     if (m_nSel >=  m_fGab.Length)
                     {
                         m_nCount--;
-                        // The sweep stops when the count, after decrementing, is still zero or
-                        // more. With roof on, a starting count of 2 stops after the first pass,
-                        // and only a count that was already below 0 keeps repeating.
-                        if (false == m_IsRoof || 0 <= m_nCount)
+                        // The sweep stops when the count, after decrementing, is zero or
+                        // less. With roof on, a starting count of 2 stops after the second pass,
+                        // and a count of 0 or below stops after the first pass.
+                        if (false == m_IsRoof || 0 >= m_nCount)
                         {
                             m_IsPlay = false;
                             return;
