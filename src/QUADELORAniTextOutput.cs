@@ -17,6 +17,7 @@ public class QUADELORAniTextOutput : MonoBehaviour {
 				}
 				else
 				{
+					m_strText = string.Empty;
 					uiLabel.text = string.Empty;
 				}
 			}
@@ -58,6 +59,10 @@ public class QUADELORAniTextOutput : MonoBehaviour {
 
 	void Update () {
 		float fDelta = Time.smoothDeltaTime * QUADELORWidget.TIME_SCALE;
+		if (m_IsPlay && string.IsNullOrEmpty(m_strText))
+		{
+			m_IsPlay = false;
+		}
 		if (m_IsPlay)
 		{
 			m_fTime += fDelta;
