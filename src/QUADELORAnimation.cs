@@ -105,6 +105,7 @@ public class QUADELORAniObjectMove : MonoBehaviour
         set
         {
             m_nSrcCount = value;
+            m_nNowCount = m_nSrcCount;
         }
     }
 
@@ -386,7 +387,12 @@ public class QUADELORAniObjectRotation : MonoBehaviour
             m_nNowCount = m_nSrcCount;
             m_IsPlay = false;
             m_IsReverse = false;
+            m_fIng = 0f;
             m_objGO.transform.localRotation = Quaternion.Euler(m_vSrcRotation);
+            if (m_vSrcScale != Vector3.zero)
+            {
+                m_objGO.transform.localScale = m_vSrcScale;
+            }
         }
     }
 
@@ -418,7 +424,10 @@ public class QUADELORAniObjectRotation : MonoBehaviour
             m_objGO.transform.localRotation = Quaternion.Euler(vRotation);
 
             var vScale = Vector3.Lerp(srcScale, dstScale, m_fIng);
-            m_objGO.transform.localScale = vScale;
+            if (m_vSrcScale != Vector3.zero)
+            {
+                m_objGO.transform.localScale = vScale;
+            }
 
             if (1f < m_fIng)
             {
@@ -566,6 +575,7 @@ public class QUADELORAniObjectScale : MonoBehaviour
         set
         {
             m_nSrcCount = value;
+            m_nNowCount = m_nSrcCount;
         }
     }
 
