@@ -172,6 +172,12 @@ public class QUADELORButton : MonoBehaviour
 			}
 			m_IsPressed = false;
 		}
+		if ( m_eType == E_TYPE.Press && null != m_image )
+		{
+			m_vScaleTarget = m_vScaleInit;
+			m_image.changedFlag = true;
+			m_image.cachedTransform.localScale = m_vScaleInit;
+		}
 		if ( m_IsPlayScale )
 		{
 			if ( null != m_image )
