@@ -583,7 +583,7 @@ public class QUADELORDragable : MonoBehaviour
         Vector3 vMyPos = pItem.transform.localPosition;
         if (QUADELORGrid.E_ARRANGEMENT.Horizontal == m_eArrange)
         {
-            if (vMyPos.x < m_panel.clipRange.x - m_panel.clipRange.z / 2f + vCollSize.x ||
+            if (vMyPos.x < m_panel.clipRange.x - m_panel.clipRange.z / 2f - vCollSize.x ||
                 vMyPos.x > m_panel.clipRange.x + m_panel.clipRange.z / 2f + vCollSize.x)
             {
                 return true;
@@ -591,7 +591,7 @@ public class QUADELORDragable : MonoBehaviour
         }
         else
         {
-            if (vMyPos.y < m_panel.clipRange.y - m_panel.clipRange.w / 2f + vCollSize.y ||
+            if (vMyPos.y < m_panel.clipRange.y - m_panel.clipRange.w / 2f - vCollSize.y ||
                 vMyPos.y > m_panel.clipRange.y + m_panel.clipRange.w / 2f + vCollSize.y)
             {
                 return true;
