@@ -296,7 +296,7 @@ public class QUADELORDrawCall : MonoBehaviour
 
     public void UpdateTM(Transform tm, E_CLIPPING eClipping, Vector4 vRange, Vector2 ptClipSoft, int nCount)
     {
-        m_eClipping = eClipping;
+        clipping = eClipping;
         m_vClipRange = vRange;
         m_ptClipSoft = ptClipSoft;
 
