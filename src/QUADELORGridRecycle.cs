@@ -131,6 +131,7 @@ public class QUADELORGridRecycle : MonoBehaviour
                 // Keeps the grid's reported size in step with the full list, not the pool, so the
                 // drag bounds cover every entry.
                 m_uiDragable.updateBound = true;
+                enabled = true;
             }
         }
     }
@@ -156,9 +157,10 @@ public class QUADELORGridRecycle : MonoBehaviour
     // --------------------------------------------
     private void Start()
     {
-        // Visible lines are the clip height divided by cell height, rounded up; e.g. a clip height
-        // of 450 with 100 cells gives 5. This always uses height, whatever the arrangement.
-        m_nViewCount = Mathf.CeilToInt(m_uiPanel.clipRange.w / m_uiGrid.cellHeight);
+        // Visible lines are the clip length along the scroll axis divided by the cell size, rounded
+        // up; e.g. a clip height of 450 with 100 cells gives 5.
+        m_nViewCount = Mathf.CeilToInt(m_uiGrid.arrangement == QUADELORGrid.E_ARRANGEMENT.Vertical ?
+            m_uiPanel.clipRange.w / m_uiGrid.cellHeight : m_uiPanel.clipRange.z / m_uiGrid.cellWidth);
     }
 
     /// <summary>
@@ -167,7 +169,7 @@ public class QUADELORGridRecycle : MonoBehaviour
     private void LateUpdate()
     {
         // If the pool can hold the whole list no recycling is needed, so the component disables
-        // itself; raising listItemCount does not enable it again.
+        // itself; raising listItemCount enables it again.
         if (m_nListItemCount <= m_listItem.Count)
         {
             enabled = false;
@@ -245,7 +247,7 @@ public class QUADELORGridRecycle : MonoBehaviour
                 else
                 {
                     // 拖動超出範圍做重置動作
-                    if (0 < m_nSelPos && fTemp < (m_nListItemCount / m_uiGrid.count - 2) * m_uiGrid.cellHeight - fSize)
+                    if (0 < m_nSelPos && fTemp < (m_nListItemCount / m_uiGrid.count - 2) * fCellSize - fSize)
                     {
                         m_nSelPos--;
 
@@ -311,9 +313,9 @@ public class QUADELORGridRecycle : MonoBehaviour
         // 是否超出索引值
         if (m_nListItemCount < nEndPos)
         {
-            // Moves the window back one line for each index it overruns, so a shrunk list still
-            // fills the pool from its end.
-            for (int i = nEndPos; i > m_nListItemCount; --i)
+            // Moves the window back one line for each line of indices it overruns, never above the
+            // first line, so a shrunk list still fills the pool from its end.
+            for (int i = nEndPos; i > m_nListItemCount && 0 < m_nSelPos; i -= m_uiGrid.count)
             {
                 nSelPos--;
                 m_nSelPos--;
@@ -364,15 +366,14 @@ public class QUADELORGridRecycle : MonoBehaviour
         {
             int nTest = nSel + i;
 
-            // Stops at the first hidden or out-of-range slot; slots after it are neither hidden
-            // nor refreshed.
-            if (!m_listItem[i].gameObject.activeSelf || m_nListItemCount <= nTest)
+            // Out-of-range slots are hidden; every in-range slot is shown and refreshed.
+            if (m_nListItemCount <= nTest)
             {
                 if (m_listItem[i].gameObject.activeSelf)
                 {
                     m_listItem[i].gameObject.SetActive(false);
                 }
-                break;
+                continue;
             }
             else
             {
