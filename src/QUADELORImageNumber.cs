@@ -25,10 +25,10 @@ public class QUADELORImageNumber : QUADELORWidget
 	public EVDAZOAtlas atlas { get { return m_atlas; } set { if(value != m_atlas) { m_atlas = value; material = (null == m_atlas) ? null : m_atlas.material; } } }
 	/// <summary>
 	/// Resetting the stored number to -1 forces the number setter to rebuild, since it skips a
-	/// value equal to the current one; here the rebuild uses -1 and so is rejected, leaving the old
-	/// layout.
+	/// value equal to the current one; the number is stashed first and set back so the layout is
+	/// rebuilt with the new sprites.
 	/// </summary>
-	public string spriteFormat { get { return m_strSpriteFormat; } set { if(string.IsNullOrEmpty(m_strSpriteFormat) || m_strSpriteFormat != value) { m_strSpriteFormat = value; m_nNumber = -1; number = m_nNumber; } } }
+	public string spriteFormat { get { return m_strSpriteFormat; } set { if(string.IsNullOrEmpty(m_strSpriteFormat) || m_strSpriteFormat != value) { int nNum = m_nNumber; m_strSpriteFormat = value; m_nNumber = -1; number = nNum; } } }
 	/// <summary>
 	/// Stashes the number, invalidates it with -1, then sets it back so the layout is rebuilt with
 	/// the new gap.
