@@ -47,7 +47,7 @@ public class QUADELORImageVertex : QUADELORImage
         // cycle.
         float fDivAngle = 360f / m_nVertexRectCount;
         float fAngle = m_fSinAngle;
-        float fPreOffset = 0f;
+        float fPreOffset = 1f;
 
         for(int n = 0; n < m_nVertexRectCount; ++n) 
         { 
