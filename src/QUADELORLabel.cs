@@ -895,9 +895,9 @@ public class QUADELORLabel : QUADELORWidget
 		Vector2 vScale = E_TYPE.Normal == m_eType ? (m_uiFont.size > 0.0f ? new Vector2(1.0f / m_uiFont.size, 1.0f / m_uiFont.size) : Vector2.one) : new Vector2(1.0f, 1.0f);
 		// fHalf is the two-tone split as a fraction of glyph height for bitmap fonts, clamped to
 		// 0..font size. Example: offset 8 with size 16 gives 0.5. For dynamic fonts it is the
-		// clamped offset itself.
+		// clamped offset divided by the dynamic font size.
 		float fHalf = E_TYPE.Normal == m_eType ? Mathf.Max(0.0f, Mathf.Min((float)m_nTwoToneOffset, m_uiFont.size)) / m_uiFont.size :
-												 Mathf.Max(0.0f, Mathf.Min((float)m_nTwoToneOffset, (float)m_nDynamicFontSize));
+												 Mathf.Max(0.0f, Mathf.Min((float)m_nTwoToneOffset, (float)m_nDynamicFontSize)) / Mathf.Max(1.0f, (float)m_nDynamicFontSize);
 
 		Vector2 ptPos = Vector2.zero;
 		Vector2 ptMove = Vector2.zero;
@@ -1026,12 +1026,11 @@ public class QUADELORLabel : QUADELORWidget
 				else
 				{
 					colorText = _GetColor(colorText, E_TYPE.Normal == m_eType ? m_uiFont.font.packed : 0, nChannel);
-					// Here the top quad uses the widget colour, not the per-glyph colour computed
-					// just before.
-					cols.Add(color);
-					cols.Add(color);
-					cols.Add(color);
-					cols.Add(color);
+					// Here the top quad uses the processed text colour computed just before.
+					cols.Add(colorText);
+					cols.Add(colorText);
+					cols.Add(colorText);
+					cols.Add(colorText);
 
 					colorText = _GetColor(m_colorGCenter, E_TYPE.Normal == m_eType ? m_uiFont.font.packed : 0, nChannel);
 					cols.Add(colorText);
