@@ -33,9 +33,10 @@ public class QUADELOROverLapFallImage : MonoBehaviour
             {
                 m_nSel = 0;
                 Color32 color = new Color32(255, 255, 255, (byte)255);
+                while (m_listPos.Count < m_listImage.Count) m_listPos.Add(Vector3.zero);
                 for (int i = 0; i < m_listImage.Count; ++i)
                 {
-                    // m_listPos must already hold an entry per image, since indexer assignment
+                    // m_listPos is padded to an entry per image above, since indexer assignment
                     // never grows the list.
                     m_listPos[i] = m_listImage[i].transform.localPosition;
                     m_listImage[i].color = color;
@@ -104,6 +105,7 @@ public class QUADELOROverLapFallImage : MonoBehaviour
         m_nSel = 0;
         // The alpha is cast to byte, so values above 255 wrap, e.g. 300 becomes 44.
         Color32 color = new Color32(255, 255, 255, (byte)m_nAlpha);
+        while (m_listPos.Count < m_listImage.Count) m_listPos.Add(Vector3.zero);
         for( int i = 0; i < m_listImage.Count; ++i )
         {
             m_listPos[i] = m_listImage[i].transform.localPosition;
@@ -147,6 +149,7 @@ public class QUADELOROverLapFallImage : MonoBehaviour
     {
         m_nSel = 0;
         Color32 color = new Color32(255, 255, 255, (byte)m_nAlpha);
+        while (m_listPos.Count < m_listImage.Count) m_listPos.Add(Vector3.zero);
         for (int i = 0; i < m_listImage.Count; ++i)
         {
             m_listPos[i] = m_listImage[i].transform.localPosition;
