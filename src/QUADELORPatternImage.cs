@@ -75,7 +75,7 @@ public class QUADELORPatternImage : QUADELORImage
 
 		for( int y = 0; y < nCountY; ++y )
 		{
-			if( y + 1 == nCountY && 0 < rest.y )
+			if( y + 1 == nCountY && 1e-5f < rest.y )
 			{
 				size.y = Mathf.Min( localScaleUV.y, rest.y );
 				a.y = last.y;
