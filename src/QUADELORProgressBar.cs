@@ -381,11 +381,11 @@ public class QUADELORProgressBar : QUADELORImage
             float fExtendBottom = (m_rcSlices[6].height / vSrcScale.y) * vLocalScale.y;
             vSize.y = m_sprite.rcUV.height - fExtendTop - fExtendBottom;
 
-            // When full the middle row absorbs the bottom border height, matching the bottom row
+            // When full the middle row absorbs the top border height, matching the top row
             // being skipped.
-            if ((1.0f <= m_fPos) && (3 <= i && 5 >= i))
+            if ((1.0f <= m_fPos) && (3 <= i && 5 >= i) && (E_IMG_SPREAD.toTop == m_eType || E_IMG_SPREAD.toBottom == m_eType))
             {
-                vSize.y += fExtendBottom;
+                vSize.y += fExtendTop;
             }
             if (E_IMG_SPREAD.toTop == m_eType || E_IMG_SPREAD.toBottom == m_eType)
             {
