@@ -187,7 +187,9 @@ public class QUADELORProgressBarUV : MonoBehaviour
                 now -= move;
             }
 
+            float fTarget = m_fAniPos;
             pos = now;
+            m_fAniPos = fTarget;
         }
     }
     
