@@ -74,11 +74,11 @@ public class QUADELORResManager : MonoBehaviour
         {
             if (null != pair.Value.obj)
             {
-                Resources.UnloadAsset(pair.Value.obj);
                 pair.Value.obj = null;
             }
             m_listLoad.Add(pair.Key);
         }
+        Resources.UnloadUnusedAssets();
     }
 
     public bool Load(string strKey)
