@@ -140,9 +140,8 @@ public class QUADELORSceneInput : MonoBehaviour
                 else
                 {
                     // When only one pointer moved, the pair is index 0 and 1 with the moved one
-                    // included; index 0 moved gives 0 and 1, otherwise 0 and 0 is avoided only if
-                    // the moved index is 0.
-                    nEndIndex = (nStartIndex == m_listDrag[0]) ? nEndIndex : nStartIndex;
+                    // included; index 0 moved gives 0 and 1, otherwise 0 and the moved index.
+                    nEndIndex = (nStartIndex == m_listDrag[0]) ? nEndIndex : m_listDrag[0];
                 }
 
                 InputInfo iiStart = m_listInfo[nStartIndex];
