@@ -132,8 +132,8 @@ public class PFDlgStatePopup : MonoBehaviour
         }
         else
         {
-            // The first child closes onto the parent's local y even in Dir_X mode.
-            fPos = m_parent.cachedTransform.localPosition.y;   //부모 위치에 다가 있어야 한다.
+            // The first child closes onto the parent's local position on the axis it moves along.
+            fPos = (E_MOVE_STATE.Dir_X == m_eType) ? m_parent.cachedTransform.localPosition.x : m_parent.cachedTransform.localPosition.y;   //부모 위치에 다가 있어야 한다.
         }
 
         Vector3 vecResultLocalPos = vecLocalPos;

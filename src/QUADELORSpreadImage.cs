@@ -106,7 +106,7 @@ public class QUADELORSpreadImage : MonoBehaviour
 	{
 		// The child count is never exceeded; _SetNextOpen clamps the order to the last index, so
 		// the last child keeps being re-placed at its target.
-		if( m_fPos.Length < m_nOrder )
+		if( m_fPos.Length < m_nOrder || 0 > m_nOrder )
 		{
 			return;
 		}
@@ -176,12 +176,12 @@ public class QUADELORSpreadImage : MonoBehaviour
 		if( m_nOrder > 0 )
 		{
 			// Each child closes onto the previous child's open position; the first returns to the
-			// parent's parent y, which is compared with x too in horizontal mode.
+			// parent's parent position on the axis it moves along.
 			fPos = m_fPos[m_nOrder - 1];
 		}
 		else
 		{
-			fPos = m_parent.transform.parent.localPosition.y;
+			fPos = ( E_MOVE_STATE.Horizontal == m_eDir ) ? m_parent.transform.parent.localPosition.x : m_parent.transform.parent.localPosition.y;
 		}
 		Vector3 vChange = vPos;
 		switch(m_eDir)
