@@ -59,7 +59,7 @@ public class QUADELORSprite : QUADELORImage
 
                 // Out-of-range motion indices are stored but leave the frame untouched; OnUpdate
                 // then skips animation for them.
-                if (0 <= m_nSelMotion && m_objMotion.Length > m_nSelMotion)
+                if (null != m_objMotion && 0 <= m_nSelMotion && m_objMotion.Length > m_nSelMotion)
                     this.selFrame = m_objMotion[m_nSelMotion].beginFrame;
             }
         }
