@@ -24,13 +24,13 @@ public class QUADELORSpriteRenderer : QUADELORWidget
                 m_atlas = value;
                 this.material = (null == m_atlas) ? null : m_atlas.material;
 
-                // With no name yet, the first sprite the atlas returns for a null name is adopted.
+                // With no name yet, the atlas's first sprite is adopted.
                 if(true == string.IsNullOrEmpty(m_strSpriteName))
                 {
                     if (null != m_atlas && 0 < m_atlas.listSprite.Count)
                     {
-                        this.sprite = m_atlas.GetSprite2D(null);
-                        m_strSpriteName = this.sprite.name;
+                        this.sprite = m_atlas.listSprite[0].sprite;
+                        m_strSpriteName = m_atlas.listSprite[0].strName;
                     }
                 }
 
