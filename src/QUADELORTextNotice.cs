@@ -72,8 +72,8 @@ public class QUADELORTextNotice : MonoBehaviour
         vEndPos.z = -0.1f;
         m_vSrcPos = vEndPos;
 
-        // Destination lies left of the panel by its width plus half the start x.
-        vSrcPos.x -= (uiPanel.clipRange.z + vEndPos.x / 2f);
+        // Destination lies left of the panel by its width plus half the label width.
+        vSrcPos.x -= (uiPanel.clipRange.z + uiLabel.relativeSize.x / 2f);
         m_vDstPos = vSrcPos;
     }
 }
