@@ -165,7 +165,11 @@ public class QUADELORTexture : QUADELORWidget
                 this.autoClip = value;
 
                 if (false == value)
+                {
                     m_ptScale = Vector2.one;
+                    this.MakePixelPerfect();
+                    this.changed = true;
+                }
             }
         }
     }
@@ -275,7 +279,7 @@ public class QUADELORTexture : QUADELORWidget
             rc.x = m_ptClipOffset.x / wid;
             // v is measured from the bottom, so the top offset and height are subtracted from the
             // texture height.
-            rc.y = (hei - m_ptClipOffset.y - ts.y) / hei;
+            rc.y = (hei - m_ptClipOffset.y - ts.y / m_ptScale.y) / hei;
             rc.width = ts.x / m_ptScale.x / wid;
             rc.height = ts.y / m_ptScale.y / hei;
 
