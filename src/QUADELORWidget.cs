@@ -170,7 +170,7 @@ public class QUADELORWidget : MonoBehaviour
                 {
                     m_ptOffset.y = 1.0f;
                 }
-                else if (E_PIVOT.TopLeft == m_ePivot || m_ePivot == E_PIVOT.Left || m_ePivot == E_PIVOT.BottomLeft)
+                else if (E_PIVOT.TopLeft == m_ePivot || m_ePivot == E_PIVOT.Top || m_ePivot == E_PIVOT.TopRight)
                 {
                     m_ptOffset.y = 0.0f;
                 }
