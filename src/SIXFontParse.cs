@@ -234,7 +234,7 @@ public static class SIXFontParse
                         {
                             for (int j = m_nSel + 2; j < i - 2; j += 4)
                             {
-                                if (nHexCount < 4 && _IsHexCheck(m_szWChar, j, 2))
+                                if (nHexCount < 4 && _IsHexCheck(m_szWChar, j, 4))
                                 {
                                     System.Buffer.BlockCopy(m_szWChar, j, szTemp, 0, 4);
                                     nHex[nHexCount] = System.Convert.ToInt32(Encoding.Unicode.GetString(szTemp), 16);
