@@ -668,6 +668,10 @@ public class SIXPatchManager : MonoBehaviour
 		{
 			int nClient = SIXCommon.TryToParserInt( strClientItem[ i ] );
 			int nServer = SIXCommon.TryToParserInt( strServerItem[ i ] );
+			if( nClient < nServer )
+			{
+				return false;
+			}
 			if( nClient > nServer )
 			{
 				return true; //판매버전 2110.2.0 / 검수유무버전 2110.1.0 네이티브 버전이 낮으니 리턴true. 
