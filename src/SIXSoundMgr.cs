@@ -136,6 +136,7 @@ public class SIXSoundMgr : MonoBehaviour
         }
 
         m_listBGM.Clear();
+        m_nCurrentBGM = 0;
         m_listBGM.Add(_AddSound(strSound, true));
     }
 
