@@ -89,14 +89,13 @@ public class SIXStream
     /// </summary>
     public	void	Write(string str, int nSize) {
         // 남은 사이즈 구하기
-        int nLeft = nSize - str.Length;
+        int nLeft = nSize - System.Text.Encoding.Default.GetByteCount(str);
 
         // 스트링 쓰기
         byte[] szString = System.Text.Encoding.Default.GetBytes(str);
-        // Copies str.Length bytes, so the field stays aligned only when the encoding gives one
-        // byte per character.
-        Buffer.BlockCopy(szString, 0, m_szBuffer, m_nWritePos, str.Length);
-        m_nWritePos += str.Length;
+        // Copies every encoded byte, so the field stays aligned whatever the bytes per character.
+        Buffer.BlockCopy(szString, 0, m_szBuffer, m_nWritePos, szString.Length);
+        m_nWritePos += szString.Length;
 
         // 남은 만큼 null 넣기
         WriteLen(nLeft);
