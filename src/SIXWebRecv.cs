@@ -91,6 +91,10 @@ public class SIXWebRecv
 				{
 					return (System.UInt64)dic["N"];
 				}
+				else if (type == typeof(long))
+				{
+					return (System.UInt64)((long)dic["N"]);
+				}
 			}
 			else
 			{
@@ -102,6 +106,10 @@ public class SIXWebRecv
 				else if (type == typeof(System.UInt64))
 				{
 					return (System.UInt64)obj;
+				}
+				else if (type == typeof(long))
+				{
+					return (System.UInt64)((long)obj);
 				}
 			}
 		}
