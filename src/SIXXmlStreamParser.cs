@@ -154,7 +154,7 @@ public class SIXXmlStreamParser
 						strTag = _CopyString(ref str, nSel + 1, (i - nSel) - 1);
 					}
 					else if(m_nDepth <= m_listDepth.Count + 1 && _IsTagDepth(strTag)) {
-						string strAttribList = _CopyString(ref str, nSel, i - nSel);
+						string strAttribList = _CopyString(ref str, nSel, i - nSel - (bSingleTag ? 1 : 0));
 						// Splitting on '=' and ' ' gives name, value pairs only when values
 						// contain no spaces.
 						string[] strAttrib = strAttribList.Split('=', ' ');
