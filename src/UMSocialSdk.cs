@@ -21,7 +21,7 @@ public class UMSocialSdk : MonoBehaviour {
 	}
 
 	public static void PostShare(string strContent) {
-		callSdkApi("PostShare");
+		callSdkApi("PostShare", strContent);
 	}
 	
 	public static void SetShareFriendData(string strTitle, string strContent, string url) {
