@@ -213,13 +213,13 @@ public class CookTests
 		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
 		Assert.True(Play.Frames(() => E_MAINFOOD_STATE.End == Oven(PASTA_OVEN).objectMainFood.state, 3f), "pasta done");
 		Play.Run("tap [Map]/Furniture/6100_7_4");
-		Play.Run("tap [Map]/Furniture/6000_6_1");
+		// The pasta on the counter brings guests: a tap on the oven behind one is tried again.
+		Play.TapUntil("tap [Map]/Furniture/6000_6_1", () => Play.Active("[UI]/DlgMain_Pizza"));
 		Cook("DlgMain_Pizza", 1001);
-		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Play.TapUntil("tap [Map]/Furniture/6000_6_1", () => Play.Active("[UI]/DlgPopupFoodState"));
 		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
 		Assert.True(Play.Frames(() => E_MAINFOOD_STATE.End == Oven(PIZZA_OVEN).objectMainFood.state, 3f), "pizza done");
-		Play.Run("tap [Map]/Furniture/6000_6_1");
-		Assert.True(Play.Active("[UI]/DlgPopupNoTableMsg"), "no counter");
+		Play.TapUntil("tap [Map]/Furniture/6000_6_1", () => Play.Active("[UI]/DlgPopupNoTableMsg"));
 		Assert.Contains(PFXmlMgr.Inst.m_xmlText.GetText("TEXT_MAINFOOD_FOOTABLE_FAILED"), HostCommands.Show());
 		Play.Run("tap [UI]/DlgPopupNoTableMsg/BtnClose");
 		Assert.Equal(1001, Oven(PIZZA_OVEN).nFoodID);
