@@ -302,7 +302,7 @@ public class PFMgrUser
         // Each pass reads the exp needed for the current level. A large gain can climb several
         // levels in one call, with each level's cost subtracted in turn. For example, from lv 3
         // with 50 exp, adding 200 against costs of 100 and 120 gives lv 5 with 30 exp left. If
-        // GetData ever fails for the current level, this loop has no exit.
+        // GetData fails for the current level, the loop stops.
         while (true)
         {
             if (true == PFXmlMgr.Inst.m_xmlLvExp.GetData(m_vcLv.value, out data))
@@ -310,13 +310,12 @@ public class PFMgrUser
                 if (data.nExp <= m_vcExp.value)
                 {
                     m_vcLv.value = m_vcLv.value + 1;
-                    // Going past the max level pins the level at max and clears exp. At max, each
-                    // further pass takes this branch again while GetData succeeds and the cost is
-                    // not above zero.
+                    // Going past the max level pins the level at max, clears exp and ends the loop.
                     if (m_vcLv.value > PFXmlMgr.Inst.m_xmlConfig.m_nMaxLv)
                     {
                         m_vcLv.value = PFXmlMgr.Inst.m_xmlConfig.m_nMaxLv;
                         m_vcExp.value = 0;
+                        break;
                     }
                     else
                     {
@@ -349,6 +348,10 @@ public class PFMgrUser
                 {
                     break;
                 }
+            }
+            else
+            {
+                break;
             }
         }
 
@@ -694,6 +697,7 @@ public class PFMgrUser
                 {
                     m_vcLv.value = PFXmlMgr.Inst.m_xmlConfig.m_nMaxLv;
                     m_vcExp.value = 0;
+                    break;
                 }
                 else
                 {

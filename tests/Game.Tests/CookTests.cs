@@ -139,10 +139,11 @@ public class CookTests
 		Assert.True(Play.Frames(() => 1 == PFMgr.Inst.m_MainFood.FindUpgrade(PIZZA_OVEN).nAddMastery, 3f), "upgraded");
 		Assert.Equal(9, PFMgr.Inst.m_User.cash);
 
-		// The next grade's tab is open now; the upgrade after it needs a cook level the new cook lacks.
+		// A grade's tab shows only when a pizza has that grade (all are grade 0); the upgrade after
+		// it needs a cook level the new cook lacks.
 		Play.Run("tap [Map]/Furniture/6000_6_1");
-		Assert.False(PFUIDataMgr.dlgPizza.m_RadioTab.listToggle[1].islock);
-		Assert.True(PFUIDataMgr.dlgPizza.m_RadioTab.listToggle[2].islock);
+		Assert.True(PFUIDataMgr.dlgPizza.m_RadioTab.listToggle[0].gameObject.activeSelf);
+		Assert.False(PFUIDataMgr.dlgPizza.m_RadioTab.listToggle[1].gameObject.activeSelf);
 		Play.Run("tap [UI]/DlgMain_Pizza/Info/BtnUpgrade");
 		Play.Run("tap [UI]/DlgPopupUpgrade/BtnYes");
 		Play.CloseSocialMessage("TEXT_POPUP_UPGRADE_REQ_LV");
@@ -212,13 +213,13 @@ public class CookTests
 		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
 		Assert.True(Play.Frames(() => E_MAINFOOD_STATE.End == Oven(PASTA_OVEN).objectMainFood.state, 3f), "pasta done");
 		Play.Run("tap [Map]/Furniture/6100_7_4");
-		Play.Run("tap [Map]/Furniture/6000_6_1");
+		// The pasta on the counter brings guests: a tap on the oven behind one is tried again.
+		Play.TapUntil("tap [Map]/Furniture/6000_6_1", () => Play.Active("[UI]/DlgMain_Pizza"));
 		Cook("DlgMain_Pizza", 1001);
-		Play.Run("tap [Map]/Furniture/6000_6_1");
+		Play.TapUntil("tap [Map]/Furniture/6000_6_1", () => Play.Active("[UI]/DlgPopupFoodState"));
 		Play.Run("tap [UI]/DlgPopupFoodState/BtnQuick");
 		Assert.True(Play.Frames(() => E_MAINFOOD_STATE.End == Oven(PIZZA_OVEN).objectMainFood.state, 3f), "pizza done");
-		Play.Run("tap [Map]/Furniture/6000_6_1");
-		Assert.True(Play.Active("[UI]/DlgPopupNoTableMsg"), "no counter");
+		Play.TapUntil("tap [Map]/Furniture/6000_6_1", () => Play.Active("[UI]/DlgPopupNoTableMsg"));
 		Assert.Contains(PFXmlMgr.Inst.m_xmlText.GetText("TEXT_MAINFOOD_FOOTABLE_FAILED"), HostCommands.Show());
 		Play.Run("tap [UI]/DlgPopupNoTableMsg/BtnClose");
 		Assert.Equal(1001, Oven(PIZZA_OVEN).nFoodID);
