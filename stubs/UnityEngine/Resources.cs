@@ -1,5 +1,5 @@
 // Stands in for the Unity engine: Resources.Load from the Resources/ folder (text assets, views as prefabs, art placeholders: textures and sprites)
-// and TextAsset. A view is an XML file <path>.prefab (see PLAN.md "Views"), built once as a hidden asset and cloned by Instantiate.
+// and TextAsset. A view is an XML file <path>.prefab, built once as a hidden asset and cloned by Instantiate.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
