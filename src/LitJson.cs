@@ -5,9 +5,6 @@ using System.Reflection;
 using UnityEngine;
 using LitJson;
 
-// The game's own name for its JSON code: five popups say `using PFJson;`.
-namespace PFJson {}
-
         internal delegate void ExporterFunc (object obj, JsonWriter writer);
         public delegate void ExporterFunc<T> (T obj, JsonWriter writer);
     

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using PFJson;
+using LitJson;
 
 [AddComponentMenu("PizzaHolic/Popup/DlgPopupInvenToolSell")]
 public class PFDlgPopupInvenToolSell : MonoBehaviour {

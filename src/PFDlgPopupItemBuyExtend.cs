@@ -1,5 +1,5 @@
 using UnityEngine;
-using PFJson;
+using LitJson;
 
 /// <summary>
 /// Offers map expansion for cash when the required level is not met; the cash price is the money

@@ -1,5 +1,5 @@
 using UnityEngine;
-using PFJson;
+using LitJson;
 
 [AddComponentMenu("PizzaHolic/Popup/DlgPopupItemPeriodMsg")]
 public class PFDlgPopupItemPeriodMsg : MonoBehaviour {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using PFJson;
+using LitJson;
 
 [AddComponentMenu("PizzaHolic/Popup/DlgPopupNeedMastery")]
 public class PFDlgPopupNeedMastery : MonoBehaviour {
