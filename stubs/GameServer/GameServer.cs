@@ -376,10 +376,10 @@ public partial class GameServer
 		const int SIZE = 128;
 		byte[] png = _Png(SIZE, SIZE);
 		Dictionary<string, byte[]> entries = new Dictionary<string, byte[]>();
-		Action<string> texture = s => entries["Texture/" + s + ".png"] = png;
+		Action<string> addTexture = s => entries["Texture/" + s + ".png"] = png;
 
 		foreach (string s in new[] { "Item/Chair/x", "Mask/M_FloorEdit", "Mask/M_WallEdit", "Mask/M_WallDefault", "Mask/M_Door0", "Mask/M_Door1", "Mask/M_Door2", "Mask/M_Door3", "Mask/M_Door4", "Item/Wall/WallCorner" })
-			texture(s);
+			addTexture(s);
 		entries["Item/Wall/WallCorner"] = _Prefab("WallCorner", 1, "WallCorner", "WallCorner");
 
 		IEnumerable<XElement> items = null == strItemXml ? new XElement[0] : XElement.Load(strItemXml).Elements("Item");
@@ -394,22 +394,22 @@ public partial class GameServer
 			entries[strFolder + "/" + nId] = 14 == nType ? _PotsPrefab(nId) : _Prefab(nId.ToString(), 1 == nType ? 0 : 4 == nType ? 1 : 3, nId.ToString(), 0 == nMask ? "" : nMask.ToString());
 			if (1 == nType)
 			{
-				texture(strFolder + "/" + nId + "_0_000");
-				texture(strFolder + "/" + nId + "_1_000");
+				addTexture(strFolder + "/" + nId + "_0_000");
+				addTexture(strFolder + "/" + nId + "_1_000");
 			}
 			else
-				texture(strFolder + "/" + nId);
+				addTexture(strFolder + "/" + nId);
 			if (14 == nType)
 			{
-				texture(strFolder + "/" + nId + "_0_0");
-				texture(strFolder + "/" + nId + "_1_0");
+				addTexture(strFolder + "/" + nId + "_0_0");
+				addTexture(strFolder + "/" + nId + "_1_0");
 			}
 			if (5 == nType)
-				texture("Mask/M_" + nId / 10 * 10);
+				addTexture("Mask/M_" + nId / 10 * 10);
 			if (0 != nMask)
-				texture(strFolder + "/" + nMask);
+				addTexture(strFolder + "/" + nMask);
 			if ("" != strImage)
-				texture(strFolder + "/" + strImage);
+				addTexture(strFolder + "/" + strImage);
 		}
 
 		MemoryStream ms = new MemoryStream();
@@ -445,9 +445,9 @@ public partial class GameServer
 	{
 		MemoryStream ms = new MemoryStream();
 		BinaryWriter bw = new BinaryWriter(ms);
-		Action<string> str = s => { byte[] b = Encoding.UTF8.GetBytes(s); bw.Write(b.Length); bw.Write(b); };
+		Action<string> writeString = s => { byte[] b = Encoding.UTF8.GetBytes(s); bw.Write(b.Length); bw.Write(b); };
 		bw.Write(nParent);
-		str(strName);
+		writeString(strName);
 		bw.Write(0);
 		foreach (float f in new float[] { fX, fY, 0, 0, 0, 0, 1, 1, 1 })
 			bw.Write(f);
@@ -456,7 +456,7 @@ public partial class GameServer
 		bw.Write(255); bw.Write(255); bw.Write(255); bw.Write(255);	// color
 		bw.Write(4); bw.Write(-0.5f); bw.Write(0.5f);	// pivot Center and its offset
 		bw.Write(1 == nType ? 2 : 0);					// shader: Mask for mask images, else Normal
-		str(strSprite);									// the sprite, or a sprite's format name
+		writeString(strSprite);							// the sprite, or a sprite's format name
 		if (0 == nType)
 		{
 			bw.Write(2);								// directions
@@ -466,7 +466,7 @@ public partial class GameServer
 		else
 		{
 			if (1 == nType)
-				str(strMask);
+				writeString(strMask);
 			bw.Write(0);								// flip
 		}
 		bw.Write(0);									// children
@@ -479,8 +479,8 @@ public partial class GameServer
 		byte[] raw = new byte[(nWidth * 4 + 1) * nHeight];
 		for (int i = 0; i < raw.Length; ++i)
 			raw[i] = (byte)(0 == i % (nWidth * 4 + 1) ? 0 : 255);	// filter byte 0 at each row's start
-		MemoryStream z = new MemoryStream();
-		using (ZLibStream zs = new ZLibStream(z, CompressionLevel.Optimal, true))
+		MemoryStream compressed = new MemoryStream();
+		using (ZLibStream zs = new ZLibStream(compressed, CompressionLevel.Optimal, true))
 			zs.Write(raw);
 
 		MemoryStream ms = new MemoryStream();
@@ -489,7 +489,7 @@ public partial class GameServer
 		ihdr[2] = (byte)(nWidth >> 8); ihdr[3] = (byte)nWidth;
 		ihdr[6] = (byte)(nHeight >> 8); ihdr[7] = (byte)nHeight;
 		ihdr[8] = 8; ihdr[9] = 6;		// 8 bits, RGBA
-		foreach ((string strType, byte[] data) in new[] { ("IHDR", ihdr), ("IDAT", z.ToArray()), ("IEND", new byte[0]) })
+		foreach ((string strType, byte[] data) in new[] { ("IHDR", ihdr), ("IDAT", compressed.ToArray()), ("IEND", new byte[0]) })
 		{
 			byte[] chunk = Encoding.ASCII.GetBytes(strType).Concat(data).ToArray();
 			uint nCrc = 0xFFFFFFFF;

@@ -222,12 +222,12 @@ namespace UnityEngine
 				raw.WriteByte(0);
 				for (int x = 0; x < m_width; x++) { Color32 c = Pixels[y * m_width + x]; raw.Write(new[] { c.r, c.g, c.b, c.a }, 0, 4); }
 			}
-			MemoryStream z = new MemoryStream();
-			using (ZLibStream zs = new ZLibStream(z, CompressionLevel.Optimal, true)) raw.WriteTo(zs);
+			MemoryStream compressed = new MemoryStream();
+			using (ZLibStream zs = new ZLibStream(compressed, CompressionLevel.Optimal, true)) raw.WriteTo(zs);
 			MemoryStream png = new MemoryStream();
 			png.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A }, 0, 8);
 			Chunk(png, "IHDR", new byte[] { (byte)(m_width >> 24), (byte)(m_width >> 16), (byte)(m_width >> 8), (byte)m_width, (byte)(m_height >> 24), (byte)(m_height >> 16), (byte)(m_height >> 8), (byte)m_height, 8, 6, 0, 0, 0 });
-			Chunk(png, "IDAT", z.ToArray());
+			Chunk(png, "IDAT", compressed.ToArray());
 			Chunk(png, "IEND", new byte[0]);
 			return png.ToArray();
 		}
