@@ -82,8 +82,7 @@ public partial class GameServer
 		});
 		m_hashHandler["maincooktoolupgradereducetime"] = f => _Action(f, c =>
 		{
-			Upgrade upgrade = _Upgrade(c, f);
-			upgrade.strDate = f["datetime"];
+			_Upgrade(c, f).strDate = f["datetime"];
 			_ReduceTime(f, c, null);
 		});
 
