@@ -55,7 +55,7 @@ public class PFDlgAttendReward : MonoBehaviour
 
             stReward.eType[0] = E_Reward.Cash;
             stReward.nReward[0] = 0;
-            stReward.vcValue[0] = new SIXValueCrypt(10);
+            stReward.vcValue[0] = new SIXValueCrypt(PFConfig.m_nReviewCash);
 
             _SetRewardList(stReward);
         }

@@ -364,10 +364,10 @@ public class PFObjectNPCGuest : PFObjectNPC
             // guest exactly on the door.
             if (m_fSpeed * Time.deltaTime * PFMgrOption.timeScale >= vDir.magnitude)
             {
-                // Once quest 200031 is complete the leader waits at the door for the player to
+                // Once the guide quest is complete the leader waits at the door for the player to
                 // choose its seat.
                 if (m_IsGroupMain)
-                    m_eState = PFMgr.Inst.m_Quest.IsCompleteQuest(200031) ? E_STATE.SeatGuide : E_STATE.Search;
+                    m_eState = PFMgr.Inst.m_Quest.IsCompleteQuest(PFConfig.QUEST_ID_GUIDE) ? E_STATE.SeatGuide : E_STATE.Search;
                 else
                 {
                     // Only a follower still in DoorIn goes on to Moving; a state set from outside

@@ -85,7 +85,7 @@ public class InteriorTests
 		Assert.Equal(3, Inven(3010));
 		Run("tap [Map]/Floor/3000_7_7", "drag [Map]/Floor/3000_7_7 [Map]/Furniture/1000_3_4");
 		S_Place stSwap;
-		Assert.True(PFMgr.Inst.m_Interior.GetPlaceData(EVDAZOMap.Inst.floor[EVDAZOIsoMetric.GetSel2TileIdx(7, 7, 16)].index, out stSwap) && 3010 == stSwap.nId, "swapped");
+		Assert.True(PFMgr.Inst.m_Interior.GetPlaceData(EVDAZOMap.Inst.floor[EVDAZOIsoMetric.GetSel2TileIdx(7, 7, PFConfig.MAX_MAP_WIDTH)].index, out stSwap) && 3010 == stSwap.nId, "swapped");
 
 		Run("tap [UI]/DlgEditMode/BtnInven", "tap [UI]/DlgInteriorInventory/List/Grid1F/3010/BG",
 			"tap [UI]/DlgInteriorInventory/List/Grid1F/3010/DlgPopupInteriorInventory/BtnPut", "tap [UI]/DlgEditTileBuy/BtnAll");
