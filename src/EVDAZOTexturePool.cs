@@ -300,11 +300,10 @@ public partial class EVDAZOTexturePool : MonoBehaviour
 
 					m_hashAtlas.Remove(keyValue.Key);
 																
-					// When the last sprite leaves a page, the page's texture is taken out of the
-					// pool and destroyed, and the page is dropped.
+					// When the last sprite leaves a page, the page's texture is destroyed and the
+					// page is dropped.
 					if( 0 == atlas.stTexture.listAlloc.Count )
 					{
-						m_hashTexPool[atlas.stTexture.nIndex].Remove(atlas.stTexture.texture);
 						atlas.stTexture.Release();
 
 						m_listTexture.Remove(atlas.stTexture);

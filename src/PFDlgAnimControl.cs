@@ -659,10 +659,9 @@ public class PFDlgAnimControl : MonoBehaviour {
 			if( nDepth != -1)
 				m_sprite.depth = nDepth;
 			
-			EVDAZOMotion[] _motions = m_sprite.motions;			
 			// A fresh one-element array is always installed and its motion is filled.
 			m_sprite.motions = new EVDAZOMotion[ 1 ];
-				m_sprite.motions[ 0 ] = PFResource.FindMotion( data.szMotion );
+			m_sprite.motions[ 0 ] = PFResource.FindMotion( data.szMotion );
 			
 			// 스프라이트에 포멧이름이 있다면 포멧이름을 설정한다.
 			int	nCount = 0;

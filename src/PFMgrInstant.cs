@@ -275,10 +275,7 @@ public class PFMgrInstant
 				if (null != stInstant.objectInstant && (stInstant.objectInstant.state == E_INSTANT_STATE.End || stInstant.objectInstant.state == E_INSTANT_STATE.Decay))
 				{
 					stInstant.dateTime = PFTimeManager.Inst.dateTimeNow;
-					if (null != stInstant.objectInstant)
-					{
-						stInstant.objectInstant.pause = true;
-					}
+					stInstant.objectInstant.pause = true;
 				}
 			}
 		}

@@ -240,10 +240,7 @@ public class PFMgrMainFood
                 E_MAINFOOD_STATE.Decay == food.objectMainFood.state))
             {
                 food.dateTime = PFTimeManager.Inst.dateTimeNow;
-                if (null != food.objectMainFood)
-                {
-                    food.objectMainFood.pause = true;
-                }
+                food.objectMainFood.pause = true;
             }
         }
     }

@@ -531,11 +531,11 @@ public class PFObjectNPCCook : PFObjectNPC {
 						// ShowPointStateFood reads stFood.nFoodID and the lines after it also use
 						// stFood directly, so this block runs only when Find returns an entry.
 						if(null != stFood) {
-						PFMgr.Inst.m_User.ShowPointStateFood(stFood.nFoodID, (int)pSkill.amount, pSkill.isGood, PFUIDataMgr.E_DLGPOINT.Food, (null == stFood) ? null : stFood.objectMainFood.image.gameObject, PFData.Inst.cameraInterior);
-						
-						objSpriteBomb.cachedTransform.position	= stFood.objectMainFood.image.cachedTransform.position;
-						objSpriteBomb.depth						= stFood.objectMainFood.image.depth + 1;
-						objSpriteBomb.gameObject.SetActive(true);
+							PFMgr.Inst.m_User.ShowPointStateFood(stFood.nFoodID, (int)pSkill.amount, pSkill.isGood, PFUIDataMgr.E_DLGPOINT.Food, stFood.objectMainFood.image.gameObject, PFData.Inst.cameraInterior);
+							
+							objSpriteBomb.cachedTransform.position	= stFood.objectMainFood.image.cachedTransform.position;
+							objSpriteBomb.depth						= stFood.objectMainFood.image.depth + 1;
+							objSpriteBomb.gameObject.SetActive(true);
 						}
 					}
 				}
