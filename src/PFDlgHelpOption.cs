@@ -128,16 +128,16 @@ public class PFDlgHelpOption : MonoBehaviour
 
     void _ShowPage(bool IsInfoButton)
     {
-        // The buttons are set before the topic lookup. On opening, they are tested against the
-        // topic value, not the list index.
-        uiBtnPrev.gameObject.SetActive(0 == m_nSelIndex ? false : true);
-        uiBtnNext.gameObject.SetActive(m_list.Count-1 == m_nSelIndex ? false : true);
-
         int nIndex = IsInfoButton ? -1 : m_nSelIndex;
 
         if (IsInfoButton)
             if (m_hash.TryGetValue(m_nSelIndex, out nIndex))
                 m_nSelIndex = nIndex;
+
+        // The buttons are set after the topic lookup, so on opening they test the list index and
+        // not the topic value.
+        uiBtnPrev.gameObject.SetActive(0 == m_nSelIndex ? false : true);
+        uiBtnNext.gameObject.SetActive(m_list.Count-1 == m_nSelIndex ? false : true);
 
         // bShow is declared outside the loop, so if no topic is found (nIndex -1) every page stays
         // hidden.

@@ -154,6 +154,7 @@ public class MailTests
 		Play.Run("tap [UI]/DlgOption/Tabs/Tab_1");
 		Play.Run("tap [UI]/DlgOption/Help/List/Grid/1");
 		Assert.Contains("Title: Cooking", HostCommands.Show());
+		Assert.False(Play.Active("[UI]/DlgHelpOption/BtnNext"), "the last page has no next");
 		Play.Run("tap [UI]/DlgHelpOption/BtnClose");
 		Play.Run("tap [UI]/DlgOption/Help/List/Grid/0");
 		Play.Run("tap [UI]/DlgHelpOption/BtnNext");
