@@ -183,14 +183,14 @@ public class PFDlgDailyState : MonoBehaviour
 		// The End states collect as their plain counterparts, then reset the daily food.
 		case E_DailyState.successEnd:
 			_SetResult( stDaily, true );
-			PFMgr.Inst.m_DailyFood.ResetFood();
+			PFMgr.Inst.m_DailyFood.ResetFood( stDaily.nItemIndex );
 			break;
 		case E_DailyState.Fail:
 			_SetResult( stDaily, false );
 			break;
 		case E_DailyState.FailEnd:
 			_SetResult( stDaily, false );
-			PFMgr.Inst.m_DailyFood.ResetFood();
+			PFMgr.Inst.m_DailyFood.ResetFood( stDaily.nItemIndex );
 			break;
 		case E_DailyState.Ing:
 		case E_DailyState.NoMaterial:

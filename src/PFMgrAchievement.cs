@@ -665,9 +665,13 @@ public class PFMgrDailyFood {
 		}
 	}
 
-	// 샐러드바 모두 초기화...
-	public void ResetFood() {
+	// Resets the salad bar of this item index.
+	public void ResetFood(int nItemIndex) {
 		foreach (S_DailyFood stDaily in m_listDailyFood) {
+			if (stDaily.nItemIndex != nItemIndex) {
+				continue;
+			}
+
 			if (null == stDaily.objectDailyFood) {
 				stDaily.objectDailyFood = _GetObject(stDaily.nItemIndex);
 			}
@@ -676,8 +680,7 @@ public class PFMgrDailyFood {
 				continue;
 			}
 
-			// Every slot is reset, not only the finished one. The reminder is sent with the food
-			// ID as its key.
+			// The reminder is sent with the food ID as its key.
 			if (stDaily.objectDailyFood.dlgState.gameObject.activeSelf) {
 				stDaily.objectDailyFood.dlgState.gameObject.SetActive(false);
 			}
@@ -1029,10 +1032,10 @@ public class PFMgrDailyFood {
 
 		m_listDailyFood[nIndex].IsGetReward = IsGet;
 
-		// A finished slot is cleared through ResetFood, which clears every slot, and the reward is
-		// not sent to the server from this path.
+		// A finished slot is cleared through ResetFood, and the reward is not sent to the server
+		// from this path.
 		if (m_listDailyFood[nIndex].eState == E_DailyState.FailEnd || m_listDailyFood[nIndex].eState == E_DailyState.successEnd) {
-			ResetFood();
+			ResetFood(nItemIndex);
 		} else {
 			PFWebSendMachine.SaladReward(nItemIndex, IsGet, PFMgr.Inst.m_User.money, PFMgr.Inst.m_User.cash, PFMgr.Inst.m_User.sp, PFMgr.Inst.m_User.expTotal, nIncMoney, nIncCash, nIncSocial, nIncExp);
 		}
@@ -1049,7 +1052,7 @@ public class PFMgrDailyFood {
 					// count alone, not on time.
 					m_listDailyFood[nIndex].eState = (m_listDailyFood[nIndex].vcAmount.value >= m_listDailyFood[nIndex].stDailyXml.nAmount ? E_DailyState.Success : E_DailyState.Fail);
 				} else {
-					ResetFood();
+					ResetFood(m_listDailyFood[nIndex].nItemIndex);
 				}
 			}
 		}

@@ -1,5 +1,6 @@
 // Buying ingredients, the vending machine and the salad bar, played as the host does: taps on the
 // shop stalls' bubbles, the dialogs and the machines, the server stand-in keeping what a later load shows.
+extern alias server;
 using System;
 using System.Linq;
 using UnityEngine;
@@ -80,6 +81,15 @@ public class FoodShopTests
 		Assert.Equal(1104, PFMgr.Inst.m_User.money);
 		Play.Frames(() => false, 1f);
 		Assert.False(Play.Active("[UI]/DlgDailyState_40"));
+		Assert.Empty(Player.Errors);
+
+		// A new day clears the collected bar alone: a second bar's salad, not collected, stays.
+		Play.Kept.listPlace.Add(new server::GameServer.Place { nItemIndex = 50, nId = 6400, nX = 5, nY = 7 });
+		Play.Kept.hashSalad["50"] = new object[] { "50", 4001, 1, DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss"), 5, 0, 0, 0, 0, 0 };
+		Play.Kept.strAttendDate = "2000-01-01 00:00:00";
+		Play.ReEnterShop();
+		Assert.True(Play.Frames(() => 0 == PFMgr.Inst.m_DailyFood.Find(7).nFoodID, 10f), "new day");
+		Assert.Equal(4001, PFMgr.Inst.m_DailyFood.Find(50).nFoodID);
 		Assert.Empty(Player.Errors);
 	}
 
