@@ -229,6 +229,11 @@ public class PFDlgReward : MonoBehaviour
 	{
 		PFSoundMgr.Inst.Play("7");
 
+		// 마스터리에서 선택된 것이 없으면 보상받기를 누르지 못함.
+		if (m_eShowType == E_RewardDlg.Sizeup && m_radioBonus.sel == -1) {
+			return;
+		}
+
 		// Taken before GetReward so the sp and total-exp deltas sent to the server come from this
 		// reward alone.
 		int prevExpTotal = PFMgr.Inst.m_User.expTotal;
@@ -251,11 +256,6 @@ public class PFDlgReward : MonoBehaviour
 			                          m_stRewardAmount.nItemIDs, m_stRewardAmount.nAmounts, PFMgr.Inst.m_FoodInven.activeslot, 
 			                          cash, money, deltaExpTotal, deltaSp,
 			                          PFMgrReward.GetJSON_PeriodItem(m_nRewardID, m_stRewardAmount));
-		}
-
-		// 마스터리에서 선택된 것이 없으면 보상받기를 누르지 못함.
-		if (m_eShowType == E_RewardDlg.Sizeup && m_radioBonus.sel == -1) {
-			return;
 		}
 
 		// Maps radio index to bonus: 0 to value 1, 1 to value 2, and 2 to IncPrice. This matches
