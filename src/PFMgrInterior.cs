@@ -2323,17 +2323,17 @@ public class PFMgrInterior {
                                     } else {
                                         m_listChair[i].eState = E_CHAIR_STATE.WayNo;
                                     }
+
+                                    if (null == stTable.arrayChair) {
+                                        stTable.arrayChair = new ArrayList();
+                                    }
+                                    stTable.arrayChair.Add(stChair.nItemIndex);
+                                    arrayLink.Add(stChair.nItemIndex);
                                 }
                                 // The matched side is removed even when the chair faces the wrong
-                                // way, and the chair is still added to the table's list.
+                                // way; only a chair facing the table joins its list.
                                 arrayPos.RemoveAt(j);
                                 arrayDir.RemoveAt(j);
-
-                                if (null == stTable.arrayChair) {
-                                    stTable.arrayChair = new ArrayList();
-                                }
-                                stTable.arrayChair.Add(stChair.nItemIndex);
-                                arrayLink.Add(stChair.nItemIndex);
 
                                 if (0 == arrayPos.Count) {
                                     // Once all sides are taken, the outer loop is ended by pushing
