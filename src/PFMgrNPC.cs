@@ -1572,8 +1572,8 @@ public class PFMgrNPC
 			else
 			{
 				// 머리 색깔
-				strReplaceType[i].Remove(strReplaceType[i].Length - 1);
-				strReplaceType[i].Insert(strReplaceType[i].Length - 1, ((int)eGrade + 1).ToString());
+				strReplaceType[i] = strReplaceType[i].Remove(strReplaceType[i].Length - 1);
+				strReplaceType[i] = strReplaceType[i].Insert(strReplaceType[i].Length, ((int)eGrade + 1).ToString());
 			}
 		}
 
