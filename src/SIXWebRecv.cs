@@ -125,9 +125,8 @@ public class SIXWebRecv
 			if (true == IsDynamoDB)
 			{
 				Dictionary<string, object> dic = (Dictionary<string, object>)obj;
-				// This reads the "S" entry first, so that entry must exist even when "N" holds the
-				// value.
-				System.Type type = dic["S"].GetType();
+				// The "S" entry is read when there is one, else the "N" entry.
+				System.Type type = dic.ContainsKey("S") ? dic["S"].GetType() : null;
 				if (type == typeof(string))
 				{
 					return bool.Parse((string)dic["S"]);
