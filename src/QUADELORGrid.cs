@@ -77,6 +77,7 @@ public class QUADELORGrid : MonoBehaviour
 	/// [Private]私有欄位	內部資料交換用
 	/// </summary>
     private Vector2 m_ptSize = Vector2.zero;    // 座標大小
+    private Vector2 m_ptExtent = Vector2.zero;  // the furthest m_ptSize reached, with unknown sizes
 	/// <summary>
 	/// [Private]私有欄位	UI面板
 	/// </summary>
@@ -112,11 +113,11 @@ public class QUADELORGrid : MonoBehaviour
     {
         get
         {
-            // With unknown sizes the extent is whatever the last Reposition accumulated, so it is
+            // With unknown sizes the extent is the furthest the last Reposition reached, so it is
             // only current after a reposition.
             if (m_IsUnknownSize)
             {
-                return m_ptSize;
+                return m_ptExtent;
             }
 
             Vector2 pt = Vector2.zero;
@@ -360,6 +361,7 @@ public class QUADELORGrid : MonoBehaviour
 
             m_ptSize.x = 0;
             m_ptSize.y = 0;
+            m_ptExtent = Vector2.zero;
             m_nX = 0;
             m_nY = 0;
             m_nCheckCount = 0;
@@ -388,6 +390,7 @@ public class QUADELORGrid : MonoBehaviour
                         {
                             m_nCheckCount = 0;
                             m_ptSize.x += m_fCellWidth;
+                            m_ptSize.y = 0;
                         }
                         else
                         {
@@ -400,12 +403,15 @@ public class QUADELORGrid : MonoBehaviour
                         {
                             m_nCheckCount = 0;
                             m_ptSize.y += m_fCellHeight;
+                            m_ptSize.x = 0;
                         }
                         else
                         {
                             m_ptSize.x += m_fCellWidth;
                         }
                     }
+                    m_ptExtent.x = Mathf.Max(m_ptExtent.x, m_ptSize.x);
+                    m_ptExtent.y = Mathf.Max(m_ptExtent.y, m_ptSize.y);
                 }
                 else
                 {
@@ -445,6 +451,7 @@ public class QUADELORGrid : MonoBehaviour
             {
                 m_ptSize.x = 0;
                 m_ptSize.y = 0;
+                m_ptExtent = Vector2.zero;
                 m_nX = 0;
                 m_nY = 0;
                 m_nCheckCount = 0;
@@ -491,9 +498,11 @@ public class QUADELORGrid : MonoBehaviour
                         }
                         else
                         {
-                            m_ptSize.x += m_fCellWidth;
+                            m_ptSize.x += width + m_fCellWidth;
                         }
                     }
+                    m_ptExtent.x = Mathf.Max(m_ptExtent.x, m_ptSize.x);
+                    m_ptExtent.y = Mathf.Max(m_ptExtent.y, m_ptSize.y);
                 }
                 else
                 {
@@ -558,7 +567,8 @@ public class QUADELORGrid : MonoBehaviour
         {
             // The offset is a fraction of the extent; e.g. Center with an extent of 400 by 200
             // moves every child by (-200, +100).
-            Vector2 pt = new Vector2(m_ptSize.x * align.x, m_ptSize.y * align.y);
+            Vector2 ptSize = m_IsUnknownSize ? m_ptExtent : m_ptSize;
+            Vector2 pt = new Vector2(ptSize.x * align.x, ptSize.y * align.y);
 
             if (nEnd == -1) nEnd = t.childCount;
 
