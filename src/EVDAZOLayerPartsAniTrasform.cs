@@ -38,18 +38,15 @@ public class EVDAZOLayerPartsAniTrasform : MonoBehaviour
 				enabled = true;
 				return;
 			}
-			// Reset only happens when the direction flag was true, so a part caught mid-downswing
-			// snaps back to zero; the component disables itself once no channel is enabled.
-			if(m_IsDirs[(int)ANI.Pos] != value)
-			{
-				m_IsDirs[(int)ANI.Pos] = value;
-				m_vPos = Vector3.zero;
-				if(null != partsSpr)
-					partsSpr.SetPos(nSelParts, m_vPos);
-				for(int i=0; i<m_IsEnable.Length; ++i) 
-					if(m_IsEnable[i]) return;
-				enabled = false;
-			}
+			// The part snaps back to zero whichever way it was swinging; the component disables
+			// itself once no channel is enabled.
+			m_IsDirs[(int)ANI.Pos] = value;
+			m_vPos = Vector3.zero;
+			if(null != partsSpr)
+				partsSpr.SetPos(nSelParts, m_vPos);
+			for(int i=0; i<m_IsEnable.Length; ++i) 
+				if(m_IsEnable[i]) return;
+			enabled = false;
 		}
 	}
 
@@ -64,17 +61,14 @@ public class EVDAZOLayerPartsAniTrasform : MonoBehaviour
 				enabled = true;
 				return;
 			}
-			if(m_IsDirs[(int)ANI.Rotate] != value) 
-			{
-				m_IsDirs[(int)ANI.Rotate] = value;
-				m_fAngle = 0.0f;
-				if(null != partsSpr)
-					partsSpr.SetRotate(nSelParts, m_fAngle);
+			m_IsDirs[(int)ANI.Rotate] = value;
+			m_fAngle = 0.0f;
+			if(null != partsSpr)
+				partsSpr.SetRotate(nSelParts, m_fAngle);
 
-				for(int i=0; i<m_IsEnable.Length; ++i) 
-					if(m_IsEnable[i]) return;
-				enabled = false;
-			}
+			for(int i=0; i<m_IsEnable.Length; ++i) 
+				if(m_IsEnable[i]) return;
+			enabled = false;
 		}
 	}
 
@@ -90,15 +84,12 @@ public class EVDAZOLayerPartsAniTrasform : MonoBehaviour
 				return;
 			}
 			
-			if(m_IsDirs[(int)ANI.Flip] != value) 
-			{
-				m_IsDirs[(int)ANI.Flip] = value;
-				if(null != partsSpr)
-					partsSpr.SetFlip(nSelParts, m_IsDirs[(int)ANI.Flip]);
-				for(int i=0; i<m_IsEnable.Length; ++i) 
-					if(m_IsEnable[i]) return;
-				enabled = false;
-			}
+			m_IsDirs[(int)ANI.Flip] = value;
+			if(null != partsSpr)
+				partsSpr.SetFlip(nSelParts, m_IsDirs[(int)ANI.Flip]);
+			for(int i=0; i<m_IsEnable.Length; ++i) 
+				if(m_IsEnable[i]) return;
+			enabled = false;
 		}
 	}
 	
