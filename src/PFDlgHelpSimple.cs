@@ -91,8 +91,8 @@ public class PFDlgHelpSimple : MonoBehaviour
 			if (value != uiSpriteFlag.gameObject.activeSelf)
 			{
 				uiSpriteFlag.gameObject.SetActive(value);
-				m_IsEffect = value;
 			}
+			m_IsEffect = value;
 		}
 	}
 
