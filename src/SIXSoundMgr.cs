@@ -195,9 +195,7 @@ public class SIXSoundMgr : MonoBehaviour
                     data.clip = clip;
                 }
 
-                // Runs whether or not the load succeeded; the clip reference kept in data.clip is
-                // what later playback uses.
-                Resources.UnloadAsset(clip);
+                // The clip stays loaded: data.clip is what later playback uses.
                 clip = null;
             }
 
