@@ -194,9 +194,6 @@ public class SIXSoundMgr : MonoBehaviour
                 {
                     data.clip = clip;
                 }
-
-                // The clip stays loaded: data.clip is what later playback uses.
-                clip = null;
             }
 
             m_listLoadSound.RemoveAt(nOffset);
